@@ -1,0 +1,1200 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using SysKobo.Controls;
+using SysKobo.DBService;
+using SysKobo.Forms;
+using SysKobo.Stdlib;
+
+namespace DBBrowser.UForm
+{
+	public class FormBaseMDI : formBase
+	{
+		private IContainer components;
+
+		protected const string Filter = "SQLite (*.db)|*.db|Excel (*.xls;*.xlsx)|*.xls;*.xlsx|Access (*.mdb;*.accdb)|*.mdb;*.accdb|Csv (*.csv)|*.csv|All files(*.*)|*.*";
+		protected ImageList imageList2;
+
+		protected websqlcmd wSrv;
+
+		protected ToolStripStatusLabel tssl;
+
+		public DataGridViewAutoSizeColumnMode AutoSizeColumnMode = DataGridViewAutoSizeColumnMode.AllCellsExceptHeader;
+
+		public string strFileName = string.Empty;
+
+		protected bool updatemode;
+
+		public websqlcmd WebService
+		{
+			get
+			{
+				return wSrv;
+			}
+			set
+			{
+				wSrv = value;
+			}
+		}
+
+		public DBparam dbParam;
+		public DataGridViewHelper ViewHelper;
+
+		public FormBaseMDI()
+		{
+			InitializeComponent();
+		}
+
+		protected void submit_sql(DataGridViewCp dgv, string sql2, bool bModeInit = true)
+		{
+			errinfo.Clear();
+			string sqls = sql2;
+			if (ChekString(sql2, "<p>", "</p>"))
+			{
+				using (formViewParam formViewParam = new formViewParam())
+				{
+					formViewParam.form_Init(iniFile.iniFileName, true);
+					ThisToForm(formViewParam);
+					formViewParam.sql = sql2;
+					formViewParam.idx = 0;
+					formViewParam.sql = sql2;
+					if (formViewParam.ShowDialog(this) != DialogResult.OK)
+					{
+						pParamEmpty();
+						return;
+					}
+					sqls = formViewParam.sql;
+				}
+			}
+			errinfo.SendSyslogFormat(this, sqls);
+			try
+			{
+				using (CCursor cCursor = new CCursor(this))
+				{
+					string lower = sqls.ToLower();
+					string[] array = new string[8] { "insert", "update", "delete", "create", "drop", "select", "show", "pragma" };
+					bool[] array2 = new bool[8] { true, true, true, true, true, false, false, false };
+					for (int i = 0; i < array.Length; i++)
+					{
+						int num = lower.IndexOf(array[i]);
+						if (num >= 0)
+						{
+							if (array2[i])
+							{
+								wSrv.ExecuteNonQuery1(sqls);
+								if (!IsDBError(this, wSrv, ""))
+								{
+									break;
+								}
+								return;
+							}
+							DataSet dataSet = wSrv.fill1(sqls);
+							if (IsDBError(this, wSrv, ""))
+							{
+								return;
+							}
+							ViewHelper.SetDataGridView(dgv, dataSet.Tables[0].Copy(), string.Empty, bModeInit);
+							break;
+						}
+					}
+				}
+			}
+			catch (Exception value)
+			{
+				errinfo.MsgShow(this, value);
+			}
+
+			pParamEmpty();
+		}
+
+		protected bool IsSelectedNode(TreeView tv)
+		{
+			bool result = true;
+			try
+			{
+				if (tv.SelectedNode.Text == null)
+				{
+					result = false;
+				}
+
+				if (tv.SelectedNode.FullPath == tv.SelectedNode.Text)
+				{
+					result = false;
+				}
+
+				if (tv.SelectedNode.Text == dbParam.Database)
+				{
+					result = false;
+				}
+			}
+			catch
+			{
+				result = false;
+			}
+
+			return result;
+		}
+
+		protected string CreateSelectSQL(TreeView tv)
+		{
+			string result = string.Empty;
+			if (Tool.KeyIsShiftCtrl(true))
+			{
+				string sql = wSrv.ShowColumns(tv.SelectedNode.Text);
+				string[] array = wSrv.ShowColumnsName();
+				DataSet dataSet = wSrv.fill1(sql);
+				if (dbsvex.IsServiceError(wSrv))
+				{
+					errinfo.MsgShow(this, wSrv);
+					return " * " + Environment.NewLine;
+				}
+
+				for (int i = 0; i < dataSet.Tables[0].Rows.Count; i++)
+				{
+					DataRow dataRow = dataSet.Tables[0].Rows[i];
+					if (i < 1)
+					{
+						result = result + string.Format("   {0} ", dataRow[array[0]].ToString().ToLower()) + Environment.NewLine;
+					}
+					else
+					{
+						result = result + string.Format(" , {0} ", dataRow[array[0]].ToString().ToLower()) + Environment.NewLine;
+					}
+				}
+			}
+
+			if (string.IsNullOrEmpty(result))
+			{
+				result = " * " + Environment.NewLine;
+			}
+
+			return result;
+		}
+
+		public bool Form_Tree_Data_Load(TreeView tv, string sql, string MiddleRight, string MiddleCenter)
+		{
+			string text = "TABLE_NAME";
+			DataSet dataSet = wSrv.fill1(sql);
+			if (IsDBError(this, wSrv, ""))
+			{
+				return false;
+			}
+
+			int count = dataSet.Tables[0].Rows.Count;
+			if (count < 1)
+			{
+				return true;
+			}
+
+			switch (wSrv.DBType)
+			{
+				case DBparam.DBT.mysql:
+				case DBparam.DBT.mydb:
+				case DBparam.DBT.mynac:
+					tv.Nodes.Add(Path.GetFileName(dbParam.Database));
+					break;
+				case DBparam.DBT.oracle:
+					tv.Nodes.Add(dbParam.Uid);
+					break;
+				case DBparam.DBT.access:
+				case DBparam.DBT.sqlite:
+					tv.Nodes.Add(dbParam.Database);
+					break;
+				default:
+					tv.Nodes.Add(dbParam.Database);
+					break;
+			}
+
+			bool flag = false;
+			for (int i = 0; i < dataSet.Tables[0].Columns.Count; i++)
+			{
+				if (text == dataSet.Tables[0].Columns[i].ColumnName)
+				{
+					flag = true;
+				}
+
+				Console.WriteLine(dataSet.Tables[0].Columns[i].ColumnName);
+			}
+
+			if (!flag)
+			{
+				text = dataSet.Tables[0].Columns[0].ColumnName;
+			}
+
+			for (int j = 0; j < count; j++)
+			{
+				DataRow dataRow = dataSet.Tables[0].Rows[j];
+				tv.Nodes[0].Nodes.Add(dataRow[text].ToString(), dataRow[text].ToString(), 1, 2);
+			}
+
+			tv.Nodes[0].Expand();
+			return true;
+		}
+
+		protected string LimitSelect(TreeView tv, int limit, bool bSort)
+		{
+			string result = string.Empty;
+			switch (wSrv.DBType)
+			{
+				case DBparam.DBT.sqlite:
+				case DBparam.DBT.access:
+					result = " SELECT " + Environment.NewLine;
+					result += CreateSelectSQL(tv);
+					result = result + " FROM " + wSrv.TableNameModify(tv.SelectedNode.Text) + Environment.NewLine;
+					if (bSort)
+					{
+						result = result + " order by 1 " + Environment.NewLine;
+					}
+
+					result = result + " LIMIT " + limit;
+					break;
+				case DBparam.DBT.oracle:
+					result = " SELECT " + Environment.NewLine;
+					result += CreateSelectSQL(tv);
+					result = result + " FROM " + wSrv.TableNameModify(tv.SelectedNode.Text) + Environment.NewLine;
+					result = result + " WHERE rownum <= " + limit;
+					if (bSort)
+					{
+						result += Environment.NewLine;
+						result += " order by 1 ";
+					}
+					break;
+				case DBparam.DBT.mssql:
+				case DBparam.DBT.mysql:
+				case DBparam.DBT.mydb:
+				case DBparam.DBT.mynac:
+					result = " SELECT top " + limit + Environment.NewLine;
+					result += CreateSelectSQL(tv);
+					result = result + " FROM " + wSrv.TableNameModify(tv.SelectedNode.Text);
+					if (bSort)
+					{
+						result += Environment.NewLine;
+						result += " order by 1 ";
+					}
+					break;
+				case DBparam.DBT.postgre:
+					result = " SELECT " + Environment.NewLine;
+					result += CreateSelectSQL(tv);
+					result = result + " FROM " + wSrv.TableNameModify(tv.SelectedNode.Text) + Environment.NewLine;
+					if (bSort)
+					{
+						result = result + " order by 1 " + Environment.NewLine;
+					}
+
+					result = result + " offset 0 limit " + limit;
+					break;
+				default:
+					result = " SELECT " + Environment.NewLine;
+					result += CreateSelectSQL(tv);
+					result = result + " FROM " + wSrv.TableNameModify(tv.SelectedNode.Text);
+					if (bSort)
+					{
+						result += Environment.NewLine;
+						result += " order by 1 ";
+					}
+					break;
+			}
+
+			return result;
+		}
+
+		protected void SetText(RichTextBoxEx textBox1)
+		{
+			Text = string.Format("{0}  {1}", dbParam.Uid, dbParam.Database);
+			textBox1.strFileName = string.Empty;
+		}
+
+		protected bool GetDBService()
+		{
+			bool flag = false;
+			errinfo.Clear();
+			if (wSrv == null)
+			{
+				wSrv = new websqlcmd(this, dbParam, Public.c_dbLogpm);
+				if (dbsvex.IsServiceError(wSrv))
+				{
+					MessageInfo(EditErrMsg(wSrv.DataBase, wSrv.ws_errorMsg, wSrv.ws_errorSql));
+					Console.WriteLine(EditErrMsg(wSrv.DataBase, wSrv.ws_errorMsg, wSrv.ws_errorSql));
+				}
+
+				flag = wSrv.ws_errorFlg;
+			}
+
+			return !flag;
+		}
+
+		protected void pParamEmpty()
+		{
+			for (int num = 0; num < 8; num++)
+			{
+				pName[0, num] = null;
+				pValue[0, num] = null;
+				pType[0, num] = null;
+				pKey[0, num] = null;
+				pIme[0, num] = null;
+			}
+		}
+
+		public string ServiceVersion()
+		{
+			if (wSrv == null)
+			{
+				return string.Empty;
+			}
+
+			return wSrv.ServiceVersion();
+		}
+
+		public int GetConnectType()
+		{
+			return dbParam.ConnectType;
+		}
+
+		public int GetDBType()
+		{
+			return dbParam.DBtype;
+		}
+
+		protected void ExcelInport(TreeView tv, bool bdoublequotation, bool todate = true)
+		{
+			int num = 0;
+			DataSet dataSet = null;
+			string msg = string.Empty;
+			string empty = string.Empty;
+			if (!IsSelectedNode(tv))
+			{
+				return;
+			}
+
+			errinfo.Clear();
+			int num2 = 0;
+			using (CCursor cCursor = new CCursor(this))
+			{
+				using (InportExcelClass inportExcelClass = new InportExcelClass())
+				{
+					dataSet = inportExcelClass.InportExcel(this, string.Empty, string.Empty);
+					if (dataSet == null)
+					{
+						return;
+					}
+
+					if (dataSet.Tables[0].Rows.Count < 1)
+					{
+						return;
+					}
+				}
+			}
+            
+            {
+				empty = (bdoublequotation ? "\"" : string.Empty);
+				try
+				{
+					using (CCursor cCursor = new CCursor(this))
+					{
+						DataTable dataTable = dataSet.Tables[0];
+						string text = " insert into " + wSrv.TableNameModify(tv.SelectedNode.Text) + " ( ";
+						for (int i = 0; i < dataTable.Columns.Count - 1; i++)
+						{
+							string name = text;
+							text = name + empty + dataTable.Columns[i].ColumnName.ToLower() + empty + ", ";
+						}
+
+						string name2 = text;
+						text = name2 + empty + dataTable.Columns[dataTable.Columns.Count - 1].ColumnName.ToLower() + empty + " ) VALUES ( ";
+						for (int j = 0; j < dataTable.Rows.Count; j++)
+						{
+							DataRow dataRow = dataTable.Rows[j];
+							string text3 = string.Empty;
+							string text2 = text;
+							for (int k = 0; k < dataTable.Columns.Count - 1; k++)
+							{
+								text3 = dataRow[k].ToString();
+								if (Tool.IsDate(text3))
+								{
+									if (todate != false)
+									{
+										text2 = text2 + wSrv.to_datestring(text3) + ",";
+										continue;
+									}
+
+									string name5 = text2;
+									text2 = name5 + "'" + text3.Replace("'", "''") + "',";
+								}
+								else
+								{
+									string name4 = text2;
+									text2 = name4 + "'" + text3.Replace("'", "''") + "',";
+								}
+							}
+
+							text3 = dataRow[dataTable.Columns.Count - 1].ToString();
+							if (Tool.IsDate(text3))
+							{
+								if (todate != false)
+								{
+									text2 = text2 + wSrv.to_datestring(text3) + " )";
+								}
+								else
+								{
+									string name6 = text2;
+									text2 = name6 + "'" + text3.Replace("'", "''") + "' )";
+								}
+							}
+							else
+							{
+								string name3 = text2;
+								text2 = name3 + "'" + text3.Replace("'", "''") + "' )";
+							}
+
+							wSrv.ExecuteNonQuery1(text2);
+							if (dbsvex.IsServiceError(wSrv))
+							{
+								num++;
+								errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
+								Console.WriteLine(wSrv.ws_errorMsg);
+								if (string.IsNullOrEmpty(msg))
+								{
+									msg = wSrv.ws_errorMsg;
+								}
+
+								errinfo.Clear();
+								continue;
+							}
+
+							num2++;
+						}
+					}
+				}
+				finally
+				{
+					MessageInfo("インポート件数 : " + num2 + Environment.NewLine + "エラー件数 : " + num);
+					if (Tool.IsNoEmpty(msg))
+					{
+						MessageInfo(msg);
+					}
+				}
+			}
+		}
+
+		protected void ExcelUpdate(TreeView tv)
+		{
+			if (!IsSelectedNode(tv))
+			{
+				return;
+			}
+
+			errinfo.Clear();
+			int num = 0;
+			try
+			{
+				using (CCursor cCursor = new CCursor(this))
+				{
+					using (InportExcelClass inportExcelClass = new InportExcelClass())
+					{
+						string sql = wSrv.ShowPrimaryKey(tv.SelectedNode.Text);
+						DataSet dataSet = wSrv.fill1(sql);
+						if (dbsvex.IsServiceError(wSrv))
+						{
+							errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
+							Console.WriteLine(wSrv.ws_errorMsg);
+							return;
+						}
+
+						if (dataSet.Tables[0].Rows.Count < 1)
+						{
+							errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
+							Console.WriteLine(wSrv.ws_errorMsg);
+							MessageInfo("主キーが定義されていません。");
+							return;
+						}
+
+						DataSet dataSet2 = inportExcelClass.InportExcel(this, string.Empty, string.Empty);
+						if (dataSet2 == null)
+						{
+							return;
+						}
+
+						if (dataSet2.Tables[0].Rows.Count < 1)
+						{
+							return;
+						}
+
+						DataTable dataTable = dataSet2.Tables[0];
+						sql = " update " + wSrv.TableNameModify(tv.SelectedNode.Text) + " set  ";
+						for (int i = 0; i < dataTable.Rows.Count; i++)
+						{
+							DataRow dataRow = dataTable.Rows[i];
+							string cmd = sql;
+							for (int j = 1; j < dataTable.Columns.Count; j++)
+							{
+								string name = cmd;
+								cmd = name + dataTable.Columns[j].ColumnName + " = '" + dataRow[j].ToString().Replace("'", "''") + "',";
+							}
+
+							cmd = cmd.Remove(cmd.Length - 1, 1);
+							for (int k = 0; k < dataSet.Tables[0].Rows.Count; k++)
+							{
+								DataRow dataRow2 = dataSet.Tables[0].Rows[k];
+								string pkColumnName = dataRow2[0].ToString();
+								if (k < 1)
+								{
+									cmd += " where ";
+								}
+								else
+								{
+									cmd += " and ";
+								}
+
+								string name2 = cmd;
+								cmd = name2 + pkColumnName + " = '" + dataRow[pkColumnName].ToString().Replace("'", "''") + "'";
+							}
+
+							wSrv.ExecuteNonQuery1(cmd);
+							if (IsDBError(this, wSrv, ""))
+							{
+								errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
+								errinfo.Clear();
+								continue;
+							}
+
+							num++;
+						}
+					}
+				}
+			}
+			catch
+			{
+			}
+			finally
+			{
+				MessageInfo("アップデート件数 : " + num);
+			}
+		}
+
+		protected void CsvArrayListInport(TreeView tv, bool bdoublequotation, bool todate = true)
+		{
+			if (!IsSelectedNode(tv))
+			{
+				return;
+			}
+
+			errinfo.Clear();
+			ArrayList arrayList = null;
+			using (new CCursor(this))
+			{
+				arrayList = GetArrCsvData(this, string.Empty, string.Empty, string.Empty);
+				if (arrayList.Count < 1)
+				{
+					return;
+				}
+			}
+
+			string[] array = (string[])arrayList[0];
+			using (DBBrowser.InPort.TableOperation tableOperation = new DBBrowser.InPort.TableOperation())
+			{
+				tableOperation.GetSurround(wSrv);
+				tableOperation.ColumnSplit(array, 0);
+				arrayList[0] = tableOperation.GetColumn();
+				using (FormInport formInport = new FormInport())
+				{
+					formInport.wSrv = wSrv;
+					formInport.arrCsvData = arrayList;
+					formInport.strBName = strCsvFileName;
+					formInport.strTName = tv.SelectedNode.Text;
+					formInport.strCName = string.Empty;
+					formInport.inscnt = 1;
+					formInport.sqlcnt = 32;
+					formInport.ShowDialog(this);
+					int inscnt = formInport.inscnt;
+					string message = string.Format("{0} / {1} 件処理しました。", inscnt, arrayList.Count);
+					MessageInfo(message);
+					if (Tool.IsNoEmpty(formInport.strErrMsg))
+					{
+						MessageInfo(formInport.strErrMsg);
+					}
+				}
+			}
+		}
+
+		protected void CsvInport(TreeView tv, bool bdoublequotation, bool todate = true)
+		{
+			int num = 0;
+			DataSet dataSet = null;
+			string msg = string.Empty;
+			string empty = string.Empty;
+			if (!IsSelectedNode(tv))
+			{
+				return;
+			}
+
+			errinfo.Clear();
+			int num2 = 0;
+			using (new CCursor(this))
+			{
+				dataSet = InportCsv(this, string.Empty, "", "");
+				if (dataSet == null)
+				{
+					return;
+				}
+
+				if (dataSet.Tables[0].Rows.Count < 1)
+				{
+					return;
+				}
+			}
+
+			try
+			{
+				using (DBBrowser.InPort.TableOperation tableOperation = new DBBrowser.InPort.TableOperation())
+				{
+					using (new CCursor(this))
+					{
+						empty = (bdoublequotation ? "\"" : string.Empty);
+						DataTable dataTable = dataSet.Tables[0];
+						string text = " insert into " + wSrv.TableNameModify(tv.SelectedNode.Text) + " ( ";
+						for (int i = 0; i < dataTable.Columns.Count - 1; i++)
+						{
+							string text2 = tableOperation.ColumnSplit(dataTable.Columns[i].ColumnName, wSrv);
+							string name = text;
+							text = name + empty + text2 + empty + ", ";
+						}
+
+						string text3 = tableOperation.ColumnSplit(dataTable.Columns[dataTable.Columns.Count - 1].ColumnName, wSrv);
+						string name2 = text;
+						text = name2 + empty + text3 + empty + " ) VALUES ( ";
+						for (int j = 0; j < dataTable.Rows.Count; j++)
+						{
+							DataRow dataRow = dataTable.Rows[j];
+							string empty2 = string.Empty;
+							string text4 = text;
+							for (int k = 0; k < dataTable.Columns.Count - 1; k++)
+							{
+								empty2 = dataRow[k].ToString();
+								if (Tool.IsDate(empty2))
+								{
+									if (todate != false)
+									{
+										text4 = text4 + wSrv.to_datestring(empty2) + ",";
+										continue;
+									}
+
+									string name4 = text4;
+									text4 = name4 + "'" + empty2.Replace("'", "''") + "',";
+								}
+								else
+								{
+									string name3 = text4;
+									text4 = name3 + "'" + empty2.Replace("'", "''") + "',";
+								}
+							}
+
+							empty2 = dataRow[dataTable.Columns.Count - 1].ToString();
+							if (Tool.IsDate(empty2))
+							{
+								if (todate != false)
+								{
+									text4 = text4 + wSrv.to_datestring(empty2) + " )";
+								}
+								else
+								{
+									string name6 = text4;
+									text4 = name6 + "'" + empty2.Replace("'", "''") + "' )";
+								}
+							}
+							else
+							{
+								string name5 = text4;
+								text4 = name5 + "'" + empty2.Replace("'", "''") + "' )";
+							}
+
+							wSrv.ExecuteNonQuery1(text4);
+							if (dbsvex.IsServiceError(wSrv))
+							{
+								num++;
+								errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
+								Console.WriteLine(wSrv.ws_errorMsg);
+								if (string.IsNullOrEmpty(msg))
+								{
+									msg = wSrv.ws_errorMsg;
+								}
+
+								errinfo.Clear();
+								continue;
+							}
+
+							num2++;
+						}
+					}
+				}
+			}
+			finally
+			{
+				MessageInfo("インポート件数 : " + num2 + Environment.NewLine + "エラー件数 : " + num);
+				if (Tool.IsNoEmpty(msg))
+				{
+					MessageInfo(msg);
+				}
+			}
+		}
+
+		protected void CsvUpDate(TreeView tv)
+		{
+			if (!IsSelectedNode(tv))
+			{
+				return;
+			}
+
+			errinfo.Clear();
+			ArrayList arrayList = null;
+			int num = 0;
+			try
+			{
+				using (new CCursor(this))
+				{
+					string sql = wSrv.ShowPrimaryKey(tv.SelectedNode.Text);
+					DataSet dataSet = wSrv.fill1(sql);
+					if (IsDBError(this, wSrv, ""))
+					{
+						errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
+						return;
+					}
+
+					if (dataSet.Tables[0].Rows.Count < 1)
+					{
+						errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
+						Console.WriteLine(wSrv.ws_errorMsg);
+						MessageInfo("主キーが定義されていません。");
+						return;
+					}
+
+					arrayList = GetArrCsvData(this, string.Empty, string.Empty, string.Empty);
+					if (arrayList.Count < 1)
+					{
+						return;
+					}
+
+					DataSet dataSet2 = ConvertTexttoExcel(arrayList);
+					DataTable dataTable = dataSet2.Tables[0];
+					sql = " update " + wSrv.TableNameModify(tv.SelectedNode.Text) + " set  ";
+					for (int i = 0; i < dataTable.Rows.Count; i++)
+					{
+						DataRow dataRow = dataTable.Rows[i];
+						string cmd = sql;
+						for (int j = 1; j < dataTable.Columns.Count; j++)
+						{
+							string name = cmd;
+							cmd = name + dataTable.Columns[j].ColumnName + " = '" + dataRow[j].ToString().Replace("'", "''") + "',";
+						}
+
+						cmd = cmd.Remove(cmd.Length - 1, 1);
+						for (int k = 0; k < dataSet.Tables[0].Rows.Count; k++)
+						{
+							DataRow dataRow2 = dataSet.Tables[0].Rows[k];
+							string pkColumnName = dataRow2[0].ToString();
+							if (k < 1)
+							{
+								cmd += " where ";
+							}
+							else
+							{
+								cmd += " and ";
+							}
+
+							string name2 = cmd;
+							cmd = name2 + pkColumnName + " = '" + dataRow[pkColumnName].ToString().Replace("'", "''") + "'";
+						}
+
+						wSrv.ExecuteNonQuery1(cmd);
+						if (IsDBError(this, wSrv, ""))
+						{
+							errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
+							errinfo.Clear();
+							continue;
+						}
+
+						num++;
+					}
+				}
+			}
+			catch
+			{
+			}
+			finally
+			{
+				MessageInfo("アップデート件数 : " + num);
+			}
+		}
+
+		protected void TextInsert(RichTextBoxEx tb1, string strInsert, string strInsert2)
+		{
+			int selectionStart = tb1.SelectionStart;
+			string text = tb1.Text.Substring(0, selectionStart);
+			string text2 = tb1.Text.Substring(selectionStart);
+			tb1.Text = text + strInsert + strInsert2 + text2;
+			tb1.SelectionStart = selectionStart + strInsert.Length;
+			tb1.Focus();
+		}
+
+		protected void SetContextMenuStrip(RichTextBox rt)
+		{
+			ContextMenuStrip contextMenuStrip = new ContextMenuStrip();
+			ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem("保存");
+			ToolStripMenuItem toolStripMenuItem2 = new ToolStripMenuItem("名前を付けて保存");
+			ToolStripMenuItem toolStripMenuItem3 = new ToolStripMenuItem("ファイルを開く");
+			ToolStripMenuItem toolStripMenuItem4 = new ToolStripMenuItem("コマンドテスト");
+			toolStripMenuItem4.Click += tmiTxtCmdTest_Click;
+			ToolStripMenuItem toolStripMenuItem5 = new ToolStripMenuItem("右端で折り返す");
+			toolStripMenuItem5.Click += tmiTxtWordWrap_Click;
+			toolStripMenuItem5.Checked = rt.WordWrap;
+			toolStripMenuItem.Click += tmiTxtSave_Click;
+			toolStripMenuItem2.Click += tmiTxtNewSave_Click;
+			toolStripMenuItem3.Click += tmiTxtLoad_Click;
+			ToolStripMenuItem toolStripMenuItem6 = new ToolStripMenuItem("すべて選択");
+			toolStripMenuItem6.Click += tmiTxtSelAll_Click;
+			ToolStripMenuItem toolStripMenuItem7 = new ToolStripMenuItem("切り取り");
+			toolStripMenuItem7.Click += tmiTxtCut_Click;
+			ToolStripMenuItem toolStripMenuItem8 = new ToolStripMenuItem("コピー");
+			toolStripMenuItem8.Click += tmiTxtCopy_Click;
+			ToolStripMenuItem toolStripMenuItem9 = new ToolStripMenuItem("貼り付け");
+			toolStripMenuItem9.Click += tmiTxtPaste_Click;
+			contextMenuStrip.Opening += cmTxt_Opening;
+			contextMenuStrip.Items.AddRange(new ToolStripItem[11]
+			{
+				toolStripMenuItem6,
+				toolStripMenuItem7,
+				toolStripMenuItem8,
+				toolStripMenuItem9,
+				new ToolStripSeparator(),
+				toolStripMenuItem3,
+				toolStripMenuItem,
+				toolStripMenuItem2,
+				toolStripMenuItem5,
+				new ToolStripSeparator(),
+				toolStripMenuItem4
+			});
+			rt.ContextMenuStrip = contextMenuStrip;
+			toolStripMenuItem.ForeColor = Color.Black;
+		}
+
+		protected RichTextBoxEx GetTxtBox(ToolStripMenuItem tmi)
+		{
+			if (tmi == null)
+			{
+				return null;
+			}
+
+			ContextMenuStrip contextMenuStrip = tmi.Owner as ContextMenuStrip;
+			if (contextMenuStrip == null)
+			{
+				return null;
+			}
+
+			return contextMenuStrip.SourceControl as RichTextBoxEx;
+		}
+
+		protected void tmiTxtLoad_Click(object sender, EventArgs e)
+		{
+			ToolStripMenuItem tmi = sender as ToolStripMenuItem;
+			RichTextBoxEx txtBox = GetTxtBox(tmi);
+			if (txtBox != null)
+			{
+				Text = txtBox.OpenSqlFile();
+			}
+		}
+
+		protected void rt_TextChanged(object sender, EventArgs e)
+		{
+			RichTextBox richTextBox = sender as RichTextBox;
+			richTextBox.Tag = true;
+		}
+
+		protected void cmTxt_Opening(object sender, CancelEventArgs e)
+		{
+			ContextMenuStrip contextMenuStrip = sender as ContextMenuStrip;
+			if (contextMenuStrip != null)
+			{
+				ToolStripMenuItem toolStripMenuItem = contextMenuStrip.Items[0] as ToolStripMenuItem;
+				ToolStripMenuItem toolStripMenuItem2 = contextMenuStrip.Items[1] as ToolStripMenuItem;
+				ToolStripMenuItem toolStripMenuItem3 = contextMenuStrip.Items[2] as ToolStripMenuItem;
+				ToolStripMenuItem toolStripMenuItem4 = contextMenuStrip.Items[3] as ToolStripMenuItem;
+				ToolStripSeparator toolStripSeparator = contextMenuStrip.Items[4] as ToolStripSeparator;
+				RichTextBoxEx richTextBoxEx = contextMenuStrip.SourceControl as RichTextBoxEx;
+				if (richTextBoxEx != null)
+				{
+					bool flag = false;
+					if (richTextBoxEx.TextLength > 0)
+					{
+						flag = true;
+						toolStripMenuItem.Visible = true;
+					}
+					else
+					{
+						toolStripMenuItem.Visible = false;
+					}
+
+					if (richTextBoxEx.SelectedText.Length > 0)
+					{
+						toolStripMenuItem2.Visible = true;
+						toolStripMenuItem3.Visible = true;
+						flag = true;
+					}
+					else
+					{
+						toolStripMenuItem2.Visible = false;
+						toolStripMenuItem3.Visible = false;
+					}
+
+					IDataObject dataObject = Clipboard.GetDataObject();
+					bool flag2 = false;
+					int num = 0;
+					string[] formats = dataObject.GetFormats();
+					foreach (string format in formats)
+					{
+						num++;
+						if (richTextBoxEx.CanPaste(DataFormats.GetFormat(format)))
+						{
+							flag2 = true;
+						}
+					}
+
+					if (flag2 || num > 0)
+					{
+						toolStripMenuItem4.Visible = true;
+						flag = true;
+						if (flag2)
+						{
+							toolStripMenuItem4.Enabled = true;
+						}
+						else
+						{
+							toolStripMenuItem4.Enabled = false;
+						}
+					}
+					else
+					{
+						toolStripMenuItem4.Visible = false;
+					}
+
+					if (toolStripSeparator != null)
+					{
+						if (flag)
+						{
+							toolStripSeparator.Visible = true;
+						}
+						else
+						{
+							toolStripSeparator.Visible = false;
+						}
+					}
+				}
+			}
+		}
+
+		protected void tmiTxtPaste_Click(object sender, EventArgs e)
+		{
+			ToolStripMenuItem tmi = sender as ToolStripMenuItem;
+			RichTextBoxEx txtBox = GetTxtBox(tmi);
+			if (txtBox != null)
+			{
+				try
+				{
+					txtBox.Paste();
+				}
+				catch (Exception)
+				{
+				}
+			}
+		}
+
+		protected void tmiTxtCopy_Click(object sender, EventArgs e)
+		{
+			ToolStripMenuItem tmi = sender as ToolStripMenuItem;
+			RichTextBoxEx txtBox = GetTxtBox(tmi);
+			if (txtBox != null)
+			{
+				txtBox.Copy();
+			}
+		}
+
+		protected void tmiTxtCut_Click(object sender, EventArgs e)
+		{
+			ToolStripMenuItem tmi = sender as ToolStripMenuItem;
+			RichTextBoxEx txtBox = GetTxtBox(tmi);
+			if (txtBox != null)
+			{
+				txtBox.Cut();
+			}
+		}
+
+		protected void tmiTxtSelAll_Click(object sender, EventArgs e)
+		{
+			ToolStripMenuItem tmi = sender as ToolStripMenuItem;
+			RichTextBoxEx txtBox = GetTxtBox(tmi);
+			if (txtBox != null)
+			{
+				txtBox.SelectAll();
+			}
+		}
+
+		protected void tmiTxtCmdTest_Click(object sender, EventArgs e)
+		{
+			ToolStripMenuItem tmi = sender as ToolStripMenuItem;
+			RichTextBoxEx txtBox = GetTxtBox(tmi);
+			if (txtBox != null)
+			{
+				string text = $"'{DateTime.Today.ToString("yyyyMMdd")}'";
+				string text2 = $"'{DateTime.Today.AddMonths(-777).ToString("yyyyMMdd")}'";
+				string text3 = "select " + Environment.NewLine;
+				text3 = text3 + text + " 日付１," + Environment.NewLine;
+				text3 = text3 + text2 + " 日付２," + Environment.NewLine;
+				text3 = text3 + wSrv.sysdate(false) + "\"sysdate(%Y%m%d)\"," + Environment.NewLine;
+				text3 = text3 + wSrv.sysdate(true) + "\"sysdate(%Y/%m/%d)\"," + Environment.NewLine;
+				text3 = text3 + wSrv.to_date(text, "'YYYYMMDD'") + " to_date, " + Environment.NewLine;
+				text3 = text3 + wSrv.nvl("null", "123") + " nvl, " + Environment.NewLine;
+				text3 = text3 + wSrv.lpad("dummy", 10, "1111111111") + " lpad," + Environment.NewLine;
+				text3 = text3 + wSrv.TO_WAREKI(text2) + " TO_WAREKI," + Environment.NewLine;
+				text3 = text3 + wSrv.curday("-10") + " curday, " + Environment.NewLine;
+				text3 = text3 + wSrv.YEARS_OF_AGE(text, text2) + " YEARS_OF_AGE, " + Environment.NewLine;
+				text3 = text3 + wSrv.YEARS_OF_AGE_DAY(text, text2) + " YEARS_OF_AGE_DAY, " + Environment.NewLine;
+				text3 = text3 + wSrv.YEARS_OF_AGE_MON(text, text2) + " YEARS_OF_AGE_MON " + Environment.NewLine;
+				text3 += " from dual ";
+				txtBox.Text = text3;
+			}
+		}
+
+		protected void tmiTxtSave_Click(object sender, EventArgs e)
+		{
+			ToolStripMenuItem tmi = sender as ToolStripMenuItem;
+			RichTextBoxEx txtBox = GetTxtBox(tmi);
+			if (txtBox != null)
+			{
+				txtBox.SaveSqlFile();
+			}
+		}
+
+		protected void tmiTxtNewSave_Click(object sender, EventArgs e)
+		{
+			ToolStripMenuItem tmi = sender as ToolStripMenuItem;
+			RichTextBoxEx txtBox = GetTxtBox(tmi);
+			if (txtBox != null)
+			{
+				txtBox.SaveNewSqlFile();
+				Text = txtBox.strFileName;
+			}
+		}
+
+		protected void tmiTxtWordWrap_Click(object sender, EventArgs e)
+		{
+			ToolStripMenuItem toolStripMenuItem = sender as ToolStripMenuItem;
+			RichTextBoxEx txtBox = GetTxtBox(toolStripMenuItem);
+			if (txtBox != null)
+			{
+				toolStripMenuItem.Checked = (txtBox.WordWrap = !txtBox.WordWrap);
+			}
+		}
+
+		protected void tmiTabLength_Click(object sender, EventArgs e)
+		{
+			ToolStripMenuItem toolStripMenuItem = sender as ToolStripMenuItem;
+			if (toolStripMenuItem.Checked)
+			{
+				return;
+			}
+
+			ToolStripMenuItem toolStripMenuItem2 = toolStripMenuItem.OwnerItem as ToolStripMenuItem;
+			if (toolStripMenuItem2 == null)
+			{
+				return;
+			}
+
+			RichTextBoxEx richTextBoxEx = toolStripMenuItem2.Tag as RichTextBoxEx;
+			if (richTextBoxEx == null)
+			{
+				return;
+			}
+
+			int num = (int)toolStripMenuItem.Tag;
+			richTextBoxEx.TabSpaceLength = num;
+			foreach (ToolStripMenuItem dropDownItem in toolStripMenuItem2.DropDownItems)
+			{
+				if (dropDownItem.Checked)
+				{
+					dropDownItem.Checked = false;
+					break;
+				}
+			}
+
+			toolStripMenuItem.Checked = true;
+		}
+
+		protected void tmiTxtFont_Click(object sender, EventArgs e)
+		{
+			ToolStripMenuItem tmi = sender as ToolStripMenuItem;
+			RichTextBox richTextBox = GetTxtBox(tmi);
+			if (richTextBox != null)
+			{
+				using (FontDialog fontDialog = new FontDialog())
+				{
+					if (richTextBox.SelectionFont != null)
+					{
+						fontDialog.Font = richTextBox.SelectionFont;
+					}
+
+					if (fontDialog.ShowDialog(this) == DialogResult.OK)
+					{
+						richTextBox.SelectionFont = fontDialog.Font;
+					}
+				}
+			}
+		}
+
+        #region コード
+        protected override void Dispose(bool disposing)
+		{
+			if (disposing && components != null)
+			{
+				components.Dispose();
+			}
+
+			base.Dispose(disposing);
+		}
+
+		#region Windows フォーム デザイナで生成されたコード
+
+		private void InitializeComponent()
+		{
+            this.components = new System.ComponentModel.Container();
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormBaseMDI));
+            this.imageList2 = new System.Windows.Forms.ImageList(this.components);
+            this.SuspendLayout();
+            // 
+            // imageList2
+            // 
+            this.imageList2.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList2.ImageStream")));
+            this.imageList2.TransparentColor = System.Drawing.Color.Transparent;
+            this.imageList2.Images.SetKeyName(0, "db_connect_b.ico");
+            this.imageList2.Images.SetKeyName(1, "file_sq_b.ico");
+            this.imageList2.Images.SetKeyName(2, "file_search_b.ico");
+            // 
+            // FormBaseMDI
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(492, 334);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.Sizable;
+            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
+            this.Name = "FormBaseMDI";
+            this.Text = "FormBaseMDI";
+            this.ResumeLayout(false);
+
+        }
+
+        #endregion
+        #endregion
+    }
+}
