@@ -5,7 +5,6 @@ using SysKobo.Controls.DataGridMenu;
 using SysKobo.Forms;
 using SysKobo.Stdlib;
 using SysKobo.DBService;
-using SysKobo.DBService.Utility;
 
 namespace UseDBAccess
 {

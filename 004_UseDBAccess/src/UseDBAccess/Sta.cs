@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Drawing.Printing;
 using System.Management;
 using Microsoft.Win32;
-using SysKobo.DBService.Utility;
 
 namespace UseDBAccess
 {

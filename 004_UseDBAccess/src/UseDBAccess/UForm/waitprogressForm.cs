@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using SysKobo.Forms;
 using SysKobo.Stdlib;
 using SysKobo.DBService;
-using SysKobo.DBTable;
 
 namespace UseDBAccess.UForm
 {
