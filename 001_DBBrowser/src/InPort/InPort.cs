@@ -4,9 +4,9 @@ using System.Windows.Forms;
 using System.IO;
 using System.Collections;
 
-using MilaLio.Stdlib;
-using MilaLio.Forms;
-using MilaLio.DBService;
+using SysKobo.Stdlib;
+using SysKobo.Forms;
+using SysKobo.DBService;
 
 namespace DBBrowser.InPort
 {

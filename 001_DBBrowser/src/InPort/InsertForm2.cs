@@ -7,9 +7,9 @@ using System.Windows.Forms;
 using System.IO;
 using System.Reflection;
 
-using MilaLio.Stdlib;
-using MilaLio.DBService;
-using MilaLio.Forms;
+using SysKobo.Stdlib;
+using SysKobo.DBService;
+using SysKobo.Forms;
 
 
 namespace DBBrowser.InPort

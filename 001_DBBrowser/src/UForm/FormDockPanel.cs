@@ -6,10 +6,8 @@ using System.Data;
 using System.Data.Common;
 using System.ComponentModel;
 
-using DBBrowser.ControlEx;
 using DBBrowser.InPort;
 using DBBrowser.SView;
-using DBBrowser.SyntaxHighlighter;
 
 using SysKobo.Controls;
 using SysKobo.DBService;
@@ -17,7 +15,6 @@ using SysKobo.Forms;
 using SysKobo.Stdlib;
 
 using WeifenLuo.WinFormsUI.Docking;
-using CSVUtils;
 
 namespace DBBrowser.UForm {
     public class FormDockPanel : FormBaseMDI

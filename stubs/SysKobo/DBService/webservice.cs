@@ -47,6 +47,13 @@ namespace SysKobo.DBService
             {
                 case DBparam.DBT.SQLite:
                     return Mono.Data.Sqlite.SqliteFactory.Instance;
+                case DBparam.DBT.PostgreSQL:
+                case DBparam.DBT.Oracle:
+                    return Npgsql.NpgsqlFactory.Instance;
+                case DBparam.DBT.mysql:
+                case DBparam.DBT.mydb:
+                case DBparam.DBT.mynac:
+                    return MySqlConnector.MySqlConnectorFactory.Instance;
                 default:
                     return null;
             }
@@ -58,6 +65,13 @@ namespace SysKobo.DBService
             {
                 case DBparam.DBT.SQLite:
                     return "Data Source=" + dbParam.Database;
+                case DBparam.DBT.PostgreSQL:
+                case DBparam.DBT.Oracle:
+                    return ServerConnectionString("Host={0};Port={1};Database={2};Username={3};Password={4}", 5432);
+                case DBparam.DBT.mysql:
+                case DBparam.DBT.mydb:
+                case DBparam.DBT.mynac:
+                    return ServerConnectionString("Server={0};Port={1};Database={2};User ID={3};Password={4}", 3306);
                 default:
                     return string.Empty;
             }
@@ -106,7 +120,7 @@ namespace SysKobo.DBService
                     current = sql;
                     using (DbCommand cmd = c.CreateCommand())
                     {
-                        cmd.CommandText = sql;
+                        cmd.CommandText = Translate(sql);
                         DbDataAdapter da = f.CreateDataAdapter();
                         da.SelectCommand = cmd;
                         var dt = new DataTable("Table" + (ds.Tables.Count == 0 ? string.Empty : ds.Tables.Count.ToString()));
@@ -136,10 +150,11 @@ namespace SysKobo.DBService
                 foreach (string sql in sqls)
                 {
                     current = sql;
+                    if (string.IsNullOrEmpty(sql)) continue;
                     using (DbCommand cmd = c.CreateCommand())
                     {
                         cmd.Transaction = tr;
-                        cmd.CommandText = sql;
+                        cmd.CommandText = Translate(sql);
                         n += cmd.ExecuteNonQuery();
                     }
                 }

@@ -3,6 +3,6 @@ namespace SysKobo.DBService
 {
     public partial class websqlcmd : webservice
     {
-        public websqlcmd(object sender, DBparam main, DBparam errLog) : base(sender, main, errLog) { }
+        public websqlcmd(object sender, DBparam main, DBparam errLog) : base(sender, main, errLog) { Connect(); }
     }
 }
