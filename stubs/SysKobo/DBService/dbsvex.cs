@@ -31,7 +31,7 @@ namespace SysKobo.DBService
             return new websqlcmd(sender, SetDBParam(sender, dbKey), SetDBParam(sender, string.IsNullOrEmpty(errKey) ? "errorlog" : errKey));
         }
 
-        public static bool IsServiceError(websqlcmd ws)
+        public static bool IsServiceError(webservice ws)
         {
             return ws == null || ws.ws_errorFlg;
         }

@@ -22,7 +22,7 @@ namespace SysKobo.Stdlib
             return MessageBox.Show(owner, msg, Tool.AppName);
         }
 
-        public static DialogResult MsgShow(Form owner, websqlcmd ws)
+        public static DialogResult MsgShow(Form owner, webservice ws)
         {
             return MsgShow(owner, ws.ws_errorMsg);
         }
