@@ -25,7 +25,7 @@ namespace Microsoft.Office.Interop
         }
 
         /// <summary>Prints a document: one file per copy, named after the document and the time of the job.</summary>
-        public static string[] Write(OpenXmlPackage package, string name, string extension, object copies, object printer)
+        public static string[] Write<T>(T package, string name, string extension, object copies, object printer) where T : OpenXmlPackage
         {
             string folder = GetPath(printer as string);
             Directory.CreateDirectory(folder);
