@@ -176,7 +176,7 @@ namespace DBBrowser.UForm
 			return result;
 		}
 
-		public bool Form_Tree_Data_Load(TreeView tv, string sql, string MiddleRight, string MiddleCenter)
+		public bool Form_Tree_Data_Load(TreeView tv, string sql, string MiddleRight = "", string MiddleCenter = "")
 		{
 			string text = "TABLE_NAME";
 			DataSet dataSet = wSrv.fill1(sql);

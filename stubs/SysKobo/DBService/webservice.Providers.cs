@@ -1,12 +1,21 @@
 // Stand-in for the SysKobo framework: the server providers of the database service (PostgreSQL,
 // MySQL/MariaDB, and the Oracle family, which runs on the local PostgreSQL with stubs/postgres/oracle_compat.sql).
 using System;
+using System.Data;
 using System.Text.RegularExpressions;
 
 namespace SysKobo.DBService
 {
     public partial class webservice
     {
+        /// <summary>The appSettings key naming the OLE DB provider of local files.</summary>
+        public const string OleDBProvider = "OleDBProvider";
+
+        public DataSet fill1(string sql)
+        {
+            return fill(new string[] { sql });
+        }
+
         /// <summary>Host (empty: this machine), port, database, user and password of a server connection.</summary>
         protected string ServerConnectionString(string format, int defPort)
         {

@@ -30,11 +30,6 @@ namespace SysKobo.DBService
             return ws_errorFlg;
         }
 
-        public DataSet fill1(string sql)
-        {
-            return fill(new string[] { sql });
-        }
-
         public int ExecuteNonQuery1(string sql)
         {
             return ExecuteNonQuery(new string[] { sql });
