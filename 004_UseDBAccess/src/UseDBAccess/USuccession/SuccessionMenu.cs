@@ -957,7 +957,7 @@ namespace UseDBAccess.USuccession
                 Microsoft.Office.Interop.Excel.Range oRng2 = objSheet.Range[_printInfo.strTopAdrs + Top_Row.ToString(), Type.Missing];
                 oRng2 = oRng2.Resize[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
                 oRng2.Value2 = objObj2;
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng2);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(oRng2)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng2);
             }
         }
 
@@ -1039,7 +1039,7 @@ namespace UseDBAccess.USuccession
                 Microsoft.Office.Interop.Excel.Range oRng2 = objSheet.Range[_printInfo.strTopAdrs + Top_Row.ToString(), Type.Missing];
                 oRng2 = oRng2.Resize[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
                 oRng2.Value2 = objObj2;
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng2);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(oRng2)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng2);
             }
         }
 
