@@ -1,0 +1,178 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using DocumentFormat.OpenXml.Packaging;
+using OfficeWorker;
+using SysKobo.Stdlib;
+using Xunit;
+using X = DocumentFormat.OpenXml.Spreadsheet;
+using W = DocumentFormat.OpenXml.Wordprocessing;
+
+namespace EnterpriseApplications.Tests
+{
+    /// <summary>
+    /// Word and Excel templates filled and printed through OfficeWorker, the way SuccessionMenu's WordOut/ExcelOut use it.
+    /// The shipped templates hold the placeholders @PTNO@ and @NAME@; printing writes into the PrintFolder setting's folder.
+    /// </summary>
+    public class OfficeTests : IDisposable
+    {
+        static readonly string[] Para = { "@PTNO@", "@NAME@" };
+        readonly string folder = Path.Combine(Path.GetTempPath(), "OfficeTests_" + Guid.NewGuid().ToString("N"));
+        readonly IniFileHandler ini = new IniFileHandler();
+
+        public OfficeTests()
+        {
+            ini.WriteIniString("AppSettings", "PrintFolder", folder);
+        }
+
+        public void Dispose()
+        {
+            ini.WriteIniString("AppSettings", "PrintFolder", null);
+            ini.WriteIniString(MenuToOffice.strUNAME, MenuToOffice.strPrinterRep2, null);
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+
+        static string Template(string name)
+        {
+            return Path.Combine(Tool.GetAppPath(), "Templates", name);
+        }
+
+        /// <summary>A MenuToOffice set up from a DBB_PMENU row with the given "COLUMN=value" settings.</summary>
+        static MenuToOffice Menu(string printer, params string[] settings)
+        {
+            DataTable t = new DataTable("DBB_PMENU");
+            t.Columns.Add("sid");
+            foreach (string s in settings)
+                t.Columns.Add(s.Split('=')[0]);
+            t.Rows.Add(new object[] { "1" }.Concat(settings.Select(s => s.Split('=')[1])).ToArray());
+            MenuToOffice office = new MenuToOffice(null);
+            office._printInfo.strPName = printer;
+            office.SetGlobalParam(t.Rows[0]);
+            return office;
+        }
+
+        string[] Printed(string sub = "")
+        {
+            string dir = Path.Combine(folder, sub);
+            return Directory.Exists(dir) ? Directory.GetFiles(dir).OrderBy(f => f).ToArray() : new string[0];
+        }
+
+        static string WordText(string file)
+        {
+            using (WordprocessingDocument doc = WordprocessingDocument.Open(file, false))
+                return string.Join("\n", doc.MainDocumentPart.Document.Body.Descendants<W.Paragraph>().Select(p => p.InnerText));
+        }
+
+        static string CellText(string file, string reference)
+        {
+            using (SpreadsheetDocument doc = SpreadsheetDocument.Open(file, false))
+            {
+                WorksheetPart part = doc.WorkbookPart.WorksheetParts.First();
+                X.Cell cell = part.Worksheet.Descendants<X.Cell>().FirstOrDefault(c => c.CellReference == reference);
+                if (cell == null)
+                    return null;
+                return cell.InlineString != null ? cell.InlineString.InnerText : cell.CellValue == null ? null : cell.CellValue.Text;
+            }
+        }
+
+        [Fact]
+        public void WordTemplateIsFilledFromTheRowAndPrintedToTheFolder()
+        {
+            MenuToOffice office = Menu("", "PRINTOUT=1", "COPIES=2");
+
+            var doc = office._wordControl.Open(Template("Report.docx"));
+            Assert.True(office._wordControl.Fill(doc, Para, new[] { "1001", "山田 太郎" }));
+            office._wordControl.Output(doc);
+            office._wordControl.Quit();
+
+            string[] files = Printed();
+            Assert.Equal(2, files.Length);
+            foreach (string file in files)
+            {
+                string text = WordText(file);
+                Assert.Contains("患者番号: 1001", text);
+                Assert.Contains("氏名: 山田 太郎", text);
+                Assert.DoesNotContain("@", text);
+            }
+            Assert.Contains("@PTNO@", WordText(Template("Report.docx")));
+        }
+
+        [Fact]
+        public void WordSlotFillingReportsWhenNoSlotIsLeft()
+        {
+            MenuToOffice office = Menu("", "PRINTOUT=1", "MATOME=1");
+
+            var doc = office._wordControl.Open(Template("Report.docx"));
+            Assert.True(office._wordControl.Fill(doc, Para, new[] { "1001", "A" }, false));
+            Assert.False(office._wordControl.Fill(doc, Para, new[] { "1002", "B" }, false));
+            office._wordControl.Output(doc);
+            office._wordControl.Quit();
+
+            string text = WordText(Printed().Single());
+            Assert.Contains("患者番号: 1001", text);
+            Assert.DoesNotContain("1002", text);
+        }
+
+        [Fact]
+        public void BlankPrintingLeavesThePlaceholdersEmpty()
+        {
+            MenuToOffice office = Menu("", "PRINTOUT=1");
+            office._printInfo.bBlankPrinting = true;
+
+            var doc = office._wordControl.Open(Template("Report.docx"));
+            office._wordControl.Fill(doc, Para, new[] { "1001", "A" });
+            office._wordControl.Output(doc);
+            office._wordControl.Quit();
+
+            string text = WordText(Printed().Single());
+            Assert.Contains("患者番号: \n", text);
+            Assert.DoesNotContain("1001", text);
+            Assert.DoesNotContain("@", text);
+        }
+
+        [Fact]
+        public void ExcelPagesStackDownTheSheetOnlyWhenTheTemplateNamesThePageHeight()
+        {
+            MenuToOffice office = Menu("", "SLIST=2", "PRINTOUT=1", "LISTROW=20,25,5");
+            Assert.Equal(new[] { "20", "25", "5" }, office._printInfo.ListRowSplit());
+
+            var book = office._excelControl.Open(Template("Report.xlsx"));
+            var sheet = office._excelControl.GetSheet(book);
+            Assert.True(office._excelControl.CopyPage(sheet, 1));
+            office._excelControl.Fill(sheet, Para, new[] { "1001", "山田" });
+            office._excelControl.Output(book);
+            office._excelControl.Quit();
+
+            string file = Printed().Single();
+            Assert.Equal("1001", CellText(file, "B2"));
+            Assert.Equal("1001", CellText(file, "B27"));
+            Assert.Equal("山田", CellText(file, "B28"));
+
+            MenuToOffice single = Menu("", "SLIST=2", "LISTROW=20");
+            Assert.False(single._excelControl.CopyPage(single._excelControl.GetSheet(single._excelControl.Open(Template("Report.xlsx"))), 1));
+            single._excelControl.Quit();
+        }
+
+        [Fact]
+        public void PrinterAliasIsTakenFromTheIniAndShownDocumentsAreNotPrinted()
+        {
+            ini.WriteIniString(MenuToOffice.strUNAME, MenuToOffice.strPrinterRep2, "Label Printer");
+
+            MenuToOffice office = Menu(MenuToOffice.strPrinterRep2, "PRINTOUT=1");
+            Assert.Equal("Label Printer", office._printInfo.strPName);
+            var book = office._excelControl.Open(Template("Report.xlsx"));
+            office._excelControl.Output(book);
+            office._excelControl.Quit();
+            Assert.Single(Printed("Label Printer"));
+
+            MenuToOffice shown = Menu("", "PRINTOUT=0");
+            var doc = shown._wordControl.Open(Template("Report.docx"));
+            shown._wordControl.Fill(doc, Para, new[] { "1001", "A" });
+            shown._wordControl.Output(doc);
+            shown._wordControl.Quit();
+            Assert.Empty(Printed());
+        }
+    }
+}
