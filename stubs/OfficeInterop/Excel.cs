@@ -36,8 +36,6 @@ namespace Microsoft.Office.Interop.Excel
         internal readonly List<Workbook> Books = new List<Workbook>();
         int nAdded;
 
-        public int Count { get { return Books.Count; } }
-
         public Workbook Open(string Filename)
         {
             return Keep(new Workbook(this, Filename, Path.GetFileName(Filename), Filename));
@@ -109,16 +107,10 @@ namespace Microsoft.Office.Interop.Excel
 
         public int Count { get { return list.Count; } }
 
-        /// <summary>A sheet by its 1-based number or by its name.</summary>
+        /// <summary>A sheet by its 1-based number.</summary>
         public object this[object Index]
         {
-            get
-            {
-                string name = Index as string;
-                if (name != null)
-                    return list.First(w => string.Equals(w.Name, name, StringComparison.OrdinalIgnoreCase));
-                return list[Convert.ToInt32(Index) - 1];
-            }
+            get { return list[Convert.ToInt32(Index) - 1]; }
         }
     }
 

@@ -49,8 +49,6 @@ namespace Microsoft.Office.Interop.Word
             this.app = app;
         }
 
-        public int Count { get { return Docs.Count; } }
-
         /// <summary>A new, unsaved document made from a template file.</summary>
         public Document Add(object Template)
         {
