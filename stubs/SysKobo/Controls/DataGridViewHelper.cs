@@ -97,7 +97,6 @@ namespace SysKobo.Controls
                 TextRenderer.DrawText(e.Graphics, (e.RowIndex + 1).ToString(), dgv.RowHeadersDefaultCellStyle.Font ?? dgv.Font, r,
                     dgv.RowHeadersDefaultCellStyle.ForeColor, TextFormatFlags.Right | TextFormatFlags.VerticalCenter);
             };
-            EventDatum.SetEventID(dgv, "EVENT_DATAGRIDVIEWROWPOSTPAINT");
         }
 
         /// <summary>Opens a cell's URL or existing file on click (and on double click when asked).</summary>
@@ -106,12 +105,10 @@ namespace SysKobo.Controls
             if (!EventDatum.IsGetEventID(dgv, "EVENT_DATAGRIDVIEWCELLCONTENTCLICK"))
             {
                 dgv.CellContentClick += (s, e) => OpenCellLink(dgv, e.RowIndex, e.ColumnIndex);
-                EventDatum.SetEventID(dgv, "EVENT_DATAGRIDVIEWCELLCONTENTCLICK");
             }
             if (bDoubleClick && !EventDatum.IsGetEventID(dgv, "EVENT_DATAGRIDVIEWCELLCONTENTDOUBLECLICK"))
             {
                 dgv.CellContentDoubleClick += (s, e) => OpenCellLink(dgv, e.RowIndex, e.ColumnIndex);
-                EventDatum.SetEventID(dgv, "EVENT_DATAGRIDVIEWCELLCONTENTDOUBLECLICK");
             }
         }
 
@@ -137,7 +134,6 @@ namespace SysKobo.Controls
             if (label == null || EventDatum.IsGetEventID(dgv, "EVENT_DATAGRIDVIEWSELECTIONCHANGED")) return;
             dgv.SelectionChanged += (s, e) =>
                 label.Text = string.Format("{0} 行 / {1} セル選択", dgv.SelectedRows.Count, dgv.SelectedCells.Count);
-            EventDatum.SetEventID(dgv, "EVENT_DATAGRIDVIEWSELECTIONCHANGED");
         }
 
         /// <summary>Turns the cell summary on or off: a cell equal to the one above it is painted blank.</summary>
@@ -146,12 +142,10 @@ namespace SysKobo.Controls
             if (EventDatum.IsGetEventID(dgv, "EVENT_DATAGRIDVIEWCELLPAINTING"))
             {
                 dgv.CellPainting -= CellSummary_Painting;
-                EventDatum.RemoveEventID(dgv, "EVENT_DATAGRIDVIEWCELLPAINTING");
             }
             else
             {
                 dgv.CellPainting += CellSummary_Painting;
-                EventDatum.SetEventID(dgv, "EVENT_DATAGRIDVIEWCELLPAINTING");
             }
             dgv.Invalidate();
         }

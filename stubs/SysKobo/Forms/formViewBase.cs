@@ -73,22 +73,23 @@ namespace SysKobo.Forms
             return new webservice(this, dbds, elds);
         }
 
-        public ImageList GetImageList()
+        /// <summary>Replaces the view's replace parameters (@@PARAMS0@@, ...) and the login placeholders in the SQL.</summary>
+        public string ReplaceSqlParam(string sql)
         {
-            return ImageListToSize(16);
+            return Tool.UserReplace(sql, strParams);
         }
 
-        public void MessageInfo(string msg)
+        /// <summary>Records a run of a stored SQL in DBB_ACCESSLOG on the given (error-log) service, when AccessLogOut is set.</summary>
+        public void AccessLog(websqlcmd ws, string autoPrint, string kbn, string sqlNo, string sqlText, string caption, string userId)
         {
-            MessageBox.Show(this, msg, Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            if (!AccessLogOut || ws == null) return;
+            ws.ExecuteNonQueryParam("insert into DBB_ACCESSLOG (logdate, autoprint, kbn, sqlno, sqltext, caption, user_id, term) values (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)",
+                DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), autoPrint, kbn, sqlNo, sqlText, caption, userId, System.Net.Dns.GetHostName());
+            if (ws.ws_errorFlg)
+                errinfo.WarningLog(this, ws, "AccessLog");
         }
 
-        public DialogResult MessageYesNo(string msg)
-        {
-            return MessageBox.Show(this, msg, Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-        }
-
-        public DialogResult MessageDelYesNo()
+        public virtual DialogResult MessageDelYesNo()
         {
             return MessageYesNo("削除します。よろしいですか？");
         }
@@ -109,7 +110,7 @@ namespace SysKobo.Forms
             if (jumpButton == null || dbds.DBtype <= 0) return;
             using (webservice ws = SetSqlServer())
             {
-                DataSet ds = ws.fill(new string[] { string.Format("select * from DBB_GMENU where mlevel <= {0} order by sid", MenuLevel) });
+                DataSet ds = ws.fillParam("select * from DBB_GMENU where mlevel <= @p0 order by sid", MenuLevel);
                 if (dbsvex.IsServiceError(ws)) return;
                 gridMenu.mDataSet = ds;
             }

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using SysKobo.Forms;
 using SysKobo.Stdlib;
 using SysKobo.DBService;
-using SysKobo.DBService.Utility;
 
 namespace UseDBAccess.USuccession
 {

@@ -12,8 +12,6 @@ using SysKobo.Stdlib;
 using SysKobo.Controls;
 using SysKobo.Forms;
 using SysKobo.DBService;
-using SysKobo.Remote;
-using UseRemoteApi.Table;
 
 namespace UseDBAccess.USuccession
 {
@@ -225,7 +223,7 @@ namespace UseDBAccess.USuccession
                 // ------------------------
                 // 結果 カルテ - ｵｰﾀﾞ メニュー （Hキルト・レセコン連携）
                 // ------------------------
-                dbService dsv = dbsvex.SetDBParam(this, "orcl_okitlhr");
+                DBparam dsv = dbsvex.SetDBParam(this, "orcl_okitlhr");
                 if (dsv.DBtype > 0)
                 {
                     // -------------------

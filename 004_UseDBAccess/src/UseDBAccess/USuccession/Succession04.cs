@@ -11,8 +11,6 @@ using SysKobo.Stdlib;
 using SysKobo.Controls;
 using SysKobo.Forms;
 using SysKobo.DBService;
-using SysKobo.Remote;
-using UseRemoteApi.Table;
 
 namespace UseDBAccess.USuccession
 {
@@ -216,7 +214,7 @@ namespace UseDBAccess.USuccession
                 // ------------------------
                 // 結果 カルテ - ｵｰﾀﾞ メニュー （Hキルト・レセコン連携）
                 // ------------------------
-                dbService dsv = dbsvex.SetDBParam(this, "orcl_okitlhr");
+                DBparam dsv = dbsvex.SetDBParam(this, "orcl_okitlhr");
                 // With no usable connection, menu stays null and a "*" entry in
                 // OverrideGridMenu_Click would then throw.
                 if (dsv.DBtype > 0)

@@ -10,16 +10,16 @@ using System.Windows.Forms;
 
 using OfficeWorker;
 
-using MilaLio.Controls;
-using MilaLio.DBService;
-using MilaLio.Stdlib;
+using DataGridMenu = SysKobo.Controls.DataGridMenu;
+using SysKobo.DBService;
+using SysKobo.Stdlib;
 
 namespace UseDBAccess.USuccession
 {
     /// <summary>
     /// 引き継ぎ用データ作成メニュー
     /// </summary>
-    public partial class SuccessionMenu : MilaLio.Controls.DataGridMenu
+    public partial class SuccessionMenu : DataGridMenu.DataGridMenu
     {
         IniFileHandler iniFile;
         MenuToOffice _menuToOffice;
@@ -506,7 +506,6 @@ namespace UseDBAccess.USuccession
 
                     string[] ParaList = dr["para"].ToString().Split(',');
                     string[] CellList = dr["columns"].ToString().Split(',');
-                    string[] ValueList = new string[ParaList.Length];
 
                     if (ParaList[0] == "*") {
                         ParaList = dataGridToColumnName(mp.dgv);
@@ -514,6 +513,7 @@ namespace UseDBAccess.USuccession
                     if (CellList[0] == "*") {
                         CellList = dataGridToColumnName(mp.dgv);
                     }
+                    string[] ValueList = new string[ParaList.Length];
 
                     //
                     // プリンター名はIni指定
@@ -673,7 +673,6 @@ namespace UseDBAccess.USuccession
 
                     string[] ParaList = dr["para"].ToString().Split(',');
                     string[] CellList = dr["columns"].ToString().Split(',');
-                    string[] ValueList = new string[ParaList.Length];
 
                     if (ParaList[0] == "*") {
                         ParaList = dataGridToColumnName(mp.dgv);
@@ -681,6 +680,7 @@ namespace UseDBAccess.USuccession
                     if (CellList[0] == "*") {
                         CellList = dataGridToColumnName(mp.dgv);
                     }
+                    string[] ValueList = new string[ParaList.Length];
 
                     //
                     // プリンター名はIni指定
