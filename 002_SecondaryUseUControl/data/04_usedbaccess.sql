@@ -14,20 +14,21 @@ CREATE TABLE IF NOT EXISTS DBB_PMENU (
   SLIST INTEGER DEFAULT 0, GLIST INTEGER DEFAULT 0, MATOME INTEGER DEFAULT 0,
   PRINTOUT INTEGER DEFAULT 0, COPIES INTEGER DEFAULT 1, TOPADRS TEXT DEFAULT 'A', LISTROW TEXT DEFAULT '');
 
-INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, RUNSQL, SLIST, GLIST) VALUES
-  (101, '帳票', '患者票(Word)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.docx', 'REPORT,1患者一覧', 0, 1);
-INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, RUNSQL, SLIST, GLIST, OPTIONS, TOPADRS, LISTROW) VALUES
-  (102, '帳票', '患者一覧(Excel)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.xlsx', 'REPORT,1患者一覧', 2, 0, '@@NO@@,患者番号,氏名,生年月日', 'A', '20,25,5');
+INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, GLIST, PRINTOUT) VALUES
+  (101, '帳票', '患者票(Word)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.docx', 1, 1);
+INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, RUNSQL, GROUPS, SLIST, GLIST, PRINTOUT, OPTIONS, TOPADRS, LISTROW) VALUES
+  (102, '帳票', '患者一覧(Excel)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.xlsx', 'REPORT,1患者一覧', 'REPORT', 2, 0, 1, '@@NO@@,患者番号,氏名,生年月日', 'A', '20,25,5');
 INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, OPTIONS, CLIPBOARD) VALUES
-  (103, '', '外部プログラム', 0, '患者番号,氏名', '@@患者番号@@,@@氏名@@', 'explorer.exe', 'patient=@@患者番号@@', '@@患者番号@@ をコピーしました');
+  (103, '', '外部プログラム', 0, '患者番号,氏名', '@@患者番号@@,@@氏名@@', 'explorer.exe', 'patient=@@患者番号@@', '患者番号をコピーしました');
 INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP) VALUES
-  (104, '', '画像を開く', 0, '画像', '@@画像@@', '%HOME%/SecondaryUseTmp/image.png');
+  (104, '', '画像を開く', 0, '画像', '@@画像@@', '@@APP@@/BlobTmp/image.png');
 INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, OPTIONS) VALUES
   (105, '', '管理者メニュー', 9, '患者番号', '@@患者番号@@', 'explorer.exe', '@@患者番号@@');
 INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, OPTIONS) VALUES
-  (106, '', '一覧の全項目', 0, '*,患者一覧', '*', 'explorer.exe', '@@APP@@');
-INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, RUNSQL, GLIST) VALUES
-  (107, '', '患者検索(Word)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.docx', 'REPORT,1患者検索', 1);
+  (106, '', '一覧の全項目', 0, '*,患者一覧', '*', 'explorer.exe', '氏名');
+INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, RUNSQL, GROUPS, GLIST, PRINTOUT) VALUES
+  (107, '', '患者票(全員)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.docx', 'REPORT,1患者一覧', 'REPORT', 0, 1),
+  (108, '', '患者検索(Word)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.docx', 'REPORT,1患者検索', 'REPORT', 0, 1);
 
 -- Stored queries: fReport (RUNSQL group,name; the first character of SQL_NAME is the DB_NO of
 -- DBB_DBMS) and formView2's query list. <p>name</p> marks a parameter the user fills.
@@ -69,12 +70,12 @@ INSERT OR REPLACE INTO T_PRINTERINFO (TERMNAME, PNAME, PAPERNAME, PORTNAME, DRIV
 CREATE TABLE IF NOT EXISTS dbb_favorite (
   user_id TEXT, sid TEXT, sql_group TEXT, sql_name TEXT, sql_term TEXT, PRIMARY KEY (user_id, sid));
 
--- Grid jump menu of the views: prg/options start the row's program (para names in options are
--- replaced by the current row's columns); wtitle names the window to show in the main window
--- (a para name takes the row's value), ping 1: the host must answer first.
+-- Grid jump menu of the views: a plain view starts prg with options (para names in options are
+-- replaced by the current row's columns); the Succession views show the window titled wtitle
+-- (a para name takes the row's value) in the main window, ping 1: the host must answer first.
 CREATE TABLE IF NOT EXISTS DBB_GMENU (
   sid INTEGER PRIMARY KEY, title TEXT, wtitle TEXT, para TEXT DEFAULT '', columns TEXT DEFAULT '',
-  ping TEXT DEFAULT '0', inform INTEGER DEFAULT 1000, inloop INTEGER DEFAULT 3, mlevel INTEGER DEFAULT 0,
+  ping TEXT DEFAULT '0', inform INTEGER DEFAULT 500, inloop INTEGER DEFAULT 2, mlevel INTEGER DEFAULT 0,
   prg TEXT DEFAULT '', options TEXT DEFAULT '');
 INSERT OR REPLACE INTO DBB_GMENU (sid, title, wtitle, para, columns, ping, prg, options) VALUES
   (1, '患者のフォルダ', 'patient', 'patient', '患者番号', '0', 'explorer.exe', 'patient');

@@ -3,9 +3,11 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using DocumentFormat.OpenXml.Packaging;
 using SecondaryUse;
 using SysKobo.DBService;
 using SysKobo.Forms;
+using SysKobo.Stdlib;
 using UseDBAccess;
 using UseDBAccess.USuccession;
 using Xunit;
@@ -20,18 +22,48 @@ namespace EnterpriseApplications.Tests
     public class UseDBAccessViewTests : IDisposable
     {
         readonly MainForm main;
+        readonly string tmp = Path.Combine(Path.GetTempPath(), "UseDBAccessViewTests_" + Guid.NewGuid().ToString("N"));
+        readonly string calls;
+        Timer answer;
 
+        /// <summary>Programs the menus start are recorded, one line each, by stand-ins put first on PATH.</summary>
         public UseDBAccessViewTests()
         {
             ProgramFixture.Init();
+            string bin = Path.Combine(tmp, "bin");
+            Directory.CreateDirectory(bin);
+            calls = Path.Combine(tmp, "calls.txt");
+            foreach (string name in new[] { "explorer.exe", "Rundll32.exe" })
+            {
+                File.WriteAllText(Path.Combine(bin, name), "#!/bin/sh\necho \"$(basename $0) $*\" >> " + calls + "\n");
+            }
+            System.Diagnostics.Process.Start("chmod", "+x " + bin + "/explorer.exe " + bin + "/Rundll32.exe").WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"));
+            new IniFileHandler().WriteIniString("AppSettings", "PrintFolder", Path.Combine(tmp, "print"));
             main = new MainForm();
             main.Show();
+            Sta.MenuLevel = 0;
         }
 
         public void Dispose()
         {
+            if (answer != null) answer.Dispose();
             main.Close();
             main.Dispose();
+            new IniFileHandler().WriteIniString("AppSettings", "PrintFolder", null);
+            Directory.Delete(tmp, true);
+        }
+
+        string Calls()
+        {
+            for (int i = 0; i < 50 && !File.Exists(calls); i++) System.Threading.Thread.Sleep(100);
+            return File.Exists(calls) ? File.ReadAllText(calls) : string.Empty;
+        }
+
+        static DataTable Query(string sql)
+        {
+            using (websqlcmd ws = dbsvex.SetDataServer(null, "orcl_okitlhr", ""))
+                return ws.fill(new[] { sql }).Tables[0];
         }
 
         /// <summary>A Succession03 as MainTabApp.Office2Txt makes it; message boxes answer yes.</summary>
@@ -44,8 +76,7 @@ namespace EnterpriseApplications.Tests
 
         static DataTable Patients()
         {
-            using (websqlcmd ws = dbsvex.SetDataServer(null, "orcl_okitlhr", ""))
-                return ws.fill(new[] { "select 患者番号, 氏名, 生年月日 from T_SAMPLE order by 患者番号" }).Tables[0];
+            return Query("select 患者番号, 氏名, 生年月日 from T_SAMPLE order by 患者番号");
         }
 
         View03 Open03(DataTable t, string importName)
@@ -102,5 +133,191 @@ namespace EnterpriseApplications.Tests
             Assert.True(Item(cms, "患者票(Word)").Available);
             Assert.True(Item(cms, "外部プログラム").Available);
         }
-    }
+    
+        void Click(ContextMenuStrip cms, string text)
+        {
+            Opening(cms);
+            Item(cms, text).PerformClick();
+        }
+
+        [Fact]
+        public void Succession03_SwapRowsAndColumnsOpensTheSwappedView()
+        {
+            var v = Open03(Patients(), string.Empty);
+            v.dataGridView1.Rows[0].Selected = true;
+            v.dataGridView1.Rows[2].Selected = true;
+            Click(v.dataGridView1.ContextMenuStrip, "行と列の入れ替え");
+            var swapped = Application.OpenForms.OfType<Succession03>().Single(f => f != v);
+            DataTable t = swapped.DTable;
+            Assert.Equal(new[] { "NO", "項目名", "データ1", "データ2" }, t.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            Assert.Equal("氏名", t.Rows[1]["項目名"]);
+            Assert.Equal(new[] { "鈴木 一郎", "山田 太郎" }, new[] { t.Rows[1]["データ1"], t.Rows[1]["データ2"] }.OrderBy(x => x));
+            swapped.Close();
+        }
+
+        [Fact]
+        public void Succession03_ImportDeletesThenInsertsTheRowsIntoTheNamedTable()
+        {
+            Sta.nInport = 1;
+            Query("insert into T_IMPORT values ('9999', 'old', '')");
+            var v = Open03(Patients(), "T_IMPORT@patients.csv");
+            Click(v.dataGridView1.ContextMenuStrip, "インポート");
+            DataTable t = Query("select * from T_IMPORT order by 患者番号");
+            Assert.Equal(new[] { "0001", "0002", "0003" }, t.Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+            Assert.Equal("1975/11/23", t.Rows[1]["生年月日"]);
+            Assert.Contains("インポート件数 : 3", v.Info);
+        }
+
+        [Fact]
+        public void SuccessionMenu_WordEntryFillsTheTemplateFromTheSelectedRow()
+        {
+            var v = Open03(Patients(), string.Empty);
+            v.dataGridView1.Rows[1].Selected = true;
+            Click(v.dataGridView1.ContextMenuStrip, "患者票(Word)");
+            string file = Directory.GetFiles(Path.Combine(tmp, "print"), "*.docx").Single();
+            using (WordprocessingDocument doc = WordprocessingDocument.Open(file, false))
+            {
+                string text = doc.MainDocumentPart.Document.Body.InnerText;
+                Assert.Contains("0002", text);
+                Assert.Contains("佐藤 花子", text);
+            }
+        }
+
+        [Fact]
+        public void SuccessionMenu_ExcelEntryListsAllRowsUnderAHeader()
+        {
+            var v = Open03(Patients(), string.Empty);
+            v.dataGridView1.CurrentCell = v.dataGridView1[0, 0];
+            Click(v.dataGridView1.ContextMenuStrip, "患者一覧(Excel)");
+            string file = Directory.GetFiles(Path.Combine(tmp, "print"), "*.xlsx").Single();
+            using (SpreadsheetDocument doc = SpreadsheetDocument.Open(file, false))
+            {
+                var cells = doc.WorkbookPart.WorksheetParts.First().Worksheet.Descendants<DocumentFormat.OpenXml.Spreadsheet.Cell>()
+                    .ToDictionary(c => c.CellReference.Value, c => c.InnerText);
+                Assert.Equal("No", cells["A5"]);
+                Assert.Equal("1", cells["A6"]);
+                Assert.Equal("0003", cells["B8"]);
+                Assert.Equal("鈴木 一郎", cells["C8"]);
+            }
+        }
+
+        [Fact]
+        public void SuccessionMenu_ProgramEntryStartsItWithTheRowValuesAndSetsTheClipboard()
+        {
+            var v = Open03(Patients(), string.Empty);
+            v.dataGridView1.CurrentCell = v.dataGridView1[1, 2];
+            Click(v.dataGridView1.ContextMenuStrip, "外部プログラム");
+            Assert.Contains("explorer.exe patient=0003", Calls());
+            Assert.Equal("患者番号をコピーしました", Clipboard.GetText());
+        }
+
+        [Fact]
+        public void SuccessionMenu_ByteArrayCellIsWrittenToTheFileAndOpened()
+        {
+            var v = Open03(Query("select 患者番号, 画像 from T_SAMPLE order by 患者番号"), string.Empty);
+            v.dataGridView1.CurrentCell = v.dataGridView1[0, 1];
+            Click(v.dataGridView1.ContextMenuStrip, "画像を開く");
+            string file = Path.Combine(ProgramFixture.AppPath, "BlobTmp", "image.png");
+            Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, File.ReadAllBytes(file));
+            Assert.Contains("explorer.exe " + file, Calls());
+        }
+
+        [Fact]
+        public void SuccessionMenu_EntriesShowByMenuLevelAndColumns()
+        {
+            var v = Open03(Patients(), string.Empty);
+            ContextMenuStrip cms = v.dataGridView1.ContextMenuStrip;
+            Opening(cms);
+            Assert.False(Item(cms, "管理者メニュー").Available);
+            Assert.False(Item(cms, "画像を開く").Available);
+            Assert.False(Item(cms, "一覧の全項目").Available);
+            v.dataGridView1.Tag = "患者一覧";
+            ((SuccessionMenu)typeof(Succession03).GetField("menu", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(v)).mp.MenuLevel = 9;
+            Opening(cms);
+            Assert.True(Item(cms, "管理者メニュー").Available);
+            Assert.True(Item(cms, "一覧の全項目").Available);
+            var narrow = Open03(Query("select 患者番号 from T_SAMPLE"), string.Empty);
+            Opening(narrow.dataGridView1.ContextMenuStrip);
+            Assert.False(Item(narrow.dataGridView1.ContextMenuStrip, "帳票").Available);
+        }
+
+        [Fact]
+        public void SuccessionMenu_StarParametersTakeEveryColumnOfTheRow()
+        {
+            var v = Open03(Patients(), string.Empty);
+            v.dataGridView1.Tag = "患者一覧";
+            v.dataGridView1.CurrentCell = v.dataGridView1[0, 0];
+            Click(v.dataGridView1.ContextMenuStrip, "一覧の全項目");
+            Assert.Contains("explorer.exe 山田 太郎", Calls());
+        }
+
+        static string Log()
+        {
+            return File.Exists(errinfo.LogFile) ? File.ReadAllText(errinfo.LogFile) : string.Empty;
+        }
+
+        T Show<T>(T f) where T : formBase
+        {
+            f.form_Init(main.iniFile.iniFileName, true);
+            f.SetOwner(main, main.tabControl1);
+            f.TopLevel = false;
+            var tp = new TabPage { Controls = { f } };
+            main.tabControl1.TabPages.Add(tp);
+            main.tabControl1.SelectedTab = tp;
+            f.Show();
+            return f;
+        }
+
+        [Fact]
+        public void GridJumpMenu_ViewStartsTheRowsProgramAndSuccessionChecksThePing()
+        {
+            var plain = new formView3();
+            plain.SetJumpButton(plain.toolStrip1);
+            plain.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "errorlog"));
+            plain.DTable = Patients();
+            Show(plain).dataGridView1.CurrentCell = plain.dataGridView1[0, 1];
+            var jump = (ToolStripDropDownButton)plain.toolStrip1.Items["jumpButton"];
+            Item(jump.DropDown, "患者のフォルダ").PerformClick();
+            Assert.Contains("explorer.exe 0002", Calls());
+
+            var v = Open03(Query("select 患者番号, ホスト from T_SAMPLE"), string.Empty);
+            v.dataGridView1.CurrentCell = v.dataGridView1[1, 0];
+            Item(((ToolStripDropDownButton)v.toolStrip1.Items["jumpButton"]).DropDown, "ホストへ接続").PerformClick();
+            Assert.Contains("OverrideGridMenu localhost, 1", Log());
+            Assert.DoesNotContain("PingNg localhost", Log());
+        }
+
+        /// <summary>Answers each modal dialog the code opens (message boxes, file dialogs) as a user would: OK / Yes.</summary>
+        void Answer(DialogResult result)
+        {
+            var t = answer = new Timer { Interval = 100 };
+            t.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                    if (f.AcceptButton != null) f.AcceptButton.PerformClick(); else f.DialogResult = result;
+            };
+            t.Start();
+        }
+
+        [Fact]
+        public void Favourites_Succession02AddsTheQueryAndSuccession04RemovesIt()
+        {
+            Answer(DialogResult.Yes);
+            var add = new Succession02 { sqlGroup = "REPORT" };
+            add.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "errorlog"));
+            Show(add).toolStripComboBox1.SelectedIndex = 0;
+            Assert.Equal(3, add.dataGridView1.Rows.Count);
+            add.ShowFavoriteMenu(true);
+            Item(add.dataGridView1.ContextMenuStrip, "お気に入りに追加").PerformClick();
+            Assert.Equal("1", Query("select sid from dbb_favorite where user_id = ''").Rows[0][0].ToString());
+
+            var remove = new Succession04();
+            remove.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "errorlog"));
+            Show(remove).toolStripComboBox1.SelectedIndex = 0;
+            Assert.Equal("1患者一覧", ((DataRowView)remove.toolStripComboBox1.SelectedItem)["sql_name"]);
+            remove.ShowFavoriteMenu(true);
+            Item(remove.dataGridView1.ContextMenuStrip, "お気に入りから削除").PerformClick();
+            Assert.Equal(0, Query("select * from dbb_favorite").Rows.Count);
+        }
+}
 }

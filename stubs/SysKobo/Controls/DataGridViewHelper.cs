@@ -36,6 +36,11 @@ namespace SysKobo.Controls
                 dgv.AutoGenerateColumns = true;
             }
             dgv.DataSource = table;
+            // A column the grid did not generate (mono skips Byte[] ones) is added, so every column shows.
+            if (table != null && dgv.AutoGenerateColumns)
+                foreach (DataColumn c in table.Columns)
+                    if (!dgv.Columns.Contains(c.ColumnName))
+                        dgv.Columns.Add(new DataGridViewTextBoxColumn { Name = c.ColumnName, HeaderText = c.ColumnName, DataPropertyName = c.ColumnName, ValueType = c.DataType, ReadOnly = true });
             if (!string.IsNullOrEmpty(title))
                 dgv.Tag = title;
             string[] hide;

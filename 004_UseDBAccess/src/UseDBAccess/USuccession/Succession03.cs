@@ -123,14 +123,14 @@ namespace UseDBAccess.USuccession
                     // A matched cell that is empty stops the launch.
                     if (data[0] == string.Empty) return;
 
-                    errinfo.WarningLog(this, string.Format("OverrideGridMenu {0}, {1}", data, row["ping"].ToString()), MethodBase.GetCurrentMethod().Name);
+                    errinfo.WarningLog(this, string.Format("OverrideGridMenu {0}, {1}", data[0], row["ping"].ToString()), MethodBase.GetCurrentMethod().Name);
                     // When "ping" is "1", the host must answer before anything starts, and a
                     // failed ping only logs.
                     if (row["ping"].ToString() == "1")
                     {
                         if (!UsePublic.pingSender(data[0]))
                         {
-                            errinfo.WarningLog(this, string.Format("OverrideGridMenu PingNg {0}, {1}", data, row["ping"].ToString()), MethodBase.GetCurrentMethod().Name);
+                            errinfo.WarningLog(this, string.Format("OverrideGridMenu PingNg {0}, {1}", data[0], row["ping"].ToString()), MethodBase.GetCurrentMethod().Name);
                             return;
                         }
                         Console.WriteLine("ping OK");

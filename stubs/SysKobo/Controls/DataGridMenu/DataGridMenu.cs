@@ -106,7 +106,7 @@ namespace SysKobo.Controls.DataGridMenu
             return Array.ConvertAll(cols, c => c.Name);
         }
 
-        /// <summary>Writes the Byte[] cell to the file and opens it.</summary>
+        /// <summary>Writes the Byte[] cell to the file and opens it with its program (explorer.exe).</summary>
         public void dataGridToFiles(string strFileName, int rowIndex, string column)
         {
             var data = mp.dgv.Rows[rowIndex].Cells[column].Value as byte[];
@@ -114,7 +114,7 @@ namespace SysKobo.Controls.DataGridMenu
             string dir = Path.GetDirectoryName(strFileName);
             if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
             File.WriteAllBytes(strFileName, data);
-            Process.Start(strFileName);
+            Process.Start("explorer.exe", "\"" + strFileName + "\"");
         }
 
         public bool DeleteFile(string file)
