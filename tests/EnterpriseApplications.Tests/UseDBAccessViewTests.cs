@@ -319,5 +319,120 @@ namespace EnterpriseApplications.Tests
             Item(remove.dataGridView1.ContextMenuStrip, "お気に入りから削除").PerformClick();
             Assert.Equal(0, Query("select * from dbb_favorite").Rows.Count);
         }
+
+        /// <summary>fReport as MainTabApp.Report_Load makes it (group REPORT), shown without a modal loop.</summary>
+        UseDBAccess.UForm.fReport Report()
+        {
+            var r = new UseDBAccess.UForm.fReport();
+            r.form_Init(main.iniFile.iniFileName, true);
+            r.SetParam("", "", "", "REPORT");
+            r.SetBlankPrinting(false);
+            r.SetOwner(main, main.tabControl1);
+            r.Show();
+            ((ListBox)ProgramFixture.Field(r, "listBox1")).ClearSelected();
+            return r;
+        }
+
+        static void Select(UseDBAccess.UForm.fReport r, params string[] titles)
+        {
+            var list = (ListBox)ProgramFixture.Field(r, "listBox1");
+            foreach (string t in titles)
+                list.SetSelected(list.FindStringExact(t), true);
+        }
+
+        string[] Printed(string pattern)
+        {
+            return Directory.GetFiles(Path.Combine(tmp, "print"), pattern);
+        }
+
+        [Fact]
+        public void Report_ListsTheGroupsReportsAndPrintsTheChosenOneThroughItsTemplate()
+        {
+            var r = Report();
+            var list = (ListBox)ProgramFixture.Field(r, "listBox1");
+            Assert.Equal(new[] { "患者一覧(Excel)", "患者票(全員)", "患者検索(Word)" }, list.Items.Cast<DataRowView>().Select(d => d["TITLE"].ToString()));
+            Select(r, "患者票(全員)");
+            ((ToolStripButton)ProgramFixture.Field(r, "toolStripButton2")).PerformClick();
+            Assert.Equal(3, Printed("*.docx").Length);
+            Assert.Equal("REPORT 患者票(全員)", Query("select caption from DBB_ACCESSLOG order by rowid desc").Rows[0][0]);
+            r.Close();
+        }
+
+        [Fact]
+        public void Report_ParametersFillThePMarksOfTheSql()
+        {
+            var r = Report();
+            r.AutoParam = new[] { "花子" };
+            Select(r, "患者検索(Word)");
+            ((ToolStripButton)ProgramFixture.Field(r, "toolStripButton2")).PerformClick();
+            Assert.Equal(1, ((DataGridView)ProgramFixture.Field(r, "dataGridView1")).Rows.Count);
+            using (WordprocessingDocument doc = WordprocessingDocument.Open(Printed("*.docx").Single(), false))
+                Assert.Contains("佐藤 花子", doc.MainDocumentPart.Document.Body.InnerText);
+            r.Close();
+        }
+
+        [Fact]
+        public void Report_MultipleSelectionPrintsEachAndPrintAndCloseCloses()
+        {
+            var r = Report();
+            ((ToolStripMenuItem)ProgramFixture.Field(r, "複数選択ToolStripMenuItem")).PerformClick();
+            Select(r, "患者一覧(Excel)", "患者票(全員)");
+            ((ToolStripButton)ProgramFixture.Field(r, "toolStripButton5")).PerformClick();
+            Assert.Equal(3, Printed("*.docx").Length);
+            Assert.Single(Printed("*.xlsx"));
+            Assert.Equal(",患者一覧(Excel),患者票(全員)", r.iniFile.GetIniString("fReport", "SelReport", ""));
+            Assert.True(r.IsDisposed);
+        }
+
+        [Fact]
+        public void FormView6_ListsThisWorkstationsPrintersAndSetsTheChosenOneAsDefault()
+        {
+            string host = System.Net.Dns.GetHostName().Replace("'", "''");
+            Query("insert or replace into T_PRINTERINFO (TERMNAME, PNAME, DEFPRINT) values ('" + host + "', 'PDF', '○'), ('" + host + "', 'Label', '')");
+            var v = (Succession03)Activator.CreateInstance(typeof(Succession03).Assembly.GetType("UseDBAccess.UForm.formView6"), true);
+            v.form_Init(main.iniFile.iniFileName, true);
+            v.Text = v.strAppName = "通常使うプリンタの設定";
+            v.SetOwner(main, main.tabControl1);
+            v.DTable = Query("select PNAME プリンタ名称, DEFPRINT 通常使うプリンタ from T_PRINTERINFO where TERMNAME = '" + host + "' order by PNAME");
+            v.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "orcl_okitlhr"));
+            v.Show();
+            Assert.Equal(new[] { "Label", "PDF" }, v.dataGridView1.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["プリンタ名称"].Value));
+            Assert.All(v.dataGridView1.Rows.Cast<DataGridViewRow>(), r => Assert.Equal("", r.Cells["通常使うプリンタ"].Value));
+            v.dataGridView1.CurrentCell = v.dataGridView1[0, 1];
+            v.toolStrip1.Items["toolStripButtonO1"].PerformClick();
+            Assert.Contains("Rundll32.exe printui.dll,PrintUIEntry /y /n PDF", Calls());
+            Assert.True(v.IsDisposed);
+        }
+
+        [Fact]
+        public void FormView7_ListsThePublicMethodsOfTheChosenFolderAndFile()
+        {
+            string dir = Path.Combine(tmp, "asm");
+            Directory.CreateDirectory(dir);
+            File.Copy(Path.Combine(ProgramFixture.AppPath, "OfficeWorker.dll"), Path.Combine(dir, "OfficeWorker.dll"));
+            main.iniFile.WriteIniString("formView7", "SelectedPath", dir);
+            main.iniFile.WriteIniString("formView7", "FileName", Path.Combine(ProgramFixture.AppPath, "SysKobo.dll"));
+            Answer(DialogResult.OK);
+            var v = Show(new UseDBAccess.UForm.formView7());
+            Assert.Contains(v.DTable.Rows.Cast<DataRow>(), r => r["ファイル名"].Equals("OfficeWorker.dll") && r["完全限定名"].Equals("OfficeWorker.MenuToOffice") && r["Method"].Equals("SetGlobalParam"));
+            Assert.Equal(v.DTable.Rows.Count, v.dataGridView1.Rows.Count);
+            v.toolStrip1.Items["toolStripButtonO2"].PerformClick();
+            Assert.Contains(v.DTable.Rows.Cast<DataRow>(), r => r["ファイル名"].Equals("SysKobo.dll") && r["Method"].Equals("SetDataGridView"));
+        }
+
+        [Fact]
+        public void EventLogForm_ShowsTheEntriesOfTheChosenLog()
+        {
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(tmp, "eventlog"));
+            System.Diagnostics.EventLog.CreateEventSource("SecondaryUseTest", "Application");
+            System.Diagnostics.EventLog.WriteEntry("SecondaryUseTest", "印刷しました", System.Diagnostics.EventLogEntryType.Warning);
+            var v = Show(new UseDBAccess.UForm.EventLogForm());
+            var logs = (ToolStripComboBox)v.toolStrip1.Items[0];
+            logs.SelectedItem = "Application";
+            DataRow r = v.DTable.Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { "Warning", "SecondaryUseTest", "印刷しました" }, new[] { r["EntryType"], r["Source"], r["Message"] });
+            Assert.Equal(1, v.dataGridView1.Rows.Count);
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", null);
+        }
 }
 }
