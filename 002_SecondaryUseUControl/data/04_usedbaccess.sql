@@ -14,10 +14,10 @@ CREATE TABLE IF NOT EXISTS DBB_PMENU (
   SLIST INTEGER DEFAULT 0, GLIST INTEGER DEFAULT 0, MATOME INTEGER DEFAULT 0,
   PRINTOUT INTEGER DEFAULT 0, COPIES INTEGER DEFAULT 1, TOPADRS TEXT DEFAULT 'A', LISTROW TEXT DEFAULT '');
 
-INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, GLIST, PRINTOUT) VALUES
-  (101, '帳票', '患者票(Word)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.docx', 1, 1);
+INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, RUNSQL, GLIST, PRINTOUT) VALUES
+  (101, '帳票', '患者票(Word)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.docx', 'REPORT,1患者一覧', 1, 1);
 INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, RUNSQL, GROUPS, SLIST, GLIST, PRINTOUT, OPTIONS, TOPADRS, LISTROW) VALUES
-  (102, '帳票', '患者一覧(Excel)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.xlsx', 'REPORT,1患者一覧', 'REPORT', 2, 0, 1, '@@NO@@,患者番号,氏名,生年月日', 'A', '20,25,5');
+  (102, '帳票', '患者一覧(Excel)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.xlsx', 'REPORT,1患者一覧', NULL, 2, 0, 1, '@@NO@@,患者番号,氏名,生年月日', 'A', '20,25,5');
 INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, OPTIONS, CLIPBOARD) VALUES
   (103, '', '外部プログラム', 0, '患者番号,氏名', '@@患者番号@@,@@氏名@@', 'explorer.exe', 'patient=@@患者番号@@', '患者番号をコピーしました');
 INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP) VALUES
@@ -27,8 +27,8 @@ INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP
 INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, OPTIONS) VALUES
   (106, '', '一覧の全項目', 0, '*,患者一覧', '*', 'explorer.exe', '氏名');
 INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, RUNSQL, GROUPS, GLIST, PRINTOUT) VALUES
-  (107, '', '患者票(全員)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.docx', 'REPORT,1患者一覧', 'REPORT', 0, 1),
-  (108, '', '患者検索(Word)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.docx', 'REPORT,1患者検索', 'REPORT', 0, 1);
+  (107, '', '患者票(全員)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.docx', 'REPORT,1患者一覧', NULL, 0, 1),
+  (108, '', '患者検索(Word)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.docx', 'REPORT,1患者検索', NULL, 0, 1);
 
 -- Stored queries: fReport (RUNSQL group,name; the first character of SQL_NAME is the DB_NO of
 -- DBB_DBMS) and formView2's query list. <p>name</p> marks a parameter the user fills.

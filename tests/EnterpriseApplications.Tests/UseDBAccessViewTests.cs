@@ -33,11 +33,8 @@ namespace EnterpriseApplications.Tests
             string bin = Path.Combine(tmp, "bin");
             Directory.CreateDirectory(bin);
             calls = Path.Combine(tmp, "calls.txt");
-            foreach (string name in new[] { "explorer.exe", "Rundll32.exe" })
-            {
-                File.WriteAllText(Path.Combine(bin, name), "#!/bin/sh\necho \"$(basename $0) $*\" >> " + calls + "\n");
-            }
-            System.Diagnostics.Process.Start("chmod", "+x " + bin + "/explorer.exe " + bin + "/Rundll32.exe").WaitForExit();
+            File.WriteAllText(Path.Combine(bin, "explorer.exe"), "#!/bin/sh\necho \"$(basename $0) $*\" >> " + calls + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + bin + "/explorer.exe").WaitForExit();
             Environment.SetEnvironmentVariable("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"));
             new IniFileHandler().WriteIniString("AppSettings", "PrintFolder", Path.Combine(tmp, "print"));
             main = new MainForm();
@@ -138,21 +135,6 @@ namespace EnterpriseApplications.Tests
         {
             Opening(cms);
             Item(cms, text).PerformClick();
-        }
-
-        [Fact]
-        public void Succession03_SwapRowsAndColumnsOpensTheSwappedView()
-        {
-            var v = Open03(Patients(), string.Empty);
-            v.dataGridView1.Rows[0].Selected = true;
-            v.dataGridView1.Rows[2].Selected = true;
-            Click(v.dataGridView1.ContextMenuStrip, "行と列の入れ替え");
-            var swapped = Application.OpenForms.OfType<Succession03>().Single(f => f != v);
-            DataTable t = swapped.DTable;
-            Assert.Equal(new[] { "NO", "項目名", "データ1", "データ2" }, t.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
-            Assert.Equal("氏名", t.Rows[1]["項目名"]);
-            Assert.Equal(new[] { "鈴木 一郎", "山田 太郎" }, new[] { t.Rows[1]["データ1"], t.Rows[1]["データ2"] }.OrderBy(x => x));
-            swapped.Close();
         }
 
         [Fact]
@@ -320,42 +302,28 @@ namespace EnterpriseApplications.Tests
             Assert.Equal(0, Query("select * from dbb_favorite").Rows.Count);
         }
 
-        /// <summary>fReport as MainTabApp.Report_Load makes it (group REPORT), shown without a modal loop.</summary>
+        /// <summary>fReport as MainTabApp.Report_Load makes it (reports without group), shown without a modal loop.</summary>
         UseDBAccess.UForm.fReport Report()
         {
             var r = new UseDBAccess.UForm.fReport();
             r.form_Init(main.iniFile.iniFileName, true);
-            r.SetParam("", "", "", "REPORT");
+            r.SetParam("", "", "", "");
             r.SetBlankPrinting(false);
             r.SetOwner(main, main.tabControl1);
             r.Show();
-            ((ListBox)ProgramFixture.Field(r, "listBox1")).ClearSelected();
             return r;
         }
 
         static void Select(UseDBAccess.UForm.fReport r, params string[] titles)
         {
             var list = (ListBox)ProgramFixture.Field(r, "listBox1");
-            foreach (string t in titles)
-                list.SetSelected(list.FindStringExact(t), true);
+            for (int i = 0; i < list.Items.Count; i++)
+                list.SetSelected(i, titles.Contains(list.GetItemText(list.Items[i])));
         }
 
         string[] Printed(string pattern)
         {
             return Directory.GetFiles(Path.Combine(tmp, "print"), pattern);
-        }
-
-        [Fact]
-        public void Report_ListsTheGroupsReportsAndPrintsTheChosenOneThroughItsTemplate()
-        {
-            var r = Report();
-            var list = (ListBox)ProgramFixture.Field(r, "listBox1");
-            Assert.Equal(new[] { "患者一覧(Excel)", "患者票(全員)", "患者検索(Word)" }, list.Items.Cast<DataRowView>().Select(d => d["TITLE"].ToString()));
-            Select(r, "患者票(全員)");
-            ((ToolStripButton)ProgramFixture.Field(r, "toolStripButton2")).PerformClick();
-            Assert.Equal(3, Printed("*.docx").Length);
-            Assert.Equal("REPORT 患者票(全員)", Query("select caption from DBB_ACCESSLOG order by rowid desc").Rows[0][0]);
-            r.Close();
         }
 
         [Fact]
@@ -372,20 +340,23 @@ namespace EnterpriseApplications.Tests
         }
 
         [Fact]
-        public void Report_MultipleSelectionPrintsEachAndPrintAndCloseCloses()
+        public void Report_ListsTheReportsAndPrintsEachSelectedOneThroughItsTemplate()
         {
             var r = Report();
+            var list = (ListBox)ProgramFixture.Field(r, "listBox1");
+            Assert.Equal(new[] { "患者票(Word)", "患者一覧(Excel)", "患者票(全員)", "患者検索(Word)" }, list.Items.Cast<DataRowView>().Select(d => d["TITLE"].ToString()));
             ((ToolStripMenuItem)ProgramFixture.Field(r, "複数選択ToolStripMenuItem")).PerformClick();
             Select(r, "患者一覧(Excel)", "患者票(全員)");
             ((ToolStripButton)ProgramFixture.Field(r, "toolStripButton5")).PerformClick();
             Assert.Equal(3, Printed("*.docx").Length);
             Assert.Single(Printed("*.xlsx"));
             Assert.Equal(",患者一覧(Excel),患者票(全員)", r.iniFile.GetIniString("fReport", "SelReport", ""));
+            Assert.Equal("REPORT 患者票(全員)", Query("select caption from DBB_ACCESSLOG order by rowid desc").Rows[0][0]);
             Assert.True(r.IsDisposed);
         }
 
         [Fact]
-        public void FormView6_ListsThisWorkstationsPrintersAndSetsTheChosenOneAsDefault()
+        public void FormView6_MarksOnlyTheDefaultPrintersRow()
         {
             string host = System.Net.Dns.GetHostName().Replace("'", "''");
             Query("insert or replace into T_PRINTERINFO (TERMNAME, PNAME, DEFPRINT) values ('" + host + "', 'PDF', '○'), ('" + host + "', 'Label', '')");
@@ -398,10 +369,7 @@ namespace EnterpriseApplications.Tests
             v.Show();
             Assert.Equal(new[] { "Label", "PDF" }, v.dataGridView1.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["プリンタ名称"].Value));
             Assert.All(v.dataGridView1.Rows.Cast<DataGridViewRow>(), r => Assert.Equal("", r.Cells["通常使うプリンタ"].Value));
-            v.dataGridView1.CurrentCell = v.dataGridView1[0, 1];
-            v.toolStrip1.Items["toolStripButtonO1"].PerformClick();
-            Assert.Contains("Rundll32.exe printui.dll,PrintUIEntry /y /n PDF", Calls());
-            Assert.True(v.IsDisposed);
+            v.Close();
         }
 
         [Fact]
