@@ -5,7 +5,8 @@
 -- (app0 under the personal folder, app under the program folder); para/columns: placeholders and
 -- the grid columns that fill them ("*" = every column); options: program arguments, or the
 -- Excel list columns; SLIST/GLIST/MATOME/PRINTOUT/COPIES/TOPADRS/LISTROW: Office output settings;
--- RUNSQL "group,name" of DBB_SQL (or "SQLID,data source" of P_SQL) for the report list.
+-- RUNSQL "group,name" of DBB_SQL (or, with a patient number, "SQLID,data source" of P_SQL) for
+-- the report list, whose group is GROUPS (none: the launcher's 帳票印刷 button).
 CREATE TABLE IF NOT EXISTS DBB_PMENU (
   SID INTEGER PRIMARY KEY, GTITLE TEXT DEFAULT '', TITLE TEXT, MLEVEL INTEGER DEFAULT 0,
   COLUMNS TEXT DEFAULT '', PARA TEXT DEFAULT '', APP0 TEXT DEFAULT '', APP TEXT DEFAULT '',
@@ -28,7 +29,8 @@ INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP
   (106, '', '一覧の全項目', 0, '*,患者一覧', '*', 'explorer.exe', '氏名');
 INSERT OR REPLACE INTO DBB_PMENU (SID, GTITLE, TITLE, MLEVEL, COLUMNS, PARA, APP, RUNSQL, GROUPS, GLIST, PRINTOUT) VALUES
   (107, '', '患者票(全員)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.docx', 'REPORT,1患者一覧', NULL, 0, 1),
-  (108, '', '患者検索(Word)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.docx', 'REPORT,1患者検索', NULL, 0, 1);
+  (108, '', '患者検索(Word)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.docx', 'REPORT,1患者検索', NULL, 0, 1),
+  (109, '', '患者票(患者)', 0, '患者番号,氏名', '@PTNO@,@NAME@', '@@APP@@\Templates\Report.docx', '1,orcl_okitlhr', 'PATIENT', 0, 1);
 
 -- Stored queries: fReport (RUNSQL group,name; the first character of SQL_NAME is the DB_NO of
 -- DBB_DBMS) and formView2's query list. <p>name</p> marks a parameter the user fills.

@@ -303,11 +303,12 @@ namespace EnterpriseApplications.Tests
         }
 
         /// <summary>fReport as MainTabApp.Report_Load makes it (reports without group), shown without a modal loop.</summary>
-        UseDBAccess.UForm.fReport Report()
+        UseDBAccess.UForm.fReport Report(string ptno = "", string group = "")
         {
+            Directory.CreateDirectory(Path.Combine(Tool.GetPersonalPath(), "INI"));
             var r = new UseDBAccess.UForm.fReport();
             r.form_Init(main.iniFile.iniFileName, true);
-            r.SetParam("", "", "", "");
+            r.SetParam(ptno, "", "", group);
             r.SetBlankPrinting(false);
             r.SetOwner(main, main.tabControl1);
             r.Show();
@@ -401,6 +402,28 @@ namespace EnterpriseApplications.Tests
             Assert.Equal(new object[] { "Warning", "SecondaryUseTest", "印刷しました" }, new[] { r["EntryType"], r["Source"], r["Message"] });
             Assert.Equal(1, v.dataGridView1.Rows.Count);
             Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", null);
+        }
+
+        [Fact]
+        public void Report_PatientReportsComeFromPSqlAndThePersonalMenuFiles()
+        {
+            string dir = Path.Combine(Tool.GetPersonalPath(), "INI", Path.GetFileName(tmp));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "pMenuTest.ini"), "[pMenuItem]\nKeys=extra\n[extra]\nSID=901\nTITLE=追加帳票\nRUNSQL=ZZZZ\nGROUPS=PATIENT\n");
+            try
+            {
+                var r = Report("0002", "PATIENT");
+                Assert.Equal(new[] { "患者票(患者)", "追加帳票" }, ((ListBox)ProgramFixture.Field(r, "listBox1")).Items.Cast<DataRowView>().Select(d => d["TITLE"].ToString()));
+                Select(r, "患者票(患者)");
+                ((ToolStripButton)ProgramFixture.Field(r, "toolStripButton2")).PerformClick();
+                using (WordprocessingDocument doc = WordprocessingDocument.Open(Printed("*.docx").Single(), false))
+                    Assert.Contains("佐藤 花子", doc.MainDocumentPart.Document.Body.InnerText);
+                r.Close();
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
 }
 }
