@@ -251,6 +251,7 @@ namespace DBBrowser {
 						dTable.Rows.Add(dRow);
 					}
 
+					dTable.TableName = strTableName;
 					dSet = new DataSet();
 					dSet.Tables.Add(dTable);
 					dSet.Namespace = strFile;
@@ -289,7 +290,7 @@ namespace DBBrowser {
 		/// --------------------------------------------------------------
 		private void FinalReleaseComObject(object o) {
 			// Entries may still be null if an exception came before they were assigned.
-			if (o != null) {
+			if (o != null && Marshal.IsComObject(o)) {
 				Marshal.FinalReleaseComObject(o);
 			}
 		}

@@ -108,7 +108,7 @@ namespace DBBrowser.InPort
                 if (tblOpe.CreateTable(param))
                 {
                     // 「,」文字の時は、ダブルクォートは"で囲まれているので、除いておく
-                    arrCsvData[0] = tblOpe.GetColumn();
+                    arrCsvData[0] = tblOpe.GetColumn() ?? strClmName;
 
                     using (var frmIns = new InsertForm2())
                     {

@@ -876,7 +876,7 @@ namespace DBBrowser.UForm {
 
                 // The saved row index is restored only if the refreshed result still has that many
                 // rows; otherwise setting it would throw.
-                if (this.dataGridView1.RowCount > rowIndex)
+                if (rowIndex >= 0 && this.dataGridView1.RowCount > rowIndex)
                     this.dataGridView1.FirstDisplayedScrollingRowIndex = rowIndex;
 
             }

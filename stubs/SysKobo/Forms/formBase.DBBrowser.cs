@@ -19,6 +19,24 @@ namespace SysKobo.Forms
         /// <summary>The CSV file that GetArrCsvData read last.</summary>
         public string strCsvFileName = string.Empty;
 
+        /// <summary>mono raises Shown of a form without window (not top-level, not yet in a container) before
+        /// its Load; here Shown waits for the window and comes after Load, as on Windows.</summary>
+        protected override void OnShown(EventArgs e)
+        {
+            if (TopLevel || IsHandleCreated)
+            {
+                base.OnShown(e);
+                return;
+            }
+            EventHandler created = null;
+            created = (s, a) =>
+            {
+                HandleCreated -= created;
+                BeginInvoke((Action)(() => base.OnShown(e)));
+            };
+            HandleCreated += created;
+        }
+
         public virtual DialogResult MessageInfo(string msg)
         {
             return MessageBox.Show(this, msg, Tool.AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -40,10 +40,10 @@ namespace SysKobo.Controls.DataGridMenu
             return dlg.ShowDialog(fOwner);
         }
 
-        /// <summary>Puts a form without border into a new tab page titled with its text.</summary>
+        /// <summary>Puts a form without border into a new tab page titled strTitle (or the form's text).</summary>
         public TabPage CreateTabPage(Form f)
         {
-            var tp = new TabPage(f.Text) { ImageIndex = nImageNo };
+            var tp = new TabPage(string.IsNullOrEmpty(strTitle) ? f.Text : strTitle) { ImageIndex = nImageNo };
             f.TopLevel = false;
             f.FormBorderStyle = FormBorderStyle.None;
             f.Dock = DockStyle.Fill;

@@ -1,0 +1,450 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DBBrowser.UForm;
+using SysKobo.Controls.DataGridMenu;
+using SysKobo.DBService;
+using SysKobo.Forms;
+using Xunit;
+
+namespace EnterpriseApplications.Tests
+{
+    /// <summary>
+    /// Answers the modal dialogs that the code opens, in order, from a timer of the UI thread.
+    /// A dialog with no step left is cancelled; the text of every message box is kept.
+    /// </summary>
+    sealed class ModalDriver : IDisposable
+    {
+        readonly Queue<Action<Form>> steps;
+        readonly HashSet<Form> seen = new HashSet<Form>();
+        public readonly List<string> Messages = new List<string>();
+        readonly Timer timer = new Timer { Interval = 30 };
+
+        public ModalDriver(params Action<Form>[] steps)
+        {
+            this.steps = new Queue<Action<Form>>(steps);
+            timer.Tick += OnIdle;
+            timer.Start();
+        }
+
+        void OnIdle(object sender, EventArgs e)
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+            {
+                if (!f.Modal || !f.Visible || !seen.Add(f)) continue;
+                if (f.GetType().Name.Contains("MessageBox"))
+                    Messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f));
+                try
+                {
+                    if (steps.Count > 0) steps.Dequeue()(f);
+                    else f.DialogResult = DialogResult.Cancel;
+                }
+                catch (Exception ex)
+                {
+                    Messages.Add(ex.ToString());
+                    f.DialogResult = DialogResult.Cancel;
+                }
+                return;
+            }
+        }
+
+        public static IEnumerable<Control> All(Control c)
+        {
+            foreach (Control k in c.Controls)
+            {
+                yield return k;
+                foreach (Control x in All(k)) yield return x;
+            }
+        }
+
+        /// <summary>Clicks the button with this text (message boxes: Yes, No, OK).</summary>
+        public static Action<Form> Click(string text)
+        {
+            return f => All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == text).PerformClick();
+        }
+
+        /// <summary>Chooses the file in a file dialog.</summary>
+        public static Action<Form> File(string path)
+        {
+            return f =>
+            {
+                All(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
+                Click("Open")(f);
+            };
+        }
+
+        public static Action<Form> Ok = f => Click("OK")(f);
+
+        public void Dispose()
+        {
+            timer.Dispose();
+        }
+    }
+
+    [Collection("WinForms")]
+    public class DBBrowserTests : IDisposable
+    {
+        const string PgServer = "localhost";
+        readonly string dir = Path.Combine(Path.GetTempPath(), "dbb" + Guid.NewGuid().ToString("N"));
+        readonly formBase owner = new formBase();
+        readonly TabControl tabs = new TabControl();
+        readonly MenuParam mp;
+
+        public DBBrowserTests()
+        {
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("HOME", dir);
+            owner.form_Init(Path.Combine(dir, "test.ini"), false);
+            owner.Controls.Add(tabs);
+            owner.Show();
+            mp = new MenuParam(owner, tabs, null, "DBBrowser", string.Empty, string.Empty, new ToolStripStatusLabel());
+        }
+
+        public void Dispose()
+        {
+            owner.Dispose();
+            Directory.Delete(dir, true);
+        }
+
+        static object Invoke(string method, MenuParam mp)
+        {
+            Type t = typeof(FormConnect).Assembly.GetType("DBBrowser.MainTabApp", true);
+            return t.GetMethod(method).Invoke(Activator.CreateInstance(t), new object[] { mp });
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo fi = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (fi != null) return (T)fi.GetValue(o);
+            }
+            throw new MissingFieldException(name);
+        }
+
+        static void Handler(object form, string name, EventArgs e = null)
+        {
+            form.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, e ?? EventArgs.Empty });
+        }
+
+        static void Pump(Func<bool> until)
+        {
+            for (int i = 0; i < 200 && !until(); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        string SQLiteFile(params string[] sql)
+        {
+            string file = Path.Combine(dir, "data.db");
+            using (var ws = new websqlcmd(null, new DBparam(5, 3, file), null))
+                Assert.True(ws.ExecuteNonQuery(sql) >= 0, ws.ws_errorMsg);
+            return file;
+        }
+
+        static websqlcmd Pg(DBparam.DBT type = DBparam.DBT.PostgreSQL)
+        {
+            return new websqlcmd(null, new DBparam(type, PgServer, "enterprise", "enterprise", "enterprise", ""), null);
+        }
+
+        static Action<Form> Connect(string dbms, string database, string user = "", string pass = "", string server = "")
+        {
+            return f =>
+            {
+                var c = (FormConnect)f;
+                c.cmbDbms.SelectedItem = dbms;
+                c.txtDatabase.Text = database;
+                c.txtUser.Text = user;
+                c.txtPass.Text = pass;
+                c.txtServer.Text = server;
+                c.btnOK_Click(null, EventArgs.Empty);
+            };
+        }
+
+        FormDockPanel OpenBrowser(ModalDriver driver)
+        {
+            var tp = Show((TabPage)Invoke("DBBrowser", mp));
+            var browser = tp.Controls.OfType<FormDockPanel>().Single();
+            Pump(() => Field<TreeView>(browser, "treeView1").Nodes.Count > 0 || driver.Messages.Count > 0);
+            return browser;
+        }
+
+        /// <summary>Puts the tab into the main window's tab control, as the launcher does.</summary>
+        TabPage Show(TabPage tp)
+        {
+            Assert.NotNull(tp);
+            tabs.TabPages.Add(tp);
+            tabs.SelectedTab = tp;
+            Application.DoEvents();
+            return tp;
+        }
+
+        static TreeNode Table(FormDockPanel browser, string name)
+        {
+            TreeView tv = Field<TreeView>(browser, "treeView1");
+            TreeNode node = tv.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == name);
+            tv.SelectedNode = node;
+            return node;
+        }
+
+        static int Count(websqlcmd ws, string table)
+        {
+            DataSet ds = ws.fill1("select count(*) from " + ws.TableNameModify(table));
+            Assert.False(ws.ws_errorFlg, ws.ws_errorMsg);
+            return Convert.ToInt32(ds.Tables[0].Rows[0][0]);
+        }
+
+        string Csv(string name, string text)
+        {
+            string file = Path.Combine(dir, name);
+            System.IO.File.WriteAllText(file, text);
+            return file;
+        }
+
+        [Fact]
+        public void DBBrowser_OpensBrowserTabOnSQLiteFile_AndKeepsTheConnection()
+        {
+            string file = SQLiteFile("create table items (id integer primary key, name text)", "insert into items values (1, 'a')");
+            using (var d = new ModalDriver(Connect("SQLite", file)))
+            {
+                FormDockPanel browser = OpenBrowser(d);
+                Assert.Equal("items", Table(browser, "items").Text);
+                Assert.Equal(file, browser.dbParam.Database);
+            }
+            Assert.Equal(file, owner.iniFile.GetIniString("DataBase", "DataBase", ""));
+            Assert.True(System.IO.File.Exists(Path.Combine(SysKobo.Stdlib.Tool.GetPersonalPath(), "dbbrowser.db")));
+        }
+
+        [Fact]
+        public void DBBrowser_CancelOpensNothing()
+        {
+            using (new ModalDriver(f => f.DialogResult = DialogResult.Cancel))
+                Assert.Null(Invoke("DBBrowser", mp));
+        }
+
+        [Fact]
+        public void DBBrowser_WrongConnectionShowsTheMessage()
+        {
+            using (var d = new ModalDriver(Connect("PostgreSQL", "enterprise", "enterprise", "wrong", PgServer), ModalDriver.Ok))
+            {
+                OpenBrowser(d);
+                Assert.Contains("password", d.Messages.Single());
+            }
+        }
+
+        [Fact]
+        public void Browser_OnPostgreSQL_ShowsStatusColumnsKeyAndLimitedSelect()
+        {
+            using (websqlcmd ws = Pg())
+                Assert.True(ws.ExecuteNonQuery(new[] { "drop table if exists dbb_items", "create table dbb_items (id integer primary key, name varchar(20))",
+                    "insert into dbb_items values (1, 'a'), (2, 'b'), (3, 'c')" }) >= 0, ws.ws_errorMsg);
+            using (var d = new ModalDriver(Connect("PostgreSQL", "enterprise", "enterprise", "enterprise", PgServer)))
+            {
+                FormDockPanel browser = OpenBrowser(d);
+                Table(browser, "dbb_items");
+                Assert.Equal(2, Field<DataGridView>(browser, "dataGridView3").Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
+                Assert.True(Field<DataGridView>(browser, "dataGridView2").Rows.Count > 2);
+                Handler(browser, "主キーToolStripMenuItem_Click");
+                Assert.Equal("id", browser.dataGridView1.Rows[0].Cells[0].Value);
+                Handler(browser, "件データToolStripMenuItem_Click");
+                Assert.Contains("limit 500", browser.textBox1.Text);
+                Assert.Equal(3, ((DataTable)browser.dataGridView1.DataSource).Rows.Count);
+                Assert.Empty(d.Messages);
+            }
+        }
+
+        [Fact]
+        public void Browser_EditorSqlAsksParametersThroughFormViewParam_AndUpdateModeWritesBack()
+        {
+            string file = SQLiteFile("create table items (id integer primary key, name text)", "insert into items values (1, 'a')", "insert into items values (2, 'b')");
+            using (var d = new ModalDriver(Connect("SQLite", file),
+                f => { ModalDriver.All(f).OfType<TextBox>().Single().Text = "b"; ModalDriver.Ok(f); },
+                ModalDriver.Click("Yes")))
+            {
+                FormDockPanel browser = OpenBrowser(d);
+                browser.textBox1.Text = "select id, name from items where name = '<p>名前</p>'";
+                Handler(browser, "textBox1_KeyDown", new KeyEventArgs(Keys.Control | Keys.Enter));
+                var dt = (DataTable)browser.dataGridView1.DataSource;
+                Assert.Equal(2L, dt.Rows.Cast<DataRow>().Single()["id"]);
+
+                browser.textBox1.Text = "select id, name from items";
+                Handler(browser, "textBox1_KeyDown", new KeyEventArgs(Keys.Control | Keys.Enter));
+                ((DataTable)browser.dataGridView1.DataSource).Rows[0]["name"] = "x";
+                Handler(browser, "dB反映ToolStripMenuItem_Click");
+                using (var ws = new websqlcmd(null, new DBparam(5, 3, file), null))
+                    Assert.Equal("x", ws.fill1("select name from items where id = 1").Tables[0].Rows[0][0]);
+            }
+        }
+
+        [Fact]
+        public void Browser_ExtractionWindowFiltersTheGrid()
+        {
+            string file = SQLiteFile("create table items (id integer, name text)", "insert into items values (1, 'apple')", "insert into items values (2, 'pear')");
+            using (var d = new ModalDriver(Connect("SQLite", file)))
+            {
+                FormDockPanel browser = OpenBrowser(d);
+                Table(browser, "items");
+                Handler(browser, "抽出ToolStripMenuItem_Click");
+                var sv = Application.OpenForms.OfType<DBBrowser.SView.formSView1>().Single();
+                ((DataTable)sv.dataGridView1.DataSource).Rows[1][1] = "ap%";
+                ModalDriver.Click("抽出")(sv);
+                sv.Close();
+                Assert.Equal("select * from [items] where [name] like 'ap%'", browser.textBox1.Text);
+                Assert.Equal("apple", ((DataTable)browser.dataGridView1.DataSource).Rows.Cast<DataRow>().Single()["name"]);
+            }
+        }
+
+        [Fact]
+        public void Browser_CsvImportThroughFormInport_AndCsvUpdate()
+        {
+            string file = SQLiteFile("create table items (id integer primary key, name text)");
+            string csv = Csv("items.csv", "id,name\r\n1,a\r\n2,b\r\n");
+            string upd = Csv("upd.csv", "id,name\r\n2,B\r\n");
+            using (var d = new ModalDriver(Connect("SQLite", file), ModalDriver.File(csv), f => { }, ModalDriver.Ok, ModalDriver.File(upd), ModalDriver.Ok))
+            {
+                FormDockPanel browser = OpenBrowser(d);
+                Table(browser, "items");
+                Handler(browser, "csvToolStripMenuItem_Click");
+                Handler(browser, "csvToolStripMenuItem3_Click");
+                Assert.Contains("3 / 3 件処理しました。", d.Messages[0]);
+            }
+            using (var ws = new websqlcmd(null, new DBparam(5, 3, file), null))
+                Assert.Equal("a,B", string.Join(",", ws.fill1("select name from items order by id").Tables[0].Rows.Cast<DataRow>().Select(r => r[0])));
+        }
+
+        [Theory]
+        [InlineData(DBparam.DBT.SQLite)]
+        [InlineData(DBparam.DBT.PostgreSQL)]
+        [InlineData(DBparam.DBT.Oracle)]
+        public void Import_CreatesTheTable_ThenDropDeleteAndAppend(DBparam.DBT type)
+        {
+            string csv = Csv("DBB_IMP.csv", "code,name\r\n1,a\r\n2,b\r\n");
+            websqlcmd ws = type == DBparam.DBT.SQLite ? new websqlcmd(null, new DBparam(5, 3, Path.Combine(dir, "imp.db")), null) : Pg(type);
+            string table = type == DBparam.DBT.Oracle ? "DBB_IMP" : "dbb_imp";
+            using (ws)
+            {
+                ws.ExecuteNonQuery(new[] { "drop table if exists " + ws.TableNameModify("DBB_IMP"), "drop table if exists " + ws.TableNameModify("dbb_imp") });
+                var inp = new DBBrowser.InPort.InPort();
+                Action<Form> done = f => { };
+                using (var d = new ModalDriver(ModalDriver.File(csv), done, ModalDriver.Ok))
+                    Assert.True(inp.InPortData(owner, ws, 1));
+                Assert.Equal(2, Count(ws, table));
+                using (var d = new ModalDriver(ModalDriver.File(csv), ModalDriver.Click("Yes"), done, ModalDriver.Ok))
+                    Assert.True(inp.InPortData(owner, ws, 1));
+                Assert.Equal(2, Count(ws, table));
+                using (var d = new ModalDriver(ModalDriver.File(csv), ModalDriver.Click("No"), ModalDriver.Click("Yes"), done, ModalDriver.Ok))
+                    Assert.True(inp.InPortData(owner, ws, 1));
+                Assert.Equal(2, Count(ws, table));
+                using (var d = new ModalDriver(ModalDriver.File(csv), ModalDriver.Click("No"), ModalDriver.Click("No"), ModalDriver.Click("Yes"), done, ModalDriver.Ok))
+                    Assert.True(inp.InPortData(owner, ws, 1));
+                Assert.Equal(4, Count(ws, table));
+            }
+        }
+
+        [Fact]
+        public void ConnectList_KeepsOneEntryPerConnection_UpdatesThePassword_AndDeletes()
+        {
+            string db1 = "db" + Guid.NewGuid().ToString("N"), file = Path.Combine(dir, "x.db");
+            using (var c = new FormConnect())
+            {
+                c.form_Init(owner.iniFile.iniFileName, false);
+                Connect("PostgreSQL", db1, "u", "p1", "h")(c);
+                Connect("PostgreSQL", db1, "u", "p2", "h")(c);
+                Connect("SQLite", file)(c);
+            }
+            using (var c = new FormConnect())
+            {
+                c.form_Init(owner.iniFile.iniFileName, false);
+                c.Show();
+                Assert.Equal("SQLite", c.cmbDbms.SelectedItem);
+                Assert.Equal(file, c.txtDatabase.Text);
+                Func<DataGridViewRow[]> mine = () => c.gridHistory.Rows.Cast<DataGridViewRow>()
+                    .Where(r => r.Cells["database"].Value.ToString() == db1 || r.Cells["database"].Value.ToString() == file).ToArray();
+                Assert.Equal(2, mine().Length);
+                Assert.Equal("p2", mine().Single(r => r.Cells["database"].Value.ToString() == db1).Cells["pass"].Value);
+                while (mine().Length > 0)
+                {
+                    c.gridHistory.CurrentCell = mine()[0].Cells["dbms"];
+                    Handler(c, "btnDelete_Click");
+                }
+            }
+        }
+
+        [Fact]
+        public void OpenCsvFile_ShowsAGridTab_CancelAndEmptyFileOpenNothing()
+        {
+            string csv = Csv("list.csv", "id,name\r\n1,\"a,b\"\r\n2,c\r\n");
+            using (new ModalDriver(ModalDriver.File(csv)))
+            {
+                var tp = Show((TabPage)Invoke("OpenCsvFile", mp));
+                var view = tp.Controls.OfType<formView3>().Single();
+                Assert.Equal(csv, tp.Text);
+                Assert.Equal("a,b", view.DTable.Rows[0]["name"]);
+            }
+            using (new ModalDriver())
+                Assert.Null(Invoke("OpenCsvFile", mp));
+            using (new ModalDriver(ModalDriver.File(Csv("empty.csv", ""))))
+                Assert.Null(Invoke("OpenCsvFile", mp));
+        }
+
+        [Fact]
+        public void OpenCsvFileNoHead_TakesTheFirstLineAsData()
+        {
+            using (new ModalDriver(ModalDriver.File(Csv("nohead.csv", "1,a\r\n2,b\r\n"))))
+            {
+                var view = Show((TabPage)Invoke("OpenCsvFileNoHead", mp)).Controls.OfType<formView3>().Single();
+                Assert.Equal(2, view.DTable.Rows.Count);
+                Assert.Equal("1", view.DTable.Rows[0][0]);
+            }
+        }
+
+        [Fact]
+        public void FormCtrlTest_OpensAsTabAndAsModalDialog()
+        {
+            var tp = Show((TabPage)Invoke("FormCtrlTestTabPage", mp));
+            var form = tp.Controls.OfType<FormCtrlTest>().Single();
+            Assert.True(((DataTable)form.dataGridView1.DataSource).Rows.Count >= 3);
+            int shown = 0;
+            using (new ModalDriver(f => { shown = ((DataTable)((FormCtrlTest)f).dataGridView1.DataSource).Rows.Count; f.Close(); }))
+                Assert.Null(Invoke("FormCtrlTest", mp));
+            Assert.True(shown >= 3);
+        }
+
+        [Fact]
+        public void InportExcel_AsksTheSheet_AndNamesTheTableAfterIt()
+        {
+            string file = Path.Combine(dir, "book.xlsx");
+            using (var doc = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Create(file, DocumentFormat.OpenXml.SpreadsheetDocumentType.Workbook))
+            {
+                var wb = doc.AddWorkbookPart();
+                wb.Workbook = new DocumentFormat.OpenXml.Spreadsheet.Workbook(new DocumentFormat.OpenXml.Spreadsheet.Sheets());
+                string[] names = { "First", "Second" };
+                for (uint i = 0; i < 2; i++)
+                {
+                    var ws = wb.AddNewPart<DocumentFormat.OpenXml.Packaging.WorksheetPart>();
+                    var data = new DocumentFormat.OpenXml.Spreadsheet.SheetData();
+                    foreach (var row in new[] { new[] { "code", "name" }, new[] { "1", names[i] } })
+                        data.AppendChild(new DocumentFormat.OpenXml.Spreadsheet.Row(row.Select(v => new DocumentFormat.OpenXml.Spreadsheet.Cell
+                        { DataType = DocumentFormat.OpenXml.Spreadsheet.CellValues.InlineString, InlineString = new DocumentFormat.OpenXml.Spreadsheet.InlineString(new DocumentFormat.OpenXml.Spreadsheet.Text(v)) })));
+                    ws.Worksheet = new DocumentFormat.OpenXml.Spreadsheet.Worksheet(data);
+                    wb.Workbook.Sheets.AppendChild(new DocumentFormat.OpenXml.Spreadsheet.Sheet { Id = wb.GetIdOfPart(ws), SheetId = i + 1, Name = names[i] });
+                }
+            }
+            mp.strOptions = file;
+            SysKobo.Stdlib.errinfo.Clear();
+            using (var d = new ModalDriver(f => { ModalDriver.All(f).OfType<ListBox>().Single().SelectedIndex = 1; ModalDriver.Ok(f); }))
+            {
+                var ds = (DataSet)Invoke("InportExcel", mp);
+                Assert.True(ds != null, string.Join("|", d.Messages));
+                Assert.Equal("Second", ds.Tables[0].TableName);
+                Assert.Equal("Second", ds.Tables[0].Rows[0]["name"]);
+            }
+        }
+    }
+}
