@@ -14,6 +14,7 @@ namespace WeifenLuo.WinFormsUI.Docking
             foreach (PropertyInfo p in typeof(DockPanelExtender).GetProperties())
                 if (p.CanRead && p.CanWrite)
                     p.SetValue(Extender, p.GetValue(theme.Extender, null), null);
+            Extender.AutoHideStripFactory = new AutoHideStripFactory(theme.Extender.AutoHideStripFactory);
             ColorPalette = theme.ColorPalette;
             ImageService = theme.ImageService;
             PaintingService = theme.PaintingService;
@@ -21,6 +22,29 @@ namespace WeifenLuo.WinFormsUI.Docking
             ShowAutoHideContentOnHover = theme.ShowAutoHideContentOnHover;
             ToolStripRenderer = (System.Windows.Forms.ToolStripRenderer)typeof(ThemeBase)
                 .GetProperty("ToolStripRenderer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(theme, null);
+        }
+
+        /// <summary>The library's auto-hide strip, kept behind the docked windows: it spans the whole panel and
+        /// mono gives child windows no Region, so in front it would hide them.</summary>
+        class AutoHideStripFactory : DockPanelExtender.IAutoHideStripFactory
+        {
+            readonly DockPanelExtender.IAutoHideStripFactory inner;
+
+            public AutoHideStripFactory(DockPanelExtender.IAutoHideStripFactory inner)
+            {
+                this.inner = inner;
+            }
+
+            public AutoHideStripBase CreateAutoHideStrip(DockPanel panel)
+            {
+                AutoHideStripBase strip = inner.CreateAutoHideStrip(panel);
+                panel.Layout += (s, e) =>
+                {
+                    if (strip.Parent == panel && panel.Controls.GetChildIndex(strip) != panel.Controls.Count - 1)
+                        strip.SendToBack();
+                };
+                return strip;
+            }
         }
     }
 }
