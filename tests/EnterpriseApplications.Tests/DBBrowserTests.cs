@@ -73,7 +73,7 @@ namespace EnterpriseApplications.Tests
             return f =>
             {
                 All(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
-                Click("Open")(f);
+                All(f).OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
             };
         }
 
@@ -279,6 +279,34 @@ namespace EnterpriseApplications.Tests
                 Handler(browser, "dB反映ToolStripMenuItem_Click");
                 using (var ws = new websqlcmd(null, new DBparam(5, 3, file), null))
                     Assert.Equal("x", ws.fill1("select name from items where id = 1").Tables[0].Rows[0][0]);
+            }
+        }
+
+        [Fact]
+        public void Browser_EditorMenu_CommandTestTabWidthWrapSaveAndOpen()
+        {
+            string file = SQLiteFile("create table items (id integer)"), sql = Path.Combine(dir, "q.sql");
+            using (var d = new ModalDriver(Connect("SQLite", file), ModalDriver.File(sql), ModalDriver.File(sql)))
+            {
+                FormDockPanel browser = OpenBrowser(d);
+                ContextMenuStrip menu = browser.textBox1.ContextMenuStrip;
+                menu.Show(browser.textBox1, System.Drawing.Point.Empty);
+                // mono sets the menu's source control on a right click only.
+                typeof(ContextMenuStrip).GetMethod("SetSourceControl", BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(menu, new object[] { browser.textBox1 });
+                Func<string, ToolStripMenuItem> item = t => menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == t);
+                item("コマンドテスト").PerformClick();
+                Assert.Contains("strftime('%Y%m%d','now','localtime')", browser.textBox1.Text);
+                item("タブ幅").DropDownItems[1].PerformClick();
+                Assert.Equal(4, browser.textBox1.TabSpaceLength);
+                bool wrap = browser.textBox1.WordWrap;
+                item("右端で折り返す").PerformClick();
+                Assert.NotEqual(wrap, browser.textBox1.WordWrap);
+                item("保存").PerformClick();
+                browser.textBox1.Text = string.Empty;
+                item("ファイルを開く").PerformClick();
+                menu.Close();
+                Assert.Contains("from dual", browser.textBox1.Text);
+                Assert.Equal(sql, browser.Text);
             }
         }
 

@@ -243,6 +243,9 @@ namespace DBBrowser.UForm
 			{
 				case DBparam.DBT.sqlite:
 				case DBparam.DBT.access:
+				case DBparam.DBT.mysql:
+				case DBparam.DBT.mydb:
+				case DBparam.DBT.mynac:
 					result = " SELECT " + Environment.NewLine;
 					result += CreateSelectSQL(tv);
 					result = result + " FROM " + wSrv.TableNameModify(tv.SelectedNode.Text) + Environment.NewLine;
@@ -265,9 +268,6 @@ namespace DBBrowser.UForm
 					}
 					break;
 				case DBparam.DBT.mssql:
-				case DBparam.DBT.mysql:
-				case DBparam.DBT.mydb:
-				case DBparam.DBT.mynac:
 					result = " SELECT top " + limit + Environment.NewLine;
 					result += CreateSelectSQL(tv);
 					result = result + " FROM " + wSrv.TableNameModify(tv.SelectedNode.Text);
@@ -862,8 +862,12 @@ namespace DBBrowser.UForm
 			toolStripMenuItem8.Click += tmiTxtCopy_Click;
 			ToolStripMenuItem toolStripMenuItem9 = new ToolStripMenuItem("貼り付け");
 			toolStripMenuItem9.Click += tmiTxtPaste_Click;
+			ToolStripMenuItem toolStripMenuItem10 = new ToolStripMenuItem("タブ幅") { Tag = rt };
+			foreach (int n in new int[] { 2, 4, 8 })
+				toolStripMenuItem10.DropDownItems.Add(new ToolStripMenuItem(n.ToString(), null, tmiTabLength_Click) { Tag = n });
+			ToolStripMenuItem toolStripMenuItem11 = new ToolStripMenuItem("フォント", null, tmiTxtFont_Click);
 			contextMenuStrip.Opening += cmTxt_Opening;
-			contextMenuStrip.Items.AddRange(new ToolStripItem[11]
+			contextMenuStrip.Items.AddRange(new ToolStripItem[13]
 			{
 				toolStripMenuItem6,
 				toolStripMenuItem7,
@@ -874,6 +878,8 @@ namespace DBBrowser.UForm
 				toolStripMenuItem,
 				toolStripMenuItem2,
 				toolStripMenuItem5,
+				toolStripMenuItem10,
+				toolStripMenuItem11,
 				new ToolStripSeparator(),
 				toolStripMenuItem4
 			});
