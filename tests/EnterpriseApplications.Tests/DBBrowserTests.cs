@@ -444,26 +444,59 @@ namespace EnterpriseApplications.Tests
             Assert.True(shown >= 3);
         }
 
-        [Fact]
-        public void InportExcel_AsksTheSheet_AndNamesTheTableAfterIt()
+        /// <summary>A workbook with the given sheets; each has the header code,name and the rows given.</summary>
+        string Book(string name, string[] names, params string[][][] rows)
         {
-            string file = Path.Combine(dir, "book.xlsx");
+            string file = Path.Combine(dir, name);
             using (var doc = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Create(file, DocumentFormat.OpenXml.SpreadsheetDocumentType.Workbook))
             {
                 var wb = doc.AddWorkbookPart();
                 wb.Workbook = new DocumentFormat.OpenXml.Spreadsheet.Workbook(new DocumentFormat.OpenXml.Spreadsheet.Sheets());
-                string[] names = { "First", "Second" };
-                for (uint i = 0; i < 2; i++)
+                for (uint i = 0; i < names.Length; i++)
                 {
                     var ws = wb.AddNewPart<DocumentFormat.OpenXml.Packaging.WorksheetPart>();
                     var data = new DocumentFormat.OpenXml.Spreadsheet.SheetData();
-                    foreach (var row in new[] { new[] { "code", "name" }, new[] { "1", names[i] } })
+                    foreach (var row in new[] { new[] { "code", "name" } }.Concat(rows[i]))
                         data.AppendChild(new DocumentFormat.OpenXml.Spreadsheet.Row(row.Select(v => new DocumentFormat.OpenXml.Spreadsheet.Cell
                         { DataType = DocumentFormat.OpenXml.Spreadsheet.CellValues.InlineString, InlineString = new DocumentFormat.OpenXml.Spreadsheet.InlineString(new DocumentFormat.OpenXml.Spreadsheet.Text(v)) })));
                     ws.Worksheet = new DocumentFormat.OpenXml.Spreadsheet.Worksheet(data);
                     wb.Workbook.Sheets.AppendChild(new DocumentFormat.OpenXml.Spreadsheet.Sheet { Id = wb.GetIdOfPart(ws), SheetId = i + 1, Name = names[i] });
                 }
             }
+            return file;
+        }
+
+        [Fact]
+        public void Import_ExcelCreatesTheSheetsTable_AndTheBrowserImportsAndUpdatesFromExcelAndCsv()
+        {
+            string book = Book("sheet.xlsx", new[] { "Dbb_Xl" }, new[] { new[] { "1", "a" }, new[] { "2", "b" } });
+            using (var ws = new websqlcmd(null, new DBparam(5, 3, Path.Combine(dir, "xl.db")), null))
+            {
+                using (var d = new ModalDriver(ModalDriver.File(book), f => { }, ModalDriver.Ok))
+                    Assert.True(new DBBrowser.InPort.InPort().InPortData(owner, ws, 0));
+                Assert.Equal(2, Count(ws, "dbb_xl"));
+            }
+
+            string file = SQLiteFile("create table items (code text primary key, name text)");
+            string upd = Book("upd.xlsx", new[] { "S" }, new[] { new[] { "1", "A" } });
+            string csv = Csv("more.csv", "code,name\r\n3,c\r\n");
+            using (var d = new ModalDriver(Connect("SQLite", file), ModalDriver.File(book), ModalDriver.Ok, ModalDriver.File(upd), ModalDriver.Ok, ModalDriver.File(csv), ModalDriver.Ok))
+            {
+                FormDockPanel browser = OpenBrowser(d);
+                Table(browser, "items");
+                Handler(browser, "excelToolStripMenuItem_Click");
+                Handler(browser, "excelToolStripMenuItem1_Click");
+                Handler(browser, "dataSetToolStripMenuItem_Click");
+                Handler(browser, "csvToolStripMenuItem_Click");
+            }
+            using (var ws = new websqlcmd(null, new DBparam(5, 3, file), null))
+                Assert.Equal("A,b,c", string.Join(",", ws.fill1("select name from items order by code").Tables[0].Rows.Cast<DataRow>().Select(r => r[0])));
+        }
+
+        [Fact]
+        public void InportExcel_AsksTheSheet_AndNamesTheTableAfterIt()
+        {
+            string file = Book("book.xlsx", new[] { "First", "Second" }, new[] { new[] { "1", "First" } }, new[] { new[] { "1", "Second" } });
             mp.strOptions = file;
             SysKobo.Stdlib.errinfo.Clear();
             using (var d = new ModalDriver(f => { ModalDriver.All(f).OfType<ListBox>().Single().SelectedIndex = 1; ModalDriver.Ok(f); }))
