@@ -24,7 +24,7 @@ INSERT OR REPLACE INTO DBB_LAUNCHER (SID, TEXT, TOOLTIP, prg, Param) VALUES
   (0, 'フォルダを開く', 'プログラムのフォルダを開く', 'explorer.exe', '@@APP@@');
 INSERT OR REPLACE INTO DBB_LAUNCHER (SID, TEXT, TOOLTIP, prg, Param, inform) VALUES
   (1, 'フォルダ(画面内)', 'プログラムのフォルダを画面内に開く', 'explorer.exe', '@@APP@@', 1000);
-INSERT OR REPLACE INTO DBB_LAUNCHER (SID, TEXT, TOOLTIP, prg, options) VALUES
-  (2, 'ポータル', 'ポータルをタブで開く', 'http://localhost/', 'false');
+INSERT OR REPLACE INTO DBB_LAUNCHER (SID, TEXT, TOOLTIP, prg, options, inform) VALUES
+  (2, 'ポータル', 'ポータルをタブで開く', 'http://localhost/', 'false', 1);
 INSERT OR REPLACE INTO DBB_LAUNCHER (SID, TEXT, TOOLTIP, menutitle, menuprg, menuparam) VALUES
   (3, 'サブメニュー', '左クリックで一覧', 'ホームフォルダ^ポータル', 'explorer.exe^http://localhost/', '%HOME%^');

@@ -1,0 +1,151 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using SecondaryUse;
+using SecondaryUse.UControl;
+using SysKobo.Forms;
+using SysKobo.Stdlib;
+using UseDBAccess;
+using Xunit;
+
+namespace EnterpriseApplications.Tests
+{
+    [Collection("UI")]
+    public class LauncherTests : IDisposable
+    {
+        readonly MainForm main;
+        readonly formBase launcher;
+
+        public LauncherTests()
+        {
+            ProgramFixture.Init();
+            File.Delete(ProgramFixture.StubsLog);
+            main = new MainForm();
+            main.Show();
+            launcher = ProgramFixture.Find<formBase>(main, f => f.GetType().Name == "UserControl05");
+        }
+
+        public void Dispose()
+        {
+            main.Close();
+            main.Dispose();
+        }
+
+        Button LauncherButton(string text)
+        {
+            return ProgramFixture.Find<Button>(launcher, b => b.Text == text);
+        }
+
+        ToolStripMenuItem ContextItem(string text)
+        {
+            return launcher.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == text);
+        }
+
+        [Fact]
+        public void Start_ShowsMenuTabsAndButtonsFromTheDataFile()
+        {
+            Assert.Same(main, launcher.Owner);
+            TabControl menus = ProgramFixture.Find<TabControl>(launcher, t => t.Name == "tabControl1");
+            Assert.Equal("メニュー1", menus.TabPages[0].Text);
+            Assert.True(LauncherButton("フォルダを開く").Enabled);
+            Assert.NotNull(LauncherButton("サブメニュー").ContextMenuStrip);
+            Assert.NotNull(ProgramFixture.Find<DBBrowser.Controls.UserBrowser>(launcher, b => true));
+        }
+
+        [Fact]
+        public void ExternalProgramButton_StartsTheProgramWithItsParameters()
+        {
+            LauncherButton("フォルダを開く").PerformClick();
+            Assert.Contains("explorer.exe " + Tool.GetAppPath(), ProgramFixture.StubsCalls());
+        }
+
+        [Fact]
+        public void ExternalProgramInForm_GoesThroughShowInForm()
+        {
+            int before = main.tabControl1.TabCount;
+            LauncherButton("フォルダ(画面内)").PerformClick();
+            Assert.Contains("explorer.exe " + Tool.GetAppPath(), ProgramFixture.StubsCalls());
+            // A program without a window is not taken into a tab.
+            Assert.Equal(before, main.tabControl1.TabCount);
+        }
+
+        [Fact]
+        public void UrlButton_OpensABrowserTab()
+        {
+            LauncherButton("ポータル").PerformClick();
+            TabPage tab = main.tabControl1.SelectedTab;
+            Assert.Equal("ポータル", tab.Text);
+            Assert.NotNull(ProgramFixture.Find<DBBrowser.Controls.UserBrowser>(tab, b => true));
+            // Without tab duplication the second click only selects the open tab.
+            LauncherButton("ポータル").PerformClick();
+            Assert.Equal(1, main.tabControl1.TabPages.Cast<TabPage>().Count(t => t.Text == "ポータル"));
+        }
+
+        [Fact]
+        public void SubMenu_ListsItsEntriesAndEachLaunchesItsOwn()
+        {
+            ToolStripItemCollection items = LauncherButton("サブメニュー").ContextMenuStrip.Items;
+            Assert.Equal(new[] { "ホームフォルダ", "ポータル" }, items.Cast<ToolStripItem>().Select(i => i.Text));
+            items[0].PerformClick();
+            Assert.Contains("explorer.exe " + Environment.GetEnvironmentVariable("HOME"), ProgramFixture.StubsCalls());
+            items[1].PerformClick();
+            Assert.Equal("ポータル", main.tabControl1.SelectedTab.Text);
+        }
+
+        [Fact]
+        public void Rename_KeepsTheNewNameInTheIni()
+        {
+            Button button = LauncherButton("サブメニュー");
+            using (Form02 form = new Form02())
+            {
+                form.form_Init(launcher.iniFile.iniFileName, true);
+                form.strAppName = launcher.strAppName;
+                form.inino = button.Tag.ToString();
+                form.Show();
+                form.textBox1.Text = "新しい名前";
+                form.buttonOK_Click(null, EventArgs.Empty);
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                Assert.Equal("新しい名前", form.Text);
+            }
+            LParam lp = new LParam();
+            lp.GetIniString(button, launcher.strAppName, launcher.iniFile.iniFileName);
+            Assert.Equal("新しい名前", lp.strTitle);
+            launcher.iniFile.WriteIniString(launcher.strAppName, "Text" + button.Tag, null);
+        }
+
+        [Fact]
+        public void DroppedFile_BecomesAUserButtonKeptInTheIni()
+        {
+            Button button = ProgramFixture.Find<Button>(launcher, b => b.Text == string.Empty);
+            string file = Path.Combine(Tool.GetAppPath(), "SecondaryUse.ini");
+            var data = new DataObject(DataFormats.FileDrop, new[] { file });
+            ProgramFixture.Call(button, "OnDragDrop", new DragEventArgs(data, 0, 0, 0, DragDropEffects.Link, DragDropEffects.Link));
+            Assert.Equal("SecondaryUse", button.Text);
+            LParam lp = new LParam();
+            lp.GetIniString(button, launcher.strAppName, launcher.iniFile.iniFileName);
+            Assert.Equal(file, lp.strPrg);
+            launcher.iniFile.WriteIniString(launcher.strAppName, "Text" + button.Tag, null);
+            launcher.iniFile.WriteIniString(launcher.strAppName, "Prg" + button.Tag, null);
+        }
+
+        [Fact]
+        public void ContextMenu_TopMostTabMenuAndSelectedTab()
+        {
+            ProgramFixture.Call(launcher, "contextMenuStrip1_Opening", launcher.ContextMenuStrip, new System.ComponentModel.CancelEventArgs());
+            ContextItem("常に手前に表示する").PerformClick();
+            Assert.True(main.TopMost);
+
+            SplitContainer split = ProgramFixture.Find<SplitContainer>(launcher, s => true);
+            ContextItem("タブメニューの非表示").PerformClick();
+            Assert.True(split.Panel1Collapsed);
+            ContextItem("タブメニューの非表示").PerformClick();
+            Assert.False(split.Panel1Collapsed);
+
+            ContextItem("TOPを表示").PerformClick();
+            TabControl menus = ProgramFixture.Find<TabControl>(launcher, t => t.Name == "tabControl1");
+            ProgramFixture.Call(launcher, "tabControl1_SelectedIndexChanged", menus, EventArgs.Empty);
+            Assert.Equal(menus.SelectedIndex.ToString(), launcher.iniFile.GetIniString(launcher.strAppName, "Tab", ""));
+        }
+    }
+}
