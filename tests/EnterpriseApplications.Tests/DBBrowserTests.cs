@@ -85,7 +85,7 @@ namespace EnterpriseApplications.Tests
         }
     }
 
-    [Collection("WinForms")]
+    [Collection("UI")]
     public class DBBrowserTests : IDisposable
     {
         const string PgServer = "localhost";
@@ -219,6 +219,30 @@ namespace EnterpriseApplications.Tests
             }
             Assert.Equal(file, owner.iniFile.GetIniString("DataBase", "DataBase", ""));
             Assert.True(System.IO.File.Exists(Path.Combine(SysKobo.Stdlib.Tool.GetPersonalPath(), "dbbrowser.db")));
+        }
+
+        [Fact]
+        public void LauncherButtons_OpenTheBrowserAndTheTestFormInTabs()
+        {
+            string file = SQLiteFile("create table items (id integer)");
+            ProgramFixture.Init();
+            using (var main = new SecondaryUse.MainForm())
+            {
+                main.Show();
+                var launcher = ProgramFixture.Find<formBase>(main, f => f.GetType().Name == "UserControl05");
+                Func<string, Button> button = t => ProgramFixture.Find<Button>(launcher, b => b.Text == t);
+                Button bt = button("コントロールテスト(タブ)");
+                ((TabControl)bt.Parent.Parent).SelectedTab = (TabPage)bt.Parent;
+                bt.PerformClick();
+                Assert.NotNull(ProgramFixture.Find<FormCtrlTest>(main.tabControl1.SelectedTab, f => true));
+                main.tabControl1.SelectedIndex = 0;
+                using (var d = new ModalDriver(Connect("SQLite", file)))
+                    button("DBブラウザ").PerformClick();
+                var browser = ProgramFixture.Find<FormDockPanel>(main.tabControl1.SelectedTab, f => true);
+                Pump(() => Field<TreeView>(browser, "treeView1").Nodes.Count > 0);
+                Assert.Equal("items", Table(browser, "items").Text);
+                main.Close();
+            }
         }
 
         [Fact]
