@@ -11,8 +11,17 @@ create or replace function months_between(timestamp, timestamp) returns numeric
     language sql immutable as
     'select (extract(year from age($1, $2)) * 12 + extract(month from age($1, $2)) + extract(day from age($1, $2)) / 31)::numeric';
 
+-- Oracle date arithmetic: sysdate + n is n days later.
+create or replace function oracle_add_days(timestamp, integer) returns timestamp
+    language sql immutable as 'select $1 + $2 * interval ''1 day''';
+do $$ begin
+    if not exists (select 1 from pg_operator where oprname = '+' and oprleft = 'timestamp'::regtype and oprright = 'integer'::regtype) then
+        create operator + (leftarg = timestamp, rightarg = integer, function = oracle_add_days);
+    end if;
+end $$;
+
 create or replace view user_tables as
-    select c.relname::varchar as table_name, c.reltuples::bigint as num_rows
+    select c.relname::varchar as table_name, nullif(c.reltuples, -1)::bigint as num_rows
     from pg_class c join pg_namespace n on n.oid = c.relnamespace
     where c.relkind = 'r' and n.nspname = current_schema();
 

@@ -246,6 +246,21 @@ namespace EnterpriseApplications.Tests
         }
 
         [Fact]
+        public void Browser_OpensACsvFileIntoTheGrid_AndAsksForTheSQLiteFile()
+        {
+            string csv = Csv("view.csv", "id,name\r\n1,a\r\n2,b\r\n"), file = SQLiteFile("create table items (id integer)");
+            using (var d = new ModalDriver(Connect("File", csv)))
+            {
+                FormDockPanel browser = OpenBrowser(d);
+                Pump(() => browser.dataGridView1.DataSource != null);
+                Assert.Equal(2, ((DataTable)browser.dataGridView1.DataSource).Rows.Count);
+                Assert.Equal(csv, browser.Text);
+            }
+            using (var d = new ModalDriver(Connect("SQLite", ""), ModalDriver.File(file)))
+                Assert.Equal("items", Table(OpenBrowser(d), "items").Text);
+        }
+
+        [Fact]
         public void DBBrowser_CancelOpensNothing()
         {
             using (new ModalDriver(f => f.DialogResult = DialogResult.Cancel))
