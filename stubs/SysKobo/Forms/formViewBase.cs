@@ -73,22 +73,23 @@ namespace SysKobo.Forms
             return new webservice(this, dbds, elds);
         }
 
-        public ImageList GetImageList()
+        /// <summary>Replaces the view's replace parameters (@@PARAMS0@@, ...) and the login placeholders in the SQL.</summary>
+        public string ReplaceSqlParam(string sql)
         {
-            return ImageListToSize(16);
+            return Tool.UserReplace(sql, strParams);
         }
 
-        public void MessageInfo(string msg)
+        /// <summary>Records a run of a stored SQL in DBB_ACCESSLOG on the given (error-log) service, when AccessLogOut is set.</summary>
+        public void AccessLog(websqlcmd ws, string autoPrint, string kbn, string sqlNo, string sqlText, string caption, string userId)
         {
-            MessageBox.Show(this, msg, Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            if (!AccessLogOut || ws == null) return;
+            ws.ExecuteNonQueryParam("insert into DBB_ACCESSLOG (logdate, autoprint, kbn, sqlno, sqltext, caption, user_id, term) values (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)",
+                DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), autoPrint, kbn, sqlNo, sqlText, caption, userId, System.Net.Dns.GetHostName());
+            if (ws.ws_errorFlg)
+                errinfo.WarningLog(this, ws, "AccessLog");
         }
 
-        public DialogResult MessageYesNo(string msg)
-        {
-            return MessageBox.Show(this, msg, Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-        }
-
-        public DialogResult MessageDelYesNo()
+        public virtual DialogResult MessageDelYesNo()
         {
             return MessageYesNo("削除します。よろしいですか？");
         }
@@ -109,7 +110,7 @@ namespace SysKobo.Forms
             if (jumpButton == null || dbds.DBtype <= 0) return;
             using (webservice ws = SetSqlServer())
             {
-                DataSet ds = ws.fill(new string[] { string.Format("select * from DBB_GMENU where mlevel <= {0} order by sid", MenuLevel) });
+                DataSet ds = ws.fillParam("select * from DBB_GMENU where mlevel <= @p0 order by sid", MenuLevel);
                 if (dbsvex.IsServiceError(ws)) return;
                 gridMenu.mDataSet = ds;
             }
@@ -123,9 +124,27 @@ namespace SysKobo.Forms
             jumpButton.Visible = jumpButton.DropDownItems.Count > 0;
         }
 
-        /// <summary>A grid jump menu item was chosen; the views say what it does.</summary>
+        /// <summary>A grid jump menu item was chosen: starts the row's program (prg) with its options, where each
+        /// name of para is replaced by the current row's value of the matching column. Views override it.</summary>
         public virtual void OverrideGridMenu_Click(object sender, EventArgs e)
         {
+            var item = sender as ToolStripItem;
+            DataRow[] rows = gridMenu.mDataSet.Tables[0].Select("sid = " + Tool.atoi(item.Tag.ToString()));
+            if (rows.Length == 0 || !Tool.IsNoEmpty(rows[0]["prg"])) return;
+            string[] para = rows[0]["para"].ToString().Split(',');
+            string[] columns = rows[0]["columns"].ToString().Split(',');
+            string options = rows[0]["options"].ToString();
+            for (int i = 0; i < para.Length && i < columns.Length; i++)
+                if (para[i].Length > 0)
+                    options = options.Replace(para[i], ViewHelper.dataGridToColumnData(BaseGridView, columns[i]));
+            try
+            {
+                System.Diagnostics.Process.Start(Tool.PathReplace(rows[0]["prg"].ToString()), options);
+            }
+            catch (Exception ex)
+            {
+                errinfo.MsgShow(this, ex);
+            }
         }
 
         #endregion

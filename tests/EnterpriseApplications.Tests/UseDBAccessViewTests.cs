@@ -1,0 +1,438 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DocumentFormat.OpenXml.Packaging;
+using SecondaryUse;
+using SysKobo.DBService;
+using SysKobo.Forms;
+using SysKobo.Stdlib;
+using UseDBAccess;
+using UseDBAccess.USuccession;
+using Xunit;
+
+namespace EnterpriseApplications.Tests
+{
+    /// <summary>
+    /// UseDBAccess's grid views, their menus, reports and lists (issue 4), created the way
+    /// MainTabApp creates them, with the main window as owner.
+    /// </summary>
+    [Collection("UI")]
+    public class UseDBAccessViewTests : IDisposable
+    {
+        readonly MainForm main;
+        readonly string tmp = Path.Combine(Path.GetTempPath(), "UseDBAccessViewTests_" + Guid.NewGuid().ToString("N"));
+        readonly string calls;
+        Timer answer;
+
+        /// <summary>Programs the menus start are recorded, one line each, by stand-ins put first on PATH.</summary>
+        public UseDBAccessViewTests()
+        {
+            ProgramFixture.Init();
+            string bin = Path.Combine(tmp, "bin");
+            Directory.CreateDirectory(bin);
+            calls = Path.Combine(tmp, "calls.txt");
+            foreach (string name in new[] { "explorer.exe", "Rundll32.exe" })
+            {
+                File.WriteAllText(Path.Combine(bin, name), "#!/bin/sh\necho \"$(basename $0) $*\" >> " + calls + "\n");
+            }
+            System.Diagnostics.Process.Start("chmod", "+x " + bin + "/explorer.exe " + bin + "/Rundll32.exe").WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"));
+            new IniFileHandler().WriteIniString("AppSettings", "PrintFolder", Path.Combine(tmp, "print"));
+            main = new MainForm();
+            main.Show();
+            Sta.MenuLevel = 0;
+        }
+
+        public void Dispose()
+        {
+            if (answer != null) answer.Dispose();
+            main.Close();
+            main.Dispose();
+            new IniFileHandler().WriteIniString("AppSettings", "PrintFolder", null);
+            Directory.Delete(tmp, true);
+        }
+
+        string Calls()
+        {
+            for (int i = 0; i < 50 && !File.Exists(calls); i++) System.Threading.Thread.Sleep(100);
+            return File.Exists(calls) ? File.ReadAllText(calls) : string.Empty;
+        }
+
+        static DataTable Query(string sql)
+        {
+            using (websqlcmd ws = dbsvex.SetDataServer(null, "orcl_okitlhr", ""))
+                return ws.fill(new[] { sql }).Tables[0];
+        }
+
+        /// <summary>A Succession03 as MainTabApp.Office2Txt makes it; message boxes answer yes.</summary>
+        class View03 : Succession03
+        {
+            public string Info;
+            public override DialogResult MessageYesNo(string msg) { return DialogResult.Yes; }
+            public override DialogResult MessageInfo(string msg) { Info = msg; return DialogResult.OK; }
+        }
+
+        static DataTable Patients()
+        {
+            return Query("select 患者番号, 氏名, 生年月日 from T_SAMPLE order by 患者番号");
+        }
+
+        View03 Open03(DataTable t, string importName)
+        {
+            var p = new View03();
+            p.form_Init(main.iniFile.iniFileName, true);
+            p.SetOwner(main, main.tabControl1);
+            p.MenuLevel = Sta.MenuLevel;
+            p.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "errorlog"));
+            p.SetReplaceParams(Public.ps_user_id, Public.ps_user_pass, Public.ps_department, Public.ps_professioncode, Public.ps_patientno);
+            p.DTable = t;
+            p.strInportTableName = importName;
+            p.BaseTSSL = main.toolStripStatusLabel1;
+            p.TopLevel = false;
+            p.HideStatusBar(true, false, p.CloseButtonText);
+            var tp = new TabPage { Controls = { p } };
+            main.tabControl1.TabPages.Add(tp);
+            main.tabControl1.SelectedTab = tp;
+            p.Show();
+            return p;
+        }
+
+        static ToolStripItem Item(ToolStrip menu, string text)
+        {
+            foreach (ToolStripItem i in menu.Items)
+            {
+                if (i.Text == text) return i;
+                var m = i as ToolStripMenuItem;
+                if (m != null)
+                    foreach (ToolStripItem s in m.DropDownItems)
+                        if (s.Text == text) return s;
+            }
+            return null;
+        }
+
+        static void Opening(ContextMenuStrip cms)
+        {
+            cms.Show(new System.Drawing.Point(0, 0));
+            cms.Close();
+        }
+
+        [Fact]
+        public void Succession03_ShowsTheTableWithSwapPmenuAndImportItems()
+        {
+            Sta.nInport = 1;
+            var v = Open03(Patients(), "T_IMPORT@patients.csv");
+            Assert.Equal(3, v.dataGridView1.Rows.Count);
+            Assert.Equal("3 件", v.toolStripStatusLabel1.Text);
+            ContextMenuStrip cms = v.dataGridView1.ContextMenuStrip;
+            Opening(cms);
+            Assert.NotNull(Item(cms, "行と列の入れ替え"));
+            Assert.True(Item(cms, "インポート").Available);
+            Assert.True(Item(cms, "帳票").Available);
+            Assert.True(Item(cms, "患者票(Word)").Available);
+            Assert.True(Item(cms, "外部プログラム").Available);
+        }
+    
+        void Click(ContextMenuStrip cms, string text)
+        {
+            Opening(cms);
+            Item(cms, text).PerformClick();
+        }
+
+        [Fact]
+        public void Succession03_SwapRowsAndColumnsOpensTheSwappedView()
+        {
+            var v = Open03(Patients(), string.Empty);
+            v.dataGridView1.Rows[0].Selected = true;
+            v.dataGridView1.Rows[2].Selected = true;
+            Click(v.dataGridView1.ContextMenuStrip, "行と列の入れ替え");
+            var swapped = Application.OpenForms.OfType<Succession03>().Single(f => f != v);
+            DataTable t = swapped.DTable;
+            Assert.Equal(new[] { "NO", "項目名", "データ1", "データ2" }, t.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            Assert.Equal("氏名", t.Rows[1]["項目名"]);
+            Assert.Equal(new[] { "鈴木 一郎", "山田 太郎" }, new[] { t.Rows[1]["データ1"], t.Rows[1]["データ2"] }.OrderBy(x => x));
+            swapped.Close();
+        }
+
+        [Fact]
+        public void Succession03_ImportDeletesThenInsertsTheRowsIntoTheNamedTable()
+        {
+            Sta.nInport = 1;
+            Query("insert into T_IMPORT values ('9999', 'old', '')");
+            var v = Open03(Patients(), "T_IMPORT@patients.csv");
+            Click(v.dataGridView1.ContextMenuStrip, "インポート");
+            DataTable t = Query("select * from T_IMPORT order by 患者番号");
+            Assert.Equal(new[] { "0001", "0002", "0003" }, t.Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+            Assert.Equal("1975/11/23", t.Rows[1]["生年月日"]);
+            Assert.Contains("インポート件数 : 3", v.Info);
+        }
+
+        [Fact]
+        public void SuccessionMenu_WordEntryFillsTheTemplateFromTheSelectedRow()
+        {
+            var v = Open03(Patients(), string.Empty);
+            v.dataGridView1.Rows[1].Selected = true;
+            Click(v.dataGridView1.ContextMenuStrip, "患者票(Word)");
+            string file = Directory.GetFiles(Path.Combine(tmp, "print"), "*.docx").Single();
+            using (WordprocessingDocument doc = WordprocessingDocument.Open(file, false))
+            {
+                string text = doc.MainDocumentPart.Document.Body.InnerText;
+                Assert.Contains("0002", text);
+                Assert.Contains("佐藤 花子", text);
+            }
+        }
+
+        [Fact]
+        public void SuccessionMenu_ExcelEntryListsAllRowsUnderAHeader()
+        {
+            var v = Open03(Patients(), string.Empty);
+            v.dataGridView1.CurrentCell = v.dataGridView1[0, 0];
+            Click(v.dataGridView1.ContextMenuStrip, "患者一覧(Excel)");
+            string file = Directory.GetFiles(Path.Combine(tmp, "print"), "*.xlsx").Single();
+            using (SpreadsheetDocument doc = SpreadsheetDocument.Open(file, false))
+            {
+                var cells = doc.WorkbookPart.WorksheetParts.First().Worksheet.Descendants<DocumentFormat.OpenXml.Spreadsheet.Cell>()
+                    .ToDictionary(c => c.CellReference.Value, c => c.InnerText);
+                Assert.Equal("No", cells["A5"]);
+                Assert.Equal("1", cells["A6"]);
+                Assert.Equal("0003", cells["B8"]);
+                Assert.Equal("鈴木 一郎", cells["C8"]);
+            }
+        }
+
+        [Fact]
+        public void SuccessionMenu_ProgramEntryStartsItWithTheRowValuesAndSetsTheClipboard()
+        {
+            var v = Open03(Patients(), string.Empty);
+            v.dataGridView1.CurrentCell = v.dataGridView1[1, 2];
+            Click(v.dataGridView1.ContextMenuStrip, "外部プログラム");
+            Assert.Contains("explorer.exe patient=0003", Calls());
+            Assert.Equal("患者番号をコピーしました", Clipboard.GetText());
+        }
+
+        [Fact]
+        public void SuccessionMenu_ByteArrayCellIsWrittenToTheFileAndOpened()
+        {
+            var v = Open03(Query("select 患者番号, 画像 from T_SAMPLE order by 患者番号"), string.Empty);
+            v.dataGridView1.CurrentCell = v.dataGridView1[0, 1];
+            Click(v.dataGridView1.ContextMenuStrip, "画像を開く");
+            string file = Path.Combine(ProgramFixture.AppPath, "BlobTmp", "image.png");
+            Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, File.ReadAllBytes(file));
+            Assert.Contains("explorer.exe " + file, Calls());
+        }
+
+        [Fact]
+        public void SuccessionMenu_EntriesShowByMenuLevelAndColumns()
+        {
+            var v = Open03(Patients(), string.Empty);
+            ContextMenuStrip cms = v.dataGridView1.ContextMenuStrip;
+            Opening(cms);
+            Assert.False(Item(cms, "管理者メニュー").Available);
+            Assert.False(Item(cms, "画像を開く").Available);
+            Assert.False(Item(cms, "一覧の全項目").Available);
+            v.dataGridView1.Tag = "患者一覧";
+            ((SuccessionMenu)typeof(Succession03).GetField("menu", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(v)).mp.MenuLevel = 9;
+            Opening(cms);
+            Assert.True(Item(cms, "管理者メニュー").Available);
+            Assert.True(Item(cms, "一覧の全項目").Available);
+            var narrow = Open03(Query("select 患者番号 from T_SAMPLE"), string.Empty);
+            Opening(narrow.dataGridView1.ContextMenuStrip);
+            Assert.False(Item(narrow.dataGridView1.ContextMenuStrip, "帳票").Available);
+        }
+
+        [Fact]
+        public void SuccessionMenu_StarParametersTakeEveryColumnOfTheRow()
+        {
+            var v = Open03(Patients(), string.Empty);
+            v.dataGridView1.Tag = "患者一覧";
+            v.dataGridView1.CurrentCell = v.dataGridView1[0, 0];
+            Click(v.dataGridView1.ContextMenuStrip, "一覧の全項目");
+            Assert.Contains("explorer.exe 山田 太郎", Calls());
+        }
+
+        static string Log()
+        {
+            return File.Exists(errinfo.LogFile) ? File.ReadAllText(errinfo.LogFile) : string.Empty;
+        }
+
+        T Show<T>(T f) where T : formBase
+        {
+            f.form_Init(main.iniFile.iniFileName, true);
+            f.SetOwner(main, main.tabControl1);
+            f.TopLevel = false;
+            var tp = new TabPage { Controls = { f } };
+            main.tabControl1.TabPages.Add(tp);
+            main.tabControl1.SelectedTab = tp;
+            f.Show();
+            return f;
+        }
+
+        [Fact]
+        public void GridJumpMenu_ViewStartsTheRowsProgramAndSuccessionChecksThePing()
+        {
+            var plain = new formView3();
+            plain.SetJumpButton(plain.toolStrip1);
+            plain.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "errorlog"));
+            plain.DTable = Patients();
+            Show(plain).dataGridView1.CurrentCell = plain.dataGridView1[0, 1];
+            var jump = (ToolStripDropDownButton)plain.toolStrip1.Items["jumpButton"];
+            Item(jump.DropDown, "患者のフォルダ").PerformClick();
+            Assert.Contains("explorer.exe 0002", Calls());
+
+            var v = Open03(Query("select 患者番号, ホスト from T_SAMPLE"), string.Empty);
+            v.dataGridView1.CurrentCell = v.dataGridView1[1, 0];
+            Item(((ToolStripDropDownButton)v.toolStrip1.Items["jumpButton"]).DropDown, "ホストへ接続").PerformClick();
+            Assert.Contains("OverrideGridMenu localhost, 1", Log());
+            Assert.DoesNotContain("PingNg localhost", Log());
+        }
+
+        /// <summary>Answers each modal dialog the code opens (message boxes, file dialogs) as a user would: OK / Yes.</summary>
+        void Answer(DialogResult result)
+        {
+            var t = answer = new Timer { Interval = 100 };
+            t.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                    if (f.AcceptButton != null) f.AcceptButton.PerformClick(); else f.DialogResult = result;
+            };
+            t.Start();
+        }
+
+        [Fact]
+        public void Favourites_Succession02AddsTheQueryAndSuccession04RemovesIt()
+        {
+            Answer(DialogResult.Yes);
+            var add = new Succession02 { sqlGroup = "REPORT" };
+            add.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "errorlog"));
+            Show(add).toolStripComboBox1.SelectedIndex = 0;
+            Assert.Equal(3, add.dataGridView1.Rows.Count);
+            add.ShowFavoriteMenu(true);
+            Item(add.dataGridView1.ContextMenuStrip, "お気に入りに追加").PerformClick();
+            Assert.Equal("1", Query("select sid from dbb_favorite where user_id = ''").Rows[0][0].ToString());
+
+            var remove = new Succession04();
+            remove.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "errorlog"));
+            Show(remove).toolStripComboBox1.SelectedIndex = 0;
+            Assert.Equal("1患者一覧", ((DataRowView)remove.toolStripComboBox1.SelectedItem)["sql_name"]);
+            remove.ShowFavoriteMenu(true);
+            Item(remove.dataGridView1.ContextMenuStrip, "お気に入りから削除").PerformClick();
+            Assert.Equal(0, Query("select * from dbb_favorite").Rows.Count);
+        }
+
+        /// <summary>fReport as MainTabApp.Report_Load makes it (group REPORT), shown without a modal loop.</summary>
+        UseDBAccess.UForm.fReport Report()
+        {
+            var r = new UseDBAccess.UForm.fReport();
+            r.form_Init(main.iniFile.iniFileName, true);
+            r.SetParam("", "", "", "REPORT");
+            r.SetBlankPrinting(false);
+            r.SetOwner(main, main.tabControl1);
+            r.Show();
+            ((ListBox)ProgramFixture.Field(r, "listBox1")).ClearSelected();
+            return r;
+        }
+
+        static void Select(UseDBAccess.UForm.fReport r, params string[] titles)
+        {
+            var list = (ListBox)ProgramFixture.Field(r, "listBox1");
+            foreach (string t in titles)
+                list.SetSelected(list.FindStringExact(t), true);
+        }
+
+        string[] Printed(string pattern)
+        {
+            return Directory.GetFiles(Path.Combine(tmp, "print"), pattern);
+        }
+
+        [Fact]
+        public void Report_ListsTheGroupsReportsAndPrintsTheChosenOneThroughItsTemplate()
+        {
+            var r = Report();
+            var list = (ListBox)ProgramFixture.Field(r, "listBox1");
+            Assert.Equal(new[] { "患者一覧(Excel)", "患者票(全員)", "患者検索(Word)" }, list.Items.Cast<DataRowView>().Select(d => d["TITLE"].ToString()));
+            Select(r, "患者票(全員)");
+            ((ToolStripButton)ProgramFixture.Field(r, "toolStripButton2")).PerformClick();
+            Assert.Equal(3, Printed("*.docx").Length);
+            Assert.Equal("REPORT 患者票(全員)", Query("select caption from DBB_ACCESSLOG order by rowid desc").Rows[0][0]);
+            r.Close();
+        }
+
+        [Fact]
+        public void Report_ParametersFillThePMarksOfTheSql()
+        {
+            var r = Report();
+            r.AutoParam = new[] { "花子" };
+            Select(r, "患者検索(Word)");
+            ((ToolStripButton)ProgramFixture.Field(r, "toolStripButton2")).PerformClick();
+            Assert.Equal(1, ((DataGridView)ProgramFixture.Field(r, "dataGridView1")).Rows.Count);
+            using (WordprocessingDocument doc = WordprocessingDocument.Open(Printed("*.docx").Single(), false))
+                Assert.Contains("佐藤 花子", doc.MainDocumentPart.Document.Body.InnerText);
+            r.Close();
+        }
+
+        [Fact]
+        public void Report_MultipleSelectionPrintsEachAndPrintAndCloseCloses()
+        {
+            var r = Report();
+            ((ToolStripMenuItem)ProgramFixture.Field(r, "複数選択ToolStripMenuItem")).PerformClick();
+            Select(r, "患者一覧(Excel)", "患者票(全員)");
+            ((ToolStripButton)ProgramFixture.Field(r, "toolStripButton5")).PerformClick();
+            Assert.Equal(3, Printed("*.docx").Length);
+            Assert.Single(Printed("*.xlsx"));
+            Assert.Equal(",患者一覧(Excel),患者票(全員)", r.iniFile.GetIniString("fReport", "SelReport", ""));
+            Assert.True(r.IsDisposed);
+        }
+
+        [Fact]
+        public void FormView6_ListsThisWorkstationsPrintersAndSetsTheChosenOneAsDefault()
+        {
+            string host = System.Net.Dns.GetHostName().Replace("'", "''");
+            Query("insert or replace into T_PRINTERINFO (TERMNAME, PNAME, DEFPRINT) values ('" + host + "', 'PDF', '○'), ('" + host + "', 'Label', '')");
+            var v = (Succession03)Activator.CreateInstance(typeof(Succession03).Assembly.GetType("UseDBAccess.UForm.formView6"), true);
+            v.form_Init(main.iniFile.iniFileName, true);
+            v.Text = v.strAppName = "通常使うプリンタの設定";
+            v.SetOwner(main, main.tabControl1);
+            v.DTable = Query("select PNAME プリンタ名称, DEFPRINT 通常使うプリンタ from T_PRINTERINFO where TERMNAME = '" + host + "' order by PNAME");
+            v.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "orcl_okitlhr"));
+            v.Show();
+            Assert.Equal(new[] { "Label", "PDF" }, v.dataGridView1.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["プリンタ名称"].Value));
+            Assert.All(v.dataGridView1.Rows.Cast<DataGridViewRow>(), r => Assert.Equal("", r.Cells["通常使うプリンタ"].Value));
+            v.dataGridView1.CurrentCell = v.dataGridView1[0, 1];
+            v.toolStrip1.Items["toolStripButtonO1"].PerformClick();
+            Assert.Contains("Rundll32.exe printui.dll,PrintUIEntry /y /n PDF", Calls());
+            Assert.True(v.IsDisposed);
+        }
+
+        [Fact]
+        public void FormView7_ListsThePublicMethodsOfTheChosenFolderAndFile()
+        {
+            string dir = Path.Combine(tmp, "asm");
+            Directory.CreateDirectory(dir);
+            File.Copy(Path.Combine(ProgramFixture.AppPath, "OfficeWorker.dll"), Path.Combine(dir, "OfficeWorker.dll"));
+            main.iniFile.WriteIniString("formView7", "SelectedPath", dir);
+            main.iniFile.WriteIniString("formView7", "FileName", Path.Combine(ProgramFixture.AppPath, "SysKobo.dll"));
+            Answer(DialogResult.OK);
+            var v = Show(new UseDBAccess.UForm.formView7());
+            Assert.Contains(v.DTable.Rows.Cast<DataRow>(), r => r["ファイル名"].Equals("OfficeWorker.dll") && r["完全限定名"].Equals("OfficeWorker.MenuToOffice") && r["Method"].Equals("SetGlobalParam"));
+            Assert.Equal(v.DTable.Rows.Count, v.dataGridView1.Rows.Count);
+            v.toolStrip1.Items["toolStripButtonO2"].PerformClick();
+            Assert.Contains(v.DTable.Rows.Cast<DataRow>(), r => r["ファイル名"].Equals("SysKobo.dll") && r["Method"].Equals("SetDataGridView"));
+        }
+
+        [Fact]
+        public void EventLogForm_ShowsTheEntriesOfTheChosenLog()
+        {
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(tmp, "eventlog"));
+            System.Diagnostics.EventLog.CreateEventSource("SecondaryUseTest", "Application");
+            System.Diagnostics.EventLog.WriteEntry("SecondaryUseTest", "印刷しました", System.Diagnostics.EventLogEntryType.Warning);
+            var v = Show(new UseDBAccess.UForm.EventLogForm());
+            var logs = (ToolStripComboBox)v.toolStrip1.Items[0];
+            logs.SelectedItem = "Application";
+            DataRow r = v.DTable.Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { "Warning", "SecondaryUseTest", "印刷しました" }, new[] { r["EntryType"], r["Source"], r["Message"] });
+            Assert.Equal(1, v.dataGridView1.Rows.Count);
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", null);
+        }
+}
+}
