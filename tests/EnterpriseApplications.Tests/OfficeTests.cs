@@ -2,9 +2,14 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using DocumentFormat.OpenXml.Packaging;
 using OfficeWorker;
+using SecondaryUse;
+using SysKobo.DBService;
 using SysKobo.Stdlib;
+using UseDBAccess;
+using UseDBAccess.USuccession;
 using Xunit;
 using X = DocumentFormat.OpenXml.Spreadsheet;
 using W = DocumentFormat.OpenXml.Wordprocessing;
@@ -15,14 +20,17 @@ namespace EnterpriseApplications.Tests
     /// Word and Excel templates filled and printed through OfficeWorker, the way SuccessionMenu's WordOut/ExcelOut use it.
     /// The shipped templates hold the placeholders @PTNO@ and @NAME@; printing writes into the PrintFolder setting's folder.
     /// </summary>
+    [Collection("UI")]
     public class OfficeTests : IDisposable
     {
         static readonly string[] Para = { "@PTNO@", "@NAME@" };
         readonly string folder = Path.Combine(Path.GetTempPath(), "OfficeTests_" + Guid.NewGuid().ToString("N"));
-        readonly IniFileHandler ini = new IniFileHandler();
+        readonly IniFileHandler ini;
 
         public OfficeTests()
         {
+            ProgramFixture.Init();
+            ini = new IniFileHandler();
             ini.WriteIniString("AppSettings", "PrintFolder", folder);
         }
 
@@ -77,26 +85,63 @@ namespace EnterpriseApplications.Tests
             }
         }
 
-        [Fact]
-        public void WordTemplateIsFilledFromTheRowAndPrintedToTheFolder()
+        static void SetPrintOut(int n)
         {
-            MenuToOffice office = Menu("", "PRINTOUT=1", "COPIES=2");
+            using (websqlcmd ws = dbsvex.SetDataServer(null, "orcl_okitlhr", ""))
+                ws.ExecuteNonQuery(new[] { "update DBB_PMENU set PRINTOUT = " + n + " where SID in (101, 102)" });
+        }
 
-            var doc = office._wordControl.Open(Template("Report.docx"));
-            Assert.True(office._wordControl.Fill(doc, Para, new[] { "1001", "山田 太郎" }));
-            office._wordControl.Output(doc);
-            office._wordControl.Quit();
-
-            string[] files = Printed();
-            Assert.Equal(2, files.Length);
-            foreach (string file in files)
+        [Fact]
+        public void SuccessionMenuPrintsTheSelectedRowsToWordAndAllRowsToAnExcelList()
+        {
+            SetPrintOut(1);
+            MainForm main = new MainForm();
+            try
             {
-                string text = WordText(file);
-                Assert.Contains("患者番号: 1001", text);
-                Assert.Contains("氏名: 山田 太郎", text);
-                Assert.DoesNotContain("@", text);
+                main.Show();
+                Succession03 v = new Succession03();
+                v.form_Init(main.iniFile.iniFileName, true);
+                v.SetOwner(main, main.tabControl1);
+                v.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "errorlog"));
+                using (websqlcmd ws = dbsvex.SetDataServer(null, "orcl_okitlhr", ""))
+                    v.DTable = ws.fill(new[] { "select 患者番号, 氏名, 生年月日 from T_SAMPLE order by 患者番号" }).Tables[0];
+                v.TopLevel = false;
+                TabPage tp = new TabPage { Controls = { v } };
+                main.tabControl1.TabPages.Add(tp);
+                main.tabControl1.SelectedTab = tp;
+                v.Show();
+
+                DataGridView dgv = v.dataGridView1;
+                dgv.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+                dgv.CurrentCell = dgv[0, 0];
+                dgv.ClearSelection();
+                dgv.Rows[0].Selected = true;
+                dgv.Rows[2].Selected = true;
+                ContextMenuStrip cms = dgv.ContextMenuStrip;
+                cms.Show(new System.Drawing.Point(0, 0));
+                cms.Close();
+                ToolStripMenuItem group = (ToolStripMenuItem)cms.Items["帳票"];
+
+                group.DropDownItems["患者票(Word)"].PerformClick();
+                string[] docs = Printed();
+                Assert.Equal(2, docs.Length);
+                Assert.Contains("患者番号: 0001", WordText(docs[0]));
+                Assert.Contains("氏名: 鈴木 一郎", WordText(docs[1]));
+                Assert.Contains("@PTNO@", WordText(Template("Report.docx")));
+
+                group.DropDownItems["患者一覧(Excel)"].PerformClick();
+                string book = Printed().Single(f => f.EndsWith(".xlsx"));
+                Assert.Equal("0001", CellText(book, "B2"));
+                Assert.Equal(new[] { "No", "患者番号", "1", "0001", "3", "0003", "鈴木 一郎", "1988/07/07" },
+                    new[] { "A5", "B5", "A6", "B6", "A8", "B8", "C8", "D8" }.Select(c => CellText(book, c)));
+                Assert.Null(CellText(book, "A9"));
             }
-            Assert.Contains("@PTNO@", WordText(Template("Report.docx")));
+            finally
+            {
+                SetPrintOut(0);
+                main.Close();
+                main.Dispose();
+            }
         }
 
         [Fact]
