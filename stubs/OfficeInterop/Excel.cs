@@ -60,6 +60,7 @@ namespace Microsoft.Office.Interop.Excel
         readonly Workbooks owner;
         readonly string path;
         internal readonly SpreadsheetDocument Doc;
+        List<string> sharedStrings;
 
         internal Workbook(Workbooks owner, string file, string name, string savePath)
         {
@@ -74,6 +75,20 @@ namespace Microsoft.Office.Interop.Excel
 
         public string Name { get; private set; }
         public Sheets Worksheets { get; private set; }
+
+        /// <summary>The workbook's shared strings (cell values are written inline, so the table does not change).</summary>
+        internal List<string> SharedStrings
+        {
+            get
+            {
+                if (sharedStrings == null)
+                {
+                    SharedStringTablePart part = Doc.WorkbookPart.SharedStringTablePart;
+                    sharedStrings = part == null ? new List<string>() : part.SharedStringTable.Elements<X.SharedStringItem>().Select(i => Worksheet.PlainText(i)).ToList();
+                }
+                return sharedStrings;
+            }
+        }
 
         public void Close(object SaveChanges = null)
         {
@@ -311,7 +326,7 @@ namespace Microsoft.Office.Interop.Excel
             if (cell == null)
                 return null;
             if (cell.DataType != null && cell.DataType.Value == X.CellValues.InlineString)
-                return cell.InlineString == null ? string.Empty : cell.InlineString.InnerText;
+                return cell.InlineString == null ? string.Empty : PlainText(cell.InlineString);
             if (cell.CellValue == null)
                 return null;
             string text = cell.CellValue.Text;
@@ -321,10 +336,19 @@ namespace Microsoft.Office.Interop.Excel
                 return bDates && IsDateStyle(cell) ? (object)DateTime.FromOADate(d) : d;
             }
             if (cell.DataType.Value == X.CellValues.SharedString)
-                return Book.Doc.WorkbookPart.SharedStringTablePart.SharedStringTable.Elements<X.SharedStringItem>().ElementAt(int.Parse(text)).InnerText;
+                return Book.SharedStrings[int.Parse(text, CultureInfo.InvariantCulture)];
             if (cell.DataType.Value == X.CellValues.Boolean)
                 return text == "1";
             return text;
+        }
+
+        /// <summary>A string item's text, or its runs' text, without the phonetic (furigana) runs.</summary>
+        internal static string PlainText(OpenXmlElement item)
+        {
+            X.Text t = item.GetFirstChild<X.Text>();
+            if (t != null)
+                return t.Text;
+            return string.Concat(item.Elements<X.Run>().Select(r => r.Text == null ? string.Empty : r.Text.Text));
         }
 
         bool IsDateStyle(X.Cell cell)
