@@ -18,7 +18,7 @@ namespace DataMigration
     /// orcl_migration data server, one INSERT per row. Callers set ds_para, bODBC, strTblName and
     /// strSQLCmd before showing it.
     /// </summary>
-    public class DMForm4 : formBase
+    public partial class DMForm4 : formBase
     {
         private const string orcl_migration = "orcl_okitlhr";
         public DBparam ds_para;

@@ -509,7 +509,7 @@ namespace BBSQL_CHK_for.NET2
             SysKobo.DBService.DBparam DBparam = new SysKobo.DBService.DBparam(SysKobo.DBService.DBparam.DBT.ORA, "", "", "", "", "");
             SysKobo.DBService.DBparam DBLog = SysKobo.DBService.dbsvex.SetDBParam(this, "errorlog");
             string strServer = string.Empty;
-            DBparam.DBtype = (SysKobo.DBService.DBparam.DBT)SysKobo.DBService.DBparam.DBT.ORA;
+            DBparam.DBtype = (int)SysKobo.DBService.DBparam.DBT.ORA;
             DBparam.TimeOut = 15;
             DBparam.Connection = strConnectionString;
             // IndexOf must be above 0, so a marker at the very start of the string does not match
