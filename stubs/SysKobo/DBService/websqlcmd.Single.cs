@@ -1,24 +1,12 @@
-// Stand-in for the SysKobo framework: the single-statement calls of the SQL command service.
+// Stand-in for the SysKobo framework: websqlcmd's scalar query and CRLF-joined statements.
 using System;
-using System.Data;
 using System.Data.Common;
+using System.IO;
 
 namespace SysKobo.DBService
 {
     public partial class websqlcmd
     {
-        /// <summary>Runs one SELECT into Tables[0] of the result.</summary>
-        public DataSet fill1(string sql)
-        {
-            return fill(new string[] { sql });
-        }
-
-        /// <summary>Runs one statement; returns the rows affected, or -1 on error.</summary>
-        public int ExecuteNonQuery1(string sql)
-        {
-            return ExecuteNonQuery(new string[] { sql });
-        }
-
         /// <summary>The first column of the first row, or null (also on error).</summary>
         public object ExecuteScalar(string sql)
         {
@@ -27,7 +15,7 @@ namespace SysKobo.DBService
             {
                 using (DbCommand cmd = Open().CreateCommand())
                 {
-                    cmd.CommandText = sql;
+                    cmd.CommandText = Translate(sql);
                     return cmd.ExecuteScalar();
                 }
             }
@@ -41,35 +29,13 @@ namespace SysKobo.DBService
         /// <summary>Joins the lines with CRLF into one statement and runs it.</summary>
         public int CRLFExecuteNonQuery(string[] lines)
         {
-            return CRLFExecuteNonQuery(lines, null);
+            return ExecuteNonQuery(new string[] { string.Join("\r\n", lines) });
         }
 
         /// <summary>As above; the bytes are bound to the placeholder :blobdata.</summary>
         public int CRLFExecuteNonQuery(string[] lines, byte[] blob)
         {
-            ClearError();
-            string sql = string.Join("\r\n", lines);
-            try
-            {
-                using (DbCommand cmd = Open().CreateCommand())
-                {
-                    cmd.CommandText = sql;
-                    if (blob != null)
-                    {
-                        DbParameter p = cmd.CreateParameter();
-                        p.ParameterName = "blobdata";
-                        p.DbType = DbType.Binary;
-                        p.Value = blob;
-                        cmd.Parameters.Add(p);
-                    }
-                    return cmd.ExecuteNonQuery();
-                }
-            }
-            catch (Exception ex)
-            {
-                SetError(ex, sql);
-                return -1;
-            }
+            return ExecuteNonQuery(new string[] { string.Join("\r\n", lines) }, new MemoryStream[] { new MemoryStream(blob) });
         }
     }
 }
