@@ -38,6 +38,8 @@ namespace EnterpriseApplications.Tests
         {
             Environment.CurrentDirectory = cwd;
             if (iniCopy == null) File.Delete(ini); else File.WriteAllText(ini, iniCopy);
+            SqliteConnection.ClearAllPools();
+            Directory.Delete(dir, true);
         }
 
         static object Call(object o, string name, params object[] args)
