@@ -2,12 +2,6 @@
 -- dbb_action rows of its tab loaders, and the tables its jobs read.
 -- Swap_Rows_and_Columns has no button: it needs the grid of the grid menu that starts it.
 
--- Set_DefPrint: the printers of each workstation (TERMNAME = host name).
-CREATE TABLE IF NOT EXISTS T_PRINTERINFO (
-  TERMNAME TEXT, PNAME TEXT, DEFPRINT TEXT DEFAULT '', SOURCENAME TEXT DEFAULT '', PAPERNAME TEXT DEFAULT '',
-  LANDSCAPE TEXT DEFAULT '', PORTNAME TEXT DEFAULT '', DUPLEX TEXT DEFAULT '', DRIVERNAME TEXT DEFAULT '',
-  STATUS TEXT DEFAULT '', PRIMARY KEY (TERMNAME, PNAME));
-
 -- doc_Load: the documents of the 文書一覧 tab; DBEdit2 edits this table.
 CREATE TABLE IF NOT EXISTS DBB_DOCUMENT (
   SID INTEGER PRIMARY KEY, TITLE TEXT, FILEPATH TEXT, REMARKS TEXT DEFAULT '');
@@ -25,7 +19,7 @@ INSERT OR REPLACE INTO DBB_LAUNCHER (SID, TEXT, TOOLTIP, prg, class, method, Par
   (84, 'アセンブリ一覧', 'exe/dll の公開メソッド一覧', 'UseDBAccess.dll', 'UseDBAccess.MainTabApp', 'Get_Assembly', '', ''),
   (85, '設定', '設定の編集 (保存して再起動)', 'UseDBAccess.dll', 'UseDBAccess.MainTabApp', 'HRINI_Load', 'RESTART', 'SecondaryUse'),
   (86, 'OFFICE_TXT@Office文書検索', 'Excel/Word ファイルの文字検索', 'UseDBAccess.dll', 'UseDBAccess.MainTabApp', 'Office2Txt', '', ''),
-  (87, '帳票印刷', '帳票の印刷', 'UseDBAccess.dll', 'UseDBAccess.MainTabApp', 'Report_Load', 'False', 'REPORT'),
+  (87, '帳票印刷', '帳票の印刷', 'UseDBAccess.dll', 'UseDBAccess.MainTabApp', 'Report_Load', 'False', ''),
   (88, 'SQLモニタ', '実行中のSQLの監視', 'UseDBAccess.dll', 'UseDBAccess.MainTabApp', 'BBSQL_Load', '', ''),
   (89, '画像の圧縮', '画像ファイルの縮小と圧縮', 'UseDBAccess.dll', 'UseDBAccess.MainTabApp', 'PictureResize', '', ''),
   (90, '画像ビューア', '画像の表示', 'UseDBAccess.dll', 'UseDBAccess.MainTabApp', 'Image_LAUNCHER', '', ''),

@@ -62,14 +62,10 @@ namespace UseDBAccess.UForm
         private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
             checkedListBox1.Items.Clear();
-            string sql = (dbsvex.SetDBParam(this, comboBox1.Text).DBtype == (int)DBparam.DBT.SQLite)
-                ? "select name from sqlite_master where type = 'table' and name not like 'sqlite_%' order by name"
-                : "select table_name from information_schema.tables where table_type = 'BASE TABLE'"
-                  + " and table_schema not in ('pg_catalog', 'information_schema', 'mysql', 'performance_schema', 'sys') order by table_name";
             using (CCursor c = new CCursor(this))
             using (websqlcmd ws = dbsvex.SetDataServer(this, comboBox1.Text, ""))
             {
-                DataSet ds = ws.fill(new string[] { sql });
+                DataSet ds = ws.fill(new string[] { ws.ShowTables() });
                 if (dbsvex.IsServiceError(ws))
                 {
                     errinfo.MsgShow(this, ws);

@@ -1,0 +1,576 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
+using Mono.Data.Sqlite;
+using SysKobo;
+using SysKobo.Controls.DataGridMenu;
+using SysKobo.DBService;
+using SysKobo.Forms;
+using SysKobo.Stdlib;
+using UseDBAccess;
+using Xunit;
+using X = DocumentFormat.OpenXml.Spreadsheet;
+using W = DocumentFormat.OpenXml.Wordprocessing;
+
+namespace EnterpriseApplications.Tests
+{
+    [CollectionDefinition("MainTabApp", DisableParallelization = true)]
+    public class MainTabAppCollection { }
+
+    /// <summary>
+    /// UseDBAccess.MainTabApp's entry points, called as the launcher calls them: by reflection,
+    /// with the launcher's MenuParam, on the program's data made from the shipped SQL scripts.
+    /// </summary>
+    [Collection("MainTabApp")]
+    public class MainTabAppTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "mta" + Guid.NewGuid().ToString("N"));
+        readonly string ini = Tool.GetIniFile();
+        readonly string iniCopy;
+        readonly string db;
+        readonly string log;
+        readonly string[] env = { Environment.GetEnvironmentVariable("PATH"), Environment.GetEnvironmentVariable("STUBS_BIN_LOG") };
+        readonly formBase owner = new formBase();
+        readonly TabControl tabCon = new TabControl();
+
+        public MainTabAppTests()
+        {
+            Directory.CreateDirectory(dir);
+            iniCopy = File.Exists(ini) ? File.ReadAllText(ini) : null;
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "EnterpriseApplications.sln"))) root = Path.GetDirectoryName(root);
+            db = Path.Combine(dir, "program.db");
+            foreach (string sql in Directory.GetFiles(Path.Combine(root, "002_SecondaryUseUControl", "data"), "*.sql").OrderBy(f => f))
+                Exec(File.ReadAllText(sql));
+            foreach (string key in new[] { "orcl_okitlhr", "errorlog", "orcl_rentanex" })
+            {
+                Win32Api.WritePrivateProfileString(key, "DBtype", "5", ini);
+                Win32Api.WritePrivateProfileString(key, "Database", db, ini);
+            }
+            log = Path.Combine(dir, "stubs.log");
+            // As the start command does: stubs/bin on PATH.
+            string bin = Path.Combine(root, "stubs", "bin");
+            string path = Environment.GetEnvironmentVariable("PATH");
+            if (!path.StartsWith(bin)) Environment.SetEnvironmentVariable("PATH", bin + Path.PathSeparator + path);
+            Environment.SetEnvironmentVariable("STUBS_BIN_LOG", log);
+            Sta.ActionSet = Fill("select * from dbb_action where umuflg = 1");
+            owner.form_Init(ini, false);
+            owner.Controls.Add(tabCon);
+            owner.Show();
+            errinfo.Clear();
+        }
+
+        public void Dispose()
+        {
+            owner.Close();
+            Environment.SetEnvironmentVariable("PATH", env[0]);
+            Environment.SetEnvironmentVariable("STUBS_BIN_LOG", env[1]);
+            Sta.ActionSet = null;
+            Sta.g_CMD = null;
+            if (iniCopy == null) File.Delete(ini); else File.WriteAllText(ini, iniCopy);
+        }
+
+        /// <summary>Waits until a started stand-in command has logged the line.</summary>
+        void AssertLogged(string line)
+        {
+            for (int i = 0; i < 100 && !(File.Exists(log) && File.ReadAllText(log).Contains(line)); i++)
+                System.Threading.Thread.Sleep(50);
+            Assert.Contains(line, File.Exists(log) ? File.ReadAllText(log) : string.Empty);
+        }
+
+        void Exec(string sql, params object[] values)
+        {
+            using (var c = new SqliteConnection("Data Source=" + db))
+            using (var cmd = new SqliteCommand(sql, c))
+            {
+                c.Open();
+                for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        DataSet Fill(string sql, string file = null)
+        {
+            var ds = new DataSet();
+            using (var da = new SqliteDataAdapter(sql, "Data Source=" + (file ?? db))) da.Fill(ds);
+            return ds;
+        }
+
+        /// <summary>Calls the entry point as UserControl05.MethodInvoke does, and adds a returned tab as it does.</summary>
+        object Launch(string method, string title = "", string param = "", string options = "", DataGridView dgv = null)
+        {
+            Type type = typeof(Sta).Assembly.GetType("UseDBAccess.MainTabApp");
+            object app = type.GetConstructor(Type.EmptyTypes).Invoke(new object[0]);
+            var mp = new MenuParam(owner, tabCon, dgv, title, param, options, null, 0, false);
+            object r = type.GetMethod(method).Invoke(app, new object[] { mp });
+            if (r != null) Sta.MainFormTabAdd((TabPage)r, tabCon, false);
+            return r;
+        }
+
+        static T Form<T>(TabPage tp) where T : Form
+        {
+            return tp.Controls.OfType<T>().Single();
+        }
+
+        static void Click(Control f, string text)
+        {
+            var all = new List<object>();
+            foreach (Control c in Walk(f))
+            {
+                all.Add(c);
+                var ts = c as ToolStrip;
+                if (ts != null) all.AddRange(ts.Items.Cast<ToolStripItem>().SelectMany(Items));
+            }
+            object o = all.First(x => (x as Button)?.Text == text || (x as ToolStripItem)?.Text.StartsWith(text) == true);
+            if (o is Button) ((Button)o).PerformClick(); else ((ToolStripItem)o).PerformClick();
+        }
+
+        static IEnumerable<Control> Walk(Control c)
+        {
+            yield return c;
+            foreach (Control k in c.Controls) foreach (Control d in Walk(k)) yield return d;
+        }
+
+        static IEnumerable<ToolStripItem> Items(ToolStripItem i)
+        {
+            var m = i as ToolStripDropDownItem;
+            return new[] { i }.Concat(m == null ? new ToolStripItem[0] : m.DropDownItems.Cast<ToolStripItem>().SelectMany(Items));
+        }
+
+        static void Handler(object o, string name, EventArgs e)
+        {
+            o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, new object[] { o, e });
+        }
+
+        /// <summary>
+        /// Runs steps on the modal dialogs that a call opens, in order: each waits until a dialog
+        /// of its kind is on top. Whatever is still open after 20 seconds is closed.
+        /// </summary>
+        sealed class Dialogs : IDisposable
+        {
+            readonly Queue<Func<Form, bool>> steps = new Queue<Func<Form, bool>>();
+            readonly Timer timer = new Timer { Interval = 50 };
+            readonly DateTime start = DateTime.Now;
+
+            public Dialogs()
+            {
+                timer.Tick += Tick;
+                timer.Start();
+            }
+
+            public Dialogs On<T>(Action<T> act) where T : Form
+            {
+                steps.Enqueue(f =>
+                {
+                    var t = f as T;
+                    if (t == null || (typeof(T) == typeof(Form) && f.GetType().Name == "MessageBoxForm")) return false;
+                    t.BeginInvoke(act, t);
+                    return true;
+                });
+                return this;
+            }
+
+            /// <summary>Answers the next message box with the button of that text ("Yes", "No"), or closes it.</summary>
+            public Dialogs Message(string answer = null)
+            {
+                steps.Enqueue(f =>
+                {
+                    if (f.GetType().Name != "MessageBoxForm") return false;
+                    Button b = Walk(f).OfType<Button>().FirstOrDefault(x => x.Text == answer);
+                    f.BeginInvoke(b != null ? new Action(b.PerformClick) : new Action(f.Close));
+                    return true;
+                });
+                return this;
+            }
+
+            void Tick(object sender, EventArgs e)
+            {
+                Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
+                if (top == null) return;
+                if (steps.Count > 0 && steps.Peek()(top)) steps.Dequeue();
+                else if ((DateTime.Now - start).TotalSeconds > 20) top.BeginInvoke(new Action(top.Close));
+            }
+
+            public int Left { get { return steps.Count; } }
+
+            public void Dispose()
+            {
+                timer.Dispose();
+            }
+        }
+
+        [Fact]
+        public void DBEdit2_EditsTableInOrderAndSaves()
+        {
+            Exec("insert into DBB_DOCUMENT (SID, TITLE, FILEPATH) values (2, '手順書', 'a.txt')");
+            var seen = new List<string>();
+            using (var d = new Dialogs().On<UseDBAccess.UForm.FormDBEdit>(f =>
+            {
+                var dt = (DataTable)f.dataGridView1.DataSource;
+                seen.Add(f.Text);
+                seen.Add(dt.Rows[0]["SID"].ToString());
+                dt.Rows[0]["TITLE"] = "手順書 改";
+                dt.Rows.Add(3, "新規", "b.txt", "");
+                dt.Rows[1].Delete();
+                Click(f, "保存");
+                seen.Add(((DataTable)f.dataGridView1.DataSource).Rows.Count.ToString());
+                f.Close();
+            }))
+            {
+                Launch("DBEdit2", "テーブル編集", "", "^orcl_okitlhr^DBB_DOCUMENT^文書の登録^SID desc");
+                Assert.Equal(0, d.Left);
+            }
+            Assert.Equal(new[] { "文書の登録", "2", "2" }, seen);
+            DataTable rows = Fill("select SID, TITLE from DBB_DOCUMENT order by SID").Tables[0];
+            Assert.Equal(new[] { "2:手順書 改", "3:新規" }, rows.Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1]));
+        }
+
+        [Fact]
+        public void DBEdit_TakesItsArgumentsFromTheCommandLine()
+        {
+            Exec("insert into T_PRINTERINFO (TERMNAME, PNAME) values (@p0, 'PRN-B'), (@p0, 'PRN-A')", System.Net.Dns.GetHostName());
+            string first = null;
+            Sta.g_CMD = new[] { "SecondaryUse.exe", "orcl_okitlhr", "T_PRINTERINFO", "プリンタ情報", "PNAME desc" };
+            using (var d = new Dialogs().On<UseDBAccess.UForm.FormDBEdit>(f =>
+            {
+                first = f.Text + " " + f.dataGridView1.Rows[0].Cells["PNAME"].Value;
+                f.Close();
+            }))
+            {
+                Launch("DBEdit");
+                Assert.Equal("プリンタ情報 PRN-B", first);
+                // Too few arguments (here and in DBEdit2's options): nothing opens.
+                Sta.g_CMD = new[] { "SecondaryUse.exe", "orcl_okitlhr" };
+                Launch("DBEdit");
+                Launch("DBEdit2", "", "", "^orcl_okitlhr^DBB_DOCUMENT");
+            }
+            Assert.Empty(Application.OpenForms.OfType<UseDBAccess.UForm.FormDBEdit>());
+        }
+
+        [Fact]
+        public void FormDBEdit_ShowsTheDataSourceError()
+        {
+            using (var d = new Dialogs().Message().On<UseDBAccess.UForm.FormDBEdit>(f => f.Close()))
+                Launch("DBEdit2", "", "", "^orcl_okitlhr^NO_SUCH_TABLE^x^");
+            Assert.Contains("NO_SUCH_TABLE", errinfo.strMsg);
+        }
+
+        [Fact]
+        public void Swap_Rows_and_Columns_TransposesSelectedRows()
+        {
+            var dgv = new DataGridView { Tag = "一覧" };
+            owner.Controls.Add(dgv);
+            var dt = new DataTable();
+            dt.Columns.Add("ID", typeof(int));
+            dt.Columns.Add("NAME");
+            dt.Rows.Add(1, "a");
+            dt.Rows.Add(2, "b");
+            dt.Rows.Add(3, "c");
+            dgv.DataSource = dt;
+            dgv.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            dgv.ClearSelection();
+
+            using (var d = new Dialogs().Message())
+                Launch("Swap_Rows_and_Columns", "行列入替", "", "", dgv);
+            Assert.Equal("行を選択してください。", errinfo.strMsg);
+
+            dgv.Rows[0].Selected = true;
+            dgv.Rows[2].Selected = true;
+            Launch("Swap_Rows_and_Columns", "行列入替", "", "", dgv);
+            var sg = Application.OpenForms.OfType<UseDBAccess.USuccession.Succession03>().Single(f => f.Text == "一覧 - 行列入替");
+            DataTable t = sg.DTable;
+            sg.Close();
+            Assert.Equal(new[] { "NO", "項目名", "データ1", "データ2" }, t.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            Assert.Equal(new[] { "ID", "NAME" }, t.Rows.Cast<DataRow>().Select(r => r["項目名"].ToString()));
+            Assert.Equal(new[] { "1", "3" }, new[] { t.Rows[0]["データ1"], t.Rows[0]["データ2"] }.Select(v => v.ToString()).OrderBy(s => s));
+        }
+
+        [Fact]
+        public void WordPad_Load_EditsAndSavesAText()
+        {
+            string file = Path.Combine(dir, "memo.txt");
+            using (var d = new Dialogs().On<UseDBAccess.WordPad.WordForm1>(f =>
+            {
+                f.textBox1.Text = "一行目\r\n二行目";
+                f.strFileName = file;
+                Click(f, "上書き保存");
+                Click(f, "閉じる");
+            }))
+                Launch("WordPad_Load", "ワードパッド");
+            Assert.Equal("一行目\r\n二行目", File.ReadAllText(file));
+            Assert.Equal("DUMMY", Public.ps_patientno);
+        }
+
+        [Fact]
+        public void Oracle2SQLite_CopiesCheckedTablesIntoANewFile()
+        {
+            string file = Path.Combine(dir, "copy.sqlite");
+            using (var d = new Dialogs().On<UseDBAccess.UForm.FormOra2Lite>(f =>
+            {
+                Click(f, "作成");
+                f.comboBox1.SelectedItem = "orcl_okitlhr";
+                f.checkedListBox1.SetItemChecked(f.checkedListBox1.Items.IndexOf("DBB_LAUNCHER"), true);
+                f.checkedListBox1.SetItemChecked(f.checkedListBox1.Items.IndexOf("DBB_DOCUMENT"), true);
+                f.textBox1.Text = file;
+                Click(f, "作成");
+                Click(f, "閉じる");
+            }).Message())
+                Launch("Oracle2SQLite");
+            // The first 作成, with nothing chosen, only shows the message.
+            Assert.Equal("データソース、テーブルと作成するファイルを指定してください。", errinfo.strMsg);
+            Assert.Equal(Fill("select * from DBB_LAUNCHER").Tables[0].Rows.Count, Fill("select * from DBB_LAUNCHER", file).Tables[0].Rows.Count);
+            Assert.Equal("設定ファイル", Fill("select TITLE from DBB_DOCUMENT", file).Tables[0].Rows[0][0]);
+        }
+
+        [Fact]
+        public void Get_Assembly_OpensOnceAndNeedsPermission()
+        {
+            // The tab asks for a folder at once: the one last chosen, here holding UseDBAccess.dll.
+            string asm = Path.Combine(dir, "asm");
+            Directory.CreateDirectory(asm);
+            File.Copy(typeof(Sta).Assembly.Location, Path.Combine(asm, "UseDBAccess.dll"));
+            Win32Api.WritePrivateProfileString("formView7", "SelectedPath", asm, ini);
+            TabPage tp;
+            using (var d = new Dialogs().On<Form>(f => Click(f, "OK")))
+                tp = (TabPage)Launch("Get_Assembly", "アセンブリ一覧");
+            Assert.Equal("アセンブリ一覧", tp.Text);
+            Assert.Equal(7, tp.ImageIndex);
+            Assert.Contains(Form<UseDBAccess.UForm.formView7>(tp).DTable.Rows.Cast<DataRow>(), r => (string)r["Method"] == "Get_Assembly");
+            tabCon.SelectedIndex = -1;
+
+            // A second start selects the open tab and opens no other.
+            Assert.Null(Launch("Get_Assembly", "アセンブリ一覧"));
+            Assert.Same(tp, tabCon.SelectedTab);
+            Assert.Single(tabCon.TabPages);
+
+            Sta.ActionSet = null;
+            using (var d = new Dialogs().Message())
+                Assert.Null(Launch("Get_Assembly"));
+            Assert.Equal("権限がありません", errinfo.strMsg);
+        }
+
+        [Fact]
+        public void HRINI_Load_EditsTheSectionOfItsOptionsAndKeepsTheBranch()
+        {
+            Public.ps_mainbranch = "本院";
+            Win32Api.WritePrivateProfileString("SecondaryUse", "PortalName", "旧", ini);
+            var seen = new List<object>();
+            using (var d = new Dialogs().On<UseDBAccess.INI.IniSetForm>(f =>
+            {
+                seen.Add(f.Text);
+                seen.Add(f.comboBox1.Text);
+                seen.Add(Walk(f).OfType<Button>().Single(b => b.Text == "保存して再起動").Visible);
+                DataTable dt = (DataTable)f.dataGridView1.DataSource;
+                dt.Rows.Cast<DataRow>().Single(r => (string)r["キー"] == "PortalName")["値"] = "新";
+                Click(f, "保存");
+            }).On<UseDBAccess.INI.IniSetForm>(f =>
+            {
+                seen.Add(Walk(f).OfType<Button>().Single(b => b.Text == "保存して再起動").Visible);
+                Click(f, "キャンセル");
+            }))
+            {
+                // With RESTART, 保存 answers OK: the program goes on.
+                Launch("HRINI_Load", "設定", "restart", "SecondaryUse");
+                Launch("HRINI_Load", "", "", "");
+                Assert.Equal(0, d.Left);
+            }
+            Assert.Equal(new object[] { "設定", "SecondaryUse", true, false }, seen);
+            Assert.Equal("新", new IniFileHandler(ini).GetIniString("SecondaryUse", "PortalName", ""));
+            Assert.Equal("本院", Public.ps_mainbranch);
+        }
+
+        [Fact]
+        public void Office2Txt_FindsTextOfExcelAndWordFilesIntoATab()
+        {
+            string docs = Path.Combine(dir, "docs");
+            Directory.CreateDirectory(docs);
+            using (var x = SpreadsheetDocument.Create(Path.Combine(docs, "a.xlsx"), SpreadsheetDocumentType.Workbook))
+            {
+                var wb = x.AddWorkbookPart();
+                wb.Workbook = new X.Workbook(new X.Sheets());
+                var ws = wb.AddNewPart<WorksheetPart>();
+                ws.Worksheet = new X.Worksheet(new X.SheetData(new X.Row(
+                    new X.Cell { CellReference = "A1", DataType = X.CellValues.InlineString, InlineString = new X.InlineString(new X.Text("会議室の予約")) },
+                    new X.Cell { CellReference = "B1", DataType = X.CellValues.InlineString, InlineString = new X.InlineString(new X.Text("その他")) })));
+                wb.Workbook.Sheets.Append(new X.Sheet { Id = wb.GetIdOfPart(ws), SheetId = 1, Name = "予定" });
+            }
+            using (var w = WordprocessingDocument.Create(Path.Combine(docs, "b.docx"), WordprocessingDocumentType.Document))
+            {
+                w.AddMainDocumentPart().Document = new W.Document(new W.Body(
+                    new W.Paragraph(new W.Run(new W.Text("前文"))), new W.Paragraph(new W.Run(new W.Text("第二会議室")))));
+            }
+            using (var d = new Dialogs().On<UseDBAccess.UForm.Office2Txt>(f => Click(f, "キャンセル")))
+                Assert.Null(Launch("Office2Txt", "OFFICE_TXT@Office文書検索"));
+
+            using (var d = new Dialogs().On<UseDBAccess.UForm.Office2Txt>(f =>
+            {
+                f.textBox1.Text = Path.Combine(dir, "none");
+                Click(f, "実行");
+            }).Message().On<UseDBAccess.UForm.Office2Txt>(f =>
+            {
+                f.textBox1.Text = docs;
+                f.textBox2.Text = "会議室";
+                Click(f, "実行");
+            }))
+            {
+                var tp = (TabPage)Launch("Office2Txt", "OFFICE_TXT@Office文書検索");
+                Assert.Equal("OFFICE_TXT@Office文書検索 (会議室)", tp.Text);
+                DataTable t = Form<UseDBAccess.USuccession.Succession03>(tp).DTable;
+                Assert.Equal(new[] { "予定!A1:会議室の予約", "2:第二会議室" }, t.Rows.Cast<DataRow>().Select(r => r["PLACE"] + ":" + r["TEXT"]));
+                Assert.Equal("フォルダが見つかりません。", errinfo.strMsg);
+
+                // The tab's インポート goes into the table before the '@': no delete, then import.
+                using (var m = new Dialogs().Message("No").Message("Yes").Message())
+                    Handler(Form<UseDBAccess.USuccession.Succession03>(tp), "インポートToolStripMenuItem_Click", EventArgs.Empty);
+            }
+            Assert.Equal(new[] { "第二会議室", "会議室の予約" }, Fill("select TEXT from OFFICE_TXT order by TEXT desc").Tables[0].Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+        }
+
+        [Fact]
+        public void Report_Load_PrintsAReportOfItsGroupToItsTemplate()
+        {
+            // The reports' queries run on DBB_DBMS's data source 1; printing goes to the PrintFolder.
+            Exec("update DBB_DBMS set DB_NAME = @p0 where DB_NO = '1'; update DBB_PMENU set PRINTOUT = 1", db);
+            string print = Path.Combine(dir, "print");
+            Win32Api.WritePrivateProfileString("AppSettings", "PrintFolder", print, ini);
+            Directory.CreateDirectory(Path.Combine(Tool.GetPersonalPath(), "INI"));
+            var titles = new List<string>();
+            using (var d = new Dialogs().On<UseDBAccess.UForm.fReport>(f =>
+            {
+                var lb = Walk(f).OfType<ListBox>().Single();
+                titles.AddRange(((DataTable)lb.DataSource).Rows.Cast<DataRow>().Select(r => r["TITLE"].ToString()));
+                lb.ClearSelected();
+                lb.SetSelected(titles.IndexOf("患者一覧(Excel)"), true);
+                Click(f, "印刷後閉じる");
+            }))
+            {
+                Launch("Report_Load", "帳票印刷", "False", "");
+                Assert.Equal(0, d.Left);
+            }
+            Assert.Contains("患者票(Word)", titles);
+            Assert.Equal(string.Empty, errinfo.strMsg);
+            Assert.NotEmpty(Directory.GetFiles(print, "*.xlsx", SearchOption.AllDirectories));
+        }
+
+        [Fact]
+        public void BBSQL_Load_OpensTheSqlMonitorTabOnce()
+        {
+            var tp = (TabPage)Launch("BBSQL_Load", "SQLモニタ");
+            Assert.Equal("SQLモニタ", tp.Text);
+            Assert.Same(owner, Form<BBSQL_CHK_for.NET2.frmMain>(tp).formOwner);
+            Assert.Null(Launch("BBSQL_Load", "SQLモニタ"));
+        }
+
+        [Fact]
+        public void PictureResize_ShrinksIntoTheCompressionFolder()
+        {
+            string png = Path.Combine(dir, "photo.png");
+            using (var bmp = new Bitmap(400, 300)) bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            using (var d = new Dialogs().On<UseDBAccess.UForm.PictureResize>(f =>
+            {
+                f.listBox1.Items.Add(png);
+                f.numericUpDownWidth.Value = 100;
+                Click(f, "圧縮");
+                Click(f, "閉じる");
+            }))
+                Launch("PictureResize", "画像の圧縮");
+            string folder = Path.Combine(dir, "SecondaryUseで圧縮");
+            using (var img = Image.FromFile(Path.Combine(folder, "photo.jpg")))
+                Assert.Equal(new Size(100, 75), img.Size);
+            AssertLogged("explorer.exe " + folder);
+        }
+
+        [Fact]
+        public void Image_LAUNCHER_ShowsDroppedPictureAndStepsThroughFolder()
+        {
+            foreach (string n in new[] { "1.png", "2.png" })
+                using (var bmp = new Bitmap(n == "1.png" ? 10 : 20, 10)) bmp.Save(Path.Combine(dir, n));
+            var tp = (TabPage)Launch("Image_LAUNCHER", "画像ビューア");
+            var v = Form<UseDBAccess.UForm.ViewPictureBox>(tp);
+            Assert.Equal("画像ビューア", tp.Text);
+            var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { Path.Combine(dir, "2.png") }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+            v.GetType().GetMethod("panel1_DragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, new object[] { v, drop });
+            Assert.Equal(20, v.pictureBox1.Image.Width);
+            Click(v, "次へ");
+            Assert.Equal(10, v.pictureBox1.Image.Width);
+
+            // The loader has no duplicate check: a second start makes a tab, which the launcher's
+            // MainFormTabAdd keeps out (button tabdup 0).
+            Assert.NotNull(Launch("Image_LAUNCHER", "画像ビューア"));
+            Assert.Single(tabCon.TabPages);
+        }
+
+        /// <summary>ActionMethod: the row of the exact option wins; any other option takes the row without option.</summary>
+        [Fact]
+        public void ActionMethod_FallsBackToTheRowWithoutOption()
+        {
+            Exec("insert into dbb_action (idx, method, options, title, imageno) values (900, 'Image_LAUNCHER', 'A', '画像A', 3)");
+            Sta.ActionSet = Fill("select * from dbb_action where umuflg = 1");
+            Assert.Equal("画像A", ((TabPage)Launch("Image_LAUNCHER", "", "", "A")).Text);
+            Assert.Equal("画像ビューア", ((TabPage)Launch("Image_LAUNCHER", "", "", "B")).Text);
+        }
+
+        [Fact]
+        public void Set_DefPrint_ListsThisWorkstationsPrintersAndSetsTheDefault()
+        {
+            Exec("insert into T_PRINTERINFO (TERMNAME, PNAME) values (@p0, 'PRN 1'), ('other', 'PRN 2')", System.Net.Dns.GetHostName());
+            int rows = -1;
+            using (var d = new Dialogs().On<UseDBAccess.UForm.formView6>(f =>
+            {
+                rows = f.dataGridView1.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow);
+                Click(f, "通常使うプリンタに設定");
+            }))
+            {
+                Launch("Set_DefPrint", "通常使うプリンタ");
+                Assert.Equal(0, d.Left);
+            }
+            Assert.Equal(1, rows);
+            AssertLogged("Rundll32.exe printui.dll,PrintUIEntry /y /n PRN 1");
+        }
+
+        [Fact]
+        public void doc_Load_ListsDocumentsAndOpensThem()
+        {
+            using (var d = new Dialogs().Message())
+                Assert.Null(Launch("doc_Load", "文書一覧", "", ""));
+            Assert.Equal("オプションパラメータが未入力です。", errinfo.strMsg);
+
+            string file = Path.Combine(dir, "規程.txt");
+            File.WriteAllText(file, "x");
+            Exec("insert into DBB_DOCUMENT (SID, TITLE, FILEPATH) values (5, '就業規程', @p0)", file);
+            var tp = (TabPage)Launch("doc_Load", "文書一覧", "", "orcl_okitlhr");
+            var u = Form<UseDBAccess.UControl.UserControl11>(tp);
+            Assert.Equal("文書一覧", tp.Text);
+            u.toolStripTextBox1.Text = "規程";
+            Click(u, "検索");
+            Assert.Single(u.dataGridView1.Rows.Cast<DataGridViewRow>());
+            u.dataGridView1.CurrentCell = u.dataGridView1.Rows[0].Cells[0];
+            Click(u, "開く");
+            AssertLogged("explorer.exe " + file);
+
+            // With the tab open, the duplicate check comes before the option check: no message.
+            errinfo.Clear();
+            Assert.Null(Launch("doc_Load", "文書一覧", "", ""));
+            Assert.Equal(string.Empty, errinfo.strMsg);
+        }
+
+        [Fact]
+        public void MessageSend_SendsTheEnteredTextThroughMsg()
+        {
+            using (var d = new Dialogs().On<Form>(f =>
+            {
+                Walk(f).OfType<TextBox>().Single().Text = "会議です";
+                Click(f, "OK");
+            }))
+                Launch("MessageSend", "メッセージ送信", "総務", "localhost");
+            AssertLogged("msg.exe * /server:localhost /v 総務 ： 会議です");
+        }
+    }
+}
