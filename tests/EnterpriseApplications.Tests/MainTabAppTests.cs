@@ -109,7 +109,10 @@ namespace EnterpriseApplications.Tests
             Type type = typeof(Sta).Assembly.GetType("UseDBAccess.MainTabApp");
             object app = type.GetConstructor(Type.EmptyTypes).Invoke(new object[0]);
             var mp = new MenuParam(owner, tabCon, dgv, title, param, options, null, 0, false);
-            object r = type.GetMethod(method).Invoke(app, new object[] { mp });
+            object r;
+            // A dialog that no test step answers is closed after 20 seconds instead of hanging the run.
+            using (new Dialogs())
+                r = type.GetMethod(method).Invoke(app, new object[] { mp });
             if (r != null) Sta.MainFormTabAdd((TabPage)r, tabCon, false);
             return r;
         }
