@@ -265,34 +265,42 @@ namespace EnterpriseApplications.Tests
             Assert.Contains("NO_SUCH_TABLE", errinfo.strMsg);
         }
 
+        /// <summary>Reached from a grid's menu 「行と列の入れ替え」, which hands its grid to the entry point.</summary>
         [Fact]
         public void Swap_Rows_and_Columns_TransposesSelectedRows()
         {
-            var dgv = new DataGridView { Tag = "一覧" };
-            owner.Controls.Add(dgv);
             var dt = new DataTable();
             dt.Columns.Add("ID", typeof(int));
             dt.Columns.Add("NAME");
             dt.Rows.Add(1, "a");
             dt.Rows.Add(2, "b");
             dt.Rows.Add(3, "c");
-            dgv.DataSource = dt;
+            var view = new UseDBAccess.USuccession.Succession03();
+            view.form_Init(ini, false);
+            view.SetOwner(owner, tabCon);
+            view.DTable = dt;
+            view.Show();
+            DataGridView dgv = view.dataGridView1;
+            dgv.Tag = "一覧";
             dgv.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            dgv.ClearSelection();
+            ToolStripItem swap = dgv.ContextMenuStrip.Items.Find("SwapRowsAndColumns", true).Single();
 
+            dgv.ClearSelection();
             using (var d = new Dialogs().Message())
-                Launch("Swap_Rows_and_Columns", "行列入替", "", "", dgv);
+                swap.PerformClick();
             Assert.Equal("行を選択してください。", errinfo.strMsg);
 
             dgv.Rows[0].Selected = true;
             dgv.Rows[2].Selected = true;
-            Launch("Swap_Rows_and_Columns", "行列入替", "", "", dgv);
-            var sg = Application.OpenForms.OfType<UseDBAccess.USuccession.Succession03>().Single(f => f.Text == "一覧 - 行列入替");
+            swap.PerformClick();
+            var sg = Application.OpenForms.OfType<UseDBAccess.USuccession.Succession03>().Single(f => f != view);
             DataTable t = sg.DTable;
+            Assert.StartsWith("一覧 - ", sg.Text);
             sg.Close();
+            view.Close();
             Assert.Equal(new[] { "NO", "項目名", "データ1", "データ2" }, t.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             Assert.Equal(new[] { "ID", "NAME" }, t.Rows.Cast<DataRow>().Select(r => r["項目名"].ToString()));
-            Assert.Equal(new[] { "1", "3" }, new[] { t.Rows[0]["データ1"], t.Rows[0]["データ2"] }.Select(v => v.ToString()).OrderBy(s => s));
+            Assert.Equal(new[] { "1", "3" }, new[] { t.Rows[0]["データ1"], t.Rows[0]["データ2"] }.Select(v => v.ToString()).OrderBy(x => x));
         }
 
         [Fact]
