@@ -75,6 +75,7 @@ namespace EnterpriseApplications.Tests
             Sta.ActionSet = null;
             Sta.g_CMD = null;
             if (iniCopy == null) File.Delete(ini); else File.WriteAllText(ini, iniCopy);
+            try { Directory.Delete(dir, true); } catch (IOException) { }
         }
 
         /// <summary>Waits until a started stand-in command has logged the line.</summary>
