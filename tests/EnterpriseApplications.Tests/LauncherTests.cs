@@ -47,6 +47,7 @@ namespace EnterpriseApplications.Tests
         {
             Assert.Same(main, launcher.Owner);
             TabControl menus = ProgramFixture.Find<TabControl>(launcher, t => t.Name == "tabControl1");
+            Assert.Equal(7, menus.TabCount);
             Assert.Equal("メニュー1", menus.TabPages[0].Text);
             Assert.True(LauncherButton("フォルダを開く").Enabled);
             Assert.NotNull(LauncherButton("サブメニュー").ContextMenuStrip);
