@@ -6,8 +6,8 @@ using SysKobo.Forms;
 namespace DBBrowser.Controls
 {
     /// <summary>
-    /// A web view over the WebBrowser control. A view in its own tab (bTab) opens the pages that
-    /// ask for a new window in another tab of the owner's tab control.
+    /// A web view over the WebBrowser control, for the launcher's portal panel and its browser
+    /// tabs (bTab).
     /// </summary>
     public class UserBrowser : UserControl
     {
