@@ -1,7 +1,6 @@
 // Stand-in for the SysKobo framework's base of the data views: connections, replace parameters, messages and the grid jump menu.
 using System;
 using System.Data;
-using System.Drawing;
 using System.Windows.Forms;
 using SysKobo.Controls;
 using SysKobo.DBService;
