@@ -8,6 +8,8 @@ app="$here/002_SecondaryUseUControl/bin/Debug"
 if [ ! -f "$app/SecondaryUse.db" ]; then
   cat "$app"/data/*.sql | sqlite3 "$app/SecondaryUse.db"
 fi
-export PATH="$here/stubs/bin:$PATH" MONO_IOMAP=all
+# The report menus' personal folder, and a local event log that the event log view reads.
+mkdir -p "$HOME/INI" "$HOME/.mono-eventlog"
+export PATH="$here/stubs/bin:$PATH" MONO_IOMAP=all MONO_EVENTLOG_TYPE="local:$HOME/.mono-eventlog"
 cd "$app"
 exec mono SecondaryUse.exe "$@"

@@ -61,6 +61,7 @@ namespace SecondaryUse
             Sta.LManu = iniFile.GetIniString(strAppName, "LManu", "Menu1^Menu2^Menu3^Menu4^Menu5^Menu6^Menu7");
             Sta.LImage = iniFile.GetIniString(strAppName, "LImage", "0^1^2^3^4^5^6");
             Sta.MenuLevel = iniFile.GetIniInt(strAppName, "MenuLevel", 0);
+            Sta.nInport = iniFile.GetIniInt(strAppName, "Inport", 0);
             Sta.PortalView = iniFile.GetIniInt(strAppName, "PortalView", 0);
             Sta.PortalURL = iniFile.GetIniString(strAppName, "PortalURL", string.Empty);
             Sta.PortalName = iniFile.GetIniString(strAppName, "PortalName", string.Empty);

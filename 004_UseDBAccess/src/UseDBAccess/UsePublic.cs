@@ -31,7 +31,7 @@ namespace UseDBAccess
         }
 
         /// <summary>
-        /// True when the host answers a ping.
+        /// True when the host answers a ping; an unknown host does not.
         /// </summary>
         public static bool pingSender(string host)
         {
@@ -43,6 +43,10 @@ namespace UseDBAccess
                 }
             }
             catch (PingException)
+            {
+                return false;
+            }
+            catch (System.Net.Sockets.SocketException)
             {
                 return false;
             }
