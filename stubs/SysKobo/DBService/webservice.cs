@@ -3,6 +3,7 @@
 using System;
 using System.Data;
 using System.Data.Common;
+using System.IO;
 
 namespace SysKobo.DBService
 {
@@ -33,6 +34,11 @@ namespace SysKobo.DBService
         public DBparam.DBT DBType
         {
             get { return (DBparam.DBT)dbParam.DBtype; }
+        }
+
+        protected bool IsMy
+        {
+            get { return DBType == DBparam.DBT.mysql || DBType == DBparam.DBT.mydb || DBType == DBparam.DBT.mynac; }
         }
 
         public void SetSender(object sender)
@@ -139,6 +145,12 @@ namespace SysKobo.DBService
         /// <summary>Runs the statements in one transaction; returns the rows affected, or -1 on error.</summary>
         public int ExecuteNonQuery(string[] sqls)
         {
+            return ExecuteNonQuery(sqls, null);
+        }
+
+        /// <summary>Runs the statements in one transaction; parameter :blobdata of statement i takes blobs[i].</summary>
+        public int ExecuteNonQuery(string[] sqls, MemoryStream[] blobs)
+        {
             ClearError();
             string current = string.Empty;
             int n = 0;
@@ -147,14 +159,22 @@ namespace SysKobo.DBService
             {
                 DbConnection c = Open();
                 tr = c.BeginTransaction();
-                foreach (string sql in sqls)
+                for (int i = 0; i < sqls.Length; i++)
                 {
-                    current = sql;
-                    if (string.IsNullOrEmpty(sql)) continue;
+                    current = sqls[i];
+                    if (string.IsNullOrEmpty(current)) continue;
                     using (DbCommand cmd = c.CreateCommand())
                     {
                         cmd.Transaction = tr;
-                        cmd.CommandText = Translate(sql);
+                        string mark = IsMy ? "?blobdata" : (DBType == DBparam.DBT.SQLite ? ":blobdata" : "@blobdata");
+                        cmd.CommandText = Translate(current.Replace(":blobdata", mark));
+                        if (current.Contains(":blobdata"))
+                        {
+                            DbParameter p = cmd.CreateParameter();
+                            p.ParameterName = mark.Substring(1);
+                            p.Value = (blobs != null && i < blobs.Length && blobs[i] != null) ? (object)blobs[i].ToArray() : DBNull.Value;
+                            cmd.Parameters.Add(p);
+                        }
                         n += cmd.ExecuteNonQuery();
                     }
                 }

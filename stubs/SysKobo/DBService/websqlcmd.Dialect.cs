@@ -15,11 +15,6 @@ namespace SysKobo.DBService
             get { return dbParam.Database; }
         }
 
-        bool IsMy
-        {
-            get { return DBType == DBparam.DBT.mysql || DBType == DBparam.DBT.mydb || DBType == DBparam.DBT.mynac; }
-        }
-
         bool IsPg
         {
             get { return DBType == DBparam.DBT.PostgreSQL; }
@@ -38,47 +33,6 @@ namespace SysKobo.DBService
         public int CreateTable(string ddl)
         {
             return ExecuteNonQuery(new string[] { ddl });
-        }
-
-        /// <summary>Runs the statements in one transaction; parameter :blobdata of statement i takes blobs[i].</summary>
-        public int ExecuteNonQuery(string[] sqls, MemoryStream[] blobs)
-        {
-            ClearError();
-            string current = string.Empty;
-            int n = 0;
-            DbTransaction tr = null;
-            try
-            {
-                DbConnection c = Open();
-                tr = c.BeginTransaction();
-                for (int i = 0; i < sqls.Length; i++)
-                {
-                    current = sqls[i];
-                    if (string.IsNullOrEmpty(current)) continue;
-                    using (DbCommand cmd = c.CreateCommand())
-                    {
-                        cmd.Transaction = tr;
-                        string mark = IsMy ? "?blobdata" : (DBType == DBparam.DBT.SQLite ? ":blobdata" : "@blobdata");
-                        cmd.CommandText = Translate(current.Replace(":blobdata", mark));
-                        if (current.Contains(":blobdata"))
-                        {
-                            DbParameter p = cmd.CreateParameter();
-                            p.ParameterName = mark.Substring(1);
-                            p.Value = (blobs != null && i < blobs.Length && blobs[i] != null) ? (object)blobs[i].ToArray() : DBNull.Value;
-                            cmd.Parameters.Add(p);
-                        }
-                        n += cmd.ExecuteNonQuery();
-                    }
-                }
-                tr.Commit();
-                return n;
-            }
-            catch (Exception ex)
-            {
-                if (tr != null) tr.Rollback();
-                SetError(ex, current);
-                return -1;
-            }
         }
 
         /// <summary>Writes the changed rows of changes.Tables[0] back to the table that selectSql reads.</summary>
