@@ -20,11 +20,6 @@ namespace SysKobo.DBService
             get { return DBType == DBparam.DBT.PostgreSQL; }
         }
 
-        public bool IsServiceError()
-        {
-            return ws_errorFlg;
-        }
-
         public int ExecuteNonQuery1(string sql)
         {
             return ExecuteNonQuery(new string[] { sql });
