@@ -185,6 +185,15 @@ namespace EnterpriseApplications.Tests
             return tp;
         }
 
+        /// <summary>Opens the control's menu as a right click does (mono sets the source control on a right click only).</summary>
+        static ContextMenuStrip Open(Control c)
+        {
+            ContextMenuStrip menu = c.ContextMenuStrip;
+            typeof(ContextMenuStrip).GetMethod("SetSourceControl", BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(menu, new object[] { c });
+            menu.Show(c, System.Drawing.Point.Empty);
+            return menu;
+        }
+
         static TreeNode Table(FormDockPanel browser, string name)
         {
             TreeView tv = Field<TreeView>(browser, "treeView1");
@@ -289,10 +298,16 @@ namespace EnterpriseApplications.Tests
                 Table(browser, "dbb_items");
                 Assert.Equal(2, Field<DataGridView>(browser, "dataGridView3").Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
                 Assert.True(Field<DataGridView>(browser, "dataGridView2").Rows.Count > 2);
+                ContextMenuStrip side = Open(Field<DataGridView>(browser, "dataGridView3"));
+                Field<DataGridView>(browser, "dataGridView3").SelectAll();
+                side.Items[0].PerformClick();
+                Assert.Contains("name", Clipboard.GetText());
                 Handler(browser, "主キーToolStripMenuItem_Click");
                 Assert.Equal("id", browser.dataGridView1.Rows[0].Cells[0].Value);
                 Handler(browser, "件データToolStripMenuItem_Click");
                 Assert.Contains("limit 500", browser.textBox1.Text);
+                Open(Field<DataGridView>(browser, "dataGridView2")).Items[1].PerformClick();
+                Assert.Equal("id" + Environment.NewLine + "name", Clipboard.GetText());
                 Assert.Equal(3, ((DataTable)browser.dataGridView1.DataSource).Rows.Count);
                 Assert.Empty(d.Messages);
             }
@@ -328,11 +343,16 @@ namespace EnterpriseApplications.Tests
             using (var d = new ModalDriver(Connect("SQLite", file), ModalDriver.File(sql), ModalDriver.File(sql)))
             {
                 FormDockPanel browser = OpenBrowser(d);
-                ContextMenuStrip menu = browser.textBox1.ContextMenuStrip;
-                menu.Show(browser.textBox1, System.Drawing.Point.Empty);
-                // mono sets the menu's source control on a right click only.
-                typeof(ContextMenuStrip).GetMethod("SetSourceControl", BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(menu, new object[] { browser.textBox1 });
+                Clipboard.Clear();
+                browser.textBox1.Text = "abc";
+                ContextMenuStrip menu = Open(browser.textBox1);
                 Func<string, ToolStripMenuItem> item = t => menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == t);
+                Assert.False(item("貼り付け").Available);
+                item("すべて選択").PerformClick();
+                item("切り取り").PerformClick();
+                Assert.Equal(string.Empty, browser.textBox1.Text);
+                item("貼り付け").PerformClick();
+                Assert.StartsWith("abc", browser.textBox1.Text);
                 item("コマンドテスト").PerformClick();
                 Assert.Contains("strftime('%Y%m%d','now','localtime')", browser.textBox1.Text);
                 item("タブ幅").DropDownItems[1].PerformClick();

@@ -958,7 +958,7 @@ namespace DBBrowser.UForm
 					IDataObject dataObject = Clipboard.GetDataObject();
 					bool flag2 = false;
 					int num = 0;
-					string[] formats = dataObject.GetFormats();
+					string[] formats = dataObject != null ? dataObject.GetFormats() : new string[0];
 					foreach (string format in formats)
 					{
 						num++;

@@ -196,6 +196,7 @@ namespace DBBrowser.UForm {
         {
             this.dataGridView2 = new DataGridViewCp();
             this.dataGridView2.Dock = DockStyle.Fill;
+            this.dataGridView2.ContextMenuStrip = this.contextMenuStrip2;
 
             this.dataGridView2.AllowUserToAddRows = false;
             this.dataGridView2.AllowUserToDeleteRows = false;
@@ -217,6 +218,7 @@ namespace DBBrowser.UForm {
         {
             this.dataGridView3 = new DataGridViewCp();
             this.dataGridView3.Dock = DockStyle.Fill;
+            this.dataGridView3.ContextMenuStrip = this.contextMenuStrip2;
 
             this.dataGridView3.AllowUserToAddRows = false;
             this.dataGridView3.AllowUserToDeleteRows = false;
