@@ -10,81 +10,10 @@ using SysKobo.Controls.DataGridMenu;
 using SysKobo.DBService;
 using SysKobo.Forms;
 using Xunit;
+using static EnterpriseApplications.Tests.ProgramFixture;
 
 namespace EnterpriseApplications.Tests
 {
-    /// <summary>
-    /// Answers the modal dialogs that the code opens, in order, from a timer of the UI thread.
-    /// A dialog with no step left is cancelled; the text of every message box is kept.
-    /// </summary>
-    sealed class ModalDriver : IDisposable
-    {
-        readonly Queue<Action<Form>> steps;
-        readonly HashSet<Form> seen = new HashSet<Form>();
-        public readonly List<string> Messages = new List<string>();
-        readonly Timer timer = new Timer { Interval = 30 };
-
-        public ModalDriver(params Action<Form>[] steps)
-        {
-            this.steps = new Queue<Action<Form>>(steps);
-            timer.Tick += OnIdle;
-            timer.Start();
-        }
-
-        void OnIdle(object sender, EventArgs e)
-        {
-            foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
-            {
-                if (!f.Modal || !f.Visible || !seen.Add(f)) continue;
-                if (f.GetType().Name.Contains("MessageBox"))
-                    Messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f));
-                try
-                {
-                    if (steps.Count > 0) steps.Dequeue()(f);
-                    else f.DialogResult = DialogResult.Cancel;
-                }
-                catch (Exception ex)
-                {
-                    Messages.Add(ex.ToString());
-                    f.DialogResult = DialogResult.Cancel;
-                }
-                return;
-            }
-        }
-
-        public static IEnumerable<Control> All(Control c)
-        {
-            foreach (Control k in c.Controls)
-            {
-                yield return k;
-                foreach (Control x in All(k)) yield return x;
-            }
-        }
-
-        /// <summary>Clicks the button with this text (message boxes: Yes, No, OK).</summary>
-        public static Action<Form> Click(string text)
-        {
-            return f => All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == text).PerformClick();
-        }
-
-        /// <summary>Chooses the file in a file dialog.</summary>
-        public static Action<Form> File(string path)
-        {
-            return f =>
-            {
-                All(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
-                All(f).OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
-            };
-        }
-
-        public static Action<Form> Ok = f => Click("OK")(f);
-
-        public void Dispose()
-        {
-            timer.Dispose();
-        }
-    }
-
     [Collection("UI")]
     public class DBBrowserTests : IDisposable
     {
@@ -116,21 +45,6 @@ namespace EnterpriseApplications.Tests
             return t.GetMethod(method).Invoke(Activator.CreateInstance(t), new object[] { mp });
         }
 
-        static T Field<T>(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo fi = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (fi != null) return (T)fi.GetValue(o);
-            }
-            throw new MissingFieldException(name);
-        }
-
-        static void Handler(object form, string name, EventArgs e = null)
-        {
-            form.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, e ?? EventArgs.Empty });
-        }
-
         static void Pump(Func<bool> until)
         {
             for (int i = 0; i < 200 && !until(); i++)
@@ -153,11 +67,10 @@ namespace EnterpriseApplications.Tests
             return new websqlcmd(null, new DBparam(type, PgServer, "enterprise", "enterprise", "enterprise", ""), null);
         }
 
-        static Action<Form> Connect(string dbms, string database, string user = "", string pass = "", string server = "")
+        static Action<FormConnect> Connect(string dbms, string database, string user = "", string pass = "", string server = "")
         {
-            return f =>
+            return c =>
             {
-                var c = (FormConnect)f;
                 c.cmbDbms.SelectedItem = dbms;
                 c.txtDatabase.Text = database;
                 c.txtUser.Text = user;
@@ -167,7 +80,7 @@ namespace EnterpriseApplications.Tests
             };
         }
 
-        FormDockPanel OpenBrowser(ModalDriver driver)
+        FormDockPanel OpenBrowser(Dialogs driver)
         {
             var tp = Show((TabPage)Invoke("DBBrowser", mp));
             var browser = tp.Controls.OfType<FormDockPanel>().Single();
@@ -216,70 +129,64 @@ namespace EnterpriseApplications.Tests
             return file;
         }
 
+        /// <summary>The launcher's buttons open the test form as a tab and as a dialog, and the browser on an SQLite file, whose connection is kept.</summary>
         [Fact]
-        public void DBBrowser_OpensBrowserTabOnSQLiteFile_AndKeepsTheConnection()
-        {
-            string file = SQLiteFile("create table items (id integer primary key, name text)", "insert into items values (1, 'a')");
-            using (var d = new ModalDriver(Connect("SQLite", file)))
-            {
-                FormDockPanel browser = OpenBrowser(d);
-                Assert.Equal("items", Table(browser, "items").Text);
-                Assert.Equal(file, browser.dbParam.Database);
-            }
-            Assert.Equal(file, owner.iniFile.GetIniString("DataBase", "DataBase", ""));
-            Assert.True(System.IO.File.Exists(Path.Combine(SysKobo.Stdlib.Tool.GetPersonalPath(), "dbbrowser.db")));
-        }
-
-        [Fact]
-        public void LauncherButtons_OpenTheBrowserAndTheTestFormInTabs()
+        public void LauncherButtons_OpenTheTestFormAndTheBrowser_WhichKeepsTheConnection()
         {
             string file = SQLiteFile("create table items (id integer)");
             ProgramFixture.Init();
             using (var main = new SecondaryUse.MainForm())
             {
                 main.Show();
-                var launcher = ProgramFixture.Find<formBase>(main, f => f.GetType().Name == "UserControl05");
-                Func<string, Button> button = t => ProgramFixture.Find<Button>(launcher, b => b.Text == t);
+                var launcher = Find<formBase>(main, f => f.GetType().Name == "UserControl05");
+                Func<string, Button> button = t => Find<Button>(launcher, b => b.Text == t);
                 Button bt = button("コントロールテスト(タブ)");
                 ((TabControl)bt.Parent.Parent).SelectedTab = (TabPage)bt.Parent;
+                using (var d = new Dialogs().On<FormCtrlTest>(f => f.Close()))
+                {
+                    button("コントロールテスト").PerformClick();
+                    Assert.Equal(0, d.Left);
+                }
                 bt.PerformClick();
-                Assert.NotNull(ProgramFixture.Find<FormCtrlTest>(main.tabControl1.SelectedTab, f => true));
+                Assert.True(((DataTable)Find<FormCtrlTest>(main.tabControl1.SelectedTab, f => true).dataGridView1.DataSource).Rows.Count >= 3);
                 main.tabControl1.SelectedIndex = 0;
-                using (var d = new ModalDriver(Connect("SQLite", file)))
+                using (var d = new Dialogs().On(Connect("SQLite", file)))
                     button("DBブラウザ").PerformClick();
-                var browser = ProgramFixture.Find<FormDockPanel>(main.tabControl1.SelectedTab, f => true);
+                var browser = Find<FormDockPanel>(main.tabControl1.SelectedTab, f => true);
                 Pump(() => Field<TreeView>(browser, "treeView1").Nodes.Count > 0);
                 Assert.Equal("items", Table(browser, "items").Text);
+                Assert.Equal(file, main.iniFile.GetIniString("DataBase", "DataBase", ""));
                 main.Close();
             }
+            Assert.True(System.IO.File.Exists(Path.Combine(SysKobo.Stdlib.Tool.GetPersonalPath(), "dbbrowser.db")));
         }
 
         [Fact]
         public void Browser_OpensACsvFileIntoTheGrid_AndAsksForTheSQLiteFile()
         {
             string csv = Csv("view.csv", "id,name\r\n1,a\r\n2,b\r\n"), file = SQLiteFile("create table items (id integer)");
-            using (var d = new ModalDriver(Connect("File", csv)))
+            using (var d = new Dialogs().On(Connect("File", csv)))
             {
                 FormDockPanel browser = OpenBrowser(d);
                 Pump(() => browser.dataGridView1.DataSource != null);
                 Assert.Equal(2, ((DataTable)browser.dataGridView1.DataSource).Rows.Count);
                 Assert.Equal(csv, browser.Text);
             }
-            using (var d = new ModalDriver(Connect("SQLite", ""), ModalDriver.File(file)))
+            using (var d = new Dialogs().On(Connect("SQLite", "")).On(FileDialog(file)))
                 Assert.Equal("items", Table(OpenBrowser(d), "items").Text);
         }
 
         [Fact]
         public void DBBrowser_CancelOpensNothing()
         {
-            using (new ModalDriver(f => f.DialogResult = DialogResult.Cancel))
+            using (new Dialogs().On<Form>(f => f.DialogResult = DialogResult.Cancel))
                 Assert.Null(Invoke("DBBrowser", mp));
         }
 
         [Fact]
         public void DBBrowser_WrongConnectionShowsTheMessage()
         {
-            using (var d = new ModalDriver(Connect("PostgreSQL", "enterprise", "enterprise", "wrong", PgServer), ModalDriver.Ok))
+            using (var d = new Dialogs().On(Connect("PostgreSQL", "enterprise", "enterprise", "wrong", PgServer)).Message("OK"))
             {
                 OpenBrowser(d);
                 Assert.Contains("password", d.Messages.Single());
@@ -292,7 +199,7 @@ namespace EnterpriseApplications.Tests
             using (websqlcmd ws = Pg())
                 Assert.True(ws.ExecuteNonQuery(new[] { "drop table if exists dbb_items", "create table dbb_items (id integer primary key, name varchar(20))",
                     "insert into dbb_items values (1, 'a'), (2, 'b'), (3, 'c')" }) >= 0, ws.ws_errorMsg);
-            using (var d = new ModalDriver(Connect("PostgreSQL", "enterprise", "enterprise", "enterprise", PgServer)))
+            using (var d = new Dialogs().On(Connect("PostgreSQL", "enterprise", "enterprise", "enterprise", PgServer)))
             {
                 FormDockPanel browser = OpenBrowser(d);
                 Table(browser, "dbb_items");
@@ -302,9 +209,9 @@ namespace EnterpriseApplications.Tests
                 Field<DataGridView>(browser, "dataGridView3").SelectAll();
                 side.Items[0].PerformClick();
                 Assert.Contains("name", Clipboard.GetText());
-                Handler(browser, "主キーToolStripMenuItem_Click");
+                Call(browser, "主キーToolStripMenuItem_Click", null, EventArgs.Empty);
                 Assert.Equal("id", browser.dataGridView1.Rows[0].Cells[0].Value);
-                Handler(browser, "件データToolStripMenuItem_Click");
+                Call(browser, "件データToolStripMenuItem_Click", null, EventArgs.Empty);
                 Assert.Contains("limit 500", browser.textBox1.Text);
                 Open(Field<DataGridView>(browser, "dataGridView2")).Items[1].PerformClick();
                 Assert.Equal("id" + Environment.NewLine + "name", Clipboard.GetText());
@@ -317,20 +224,18 @@ namespace EnterpriseApplications.Tests
         public void Browser_EditorSqlAsksParametersThroughFormViewParam_AndUpdateModeWritesBack()
         {
             string file = SQLiteFile("create table items (id integer primary key, name text)", "insert into items values (1, 'a')", "insert into items values (2, 'b')");
-            using (var d = new ModalDriver(Connect("SQLite", file),
-                f => { ModalDriver.All(f).OfType<TextBox>().Single().Text = "b"; ModalDriver.Ok(f); },
-                ModalDriver.Click("Yes")))
+            using (var d = new Dialogs().On(Connect("SQLite", file)).On<Form>(f => { Walk(f).OfType<TextBox>().Single().Text = "b"; Click(f, "OK"); }).Message("Yes"))
             {
                 FormDockPanel browser = OpenBrowser(d);
                 browser.textBox1.Text = "select id, name from items where name = '<p>名前</p>'";
-                Handler(browser, "textBox1_KeyDown", new KeyEventArgs(Keys.Control | Keys.Enter));
+                Call(browser, "textBox1_KeyDown", null, new KeyEventArgs(Keys.Control | Keys.Enter));
                 var dt = (DataTable)browser.dataGridView1.DataSource;
                 Assert.Equal(2L, dt.Rows.Cast<DataRow>().Single()["id"]);
 
                 browser.textBox1.Text = "select id, name from items";
-                Handler(browser, "textBox1_KeyDown", new KeyEventArgs(Keys.Control | Keys.Enter));
+                Call(browser, "textBox1_KeyDown", null, new KeyEventArgs(Keys.Control | Keys.Enter));
                 ((DataTable)browser.dataGridView1.DataSource).Rows[0]["name"] = "x";
-                Handler(browser, "dB反映ToolStripMenuItem_Click");
+                Call(browser, "dB反映ToolStripMenuItem_Click", null, EventArgs.Empty);
                 using (var ws = new websqlcmd(null, new DBparam(5, 3, file), null))
                     Assert.Equal("x", ws.fill1("select name from items where id = 1").Tables[0].Rows[0][0]);
             }
@@ -340,7 +245,7 @@ namespace EnterpriseApplications.Tests
         public void Browser_EditorMenu_CommandTestTabWidthWrapSaveAndOpen()
         {
             string file = SQLiteFile("create table items (id integer)"), sql = Path.Combine(dir, "q.sql");
-            using (var d = new ModalDriver(Connect("SQLite", file), ModalDriver.File(sql), ModalDriver.File(sql)))
+            using (var d = new Dialogs().On(Connect("SQLite", file)).On(FileDialog(sql)).On(FileDialog(sql)))
             {
                 FormDockPanel browser = OpenBrowser(d);
                 Clipboard.Clear();
@@ -373,14 +278,14 @@ namespace EnterpriseApplications.Tests
         public void Browser_ExtractionWindowFiltersTheGrid()
         {
             string file = SQLiteFile("create table items (id integer, name text)", "insert into items values (1, 'apple')", "insert into items values (2, 'pear')");
-            using (var d = new ModalDriver(Connect("SQLite", file)))
+            using (var d = new Dialogs().On(Connect("SQLite", file)))
             {
                 FormDockPanel browser = OpenBrowser(d);
                 Table(browser, "items");
-                Handler(browser, "抽出ToolStripMenuItem_Click");
+                Call(browser, "抽出ToolStripMenuItem_Click", null, EventArgs.Empty);
                 var sv = Application.OpenForms.OfType<DBBrowser.SView.formSView1>().Single();
                 ((DataTable)sv.dataGridView1.DataSource).Rows[1][1] = "ap%";
-                ModalDriver.Click("抽出")(sv);
+                Click(sv, "抽出");
                 sv.Close();
                 Assert.Equal("select * from [items] where [name] like 'ap%'", browser.textBox1.Text);
                 Assert.Equal("apple", ((DataTable)browser.dataGridView1.DataSource).Rows.Cast<DataRow>().Single()["name"]);
@@ -393,12 +298,12 @@ namespace EnterpriseApplications.Tests
             string file = SQLiteFile("create table items (id integer primary key, name text)");
             string csv = Csv("items.csv", "id,name\r\n1,a\r\n2,b\r\n");
             string upd = Csv("upd.csv", "id,name\r\n2,B\r\n");
-            using (var d = new ModalDriver(Connect("SQLite", file), ModalDriver.File(csv), f => { }, ModalDriver.Ok, ModalDriver.File(upd), ModalDriver.Ok))
+            using (var d = new Dialogs().On(Connect("SQLite", file)).On(FileDialog(csv)).On<Form>(f => { }).Message("OK").On(FileDialog(upd)).Message("OK"))
             {
                 FormDockPanel browser = OpenBrowser(d);
                 Table(browser, "items");
-                Handler(browser, "csvToolStripMenuItem_Click");
-                Handler(browser, "csvToolStripMenuItem3_Click");
+                Call(browser, "csvToolStripMenuItem_Click", null, EventArgs.Empty);
+                Call(browser, "csvToolStripMenuItem3_Click", null, EventArgs.Empty);
                 Assert.Contains("3 / 3 件処理しました。", d.Messages[0]);
             }
             using (var ws = new websqlcmd(null, new DBparam(5, 3, file), null))
@@ -419,16 +324,16 @@ namespace EnterpriseApplications.Tests
                 ws.ExecuteNonQuery(new[] { "drop table if exists " + ws.TableNameModify("DBB_IMP"), "drop table if exists " + ws.TableNameModify("dbb_imp") });
                 var inp = new DBBrowser.InPort.InPort();
                 Action<Form> done = f => { };
-                using (var d = new ModalDriver(ModalDriver.File(csv), done, ModalDriver.Ok))
+                using (var d = new Dialogs().On(FileDialog(csv)).On(done).Message("OK"))
                     Assert.True(inp.InPortData(owner, ws, 1));
                 Assert.Equal(2, Count(ws, table));
-                using (var d = new ModalDriver(ModalDriver.File(csv), ModalDriver.Click("Yes"), done, ModalDriver.Ok))
+                using (var d = new Dialogs().On(FileDialog(csv)).Message("Yes").On(done).Message("OK"))
                     Assert.True(inp.InPortData(owner, ws, 1));
                 Assert.Equal(2, Count(ws, table));
-                using (var d = new ModalDriver(ModalDriver.File(csv), ModalDriver.Click("No"), ModalDriver.Click("Yes"), done, ModalDriver.Ok))
+                using (var d = new Dialogs().On(FileDialog(csv)).Message("No").Message("Yes").On(done).Message("OK"))
                     Assert.True(inp.InPortData(owner, ws, 1));
                 Assert.Equal(2, Count(ws, table));
-                using (var d = new ModalDriver(ModalDriver.File(csv), ModalDriver.Click("No"), ModalDriver.Click("No"), ModalDriver.Click("Yes"), done, ModalDriver.Ok))
+                using (var d = new Dialogs().On(FileDialog(csv)).Message("No").Message("No").Message("Yes").On(done).Message("OK"))
                     Assert.True(inp.InPortData(owner, ws, 1));
                 Assert.Equal(4, Count(ws, table));
             }
@@ -455,11 +360,12 @@ namespace EnterpriseApplications.Tests
                     .Where(r => r.Cells["database"].Value.ToString() == db1 || r.Cells["database"].Value.ToString() == file).ToArray();
                 Assert.Equal(2, mine().Length);
                 Assert.Equal("p2", mine().Single(r => r.Cells["database"].Value.ToString() == db1).Cells["pass"].Value);
-                while (mine().Length > 0)
+                for (int i = 0; i < 2; i++)
                 {
                     c.gridHistory.CurrentCell = mine()[0].Cells["dbms"];
-                    Handler(c, "btnDelete_Click");
+                    Call(c, "btnDelete_Click", null, EventArgs.Empty);
                 }
+                Assert.Empty(mine());
             }
         }
 
@@ -467,40 +373,28 @@ namespace EnterpriseApplications.Tests
         public void OpenCsvFile_ShowsAGridTab_CancelAndEmptyFileOpenNothing()
         {
             string csv = Csv("list.csv", "id,name\r\n1,\"a,b\"\r\n2,c\r\n");
-            using (new ModalDriver(ModalDriver.File(csv)))
+            using (new Dialogs().On(FileDialog(csv)))
             {
                 var tp = Show((TabPage)Invoke("OpenCsvFile", mp));
                 var view = tp.Controls.OfType<formView3>().Single();
                 Assert.Equal(csv, tp.Text);
                 Assert.Equal("a,b", view.DTable.Rows[0]["name"]);
             }
-            using (new ModalDriver())
+            using (new Dialogs().On<Form>(f => f.Close()))
                 Assert.Null(Invoke("OpenCsvFile", mp));
-            using (new ModalDriver(ModalDriver.File(Csv("empty.csv", ""))))
+            using (new Dialogs().On(FileDialog(Csv("empty.csv", ""))))
                 Assert.Null(Invoke("OpenCsvFile", mp));
         }
 
         [Fact]
         public void OpenCsvFileNoHead_TakesTheFirstLineAsData()
         {
-            using (new ModalDriver(ModalDriver.File(Csv("nohead.csv", "1,a\r\n2,b\r\n"))))
+            using (new Dialogs().On(FileDialog(Csv("nohead.csv", "1,a\r\n2,b\r\n"))))
             {
                 var view = Show((TabPage)Invoke("OpenCsvFileNoHead", mp)).Controls.OfType<formView3>().Single();
                 Assert.Equal(2, view.DTable.Rows.Count);
                 Assert.Equal("1", view.DTable.Rows[0][0]);
             }
-        }
-
-        [Fact]
-        public void FormCtrlTest_OpensAsTabAndAsModalDialog()
-        {
-            var tp = Show((TabPage)Invoke("FormCtrlTestTabPage", mp));
-            var form = tp.Controls.OfType<FormCtrlTest>().Single();
-            Assert.True(((DataTable)form.dataGridView1.DataSource).Rows.Count >= 3);
-            int shown = 0;
-            using (new ModalDriver(f => { shown = ((DataTable)((FormCtrlTest)f).dataGridView1.DataSource).Rows.Count; f.Close(); }))
-                Assert.Null(Invoke("FormCtrlTest", mp));
-            Assert.True(shown >= 3);
         }
 
         /// <summary>A workbook with the given sheets; each has the header code,name and the rows given.</summary>
@@ -531,7 +425,7 @@ namespace EnterpriseApplications.Tests
             string book = Book("sheet.xlsx", new[] { "Dbb_Xl" }, new[] { new[] { "1", "a" }, new[] { "2", "b" } });
             using (var ws = new websqlcmd(null, new DBparam(5, 3, Path.Combine(dir, "xl.db")), null))
             {
-                using (var d = new ModalDriver(ModalDriver.File(book), f => { }, ModalDriver.Ok))
+                using (var d = new Dialogs().On(FileDialog(book)).On<Form>(f => { }).Message("OK"))
                     Assert.True(new DBBrowser.InPort.InPort().InPortData(owner, ws, 0));
                 Assert.Equal(2, Count(ws, "dbb_xl"));
             }
@@ -539,14 +433,14 @@ namespace EnterpriseApplications.Tests
             string file = SQLiteFile("create table items (code text primary key, name text)");
             string upd = Book("upd.xlsx", new[] { "S" }, new[] { new[] { "1", "A" } });
             string csv = Csv("more.csv", "code,name\r\n3,c\r\n");
-            using (var d = new ModalDriver(Connect("SQLite", file), ModalDriver.File(book), ModalDriver.Ok, ModalDriver.File(upd), ModalDriver.Ok, ModalDriver.File(csv), ModalDriver.Ok))
+            using (var d = new Dialogs().On(Connect("SQLite", file)).On(FileDialog(book)).Message("OK").On(FileDialog(upd)).Message("OK").On(FileDialog(csv)).Message("OK"))
             {
                 FormDockPanel browser = OpenBrowser(d);
                 Table(browser, "items");
-                Handler(browser, "excelToolStripMenuItem_Click");
-                Handler(browser, "excelToolStripMenuItem1_Click");
-                Handler(browser, "dataSetToolStripMenuItem_Click");
-                Handler(browser, "csvToolStripMenuItem_Click");
+                Call(browser, "excelToolStripMenuItem_Click", null, EventArgs.Empty);
+                Call(browser, "excelToolStripMenuItem1_Click", null, EventArgs.Empty);
+                Call(browser, "dataSetToolStripMenuItem_Click", null, EventArgs.Empty);
+                Call(browser, "csvToolStripMenuItem_Click", null, EventArgs.Empty);
             }
             using (var ws = new websqlcmd(null, new DBparam(5, 3, file), null))
                 Assert.Equal("A,b,c", string.Join(",", ws.fill1("select name from items order by code").Tables[0].Rows.Cast<DataRow>().Select(r => r[0])));
@@ -558,7 +452,7 @@ namespace EnterpriseApplications.Tests
             string file = Book("book.xlsx", new[] { "First", "Second" }, new[] { new[] { "1", "First" } }, new[] { new[] { "1", "Second" } });
             mp.strOptions = file;
             SysKobo.Stdlib.errinfo.Clear();
-            using (var d = new ModalDriver(f => { ModalDriver.All(f).OfType<ListBox>().Single().SelectedIndex = 1; ModalDriver.Ok(f); }))
+            using (var d = new Dialogs().On<Form>(f => { Walk(f).OfType<ListBox>().Single().SelectedIndex = 1; Click(f, "OK"); }))
             {
                 var ds = (DataSet)Invoke("InportExcel", mp);
                 Assert.True(ds != null, string.Join("|", d.Messages));

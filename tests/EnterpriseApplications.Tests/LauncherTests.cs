@@ -150,34 +150,21 @@ namespace EnterpriseApplications.Tests
         }
 
         /// <summary>Answers the next InputBox with the given text.</summary>
-        static void AnswerInputBox(string answer)
+        static Dialogs AnswerInputBox(string answer)
         {
-            var timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms)
-                {
-                    TextBox box = f.Modal ? ProgramFixture.Find<TextBox>(f, t => true) : null;
-                    if (box == null) continue;
-                    timer.Stop();
-                    box.Text = answer;
-                    f.AcceptButton.PerformClick();
-                    return;
-                }
-            };
-            timer.Start();
+            return new Dialogs().On<Form>(f => { ProgramFixture.Find<TextBox>(f, t => true).Text = answer; f.AcceptButton.PerformClick(); });
         }
 
         [Fact]
         public void ContextMenu_RenamesTheTabAndChangesTheHomePage()
         {
             TabControl menus = ProgramFixture.Find<TabControl>(launcher, t => t.Name == "tabControl1");
-            AnswerInputBox("よく使う");
-            ContextItem("タブの名前変更").PerformClick();
+            using (AnswerInputBox("よく使う"))
+                ContextItem("タブの名前変更").PerformClick();
             Assert.Equal("よく使う", menus.SelectedTab.Text);
             Assert.Equal("よく使う", launcher.iniFile.GetIniString(launcher.strAppName, "TABPAGE0", ""));
-            AnswerInputBox("http://localhost/home");
-            ContextItem("初期表示画面の変更").PerformClick();
+            using (AnswerInputBox("http://localhost/home"))
+                ContextItem("初期表示画面の変更").PerformClick();
             Assert.Equal("http://localhost/home", launcher.iniFile.GetIniString(launcher.strAppName, "URL", ""));
             launcher.iniFile.WriteIniString(launcher.strAppName, "TABPAGE0", null);
             launcher.iniFile.WriteIniString(launcher.strAppName, "URL", null);

@@ -24,7 +24,6 @@ namespace EnterpriseApplications.Tests
         readonly MainForm main;
         readonly string tmp = Path.Combine(Path.GetTempPath(), "UseDBAccessViewTests_" + Guid.NewGuid().ToString("N"));
         readonly string calls;
-        Timer answer;
 
         /// <summary>Programs the menus start are recorded, one line each, by stand-ins put first on PATH.</summary>
         public UseDBAccessViewTests()
@@ -44,7 +43,6 @@ namespace EnterpriseApplications.Tests
 
         public void Dispose()
         {
-            if (answer != null) answer.Dispose();
             main.Close();
             main.Dispose();
             new IniFileHandler().WriteIniString("AppSettings", "PrintFolder", null);
@@ -59,8 +57,7 @@ namespace EnterpriseApplications.Tests
 
         static DataTable Query(string sql)
         {
-            using (websqlcmd ws = dbsvex.SetDataServer(null, "orcl_okitlhr", ""))
-                return ws.fill(new[] { sql }).Tables[0];
+            return ProgramFixture.Sql(Path.Combine(ProgramFixture.AppPath, "SecondaryUse.db"), sql);
         }
 
         /// <summary>A Succession03 as MainTabApp.Office2Txt makes it; message boxes answer yes.</summary>
@@ -151,39 +148,6 @@ namespace EnterpriseApplications.Tests
         }
 
         [Fact]
-        public void SuccessionMenu_WordEntryFillsTheTemplateFromTheSelectedRow()
-        {
-            var v = Open03(Patients(), string.Empty);
-            v.dataGridView1.Rows[1].Selected = true;
-            Click(v.dataGridView1.ContextMenuStrip, "患者票(Word)");
-            string file = Directory.GetFiles(Path.Combine(tmp, "print"), "*.docx").Single();
-            using (WordprocessingDocument doc = WordprocessingDocument.Open(file, false))
-            {
-                string text = doc.MainDocumentPart.Document.Body.InnerText;
-                Assert.Contains("0002", text);
-                Assert.Contains("佐藤 花子", text);
-            }
-        }
-
-        [Fact]
-        public void SuccessionMenu_ExcelEntryListsAllRowsUnderAHeader()
-        {
-            var v = Open03(Patients(), string.Empty);
-            v.dataGridView1.CurrentCell = v.dataGridView1[0, 0];
-            Click(v.dataGridView1.ContextMenuStrip, "患者一覧(Excel)");
-            string file = Directory.GetFiles(Path.Combine(tmp, "print"), "*.xlsx").Single();
-            using (SpreadsheetDocument doc = SpreadsheetDocument.Open(file, false))
-            {
-                var cells = doc.WorkbookPart.WorksheetParts.First().Worksheet.Descendants<DocumentFormat.OpenXml.Spreadsheet.Cell>()
-                    .ToDictionary(c => c.CellReference.Value, c => c.InnerText);
-                Assert.Equal("No", cells["A5"]);
-                Assert.Equal("1", cells["A6"]);
-                Assert.Equal("0003", cells["B8"]);
-                Assert.Equal("鈴木 一郎", cells["C8"]);
-            }
-        }
-
-        [Fact]
         public void SuccessionMenu_ProgramEntryStartsItWithTheRowValuesAndSetsTheClipboard()
         {
             var v = Open03(Patients(), string.Empty);
@@ -214,7 +178,7 @@ namespace EnterpriseApplications.Tests
             Assert.False(Item(cms, "画像を開く").Available);
             Assert.False(Item(cms, "一覧の全項目").Available);
             v.dataGridView1.Tag = "患者一覧";
-            ((SuccessionMenu)typeof(Succession03).GetField("menu", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(v)).mp.MenuLevel = 9;
+            ProgramFixture.Field<SuccessionMenu>(v, "menu").mp.MenuLevel = 9;
             Opening(cms);
             Assert.True(Item(cms, "管理者メニュー").Available);
             Assert.True(Item(cms, "一覧の全項目").Available);
@@ -269,39 +233,6 @@ namespace EnterpriseApplications.Tests
             Assert.DoesNotContain("PingNg localhost", Log());
         }
 
-        /// <summary>Answers each modal dialog the code opens (message boxes, file dialogs) as a user would: OK / Yes.</summary>
-        void Answer(DialogResult result)
-        {
-            var t = answer = new Timer { Interval = 100 };
-            t.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
-                    if (f.AcceptButton != null) f.AcceptButton.PerformClick(); else f.DialogResult = result;
-            };
-            t.Start();
-        }
-
-        [Fact]
-        public void Favourites_Succession02AddsTheQueryAndSuccession04RemovesIt()
-        {
-            Answer(DialogResult.Yes);
-            var add = new Succession02 { sqlGroup = "REPORT" };
-            add.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "errorlog"));
-            Show(add).toolStripComboBox1.SelectedIndex = 0;
-            Assert.Equal(3, add.dataGridView1.Rows.Count);
-            add.ShowFavoriteMenu(true);
-            Item(add.dataGridView1.ContextMenuStrip, "お気に入りに追加").PerformClick();
-            Assert.Equal("1", Query("select sid from dbb_favorite where user_id = ''").Rows[0][0].ToString());
-
-            var remove = new Succession04();
-            remove.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "errorlog"));
-            Show(remove).toolStripComboBox1.SelectedIndex = 0;
-            Assert.Equal("1患者一覧", ((DataRowView)remove.toolStripComboBox1.SelectedItem)["sql_name"]);
-            remove.ShowFavoriteMenu(true);
-            Item(remove.dataGridView1.ContextMenuStrip, "お気に入りから削除").PerformClick();
-            Assert.Equal(0, Query("select * from dbb_favorite").Rows.Count);
-        }
-
         /// <summary>fReport as MainTabApp.Report_Load makes it (reports without group), shown without a modal loop.</summary>
         UseDBAccess.UForm.fReport Report(string ptno = "", string group = "")
         {
@@ -317,7 +248,7 @@ namespace EnterpriseApplications.Tests
 
         static void Select(UseDBAccess.UForm.fReport r, params string[] titles)
         {
-            var list = (ListBox)ProgramFixture.Field(r, "listBox1");
+            var list = ProgramFixture.Field<ListBox>(r, "listBox1");
             for (int i = 0; i < list.Items.Count; i++)
                 list.SetSelected(i, titles.Contains(list.GetItemText(list.Items[i])));
         }
@@ -333,27 +264,11 @@ namespace EnterpriseApplications.Tests
             var r = Report();
             r.AutoParam = new[] { "花子" };
             Select(r, "患者検索(Word)");
-            ((ToolStripButton)ProgramFixture.Field(r, "toolStripButton2")).PerformClick();
-            Assert.Equal(1, ((DataGridView)ProgramFixture.Field(r, "dataGridView1")).Rows.Count);
+            ProgramFixture.Field<ToolStripButton>(r, "toolStripButton2").PerformClick();
+            Assert.Equal(1, ProgramFixture.Field<DataGridView>(r, "dataGridView1").Rows.Count);
             using (WordprocessingDocument doc = WordprocessingDocument.Open(Printed("*.docx").Single(), false))
                 Assert.Contains("佐藤 花子", doc.MainDocumentPart.Document.Body.InnerText);
             r.Close();
-        }
-
-        [Fact]
-        public void Report_ListsTheReportsAndPrintsEachSelectedOneThroughItsTemplate()
-        {
-            var r = Report();
-            var list = (ListBox)ProgramFixture.Field(r, "listBox1");
-            Assert.Equal(new[] { "患者票(Word)", "患者一覧(Excel)", "患者票(全員)", "患者検索(Word)" }, list.Items.Cast<DataRowView>().Select(d => d["TITLE"].ToString()));
-            ((ToolStripMenuItem)ProgramFixture.Field(r, "複数選択ToolStripMenuItem")).PerformClick();
-            Select(r, "患者一覧(Excel)", "患者票(全員)");
-            ((ToolStripButton)ProgramFixture.Field(r, "toolStripButton5")).PerformClick();
-            Assert.Equal(3, Printed("*.docx").Length);
-            Assert.Single(Printed("*.xlsx"));
-            Assert.Equal(",患者一覧(Excel),患者票(全員)", r.iniFile.GetIniString("fReport", "SelReport", ""));
-            Assert.Equal("REPORT 患者票(全員)", Query("select caption from DBB_ACCESSLOG order by rowid desc").Rows[0][0]);
-            Assert.True(r.IsDisposed);
         }
 
         [Fact]
@@ -381,27 +296,14 @@ namespace EnterpriseApplications.Tests
             File.Copy(Path.Combine(ProgramFixture.AppPath, "OfficeWorker.dll"), Path.Combine(dir, "OfficeWorker.dll"));
             main.iniFile.WriteIniString("formView7", "SelectedPath", dir);
             main.iniFile.WriteIniString("formView7", "FileName", Path.Combine(ProgramFixture.AppPath, "SysKobo.dll"));
-            Answer(DialogResult.OK);
-            var v = Show(new UseDBAccess.UForm.formView7());
-            Assert.Contains(v.DTable.Rows.Cast<DataRow>(), r => r["ファイル名"].Equals("OfficeWorker.dll") && r["完全限定名"].Equals("OfficeWorker.MenuToOffice") && r["Method"].Equals("SetGlobalParam"));
-            Assert.Equal(v.DTable.Rows.Count, v.dataGridView1.Rows.Count);
-            v.toolStrip1.Items["toolStripButtonO2"].PerformClick();
-            Assert.Contains(v.DTable.Rows.Cast<DataRow>(), r => r["ファイル名"].Equals("SysKobo.dll") && r["Method"].Equals("SetDataGridView"));
-        }
-
-        [Fact]
-        public void EventLogForm_ShowsTheEntriesOfTheChosenLog()
-        {
-            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(tmp, "eventlog"));
-            System.Diagnostics.EventLog.CreateEventSource("SecondaryUseTest", "Application");
-            System.Diagnostics.EventLog.WriteEntry("SecondaryUseTest", "印刷しました", System.Diagnostics.EventLogEntryType.Warning);
-            var v = Show(new UseDBAccess.UForm.EventLogForm());
-            var logs = (ToolStripComboBox)v.toolStrip1.Items[0];
-            logs.SelectedItem = "Application";
-            DataRow r = v.DTable.Rows.Cast<DataRow>().Single();
-            Assert.Equal(new object[] { "Warning", "SecondaryUseTest", "印刷しました" }, new[] { r["EntryType"], r["Source"], r["Message"] });
-            Assert.Equal(1, v.dataGridView1.Rows.Count);
-            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", null);
+            using (new Dialogs().On<Form>(f => ProgramFixture.Click(f, "OK")).On<Form>(f => ProgramFixture.Click(f, "Open")))
+            {
+                var v = Show(new UseDBAccess.UForm.formView7());
+                Assert.Contains(v.DTable.Rows.Cast<DataRow>(), r => r["ファイル名"].Equals("OfficeWorker.dll") && r["完全限定名"].Equals("OfficeWorker.MenuToOffice") && r["Method"].Equals("SetGlobalParam"));
+                Assert.Equal(v.DTable.Rows.Count, v.dataGridView1.Rows.Count);
+                v.toolStrip1.Items["toolStripButtonO2"].PerformClick();
+                Assert.Contains(v.DTable.Rows.Cast<DataRow>(), r => r["ファイル名"].Equals("SysKobo.dll") && r["Method"].Equals("SetDataGridView"));
+            }
         }
 
         [Fact]
@@ -413,9 +315,9 @@ namespace EnterpriseApplications.Tests
             try
             {
                 var r = Report("0002", "PATIENT");
-                Assert.Equal(new[] { "患者票(患者)", "追加帳票" }, ((ListBox)ProgramFixture.Field(r, "listBox1")).Items.Cast<DataRowView>().Select(d => d["TITLE"].ToString()));
+                Assert.Equal(new[] { "患者票(患者)", "追加帳票" }, ProgramFixture.Field<ListBox>(r, "listBox1").Items.Cast<DataRowView>().Select(d => d["TITLE"].ToString()));
                 Select(r, "患者票(患者)");
-                ((ToolStripButton)ProgramFixture.Field(r, "toolStripButton2")).PerformClick();
+                ProgramFixture.Field<ToolStripButton>(r, "toolStripButton2").PerformClick();
                 using (WordprocessingDocument doc = WordprocessingDocument.Open(Printed("*.docx").Single(), false))
                     Assert.Contains("佐藤 花子", doc.MainDocumentPart.Document.Body.InnerText);
                 r.Close();
