@@ -8,8 +8,8 @@ app="$here/002_SecondaryUseUControl/bin/Debug"
 if [ ! -f "$app/SecondaryUse.db" ]; then
   cat "$app"/data/*.sql | sqlite3 "$app/SecondaryUse.db"
 fi
-# The report menus' personal folder, and a local event log that the event log view reads.
-mkdir -p "$HOME/INI" "$HOME/.mono-eventlog"
-export PATH="$here/stubs/bin:$PATH" MONO_IOMAP=all MONO_EVENTLOG_TYPE="local:$HOME/.mono-eventlog"
+# The report menus' personal folder.
+mkdir -p "$HOME/INI"
+export PATH="$here/stubs/bin:$PATH" MONO_IOMAP=all
 cd "$app"
 exec mono SecondaryUse.exe "$@"

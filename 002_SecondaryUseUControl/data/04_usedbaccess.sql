@@ -72,17 +72,13 @@ INSERT OR REPLACE INTO T_PRINTERINFO (TERMNAME, PNAME, PAPERNAME, PORTNAME, DRIV
 CREATE TABLE IF NOT EXISTS dbb_favorite (
   user_id TEXT, sid TEXT, sql_group TEXT, sql_name TEXT, sql_term TEXT, PRIMARY KEY (user_id, sid));
 
--- Grid jump menu of the views: a plain view starts prg with options (para names in options are
--- replaced by the current row's columns); the Succession views show the window titled wtitle
--- (a para name takes the row's value) in the main window, ping 1: the host must answer first.
+-- Grid jump menu of the Succession views: they show the window titled wtitle (a para name takes
+-- the row's value) in the main window, ping 1: the host must answer first.
 CREATE TABLE IF NOT EXISTS DBB_GMENU (
   sid INTEGER PRIMARY KEY, title TEXT, wtitle TEXT, para TEXT DEFAULT '', columns TEXT DEFAULT '',
-  ping TEXT DEFAULT '0', inform INTEGER DEFAULT 500, inloop INTEGER DEFAULT 2, mlevel INTEGER DEFAULT 0,
-  prg TEXT DEFAULT '', options TEXT DEFAULT '');
-INSERT OR REPLACE INTO DBB_GMENU (sid, title, wtitle, para, columns, ping, prg, options) VALUES
-  (1, '患者のフォルダ', 'patient', 'patient', '患者番号', '0', 'explorer.exe', 'patient');
-INSERT OR REPLACE INTO DBB_GMENU (sid, title, wtitle, para, columns, ping, prg, options) VALUES
-  (2, 'ホストへ接続', 'host', 'host', 'ホスト', '1', 'explorer.exe', 'host');
+  ping TEXT DEFAULT '0', inform INTEGER DEFAULT 500, inloop INTEGER DEFAULT 2, mlevel INTEGER DEFAULT 0);
+INSERT OR REPLACE INTO DBB_GMENU (sid, title, wtitle, para, columns, ping) VALUES
+  (1, 'ホストへ接続', 'host', 'host', 'ホスト', '1');
 
 -- Runs of stored queries (fReport's access log; data source errorlog).
 CREATE TABLE IF NOT EXISTS DBB_ACCESSLOG (

@@ -25,7 +25,7 @@ namespace Microsoft.Office.Interop
         }
 
         /// <summary>Prints a document: one file per copy, named after the document and the time of the job.</summary>
-        public static string[] Write<T>(T package, string name, string extension, object copies, object printer) where T : OpenXmlPackage
+        public static void Write<T>(T package, string name, string extension, object copies, object printer) where T : OpenXmlPackage
         {
             string folder = GetPath(printer as string);
             Directory.CreateDirectory(folder);
@@ -36,13 +36,8 @@ namespace Microsoft.Office.Interop
             for (int n = 1; File.Exists(Path.Combine(folder, stem + "_1" + extension)); n++)
                 stem = job + "-" + n;
 
-            string[] files = new string[nCopies];
             for (int i = 0; i < nCopies; i++)
-            {
-                files[i] = Path.Combine(folder, string.Format("{0}_{1}{2}", stem, i + 1, extension));
-                package.Clone(files[i]).Dispose();
-            }
-            return files;
+                package.Clone(Path.Combine(folder, string.Format("{0}_{1}{2}", stem, i + 1, extension))).Dispose();
         }
 
         /// <summary>Opens a file as an editable copy in memory, so the file itself stays as it is.</summary>

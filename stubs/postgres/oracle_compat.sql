@@ -1,15 +1,11 @@
 -- Oracle compatibility for the Oracle-family stand-in on PostgreSQL: what the given Oracle SQL reads
--- (dual, nvl, months_between, the user_* dictionary views and the v$ views of the SQL monitor).
+-- (dual, nvl, the user_* dictionary views and the v$ views of the SQL monitor).
 create or replace view dual as select 'X'::varchar(1) as dummy;
 
 create or replace function nvl(anyelement, anyelement) returns anyelement
     language sql immutable as 'select coalesce($1, $2)';
 create or replace function nvl(text, text) returns text
     language sql immutable as 'select coalesce($1, $2)';
-
-create or replace function months_between(timestamp, timestamp) returns numeric
-    language sql immutable as
-    'select (extract(year from age($1, $2)) * 12 + extract(month from age($1, $2)) + extract(day from age($1, $2)) / 31)::numeric';
 
 -- Oracle date arithmetic: sysdate + n is n days later.
 create or replace function oracle_add_days(timestamp, integer) returns timestamp

@@ -251,17 +251,8 @@ namespace EnterpriseApplications.Tests
         }
 
         [Fact]
-        public void GridJumpMenu_ViewStartsTheRowsProgramAndSuccessionChecksThePing()
+        public void GridJumpMenu_SuccessionChecksThePing()
         {
-            var plain = new formView3();
-            plain.SetJumpButton(plain.toolStrip1);
-            plain.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "errorlog"));
-            plain.DTable = Patients();
-            Show(plain).dataGridView1.CurrentCell = plain.dataGridView1[0, 1];
-            var jump = (ToolStripDropDownButton)plain.toolStrip1.Items["jumpButton"];
-            Item(jump.DropDown, "患者のフォルダ").PerformClick();
-            Assert.Contains("explorer.exe 0002", Calls());
-
             var v = Open03(Query("select 患者番号, ホスト from T_SAMPLE"), string.Empty);
             v.dataGridView1.CurrentCell = v.dataGridView1[1, 0];
             Item(((ToolStripDropDownButton)v.toolStrip1.Items["jumpButton"]).DropDown, "ホストへ接続").PerformClick();

@@ -109,7 +109,8 @@ namespace DBBrowser.UForm
                 server = txtServer.Text.Trim(),
                 database = txtDatabase.Text.Trim(),
                 user = txtUser.Text.Trim(),
-                pass = txtPass.Text
+                pass = txtPass.Text,
+                driver = string.Empty, url = string.Empty, connection = string.Empty, pathreplace = string.Empty
             };
         }
 

@@ -1,16 +1,11 @@
 namespace DBBrowser.UForm
 {
     /// <summary>
-    /// One entry of the connection list (ConnectList); every value is text and starts empty.
+    /// One entry of the connection list (ConnectList); every value is text.
     /// </summary>
     public struct dnsParam
     {
         public string dbms, database, user, connecttype, driver, url, server, pass, connection, pathreplace, sid;
-
-        public dnsParam()
-        {
-            dbms = database = user = connecttype = driver = url = server = pass = connection = pathreplace = sid = string.Empty;
-        }
 
         /// <summary>
         /// The values joined with "^" in ConnectList's column order (dbms^database^...^sid).

@@ -11,14 +11,13 @@ namespace UseDBAccess
     {
         /// <summary>
         /// Looks nLoop times, nWait ms apart, for a process whose main window title contains
-        /// strWTitle (and whose name is strProcessName, when given). Returns its id, or -1.
+        /// strWTitle. Returns its id, or -1.
         /// </summary>
         public static int GetProcessId(object sender, string strWTitle, int nWait, int nLoop, string strProcessName = null)
         {
             for (int i = 0; i < System.Math.Max(nLoop, 1); i++)
             {
-                Process[] ps = string.IsNullOrEmpty(strProcessName) ? Process.GetProcesses() : Process.GetProcessesByName(strProcessName);
-                foreach (Process p in ps)
+                foreach (Process p in Process.GetProcesses())
                 {
                     if (!string.IsNullOrEmpty(p.MainWindowTitle) && p.MainWindowTitle.Contains(strWTitle))
                     {

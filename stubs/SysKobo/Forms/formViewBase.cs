@@ -123,27 +123,9 @@ namespace SysKobo.Forms
             jumpButton.Visible = jumpButton.DropDownItems.Count > 0;
         }
 
-        /// <summary>A grid jump menu item was chosen: starts the row's program (prg) with its options, where each
-        /// name of para is replaced by the current row's value of the matching column. Views override it.</summary>
+        /// <summary>A grid jump menu item was chosen; the views that set a jump menu override it.</summary>
         public virtual void OverrideGridMenu_Click(object sender, EventArgs e)
         {
-            var item = sender as ToolStripItem;
-            DataRow[] rows = gridMenu.mDataSet.Tables[0].Select("sid = " + Tool.atoi(item.Tag.ToString()));
-            if (rows.Length == 0 || !Tool.IsNoEmpty(rows[0]["prg"])) return;
-            string[] para = rows[0]["para"].ToString().Split(',');
-            string[] columns = rows[0]["columns"].ToString().Split(',');
-            string options = rows[0]["options"].ToString();
-            for (int i = 0; i < para.Length && i < columns.Length; i++)
-                if (para[i].Length > 0)
-                    options = options.Replace(para[i], ViewHelper.dataGridToColumnData(BaseGridView, columns[i]));
-            try
-            {
-                System.Diagnostics.Process.Start(Tool.PathReplace(rows[0]["prg"].ToString()), options);
-            }
-            catch (Exception ex)
-            {
-                errinfo.MsgShow(this, ex);
-            }
         }
 
         #endregion
