@@ -101,6 +101,12 @@ namespace Microsoft.Office.Interop.Word
         }
 
         public Find Find { get { return new Find(this); } }
+
+        /// <summary>The text of the range, each paragraph ended by "\r".</summary>
+        public string Text
+        {
+            get { return string.Concat(Owner.Doc.MainDocumentPart.Document.Body.Descendants<W.Paragraph>().Select(p => p.InnerText + "\r")); }
+        }
     }
 
     public class Find
@@ -113,17 +119,16 @@ namespace Microsoft.Office.Interop.Word
         }
 
         /// <summary>
-        /// Finds text (not case sensitive unless MatchCase) in the range's paragraphs, also where Word split it
+        /// Finds text (not case sensitive, as Word's default) in the range's paragraphs, also where Word split it
         /// over several runs, and replaces none, the first or every occurrence. True when the text was found.
         /// </summary>
-        public bool Execute(object FindText = null, object MatchCase = null, object ReplaceWith = null, object Replace = null)
+        public bool Execute(object FindText = null, object ReplaceWith = null, object Replace = null)
         {
             string find = Convert.ToString(FindText);
             if (find.Length == 0)
                 return false;
             string with = Convert.ToString(ReplaceWith);
             WdReplace mode = Replace == null || Replace is System.Reflection.Missing ? WdReplace.wdReplaceNone : (WdReplace)Convert.ToInt32(Replace);
-            StringComparison cmp = MatchCase is bool && (bool)MatchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
 
             bool found = false;
             foreach (W.Paragraph p in range.Owner.Doc.MainDocumentPart.Document.Body.Descendants<W.Paragraph>().ToList())
@@ -131,7 +136,7 @@ namespace Microsoft.Office.Interop.Word
                 List<W.Text> texts = p.Descendants<W.Text>().Where(t => t.Ancestors<W.Paragraph>().First() == p).ToList();
                 string full = string.Concat(texts.Select(t => t.Text));
                 int pos = 0, idx;
-                while ((idx = full.IndexOf(find, pos, cmp)) >= 0)
+                while ((idx = full.IndexOf(find, pos, StringComparison.OrdinalIgnoreCase)) >= 0)
                 {
                     found = true;
                     if (mode == WdReplace.wdReplaceNone)

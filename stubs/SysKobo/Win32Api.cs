@@ -27,10 +27,14 @@ namespace SysKobo
 
         static readonly object iniLock = new object();
 
-        /// <summary>Reads a key of an INI file; sections and keys are case-insensitive.</summary>
+        /// <summary>
+        /// Reads a key of an INI file; sections and keys are case-insensitive. As on Windows, a null
+        /// section lists the sections and a null key the keys of the section, each ended by '\0'.
+        /// </summary>
         public static uint GetPrivateProfileString(string lpAppName, string lpKeyName, string lpDefault, StringBuilder lpReturnedString, uint nSize, string lpFileName)
         {
             string value = lpDefault ?? string.Empty;
+            var names = new StringBuilder();
             lock (iniLock)
             {
                 string section = null;
@@ -40,18 +44,23 @@ namespace SysKobo
                     if (line.StartsWith("[") && line.EndsWith("]"))
                     {
                         section = line.Substring(1, line.Length - 2).Trim();
+                        if (lpAppName == null) names.Append(section).Append('\0');
                         continue;
                     }
                     int eq = line.IndexOf('=');
                     if (eq <= 0 || line.StartsWith(";") || !string.Equals(section, lpAppName, StringComparison.OrdinalIgnoreCase))
                         continue;
-                    if (string.Equals(line.Substring(0, eq).Trim(), lpKeyName, StringComparison.OrdinalIgnoreCase))
+                    if (lpKeyName == null)
+                        names.Append(line.Substring(0, eq).Trim()).Append('\0');
+                    else if (string.Equals(line.Substring(0, eq).Trim(), lpKeyName, StringComparison.OrdinalIgnoreCase))
                     {
                         value = line.Substring(eq + 1).Trim();
                         break;
                     }
                 }
             }
+            if (lpAppName == null || lpKeyName == null)
+                value = names.ToString();
             if (nSize > 0 && value.Length > nSize - 1)
                 value = value.Substring(0, (int)nSize - 1);
             lpReturnedString.Clear();

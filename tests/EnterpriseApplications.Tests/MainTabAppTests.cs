@@ -409,7 +409,7 @@ namespace EnterpriseApplications.Tests
                 wb.Workbook = new X.Workbook(new X.Sheets());
                 var ws = wb.AddNewPart<WorksheetPart>();
                 ws.Worksheet = new X.Worksheet(new X.SheetData(new X.Row(
-                    new X.Cell { CellReference = "A1", DataType = X.CellValues.InlineString, InlineString = new X.InlineString(new X.Text("会議室の予約")) },
+                    new X.Cell { CellReference = "A1", DataType = X.CellValues.InlineString, InlineString = new X.InlineString(new X.Text("会議室の予約"), new X.PhoneticRun(new X.Text("カイギシツ")) { BaseTextStartIndex = 0, EndingBaseIndex = 3 }) },
                     new X.Cell { CellReference = "B1", DataType = X.CellValues.InlineString, InlineString = new X.InlineString(new X.Text("その他")) })));
                 wb.Workbook.Sheets.Append(new X.Sheet { Id = wb.GetIdOfPart(ws), SheetId = 1, Name = "予定" });
             }
@@ -500,18 +500,15 @@ namespace EnterpriseApplications.Tests
         }
 
         [Fact]
-        public void Image_LAUNCHER_ShowsDroppedPictureAndStepsThroughFolder()
+        public void Image_LAUNCHER_ShowsTheOpenedPicture()
         {
-            foreach (string n in new[] { "1.png", "2.png" })
-                using (var bmp = new Bitmap(n == "1.png" ? 10 : 20, 10)) bmp.Save(Path.Combine(dir, n));
+            using (var bmp = new Bitmap(20, 10)) bmp.Save(Path.Combine(dir, "2.png"));
             var tp = (TabPage)Launch("Image_LAUNCHER", "画像ビューア");
             var v = Form<UseDBAccess.UForm.ViewPictureBox>(tp);
             Assert.Equal("画像ビューア", tp.Text);
-            var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { Path.Combine(dir, "2.png") }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
-            v.GetType().GetMethod("panel1_DragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, new object[] { v, drop });
+            // The file the open dialog would give.
+            v.GetType().GetMethod("ShowPicture", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, new object[] { Path.Combine(dir, "2.png") });
             Assert.Equal(20, v.pictureBox1.Image.Width);
-            Click(v, "次へ");
-            Assert.Equal(10, v.pictureBox1.Image.Width);
 
             // The loader has no duplicate check: a second start makes a tab, which the launcher's
             // MainFormTabAdd keeps out (button tabdup 0).

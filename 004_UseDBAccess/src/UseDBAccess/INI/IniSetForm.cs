@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
-using System.IO;
 using System.Windows.Forms;
 
 using SysKobo.Forms;
@@ -31,41 +29,17 @@ namespace UseDBAccess.INI
             InitializeComponent();
         }
 
-        /// <summary>The sections of the INI file and their keys, in file order.</summary>
-        private Dictionary<string, List<string>> ReadSections()
+        /// <summary>The keys of a section of the INI file in file order; a null section: the sections.</summary>
+        private string[] Names(string section)
         {
-            var map = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
-            if (!File.Exists(iniFile.iniFileName)) return map;
-            List<string> keys = null;
-            foreach (string raw in File.ReadAllLines(iniFile.iniFileName))
-            {
-                string line = raw.Trim();
-                if (line.StartsWith("[") && line.EndsWith("]"))
-                {
-                    string section = line.Substring(1, line.Length - 2).Trim();
-                    if (!map.TryGetValue(section, out keys))
-                    {
-                        keys = new List<string>();
-                        map.Add(section, keys);
-                    }
-                    continue;
-                }
-                int eq = line.IndexOf('=');
-                if (keys != null && eq > 0 && !line.StartsWith(";"))
-                {
-                    string key = line.Substring(0, eq).Trim();
-                    if (!keys.Contains(key)) keys.Add(key);
-                }
-            }
-            return map;
+            return iniFile.GetIniString(section, null, string.Empty).Split(new[] { '\0' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
         private void IniSetForm_Load(object sender, EventArgs e)
         {
             if (DesignMode) return;
             buttonRestart.Visible = bRestart;
-            foreach (string section in ReadSections().Keys)
-                comboBox1.Items.Add(section);
+            comboBox1.Items.AddRange(Names(null));
             int i = comboBox1.Items.IndexOf(Public.ps_mainbranch);
             if (i < 0 && comboBox1.Items.Count > 0) i = 0;
             comboBox1.SelectedIndex = i;
@@ -76,12 +50,8 @@ namespace UseDBAccess.INI
             dtKeys = new DataTable();
             dtKeys.Columns.Add("キー");
             dtKeys.Columns.Add("値");
-            List<string> keys;
-            if (ReadSections().TryGetValue(comboBox1.Text, out keys))
-            {
-                foreach (string key in keys)
-                    dtKeys.Rows.Add(key, iniFile.GetIniString(comboBox1.Text, key, string.Empty));
-            }
+            foreach (string key in Names(comboBox1.Text))
+                dtKeys.Rows.Add(key, iniFile.GetIniString(comboBox1.Text, key, string.Empty));
             dtKeys.AcceptChanges();
             dataGridView1.DataSource = dtKeys;
         }

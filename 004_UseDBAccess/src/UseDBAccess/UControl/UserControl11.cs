@@ -12,7 +12,7 @@ namespace UseDBAccess.UControl
 {
     /// <summary>
     /// 文書一覧: lists the documents registered in table DBB_DOCUMENT of data source strAppDB,
-    /// filtered by title, and opens the chosen one or its folder through explorer.exe.
+    /// filtered by title, and opens the chosen one through explorer.exe.
     /// </summary>
     public class UserControl11 : formBase
     {
@@ -24,7 +24,6 @@ namespace UseDBAccess.UControl
         public ToolStripTextBox toolStripTextBox1;
         private ToolStripButton toolStripButtonFind;
         private ToolStripButton toolStripButtonOpen;
-        private ToolStripButton toolStripButtonFolder;
         public DataGridView dataGridView1;
         private StatusStrip statusStrip1;
         private ToolStripStatusLabel toolStripStatusLabel1;
@@ -59,25 +58,6 @@ namespace UseDBAccess.UControl
             toolStripStatusLabel1.Text = string.Format("{0} 件", dt.DefaultView.Count);
         }
 
-        /// <summary>The file of the current row, with @@APP@@ and %VAR% expanded.</summary>
-        private string CurrentFile()
-        {
-            if (dataGridView1.CurrentRow == null) return string.Empty;
-            return Tool.PathReplace(dataGridView1.CurrentRow.Cells["ファイル"].Value.ToString());
-        }
-
-        private void OpenDocument(bool bFolder)
-        {
-            string file = CurrentFile();
-            if (file.Length == 0) return;
-            if (!bFolder && !File.Exists(file))
-            {
-                errinfo.MsgShow(this, "ファイルが見つかりません。\r\n" + file);
-                return;
-            }
-            Process.Start("explorer.exe", bFolder ? "/select,\"" + file + "\"" : "\"" + file + "\"");
-        }
-
         private void UserControl11_Load(object sender, EventArgs e)
         {
             if (DesignMode) return;
@@ -89,19 +69,17 @@ namespace UseDBAccess.UControl
             Filter();
         }
 
+        /// <summary>Opens the file of the current row, with @@APP@@ and %VAR% expanded.</summary>
         private void toolStripButtonOpen_Click(object sender, EventArgs e)
         {
-            OpenDocument(false);
-        }
-
-        private void toolStripButtonFolder_Click(object sender, EventArgs e)
-        {
-            OpenDocument(true);
-        }
-
-        private void dataGridView1_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
-        {
-            if (e.RowIndex >= 0) OpenDocument(false);
+            if (dataGridView1.CurrentRow == null) return;
+            string file = Tool.PathReplace(dataGridView1.CurrentRow.Cells["ファイル"].Value.ToString());
+            if (!File.Exists(file))
+            {
+                errinfo.MsgShow(this, "ファイルが見つかりません。\r\n" + file);
+                return;
+            }
+            Process.Start("explorer.exe", "\"" + file + "\"");
         }
 
         private void InitializeComponent()
@@ -111,7 +89,6 @@ namespace UseDBAccess.UControl
             this.toolStripTextBox1 = new System.Windows.Forms.ToolStripTextBox();
             this.toolStripButtonFind = new System.Windows.Forms.ToolStripButton();
             this.toolStripButtonOpen = new System.Windows.Forms.ToolStripButton();
-            this.toolStripButtonFolder = new System.Windows.Forms.ToolStripButton();
             this.dataGridView1 = new System.Windows.Forms.DataGridView();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLabel1 = new System.Windows.Forms.ToolStripStatusLabel();
@@ -124,8 +101,7 @@ namespace UseDBAccess.UControl
             this.toolStripLabel1,
             this.toolStripTextBox1,
             this.toolStripButtonFind,
-            this.toolStripButtonOpen,
-            this.toolStripButtonFolder});
+            this.toolStripButtonOpen});
             this.toolStrip1.Name = "toolStrip1";
             this.toolStripLabel1.Name = "toolStripLabel1";
             this.toolStripLabel1.Text = "表題";
@@ -136,9 +112,6 @@ namespace UseDBAccess.UControl
             this.toolStripButtonOpen.Name = "toolStripButtonOpen";
             this.toolStripButtonOpen.Text = "開く";
             this.toolStripButtonOpen.Click += new System.EventHandler(this.toolStripButtonOpen_Click);
-            this.toolStripButtonFolder.Name = "toolStripButtonFolder";
-            this.toolStripButtonFolder.Text = "フォルダを開く";
-            this.toolStripButtonFolder.Click += new System.EventHandler(this.toolStripButtonFolder_Click);
             // 
             // dataGridView1
             // 
@@ -148,7 +121,6 @@ namespace UseDBAccess.UControl
             this.dataGridView1.Name = "dataGridView1";
             this.dataGridView1.ReadOnly = true;
             this.dataGridView1.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
-            this.dataGridView1.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridView1_CellDoubleClick);
             // 
             // statusStrip1
             // 

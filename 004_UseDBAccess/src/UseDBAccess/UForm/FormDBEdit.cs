@@ -21,7 +21,6 @@ namespace UseDBAccess.UForm
 
         private ToolStrip toolStrip1;
         private ToolStripButton toolStripButtonSave;
-        private ToolStripButton toolStripButtonReload;
         private ToolStripButton toolStripButtonClose;
         public DataGridView dataGridView1;
         private StatusStrip statusStrip1;
@@ -48,7 +47,7 @@ namespace UseDBAccess.UForm
             return sql;
         }
 
-        private bool DataLoad()
+        private void DataLoad()
         {
             using (CCursor c = new CCursor(this))
             using (websqlcmd ws = dbsvex.SetDataServer(this, db_app, ""))
@@ -57,13 +56,12 @@ namespace UseDBAccess.UForm
                 if (dbsvex.IsServiceError(ws))
                 {
                     errinfo.MsgShow(this, ws);
-                    return false;
+                    return;
                 }
                 dsEdit = ds;
                 dataGridView1.DataSource = ds.Tables[0];
                 toolStripStatusLabel1.Text = string.Format("{0} : {1} 件", db_table, ds.Tables[0].Rows.Count);
             }
-            return true;
         }
 
         private void FormDBEdit_Load(object sender, EventArgs e)
@@ -92,11 +90,6 @@ namespace UseDBAccess.UForm
             DataLoad();
         }
 
-        private void toolStripButtonReload_Click(object sender, EventArgs e)
-        {
-            DataLoad();
-        }
-
         private void toolStripButtonClose_Click(object sender, EventArgs e)
         {
             Close();
@@ -106,7 +99,6 @@ namespace UseDBAccess.UForm
         {
             this.toolStrip1 = new System.Windows.Forms.ToolStrip();
             this.toolStripButtonSave = new System.Windows.Forms.ToolStripButton();
-            this.toolStripButtonReload = new System.Windows.Forms.ToolStripButton();
             this.toolStripButtonClose = new System.Windows.Forms.ToolStripButton();
             this.dataGridView1 = new System.Windows.Forms.DataGridView();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
@@ -118,7 +110,6 @@ namespace UseDBAccess.UForm
             // 
             this.toolStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.toolStripButtonSave,
-            this.toolStripButtonReload,
             this.toolStripButtonClose});
             this.toolStrip1.Name = "toolStrip1";
             // 
@@ -127,12 +118,6 @@ namespace UseDBAccess.UForm
             this.toolStripButtonSave.Name = "toolStripButtonSave";
             this.toolStripButtonSave.Text = "保存";
             this.toolStripButtonSave.Click += new System.EventHandler(this.toolStripButtonSave_Click);
-            // 
-            // toolStripButtonReload
-            // 
-            this.toolStripButtonReload.Name = "toolStripButtonReload";
-            this.toolStripButtonReload.Text = "再読込";
-            this.toolStripButtonReload.Click += new System.EventHandler(this.toolStripButtonReload_Click);
             // 
             // toolStripButtonClose
             // 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Windows.Forms;
-using Mono.Data.Sqlite;
 
 using SysKobo.Forms;
 using SysKobo.Stdlib;
@@ -33,27 +32,12 @@ namespace UseDBAccess.UForm
             InitializeComponent();
         }
 
-        /// <summary>The data sources of the INI file: the sections that name a DBtype.</summary>
-        private List<string> DataSourceNames()
-        {
-            var list = new List<string>();
-            if (!File.Exists(iniFile.iniFileName)) return list;
-            foreach (string raw in File.ReadAllLines(iniFile.iniFileName))
-            {
-                string line = raw.Trim();
-                if (line.StartsWith("[") && line.EndsWith("]"))
-                {
-                    string section = line.Substring(1, line.Length - 2).Trim();
-                    if (iniFile.GetIniInt(section, "DBtype", 0) > 0) list.Add(section);
-                }
-            }
-            return list;
-        }
-
         private void FormOra2Lite_Load(object sender, EventArgs e)
         {
             if (DesignMode) return;
-            comboBox1.Items.AddRange(DataSourceNames().ToArray());
+            // The data sources of the INI file: the sections that name a DBtype.
+            foreach (string section in iniFile.GetIniString(null, null, string.Empty).Split(new[] { '\0' }, StringSplitOptions.RemoveEmptyEntries))
+                if (iniFile.GetIniInt(section, "DBtype", 0) > 0) comboBox1.Items.Add(section);
             if (textBox1.Text.Length == 0)
                 textBox1.Text = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "SecondaryUse.sqlite");
         }
@@ -95,33 +79,29 @@ namespace UseDBAccess.UForm
                 return;
             }
             int nTables = 0, nRows = 0;
-            try
+            using (CCursor c = new CCursor(this))
+            using (websqlcmd ws = dbsvex.SetDataServer(this, comboBox1.Text, ""))
+            using (websqlcmd lite = new websqlcmd(this, new DBparam(5, 3, textBox1.Text.Trim()), null))
             {
-                using (CCursor c = new CCursor(this))
-                using (websqlcmd ws = dbsvex.SetDataServer(this, comboBox1.Text, ""))
-                using (var lite = new SqliteConnection("Data Source=" + textBox1.Text.Trim()))
+                foreach (object item in checkedListBox1.CheckedItems)
                 {
-                    lite.Open();
-                    foreach (object item in checkedListBox1.CheckedItems)
+                    string table = item.ToString();
+                    toolStripStatusLabel1.Text = table;
+                    statusStrip1.Refresh();
+                    DataSet ds = ws.fill(new string[] { "select * from " + table });
+                    if (dbsvex.IsServiceError(ws))
                     {
-                        string table = item.ToString();
-                        toolStripStatusLabel1.Text = table;
-                        statusStrip1.Refresh();
-                        DataSet ds = ws.fill(new string[] { "select * from " + table });
-                        if (dbsvex.IsServiceError(ws))
-                        {
-                            errinfo.MsgShow(this, ws);
-                            return;
-                        }
-                        nRows += CopyTable(lite, table, ds.Tables[0]);
-                        nTables++;
+                        errinfo.MsgShow(this, ws);
+                        return;
                     }
+                    if (!CopyTable(lite, table, ds.Tables[0]))
+                    {
+                        errinfo.MsgShow(this, lite);
+                        return;
+                    }
+                    nRows += ds.Tables[0].Rows.Count;
+                    nTables++;
                 }
-            }
-            catch (Exception ex)
-            {
-                errinfo.MsgShow(this, ex);
-                return;
             }
             toolStripStatusLabel1.Text = string.Format("{0} テーブル {1} 件を作成しました。", nTables, nRows);
         }
@@ -139,35 +119,21 @@ namespace UseDBAccess.UForm
             return "TEXT";
         }
 
-        private static int CopyTable(SqliteConnection lite, string table, DataTable dt)
+        /// <summary>Makes the table anew in the SQLite file and copies the rows into it; false on error.</summary>
+        private static bool CopyTable(websqlcmd lite, string table, DataTable dt)
         {
-            using (SqliteTransaction tr = lite.BeginTransaction())
+            var cols = new List<string>();
+            var marks = new List<string>();
+            foreach (DataColumn col in dt.Columns)
             {
-                var cols = new List<string>();
-                var marks = new List<string>();
-                foreach (DataColumn col in dt.Columns)
-                {
-                    cols.Add(Quote(col.ColumnName) + " " + SqliteType(col.DataType));
-                    marks.Add("@p" + col.Ordinal);
-                }
-                using (var cmd = new SqliteCommand("drop table if exists " + Quote(table), lite, tr))
-                    cmd.ExecuteNonQuery();
-                using (var cmd = new SqliteCommand("create table " + Quote(table) + " (" + string.Join(", ", cols) + ")", lite, tr))
-                    cmd.ExecuteNonQuery();
-                using (var cmd = new SqliteCommand("insert into " + Quote(table) + " values (" + string.Join(", ", marks) + ")", lite, tr))
-                {
-                    foreach (DataColumn col in dt.Columns)
-                        cmd.Parameters.Add(new SqliteParameter("@p" + col.Ordinal));
-                    foreach (DataRow r in dt.Rows)
-                    {
-                        foreach (DataColumn col in dt.Columns)
-                            cmd.Parameters[col.Ordinal].Value = r[col];
-                        cmd.ExecuteNonQuery();
-                    }
-                }
-                tr.Commit();
+                cols.Add(Quote(col.ColumnName) + " " + SqliteType(col.DataType));
+                marks.Add("@p" + col.Ordinal);
             }
-            return dt.Rows.Count;
+            lite.ExecuteNonQuery(new string[] { "drop table if exists " + Quote(table), "create table " + Quote(table) + " (" + string.Join(", ", cols) + ")" });
+            string insert = "insert into " + Quote(table) + " values (" + string.Join(", ", marks) + ")";
+            for (int i = 0; i < dt.Rows.Count && !lite.ws_errorFlg; i++)
+                lite.ExecuteNonQueryParam(insert, dt.Rows[i].ItemArray);
+            return !lite.ws_errorFlg;
         }
 
         private void button3_Click(object sender, EventArgs e)

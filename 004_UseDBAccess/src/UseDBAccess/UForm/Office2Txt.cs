@@ -3,8 +3,8 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using DocumentFormat.OpenXml.Packaging;
-using DocumentFormat.OpenXml.Spreadsheet;
+using Excel = Microsoft.Office.Interop.Excel;
+using Word = Microsoft.Office.Interop.Word;
 
 using SysKobo.Forms;
 using SysKobo.Stdlib;
@@ -13,7 +13,8 @@ namespace UseDBAccess.UForm
 {
     /// <summary>
     /// Office文書のテキスト抽出: reads the text of the Excel (.xlsx) and Word (.docx) files of a
-    /// folder into dTable (FILENAME, PLACE, TEXT), keeping the texts that hold dFindTxt.
+    /// folder through Excel and Word into dTable (FILENAME, PLACE, TEXT), keeping the texts that
+    /// hold dFindTxt.
     /// </summary>
     public class Office2Txt : formBase
     {
@@ -24,7 +25,6 @@ namespace UseDBAccess.UForm
         private Label label2;
         public TextBox textBox1;
         public TextBox textBox2;
-        public CheckBox checkBox1;
         private Button button1;
         private Button buttonOK;
         private Button buttonCancel;
@@ -56,18 +56,19 @@ namespace UseDBAccess.UForm
             dTable.Columns.Add("FILENAME");
             dTable.Columns.Add("PLACE");
             dTable.Columns.Add("TEXT");
-            SearchOption opt = checkBox1.Checked ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
+            var excel = new Excel.Application();
+            var word = new Word.Application();
             using (CCursor c = new CCursor(this))
             {
-                foreach (string file in Directory.GetFiles(textBox1.Text, "*.*", opt).OrderBy(f => f))
+                foreach (string file in Directory.GetFiles(textBox1.Text).OrderBy(f => f))
                 {
                     // "~$" files are the lock files of open documents.
                     if (Path.GetFileName(file).StartsWith("~$")) continue;
                     try
                     {
                         string ext = Path.GetExtension(file).ToLower();
-                        if (ext == ".xlsx") ReadExcel(file);
-                        else if (ext == ".docx") ReadWord(file);
+                        if (ext == ".xlsx") ReadExcel(excel, file);
+                        else if (ext == ".docx") ReadWord(word, file);
                     }
                     catch (Exception ex)
                     {
@@ -75,6 +76,8 @@ namespace UseDBAccess.UForm
                     }
                 }
             }
+            excel.Quit();
+            word.Quit();
             DialogResult = DialogResult.OK;
         }
 
@@ -85,42 +88,34 @@ namespace UseDBAccess.UForm
             dTable.Rows.Add(file, place, text);
         }
 
-        private void ReadExcel(string file)
+        /// <summary>The cells from A1 to the last used cell of each sheet (Excel leaves out the furigana).</summary>
+        private void ReadExcel(Excel.Application excel, string file)
         {
-            using (SpreadsheetDocument doc = SpreadsheetDocument.Open(file, false))
+            Excel.Workbook book = excel.Workbooks.Open(file);
+            for (int i = 1; i <= book.Worksheets.Count; i++)
             {
-                WorkbookPart wb = doc.WorkbookPart;
-                SharedStringTable sst = wb.SharedStringTablePart != null ? wb.SharedStringTablePart.SharedStringTable : null;
-                foreach (Sheet sheet in wb.Workbook.Descendants<Sheet>())
-                {
-                    var ws = wb.GetPartById(sheet.Id) as WorksheetPart;
-                    if (ws == null) continue;
-                    foreach (Cell cell in ws.Worksheet.Descendants<Cell>())
-                    {
-                        string text;
-                        if (cell.DataType != null && cell.DataType.Value == CellValues.SharedString && sst != null)
-                            text = sst.ElementAt(int.Parse(cell.CellValue.Text)).InnerText;
-                        else if (cell.DataType != null && cell.DataType.Value == CellValues.InlineString)
-                            text = cell.InlineString.InnerText;
-                        else
-                            text = cell.CellValue != null ? cell.CellValue.Text : string.Empty;
-                        AddText(file, sheet.Name + "!" + cell.CellReference, text);
-                    }
-                }
+                var sheet = (Excel.Worksheet)book.Worksheets[i];
+                Excel.Range all = sheet.Range["A1", sheet.UsedRange];
+                for (int r = 1; r <= all.Rows.Count; r++)
+                    for (int c = 1; c <= all.Columns.Count; c++)
+                        AddText(file, sheet.Name + "!" + ColumnName(c) + r, Convert.ToString(all[r, c].Value2));
             }
+            book.Close(false);
         }
 
-        private void ReadWord(string file)
+        private static string ColumnName(int c)
         {
-            using (WordprocessingDocument doc = WordprocessingDocument.Open(file, false))
-            {
-                int n = 0;
-                foreach (var p in doc.MainDocumentPart.Document.Body.Descendants<DocumentFormat.OpenXml.Wordprocessing.Paragraph>())
-                {
-                    n++;
-                    AddText(file, n.ToString(), p.InnerText);
-                }
-            }
+            return (c > 26 ? ColumnName((c - 1) / 26) : string.Empty) + (char)('A' + (c - 1) % 26);
+        }
+
+        /// <summary>The paragraphs, numbered from 1. Add opens a copy of the file, which stays as it is.</summary>
+        private void ReadWord(Word.Application word, string file)
+        {
+            Word.Document doc = word.Documents.Add(file);
+            string[] paragraphs = doc.Content.Text.Split('\r');
+            doc.Close(false);
+            for (int n = 0; n < paragraphs.Length; n++)
+                AddText(file, (n + 1).ToString(), paragraphs[n]);
         }
 
         private void buttonCancel_Click(object sender, EventArgs e)
@@ -134,7 +129,6 @@ namespace UseDBAccess.UForm
             this.label2 = new System.Windows.Forms.Label();
             this.textBox1 = new System.Windows.Forms.TextBox();
             this.textBox2 = new System.Windows.Forms.TextBox();
-            this.checkBox1 = new System.Windows.Forms.CheckBox();
             this.button1 = new System.Windows.Forms.Button();
             this.buttonOK = new System.Windows.Forms.Button();
             this.buttonCancel = new System.Windows.Forms.Button();
@@ -174,13 +168,6 @@ namespace UseDBAccess.UForm
             this.textBox2.Name = "textBox2";
             this.textBox2.Size = new System.Drawing.Size(200, 19);
             // 
-            // checkBox1
-            // 
-            this.checkBox1.AutoSize = true;
-            this.checkBox1.Location = new System.Drawing.Point(290, 44);
-            this.checkBox1.Name = "checkBox1";
-            this.checkBox1.Text = "サブフォルダも検索";
-            // 
             // buttonOK
             // 
             this.buttonOK.Location = new System.Drawing.Point(264, 80);
@@ -207,7 +194,6 @@ namespace UseDBAccess.UForm
             this.Controls.Add(this.button1);
             this.Controls.Add(this.label2);
             this.Controls.Add(this.textBox2);
-            this.Controls.Add(this.checkBox1);
             this.Controls.Add(this.buttonOK);
             this.Controls.Add(this.buttonCancel);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;

@@ -14,7 +14,7 @@ namespace UseDBAccess.UForm
 {
     /// <summary>
     /// 画像の圧縮: shrinks image files to fit the given size and saves them as JPEG of the given
-    /// quality into the folder ComFileName beside each original.
+    /// quality into the folder ComFileName beside each original, and opens that folder.
     /// </summary>
     public class PictureResize : formBase
     {
@@ -28,28 +28,15 @@ namespace UseDBAccess.UForm
         public NumericUpDown numericUpDownWidth;
         public NumericUpDown numericUpDownHeight;
         public NumericUpDown numericUpDownQuality;
-        public CheckBox checkBoxOpen;
         private Button buttonAdd;
-        private Button buttonClear;
         private Button buttonRun;
         private Button buttonClose;
         private StatusStrip statusStrip1;
         private ToolStripStatusLabel toolStripStatusLabel1;
 
-        static readonly string[] ImageExt = { ".jpg", ".jpeg", ".png", ".bmp", ".gif", ".tif", ".tiff" };
-
         public PictureResize()
         {
             InitializeComponent();
-        }
-
-        private void AddFiles(string[] files)
-        {
-            foreach (string f in files)
-            {
-                if (ImageExt.Contains(Path.GetExtension(f).ToLower()) && !listBox1.Items.Contains(f))
-                    listBox1.Items.Add(f);
-            }
         }
 
         private void buttonAdd_Click(object sender, EventArgs e)
@@ -58,23 +45,8 @@ namespace UseDBAccess.UForm
             {
                 ofd.Multiselect = true;
                 ofd.Filter = "画像ファイル|*.jpg;*.jpeg;*.png;*.bmp;*.gif;*.tif;*.tiff";
-                if (ofd.ShowDialog(this) == DialogResult.OK) AddFiles(ofd.FileNames);
+                if (ofd.ShowDialog(this) == DialogResult.OK) listBox1.Items.AddRange(ofd.FileNames);
             }
-        }
-
-        private void listBox1_DragEnter(object sender, DragEventArgs e)
-        {
-            e.Effect = e.Data.GetDataPresent(DataFormats.FileDrop) ? DragDropEffects.Copy : DragDropEffects.None;
-        }
-
-        private void listBox1_DragDrop(object sender, DragEventArgs e)
-        {
-            AddFiles((string[])e.Data.GetData(DataFormats.FileDrop));
-        }
-
-        private void buttonClear_Click(object sender, EventArgs e)
-        {
-            listBox1.Items.Clear();
         }
 
         /// <summary>The size that fits in the box keeping the proportions; never enlarged.</summary>
@@ -121,7 +93,7 @@ namespace UseDBAccess.UForm
                 }
             }
             toolStripStatusLabel1.Text = string.Format("{0} / {1} 件を圧縮しました。", n, listBox1.Items.Count);
-            if (n > 0 && checkBoxOpen.Checked)
+            if (n > 0)
                 Process.Start("explorer.exe", folder);
         }
 
@@ -139,9 +111,7 @@ namespace UseDBAccess.UForm
             this.numericUpDownWidth = new System.Windows.Forms.NumericUpDown();
             this.numericUpDownHeight = new System.Windows.Forms.NumericUpDown();
             this.numericUpDownQuality = new System.Windows.Forms.NumericUpDown();
-            this.checkBoxOpen = new System.Windows.Forms.CheckBox();
             this.buttonAdd = new System.Windows.Forms.Button();
-            this.buttonClear = new System.Windows.Forms.Button();
             this.buttonRun = new System.Windows.Forms.Button();
             this.buttonClose = new System.Windows.Forms.Button();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
@@ -150,13 +120,10 @@ namespace UseDBAccess.UForm
             // 
             // listBox1
             // 
-            this.listBox1.AllowDrop = true;
             this.listBox1.HorizontalScrollbar = true;
             this.listBox1.Location = new System.Drawing.Point(12, 12);
             this.listBox1.Name = "listBox1";
             this.listBox1.Size = new System.Drawing.Size(460, 200);
-            this.listBox1.DragEnter += new System.Windows.Forms.DragEventHandler(this.listBox1_DragEnter);
-            this.listBox1.DragDrop += new System.Windows.Forms.DragEventHandler(this.listBox1_DragDrop);
             // 
             // label1
             // 
@@ -197,32 +164,19 @@ namespace UseDBAccess.UForm
             this.numericUpDownQuality.Size = new System.Drawing.Size(50, 19);
             this.numericUpDownQuality.Value = 80;
             // 
-            // checkBoxOpen
-            // 
-            this.checkBoxOpen.AutoSize = true;
-            this.checkBoxOpen.Checked = true;
-            this.checkBoxOpen.Location = new System.Drawing.Point(12, 255);
-            this.checkBoxOpen.Name = "checkBoxOpen";
-            this.checkBoxOpen.Text = "完了後にフォルダを開く";
-            // 
             // buttons
             // 
-            this.buttonAdd.Location = new System.Drawing.Point(154, 285);
+            this.buttonAdd.Location = new System.Drawing.Point(235, 255);
             this.buttonAdd.Name = "buttonAdd";
             this.buttonAdd.Size = new System.Drawing.Size(75, 23);
             this.buttonAdd.Text = "追加";
             this.buttonAdd.Click += new System.EventHandler(this.buttonAdd_Click);
-            this.buttonClear.Location = new System.Drawing.Point(235, 285);
-            this.buttonClear.Name = "buttonClear";
-            this.buttonClear.Size = new System.Drawing.Size(75, 23);
-            this.buttonClear.Text = "クリア";
-            this.buttonClear.Click += new System.EventHandler(this.buttonClear_Click);
-            this.buttonRun.Location = new System.Drawing.Point(316, 285);
+            this.buttonRun.Location = new System.Drawing.Point(316, 255);
             this.buttonRun.Name = "buttonRun";
             this.buttonRun.Size = new System.Drawing.Size(75, 23);
             this.buttonRun.Text = "圧縮";
             this.buttonRun.Click += new System.EventHandler(this.buttonRun_Click);
-            this.buttonClose.Location = new System.Drawing.Point(397, 285);
+            this.buttonClose.Location = new System.Drawing.Point(397, 255);
             this.buttonClose.Name = "buttonClose";
             this.buttonClose.Size = new System.Drawing.Size(75, 23);
             this.buttonClose.Text = "閉じる";
@@ -236,7 +190,7 @@ namespace UseDBAccess.UForm
             // 
             // PictureResize
             // 
-            this.ClientSize = new System.Drawing.Size(485, 340);
+            this.ClientSize = new System.Drawing.Size(485, 310);
             this.Controls.Add(this.listBox1);
             this.Controls.Add(this.label1);
             this.Controls.Add(this.numericUpDownWidth);
@@ -244,9 +198,7 @@ namespace UseDBAccess.UForm
             this.Controls.Add(this.numericUpDownHeight);
             this.Controls.Add(this.label3);
             this.Controls.Add(this.numericUpDownQuality);
-            this.Controls.Add(this.checkBoxOpen);
             this.Controls.Add(this.buttonAdd);
-            this.Controls.Add(this.buttonClear);
             this.Controls.Add(this.buttonRun);
             this.Controls.Add(this.buttonClose);
             this.Controls.Add(this.statusStrip1);
