@@ -298,7 +298,7 @@ namespace EnterpriseApplications.Tests
             string file = SQLiteFile("create table items (id integer primary key, name text)");
             string csv = Csv("items.csv", "id,name\r\n1,a\r\n2,b\r\n");
             string upd = Csv("upd.csv", "id,name\r\n2,B\r\n");
-            using (var d = new Dialogs().On(Connect("SQLite", file)).On(FileDialog(csv)).On<Form>(f => { }).Message("OK").On(FileDialog(upd)).Message("OK"))
+            using (var d = new Dialogs().On(Connect("SQLite", file)).On(FileDialog(csv)).Message("OK").On(FileDialog(upd)).Message("OK"))
             {
                 FormDockPanel browser = OpenBrowser(d);
                 Table(browser, "items");
@@ -323,17 +323,16 @@ namespace EnterpriseApplications.Tests
             {
                 ws.ExecuteNonQuery(new[] { "drop table if exists " + ws.TableNameModify("DBB_IMP"), "drop table if exists " + ws.TableNameModify("dbb_imp") });
                 var inp = new DBBrowser.InPort.InPort();
-                Action<Form> done = f => { };
-                using (var d = new Dialogs().On(FileDialog(csv)).On(done).Message("OK"))
+                using (var d = new Dialogs().On(FileDialog(csv)).Message("OK"))
                     Assert.True(inp.InPortData(owner, ws, 1));
                 Assert.Equal(2, Count(ws, table));
-                using (var d = new Dialogs().On(FileDialog(csv)).Message("Yes").On(done).Message("OK"))
+                using (var d = new Dialogs().On(FileDialog(csv)).Message("Yes").Message("OK"))
                     Assert.True(inp.InPortData(owner, ws, 1));
                 Assert.Equal(2, Count(ws, table));
-                using (var d = new Dialogs().On(FileDialog(csv)).Message("No").Message("Yes").On(done).Message("OK"))
+                using (var d = new Dialogs().On(FileDialog(csv)).Message("No").Message("Yes").Message("OK"))
                     Assert.True(inp.InPortData(owner, ws, 1));
                 Assert.Equal(2, Count(ws, table));
-                using (var d = new Dialogs().On(FileDialog(csv)).Message("No").Message("No").Message("Yes").On(done).Message("OK"))
+                using (var d = new Dialogs().On(FileDialog(csv)).Message("No").Message("No").Message("Yes").Message("OK"))
                     Assert.True(inp.InPortData(owner, ws, 1));
                 Assert.Equal(4, Count(ws, table));
             }
@@ -425,7 +424,7 @@ namespace EnterpriseApplications.Tests
             string book = Book("sheet.xlsx", new[] { "Dbb_Xl" }, new[] { new[] { "1", "a" }, new[] { "2", "b" } });
             using (var ws = new websqlcmd(null, new DBparam(5, 3, Path.Combine(dir, "xl.db")), null))
             {
-                using (var d = new Dialogs().On(FileDialog(book)).On<Form>(f => { }).Message("OK"))
+                using (var d = new Dialogs().On(FileDialog(book)).Message("OK"))
                     Assert.True(new DBBrowser.InPort.InPort().InPortData(owner, ws, 0));
                 Assert.Equal(2, Count(ws, "dbb_xl"));
             }

@@ -171,7 +171,8 @@ namespace EnterpriseApplications.Tests
 
         void Tick(object sender, EventArgs e)
         {
-            Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
+            Form[] open = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToArray();
+            Form top = open.LastOrDefault(f => f.GetType().Name == "MessageBoxForm") ?? open.LastOrDefault();
             if (top == null) return;
             if (seen.Add(top) && top.GetType().Name == "MessageBoxForm")
                 Messages.Add(ProgramFixture.Field<string>(top, "msgbox_text"));
