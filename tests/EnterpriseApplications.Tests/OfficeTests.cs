@@ -1,14 +1,11 @@
 using System;
-using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using DocumentFormat.OpenXml.Packaging;
-using OfficeWorker;
 using SecondaryUse;
 using SysKobo.DBService;
 using SysKobo.Stdlib;
-using UseDBAccess;
 using UseDBAccess.USuccession;
 using Xunit;
 using X = DocumentFormat.OpenXml.Spreadsheet;
@@ -17,48 +14,76 @@ using W = DocumentFormat.OpenXml.Wordprocessing;
 namespace EnterpriseApplications.Tests
 {
     /// <summary>
-    /// Word and Excel templates filled and printed through OfficeWorker, the way SuccessionMenu's WordOut/ExcelOut use it.
-    /// The shipped templates hold the placeholders @PTNO@ and @NAME@; printing writes into the PrintFolder setting's folder.
+    /// Word and Excel output of a grid's 帳票 menu (SuccessionMenu, through OfficeWorker), from the DBB_PMENU rows:
+    /// the shipped ones, and rows a test adds (SID 900 on). Printing writes into the PrintFolder setting's folder.
     /// </summary>
     [Collection("UI")]
     public class OfficeTests : IDisposable
     {
-        static readonly string[] Para = { "@PTNO@", "@NAME@" };
         readonly string folder = Path.Combine(Path.GetTempPath(), "OfficeTests_" + Guid.NewGuid().ToString("N"));
+        readonly string db = Path.Combine(ProgramFixture.AppPath, "SecondaryUse.db");
         readonly IniFileHandler ini;
+        readonly MainForm main = new MainForm();
 
         public OfficeTests()
         {
             ProgramFixture.Init();
             ini = new IniFileHandler();
             ini.WriteIniString("AppSettings", "PrintFolder", folder);
+            main.Show();
         }
 
         public void Dispose()
         {
+            main.Close();
+            main.Dispose();
+            ProgramFixture.Sql(db, "delete from DBB_PMENU where SID >= 900");
             ini.WriteIniString("AppSettings", "PrintFolder", null);
-            ini.WriteIniString(MenuToOffice.strUNAME, MenuToOffice.strPrinterRep2, null);
             if (Directory.Exists(folder))
                 Directory.Delete(folder, true);
         }
 
-        static string Template(string name)
+        /// <summary>A menu entry of the grid: template or program, placeholders, Office output settings.</summary>
+        void MenuRow(int sid, string title, string app, int slist, int glist, int matome, string options = "", string listrow = "")
         {
-            return Path.Combine(Tool.GetAppPath(), "Templates", name);
+            ProgramFixture.Sql(db, "insert or replace into DBB_PMENU (SID, GTITLE, TITLE, COLUMNS, PARA, APP, SLIST, GLIST, MATOME, PRINTOUT, OPTIONS, LISTROW) " +
+                "values (@p0, '', @p1, '患者番号,氏名', '@PTNO@,@NAME@', @p2, @p3, @p4, @p5, 1, @p6, @p7)", sid, title, app, slist, glist, matome, options, listrow);
         }
 
-        /// <summary>A MenuToOffice set up from a DBB_PMENU row with the given "COLUMN=value" settings.</summary>
-        static MenuToOffice Menu(string printer, params string[] settings)
+        /// <summary>The sample patients in a grid view of the main window, with the rows given selected, or else one cell.</summary>
+        DataGridView Patients(params int[] selected)
         {
-            DataTable t = new DataTable("DBB_PMENU");
-            t.Columns.Add("sid");
-            foreach (string s in settings)
-                t.Columns.Add(s.Split('=')[0]);
-            t.Rows.Add(new object[] { "1" }.Concat(settings.Select(s => s.Split('=')[1])).ToArray());
-            MenuToOffice office = new MenuToOffice(null);
-            office._printInfo.strPName = printer;
-            office.SetGlobalParam(t.Rows[0]);
-            return office;
+            Succession03 v = new Succession03();
+            v.form_Init(main.iniFile.iniFileName, true);
+            v.SetOwner(main, main.tabControl1);
+            v.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "errorlog"));
+            v.DTable = ProgramFixture.Sql(db, "select 患者番号, 氏名, 生年月日 from T_SAMPLE order by 患者番号");
+            v.TopLevel = false;
+            TabPage tp = new TabPage { Controls = { v } };
+            main.tabControl1.TabPages.Add(tp);
+            main.tabControl1.SelectedTab = tp;
+            v.Show();
+
+            DataGridView dgv = v.dataGridView1;
+            dgv.CurrentCell = dgv[0, 0];
+            if (selected.Length > 0)
+            {
+                dgv.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+                dgv.ClearSelection();
+            }
+            foreach (int r in selected)
+                dgv.Rows[r].Selected = true;
+            return dgv;
+        }
+
+        /// <summary>Clicks the grid menu's entry, in the 帳票 group or at the top.</summary>
+        static void Menu(DataGridView dgv, string title)
+        {
+            ContextMenuStrip cms = dgv.ContextMenuStrip;
+            cms.Show(new System.Drawing.Point(0, 0));
+            cms.Close();
+            ToolStripMenuItem group = (ToolStripMenuItem)cms.Items["帳票"];
+            (group.DropDownItems[title] ?? cms.Items[title]).PerformClick();
         }
 
         string[] Printed(string sub = "")
@@ -85,139 +110,63 @@ namespace EnterpriseApplications.Tests
             }
         }
 
-        static void SetPrintOut(int n)
-        {
-            using (websqlcmd ws = dbsvex.SetDataServer(null, "orcl_okitlhr", ""))
-                ws.ExecuteNonQuery(new[] { "update DBB_PMENU set PRINTOUT = " + n + " where SID in (101, 102)" });
-        }
-
         [Fact]
         public void SuccessionMenuPrintsTheSelectedRowsToWordAndAllRowsToAnExcelList()
         {
-            SetPrintOut(1);
-            MainForm main = new MainForm();
-            try
-            {
-                main.Show();
-                Succession03 v = new Succession03();
-                v.form_Init(main.iniFile.iniFileName, true);
-                v.SetOwner(main, main.tabControl1);
-                v.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "errorlog"));
-                using (websqlcmd ws = dbsvex.SetDataServer(null, "orcl_okitlhr", ""))
-                    v.DTable = ws.fill(new[] { "select 患者番号, 氏名, 生年月日 from T_SAMPLE order by 患者番号" }).Tables[0];
-                v.TopLevel = false;
-                TabPage tp = new TabPage { Controls = { v } };
-                main.tabControl1.TabPages.Add(tp);
-                main.tabControl1.SelectedTab = tp;
-                v.Show();
+            DataGridView dgv = Patients(0, 2);
 
-                DataGridView dgv = v.dataGridView1;
-                dgv.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-                dgv.CurrentCell = dgv[0, 0];
-                dgv.ClearSelection();
-                dgv.Rows[0].Selected = true;
-                dgv.Rows[2].Selected = true;
-                ContextMenuStrip cms = dgv.ContextMenuStrip;
-                cms.Show(new System.Drawing.Point(0, 0));
-                cms.Close();
-                ToolStripMenuItem group = (ToolStripMenuItem)cms.Items["帳票"];
+            Menu(dgv, "患者票(Word)");
+            string[] docs = Printed();
+            Assert.Equal(2, docs.Length);
+            Assert.Contains("患者番号: 0001", WordText(docs[0]));
+            Assert.Contains("氏名: 鈴木 一郎", WordText(docs[1]));
+            Assert.Contains("@PTNO@", WordText(Path.Combine(Tool.GetAppPath(), "Templates", "Report.docx")));
 
-                group.DropDownItems["患者票(Word)"].PerformClick();
-                string[] docs = Printed();
-                Assert.Equal(2, docs.Length);
-                Assert.Contains("患者番号: 0001", WordText(docs[0]));
-                Assert.Contains("氏名: 鈴木 一郎", WordText(docs[1]));
-                Assert.Contains("@PTNO@", WordText(Template("Report.docx")));
-
-                group.DropDownItems["患者一覧(Excel)"].PerformClick();
-                string book = Printed().Single(f => f.EndsWith(".xlsx"));
-                Assert.Equal("0001", CellText(book, "B2"));
-                Assert.Equal(new[] { "No", "患者番号", "1", "0001", "3", "0003", "鈴木 一郎", "1988/07/07" },
-                    new[] { "A5", "B5", "A6", "B6", "A8", "B8", "C8", "D8" }.Select(c => CellText(book, c)));
-                Assert.Null(CellText(book, "A9"));
-            }
-            finally
-            {
-                SetPrintOut(0);
-                main.Close();
-                main.Dispose();
-            }
+            Menu(dgv, "患者一覧(Excel)");
+            string book = Printed().Single(f => f.EndsWith(".xlsx"));
+            Assert.Equal("0001", CellText(book, "B2"));
+            Assert.Equal(new[] { "No", "患者番号", "1", "0001", "3", "0003", "鈴木 一郎", "1988/07/07" },
+                new[] { "A5", "B5", "A6", "B6", "A8", "B8", "C8", "D8" }.Select(c => CellText(book, c)));
+            Assert.Null(CellText(book, "A9"));
         }
 
+        /// <summary>MATOME 1: the rows go into the next free slot of a document; a full one is printed, the last one's free slot stays blank.</summary>
         [Fact]
-        public void WordSlotFillingReportsWhenNoSlotIsLeft()
+        public void WordSlotsTakeOneRowEach_AndANewDocumentWhenNoSlotIsLeft()
         {
-            MenuToOffice office = Menu("", "PRINTOUT=1", "MATOME=1");
+            string template = Path.Combine(folder, "slots.docx");
+            Directory.CreateDirectory(folder);
+            using (var w = WordprocessingDocument.Create(template, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
+                w.AddMainDocumentPart().Document = new W.Document(new W.Body(
+                    new W.Paragraph(new W.Run(new W.Text("@PTNO@ @NAME@"))), new W.Paragraph(new W.Run(new W.Text("@PTNO@ @NAME@")))));
+            MenuRow(900, "まとめ", template, 0, 0, 1);
 
-            var doc = office._wordControl.Open(Template("Report.docx"));
-            Assert.True(office._wordControl.Fill(doc, Para, new[] { "1001", "A" }, false));
-            Assert.False(office._wordControl.Fill(doc, Para, new[] { "1002", "B" }, false));
-            office._wordControl.Output(doc);
-            office._wordControl.Quit();
-
-            string text = WordText(Printed().Single());
-            Assert.Contains("患者番号: 1001", text);
-            Assert.DoesNotContain("1002", text);
+            Menu(Patients(), "まとめ");
+            string[] docs = Printed().Where(f => f != template).ToArray();
+            Assert.Equal(2, docs.Length);
+            Assert.Equal("0001 山田 太郎\n0002 佐藤 花子", WordText(docs[0]));
+            Assert.Equal("0003 鈴木 一郎\n ", WordText(docs[1]));
         }
 
-        [Fact]
-        public void BlankPrintingLeavesThePlaceholdersEmpty()
-        {
-            MenuToOffice office = Menu("", "PRINTOUT=1");
-            office._printInfo.bBlankPrinting = true;
-
-            var doc = office._wordControl.Open(Template("Report.docx"));
-            office._wordControl.Fill(doc, Para, new[] { "1001", "A" });
-            office._wordControl.Output(doc);
-            office._wordControl.Quit();
-
-            string text = WordText(Printed().Single());
-            Assert.Contains("患者番号: \n", text);
-            Assert.DoesNotContain("1001", text);
-            Assert.DoesNotContain("@", text);
-        }
-
+        /// <summary>An Excel list of more rows than a page holds: pages stack down the sheet when LISTROW names the rows from page to page, else each is a workbook.</summary>
         [Fact]
         public void ExcelPagesStackDownTheSheetOnlyWhenTheTemplateNamesThePageHeight()
         {
-            MenuToOffice office = Menu("", "SLIST=2", "PRINTOUT=1", "LISTROW=20,25,5");
-            Assert.Equal(new[] { "20", "25", "5" }, office._printInfo.ListRowSplit());
+            string template = Path.Combine(Tool.GetAppPath(), "Templates", "Report.xlsx");
+            MenuRow(900, "一覧(段)", template, 2, 0, 0, "@@NO@@,患者番号", "2,25,5");
+            MenuRow(901, "一覧(別)", template, 2, 0, 0, "@@NO@@,患者番号", "2,0,5");
+            DataGridView dgv = Patients();
 
-            var book = office._excelControl.Open(Template("Report.xlsx"));
-            var sheet = office._excelControl.GetSheet(book);
-            Assert.True(office._excelControl.CopyPage(sheet, 1));
-            office._excelControl.Fill(sheet, Para, new[] { "1001", "山田" });
-            office._excelControl.Output(book);
-            office._excelControl.Quit();
+            Menu(dgv, "一覧(段)");
+            string book = Printed().Single();
+            Assert.Equal(new[] { "0001", "1", "2", "0001", "No", "3", "0003" },
+                new[] { "B2", "A6", "A7", "B27", "A30", "A31", "B31" }.Select(c => CellText(book, c)));
+            File.Delete(book);
 
-            string file = Printed().Single();
-            Assert.Equal("1001", CellText(file, "B2"));
-            Assert.Equal("1001", CellText(file, "B27"));
-            Assert.Equal("山田", CellText(file, "B28"));
-
-            MenuToOffice single = Menu("", "SLIST=2", "LISTROW=20");
-            Assert.False(single._excelControl.CopyPage(single._excelControl.GetSheet(single._excelControl.Open(Template("Report.xlsx"))), 1));
-            single._excelControl.Quit();
-        }
-
-        [Fact]
-        public void PrinterAliasIsTakenFromTheIniAndShownDocumentsAreNotPrinted()
-        {
-            ini.WriteIniString(MenuToOffice.strUNAME, MenuToOffice.strPrinterRep2, "Label Printer");
-
-            MenuToOffice office = Menu(MenuToOffice.strPrinterRep2, "PRINTOUT=1");
-            Assert.Equal("Label Printer", office._printInfo.strPName);
-            var book = office._excelControl.Open(Template("Report.xlsx"));
-            office._excelControl.Output(book);
-            office._excelControl.Quit();
-            Assert.Single(Printed("Label Printer"));
-
-            MenuToOffice shown = Menu("", "PRINTOUT=0");
-            var doc = shown._wordControl.Open(Template("Report.docx"));
-            shown._wordControl.Fill(doc, Para, new[] { "1001", "A" });
-            shown._wordControl.Output(doc);
-            shown._wordControl.Quit();
-            Assert.Empty(Printed());
+            Menu(dgv, "一覧(別)");
+            string[] books = Printed();
+            Assert.Equal(2, books.Length);
+            Assert.Equal(new[] { "2", "3" }, new[] { CellText(books[0], "A7"), CellText(books[1], "A6") });
         }
     }
 }

@@ -225,13 +225,13 @@ namespace EnterpriseApplications.Tests
         }
 
         /// <summary>fReport as MainTabApp.Report_Load makes it (reports without group), shown without a modal loop.</summary>
-        UseDBAccess.UForm.fReport Report(string ptno = "", string group = "")
+        UseDBAccess.UForm.fReport Report(string ptno = "", string group = "", bool blank = false)
         {
             Directory.CreateDirectory(Path.Combine(Tool.GetPersonalPath(), "INI"));
             var r = new UseDBAccess.UForm.fReport();
             r.form_Init(main.iniFile.iniFileName, true);
             r.SetParam(ptno, "", "", group);
-            r.SetBlankPrinting(false);
+            r.SetBlankPrinting(blank);
             r.SetOwner(main, main.tabControl1);
             r.Show();
             return r;
@@ -247,6 +247,19 @@ namespace EnterpriseApplications.Tests
         string[] Printed(string pattern)
         {
             return Directory.GetFiles(Path.Combine(tmp, "print"), pattern);
+        }
+
+        /// <summary>Blank printing: the template's placeholders print empty, whatever the rows hold.</summary>
+        [Fact]
+        public void Report_BlankPrintingLeavesThePlaceholdersEmpty()
+        {
+            var r = Report(blank: true);
+            Select(r, "患者票(全員)");
+            ProgramFixture.Field<ToolStripButton>(r, "toolStripButton2").PerformClick();
+            Assert.Equal(3, Printed("*.docx").Length);
+            using (WordprocessingDocument doc = WordprocessingDocument.Open(Printed("*.docx")[0], false))
+                Assert.Equal("診療情報 / Report患者番号: 氏名: ", doc.MainDocumentPart.Document.Body.InnerText);
+            r.Close();
         }
 
         [Fact]
