@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
-using Mono.Data.Sqlite;
 using SysKobo;
 using SysKobo.Controls.DataGridMenu;
 using SysKobo.DBService;
@@ -16,6 +15,7 @@ using SysKobo.Forms;
 using SysKobo.Stdlib;
 using UseDBAccess;
 using Xunit;
+using static EnterpriseApplications.Tests.ProgramFixture;
 using X = DocumentFormat.OpenXml.Spreadsheet;
 using W = DocumentFormat.OpenXml.Wordprocessing;
 
@@ -48,7 +48,7 @@ namespace EnterpriseApplications.Tests
             while (!File.Exists(Path.Combine(root, "EnterpriseApplications.sln"))) root = Path.GetDirectoryName(root);
             db = Path.Combine(dir, "program.db");
             foreach (string sql in Directory.GetFiles(Path.Combine(root, "002_SecondaryUseUControl", "data"), "*.sql").OrderBy(f => f))
-                Exec(File.ReadAllText(sql));
+                Sql(db, File.ReadAllText(sql));
             foreach (string key in new[] { "orcl_okitlhr", "errorlog", "orcl_rentanex" })
             {
                 Win32Api.WritePrivateProfileString(key, "DBtype", "5", ini);
@@ -60,7 +60,7 @@ namespace EnterpriseApplications.Tests
             string path = Environment.GetEnvironmentVariable("PATH");
             if (!path.StartsWith(bin)) Environment.SetEnvironmentVariable("PATH", bin + Path.PathSeparator + path);
             Environment.SetEnvironmentVariable("STUBS_BIN_LOG", log);
-            Sta.ActionSet = Fill("select * from dbb_action where umuflg = 1");
+            Sta.ActionSet = new DataSet { Tables = { Sql(db, "select * from dbb_action where umuflg = 1") } };
             owner.form_Init(ini, false);
             owner.Controls.Add(tabCon);
             owner.Show();
@@ -86,24 +86,6 @@ namespace EnterpriseApplications.Tests
             Assert.Contains(line, File.Exists(log) ? File.ReadAllText(log) : string.Empty);
         }
 
-        void Exec(string sql, params object[] values)
-        {
-            using (var c = new SqliteConnection("Data Source=" + db))
-            using (var cmd = new SqliteCommand(sql, c))
-            {
-                c.Open();
-                for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                cmd.ExecuteNonQuery();
-            }
-        }
-
-        DataSet Fill(string sql, string file = null)
-        {
-            var ds = new DataSet();
-            using (var da = new SqliteDataAdapter(sql, "Data Source=" + (file ?? db))) da.Fill(ds);
-            return ds;
-        }
-
         /// <summary>Calls the entry point as UserControl05.MethodInvoke does, and adds a returned tab as it does.</summary>
         object Launch(string method, string title = "", string param = "", string options = "", DataGridView dgv = null)
         {
@@ -123,97 +105,10 @@ namespace EnterpriseApplications.Tests
             return tp.Controls.OfType<T>().Single();
         }
 
-        static void Click(Control f, string text)
-        {
-            var all = new List<object>();
-            foreach (Control c in Walk(f))
-            {
-                all.Add(c);
-                var ts = c as ToolStrip;
-                if (ts != null) all.AddRange(ts.Items.Cast<ToolStripItem>().SelectMany(Items));
-            }
-            object o = all.First(x => (x as Button)?.Text == text || (x as ToolStripItem)?.Text.StartsWith(text) == true);
-            if (o is Button) ((Button)o).PerformClick(); else ((ToolStripItem)o).PerformClick();
-        }
-
-        static IEnumerable<Control> Walk(Control c)
-        {
-            yield return c;
-            foreach (Control k in c.Controls) foreach (Control d in Walk(k)) yield return d;
-        }
-
-        static IEnumerable<ToolStripItem> Items(ToolStripItem i)
-        {
-            var m = i as ToolStripDropDownItem;
-            return new[] { i }.Concat(m == null ? new ToolStripItem[0] : m.DropDownItems.Cast<ToolStripItem>().SelectMany(Items));
-        }
-
-        static void Handler(object o, string name, EventArgs e)
-        {
-            o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, new object[] { o, e });
-        }
-
-        /// <summary>
-        /// Runs steps on the modal dialogs that a call opens, in order: each waits until a dialog
-        /// of its kind is on top. Whatever is still open after 20 seconds is closed.
-        /// </summary>
-        sealed class Dialogs : IDisposable
-        {
-            readonly Queue<Func<Form, bool>> steps = new Queue<Func<Form, bool>>();
-            readonly Timer timer = new Timer { Interval = 50 };
-            readonly DateTime start = DateTime.Now;
-
-            public Dialogs()
-            {
-                timer.Tick += Tick;
-                timer.Start();
-            }
-
-            public Dialogs On<T>(Action<T> act) where T : Form
-            {
-                steps.Enqueue(f =>
-                {
-                    var t = f as T;
-                    if (t == null || (typeof(T) == typeof(Form) && f.GetType().Name == "MessageBoxForm")) return false;
-                    t.BeginInvoke(act, t);
-                    return true;
-                });
-                return this;
-            }
-
-            /// <summary>Answers the next message box with the button of that text ("Yes", "No"), or closes it.</summary>
-            public Dialogs Message(string answer = null)
-            {
-                steps.Enqueue(f =>
-                {
-                    if (f.GetType().Name != "MessageBoxForm") return false;
-                    Button b = Walk(f).OfType<Button>().FirstOrDefault(x => x.Text == answer);
-                    f.BeginInvoke(b != null ? new Action(b.PerformClick) : new Action(f.Close));
-                    return true;
-                });
-                return this;
-            }
-
-            void Tick(object sender, EventArgs e)
-            {
-                Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
-                if (top == null) return;
-                if (steps.Count > 0 && steps.Peek()(top)) steps.Dequeue();
-                else if ((DateTime.Now - start).TotalSeconds > 20) top.BeginInvoke(new Action(top.Close));
-            }
-
-            public int Left { get { return steps.Count; } }
-
-            public void Dispose()
-            {
-                timer.Dispose();
-            }
-        }
-
         [Fact]
         public void DBEdit2_EditsTableInOrderAndSaves()
         {
-            Exec("insert into DBB_DOCUMENT (SID, TITLE, FILEPATH) values (2, '手順書', 'a.txt')");
+            Sql(db, "insert into DBB_DOCUMENT (SID, TITLE, FILEPATH) values (2, '手順書', 'a.txt')");
             var seen = new List<string>();
             using (var d = new Dialogs().On<UseDBAccess.UForm.FormDBEdit>(f =>
             {
@@ -232,14 +127,14 @@ namespace EnterpriseApplications.Tests
                 Assert.Equal(0, d.Left);
             }
             Assert.Equal(new[] { "文書の登録", "2", "2" }, seen);
-            DataTable rows = Fill("select SID, TITLE from DBB_DOCUMENT order by SID").Tables[0];
+            DataTable rows = Sql(db, "select SID, TITLE from DBB_DOCUMENT order by SID");
             Assert.Equal(new[] { "2:手順書 改", "3:新規" }, rows.Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1]));
         }
 
         [Fact]
         public void DBEdit_TakesItsArgumentsFromTheCommandLine()
         {
-            Exec("insert into T_PRINTERINFO (TERMNAME, PNAME) values (@p0, 'PRN-B'), (@p0, 'PRN-A')", System.Net.Dns.GetHostName());
+            Sql(db, "insert into T_PRINTERINFO (TERMNAME, PNAME) values (@p0, 'PRN-B'), (@p0, 'PRN-A')", System.Net.Dns.GetHostName());
             string first = null;
             Sta.g_CMD = new[] { "SecondaryUse.exe", "orcl_okitlhr", "T_PRINTERINFO", "プリンタ情報", "PNAME desc" };
             using (var d = new Dialogs().On<UseDBAccess.UForm.FormDBEdit>(f =>
@@ -337,8 +232,8 @@ namespace EnterpriseApplications.Tests
                 Launch("Oracle2SQLite");
             // The first 作成, with nothing chosen, only shows the message.
             Assert.Equal("データソース、テーブルと作成するファイルを指定してください。", errinfo.strMsg);
-            Assert.Equal(Fill("select * from DBB_LAUNCHER").Tables[0].Rows.Count, Fill("select * from DBB_LAUNCHER", file).Tables[0].Rows.Count);
-            Assert.Equal("設定ファイル", Fill("select TITLE from DBB_DOCUMENT", file).Tables[0].Rows[0][0]);
+            Assert.Equal(Sql(db, "select * from DBB_LAUNCHER").Rows.Count, Sql(file, "select * from DBB_LAUNCHER").Rows.Count);
+            Assert.Equal("設定ファイル", Sql(file, "select TITLE from DBB_DOCUMENT").Rows[0][0]);
         }
 
         [Fact]
@@ -440,16 +335,16 @@ namespace EnterpriseApplications.Tests
 
                 // The tab's インポート goes into the table before the '@': no delete, then import.
                 using (var m = new Dialogs().Message("No").Message("Yes").Message())
-                    Handler(Form<UseDBAccess.USuccession.Succession03>(tp), "インポートToolStripMenuItem_Click", EventArgs.Empty);
+                    Call(Form<UseDBAccess.USuccession.Succession03>(tp), "インポートToolStripMenuItem_Click", tp, EventArgs.Empty);
             }
-            Assert.Equal(new[] { "第二会議室", "会議室の予約" }, Fill("select TEXT from OFFICE_TXT order by TEXT desc").Tables[0].Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+            Assert.Equal(new[] { "第二会議室", "会議室の予約" }, Sql(db, "select TEXT from OFFICE_TXT order by TEXT desc").Rows.Cast<DataRow>().Select(r => r[0].ToString()));
         }
 
         [Fact]
-        public void Report_Load_PrintsAReportOfItsGroupToItsTemplate()
+        public void Report_Load_ListsTheReportsAndPrintsEachSelectedOneThroughItsTemplate()
         {
             // The reports' queries run on DBB_DBMS's data source 1; printing goes to the PrintFolder.
-            Exec("update DBB_DBMS set DB_NAME = @p0 where DB_NO = '1'; update DBB_PMENU set PRINTOUT = 1", db);
+            Sql(db, "update DBB_DBMS set DB_NAME = @p0 where DB_NO = '1'", db);
             string print = Path.Combine(dir, "print");
             Win32Api.WritePrivateProfileString("AppSettings", "PrintFolder", print, ini);
             Directory.CreateDirectory(Path.Combine(Tool.GetPersonalPath(), "INI"));
@@ -457,18 +352,23 @@ namespace EnterpriseApplications.Tests
             using (var d = new Dialogs().On<UseDBAccess.UForm.fReport>(f =>
             {
                 var lb = Walk(f).OfType<ListBox>().Single();
-                titles.AddRange(((DataTable)lb.DataSource).Rows.Cast<DataRow>().Select(r => r["TITLE"].ToString()));
+                titles.AddRange(lb.Items.Cast<DataRowView>().Select(r => r["TITLE"].ToString()));
+                Field<ToolStripMenuItem>(f, "複数選択ToolStripMenuItem").PerformClick();
                 lb.ClearSelected();
                 lb.SetSelected(titles.IndexOf("患者一覧(Excel)"), true);
+                lb.SetSelected(titles.IndexOf("患者票(全員)"), true);
                 Click(f, "印刷後閉じる");
             }))
             {
                 Launch("Report_Load", "帳票印刷", "False", "");
                 Assert.Equal(0, d.Left);
             }
-            Assert.Contains("患者票(Word)", titles);
+            Assert.Equal(new[] { "患者票(Word)", "患者一覧(Excel)", "患者票(全員)", "患者検索(Word)" }, titles);
             Assert.Equal(string.Empty, errinfo.strMsg);
-            Assert.NotEmpty(Directory.GetFiles(print, "*.xlsx", SearchOption.AllDirectories));
+            Assert.Equal(3, Directory.GetFiles(print, "*.docx", SearchOption.AllDirectories).Length);
+            Assert.Single(Directory.GetFiles(print, "*.xlsx", SearchOption.AllDirectories));
+            Assert.Equal(",患者一覧(Excel),患者票(全員)", new IniFileHandler(ini).GetIniString("fReport", "SelReport", ""));
+            Assert.Equal("REPORT 患者票(全員)", Sql(db, "select caption from DBB_ACCESSLOG order by rowid desc").Rows[0][0]);
         }
 
         [Fact]
@@ -518,10 +418,10 @@ namespace EnterpriseApplications.Tests
 
         /// <summary>ActionMethod: the row of the exact option wins; any other option takes the row without option.</summary>
         [Fact]
-        public void ActionMethod_FallsBackToTheRowWithoutOption()
+        public void ActionMethod_PrefersTheExactOptionThenTheRowWithoutOption()
         {
-            Exec("insert into dbb_action (idx, method, options, title, imageno) values (900, 'Image_LAUNCHER', 'A', '画像A', 3)");
-            Sta.ActionSet = Fill("select * from dbb_action where umuflg = 1");
+            Sql(db, "insert into dbb_action (idx, method, options, title, imageno) values (900, 'Image_LAUNCHER', 'A', '画像A', 3)");
+            Sta.ActionSet = new DataSet { Tables = { Sql(db, "select * from dbb_action where umuflg = 1") } };
             Assert.Equal("画像A", ((TabPage)Launch("Image_LAUNCHER", "", "", "A")).Text);
             Assert.Equal("画像ビューア", ((TabPage)Launch("Image_LAUNCHER", "", "", "B")).Text);
         }
@@ -529,7 +429,7 @@ namespace EnterpriseApplications.Tests
         [Fact]
         public void Set_DefPrint_ListsThisWorkstationsPrintersAndSetsTheDefault()
         {
-            Exec("insert into T_PRINTERINFO (TERMNAME, PNAME) values (@p0, 'PRN 1'), ('other', 'PRN 2')", System.Net.Dns.GetHostName());
+            Sql(db, "insert into T_PRINTERINFO (TERMNAME, PNAME) values (@p0, 'PRN 1'), ('other', 'PRN 2')", System.Net.Dns.GetHostName());
             int rows = -1;
             using (var d = new Dialogs().On<UseDBAccess.UForm.formView6>(f =>
             {
@@ -553,7 +453,7 @@ namespace EnterpriseApplications.Tests
 
             string file = Path.Combine(dir, "規程.txt");
             File.WriteAllText(file, "x");
-            Exec("insert into DBB_DOCUMENT (SID, TITLE, FILEPATH) values (5, '就業規程', @p0)", file);
+            Sql(db, "insert into DBB_DOCUMENT (SID, TITLE, FILEPATH) values (5, '就業規程', @p0)", file);
             var tp = (TabPage)Launch("doc_Load", "文書一覧", "", "orcl_okitlhr");
             var u = Form<UseDBAccess.UControl.UserControl11>(tp);
             Assert.Equal("文書一覧", tp.Text);
