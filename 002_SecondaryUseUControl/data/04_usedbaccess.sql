@@ -51,22 +51,27 @@ CREATE TABLE IF NOT EXISTS P_SQL (
 INSERT OR REPLACE INTO P_SQL (SQLID, SQLCMD, PARAMS) VALUES
   (1, 'select 患者番号, 氏名, 生年月日 from T_SAMPLE where 患者番号 = ''<p>SQLParam1</p>''', 1);
 
--- Data sources of the stored queries (DB_NO = first character of SQL_NAME).
+-- Data sources of the stored queries (DB_NO = first character of SQL_NAME), and the SQL
+-- monitor's servers (DB_TYPE 2 with DB_APP, its label; DB_NAME host/database): the Oracle
+-- stand-in on the local PostgreSQL of stubs/postgres/setup.sh.
 CREATE TABLE IF NOT EXISTS DBB_DBMS (
   DB_NO TEXT PRIMARY KEY, DB_TYPE INTEGER, DB_CONNECT INTEGER DEFAULT 0, DB_DRIVER TEXT DEFAULT '',
   DB_HOST TEXT DEFAULT '', DB_NAME TEXT, DB_UID TEXT DEFAULT '', DB_PWD TEXT DEFAULT '',
-  db_timeout INTEGER DEFAULT 30, DB_URL TEXT DEFAULT '');
+  db_timeout INTEGER DEFAULT 30, DB_URL TEXT DEFAULT '', DB_APP TEXT);
 INSERT OR REPLACE INTO DBB_DBMS (DB_NO, DB_TYPE, DB_NAME) VALUES ('1', 5, '@@APP@@\SecondaryUse.db');
+INSERT OR REPLACE INTO DBB_DBMS (DB_NO, DB_TYPE, DB_NAME, DB_UID, DB_PWD, DB_APP) VALUES
+  ('2', 2, 'localhost/enterprise', 'enterprise', 'enterprise', 'enterprise');
 
--- Printers of each workstation (formView6); TERMNAME is the workstation's host name.
+-- Printers of each workstation (formView6); TERMNAME is the workstation's host name, which
+-- @@HOST@@ stands for until the data file is made.
 CREATE TABLE IF NOT EXISTS T_PRINTERINFO (
   TERMNAME TEXT, PNAME TEXT, DEFPRINT TEXT DEFAULT '', SOURCENAME TEXT DEFAULT '', PAPERNAME TEXT DEFAULT '',
   LANDSCAPE TEXT DEFAULT '', PORTNAME TEXT DEFAULT '', DUPLEX TEXT DEFAULT '', DRIVERNAME TEXT DEFAULT '',
   STATUS TEXT DEFAULT '', PRIMARY KEY (TERMNAME, PNAME));
 INSERT OR REPLACE INTO T_PRINTERINFO (TERMNAME, PNAME, PAPERNAME, PORTNAME, DRIVERNAME) VALUES
-  ('localhost', 'PDF', 'A4', 'PDF:', 'Generic PDF');
+  ('@@HOST@@', 'PDF', 'A4', 'PDF:', 'Generic PDF');
 INSERT OR REPLACE INTO T_PRINTERINFO (TERMNAME, PNAME, PAPERNAME, PORTNAME, DRIVERNAME) VALUES
-  ('localhost', 'Label', 'A6', 'USB001', 'Generic Label');
+  ('@@HOST@@', 'Label', 'A6', 'USB001', 'Generic Label');
 
 -- Favourite queries per user (Succession02 adds, Succession04 removes).
 CREATE TABLE IF NOT EXISTS dbb_favorite (

@@ -48,7 +48,7 @@ namespace EnterpriseApplications.Tests
             while (!File.Exists(Path.Combine(root, "EnterpriseApplications.sln"))) root = Path.GetDirectoryName(root);
             db = Path.Combine(dir, "program.db");
             foreach (string sql in Directory.GetFiles(Path.Combine(root, "002_SecondaryUseUControl", "data"), "*.sql").OrderBy(f => f))
-                Exec(File.ReadAllText(sql));
+                Exec(File.ReadAllText(sql).Replace("@@HOST@@", System.Net.Dns.GetHostName()));
             foreach (string key in new[] { "orcl_okitlhr", "errorlog", "orcl_rentanex" })
             {
                 Win32Api.WritePrivateProfileString(key, "DBtype", "5", ini);
@@ -519,6 +519,30 @@ namespace EnterpriseApplications.Tests
             Assert.Single(tabCon.TabPages);
         }
 
+        /// <summary>開く: a file with an image extension that is no picture shows its message and keeps the picture shown.</summary>
+        [Fact]
+        public void Image_LAUNCHER_OpensPicturesAndKeepsTheLastOneOnABadFile()
+        {
+            string[] files = { Path.Combine(dir, "1.png"), Path.Combine(dir, "bad.png"), Path.Combine(dir, "2.png") };
+            using (var bmp = new Bitmap(20, 10)) bmp.Save(files[0]);
+            File.WriteAllText(files[1], "no picture");
+            using (var bmp = new Bitmap(10, 10)) bmp.Save(files[2]);
+            var v = Form<UseDBAccess.UForm.ViewPictureBox>((TabPage)Launch("Image_LAUNCHER", "画像ビューア"));
+            foreach (string file in files)
+            {
+                var d = new Dialogs().On<Form>(f =>
+                {
+                    Walk(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                    f.AcceptButton.PerformClick();
+                });
+                using (file == files[1] ? d.Message() : d)
+                    Click(v, "開く");
+                Assert.Equal(0, d.Left);
+                Assert.Equal(file == files[2] ? 10 : 20, v.pictureBox1.Image.Width);
+                Assert.Equal(file == files[1] ? files[0] : file, v.strFileName);
+            }
+        }
+
         /// <summary>ActionMethod: the row of the exact option wins; any other option takes the row without option.</summary>
         [Fact]
         public void ActionMethod_FallsBackToTheRowWithoutOption()
@@ -532,19 +556,19 @@ namespace EnterpriseApplications.Tests
         [Fact]
         public void Set_DefPrint_ListsThisWorkstationsPrintersAndSetsTheDefault()
         {
-            Exec("insert into T_PRINTERINFO (TERMNAME, PNAME) values (@p0, 'PRN 1'), ('other', 'PRN 2')", System.Net.Dns.GetHostName());
-            int rows = -1;
+            Exec("insert into T_PRINTERINFO (TERMNAME, PNAME) values ('other', 'PRN 2')");
+            string[] rows = null;
             using (var d = new Dialogs().On<UseDBAccess.UForm.formView6>(f =>
             {
-                rows = f.dataGridView1.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow);
+                rows = f.dataGridView1.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells["プリンタ名称"].Value.ToString()).ToArray();
                 Click(f, "通常使うプリンタに設定");
             }))
             {
                 Launch("Set_DefPrint", "通常使うプリンタ");
                 Assert.Equal(0, d.Left);
             }
-            Assert.Equal(1, rows);
-            AssertLogged("Rundll32.exe printui.dll,PrintUIEntry /y /n PRN 1");
+            Assert.Equal(new[] { "Label", "PDF" }, rows);
+            AssertLogged("Rundll32.exe printui.dll,PrintUIEntry /y /n Label");
         }
 
         [Fact]

@@ -24,11 +24,13 @@ namespace EnterpriseApplications.Tests
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "mcm" + Guid.NewGuid().ToString("N"));
         readonly string cwd = Environment.CurrentDirectory;
-        readonly string ini = Tool.GetIniFile();
+        readonly string ini;
         readonly string iniCopy;
 
         public MigrationCryptoMonitorTests()
         {
+            ProgramFixture.Init();
+            ini = Tool.GetIniFile();
             Directory.CreateDirectory(dir);
             iniCopy = File.Exists(ini) ? File.ReadAllText(ini) : null;
             Environment.CurrentDirectory = dir;
@@ -166,19 +168,6 @@ namespace EnterpriseApplications.Tests
             }
         }
 
-        /// <summary>DBB_DBMS of orcl_rentanex: a PostgreSQL (Oracle stand-in) entry, an ODBC entry, and two rows the list leaves out.</summary>
-        void SetMonitorSources()
-        {
-            string db = NewSqlite("rentanex.db",
-                "create table DBB_DBMS(DB_NO integer, DB_TYPE integer, DB_APP text, DB_CONNECT integer, DB_UID text, DB_PWD text, DB_NAME text, DB_DRIVER text);" +
-                "insert into DBB_DBMS values (1, 2, 'pg', 0, 'enterprise', 'enterprise', 'localhost/enterprise', '')," +
-                " (2, 2, 'odbc', 1, 'u', 'p', 'db', '{Driver}'), (3, 2, '', 0, 'u', 'p', 'db', ''), (4, 1, 'other', 0, 'u', 'p', 'db', '');");
-            SetIni("orcl_rentanex", "DBtype", "5", "Database", db);
-            SetIni("cryptography", "config", Path.Combine(dir, "sql.xml"));
-            SetIni("bbsql", "cyberen", "http://localhost");
-            Assert.True(DES.KeyCreate(true));
-        }
-
         /// <summary>Opens the SQL monitor as BBSQL_Load does, in a tab of a shown main window.</summary>
         static BBSQL_CHK_for.NET2.frmMain OpenMonitor()
         {
@@ -204,21 +193,18 @@ namespace EnterpriseApplications.Tests
             get { return DateTime.Now.ToString("yyyMMdd") + ".LST"; }
         }
 
-        /// <summary>Lists the connections, opens the first, and polls the v$ views of the local PostgreSQL for a statement that runs long.</summary>
+        /// <summary>Lists the shipped DBB_DBMS's server, opens it, and polls the v$ views of the local PostgreSQL for a statement that runs long.</summary>
         [Fact]
         public void SqlMonitor_ListsConnectionsAndLogsLongRunningSql()
         {
-            SetMonitorSources();
             var f = OpenMonitor();
             try
             {
                 var combo = Get<ToolStripComboBox>(f, "cmbConnection");
-                Assert.Equal(new[] { "[ODP] pg", "[ODBC] odbc" }, combo.Items.Cast<object>().Select(o => o.ToString()).ToArray());
+                Assert.Equal(new[] { "[ODP] enterprise" }, combo.Items.Cast<object>().Select(o => o.ToString()).ToArray());
                 Assert.Equal(0, combo.SelectedIndex);
 
                 var pg = new SysKobo.DBService.websqlcmd(this, new SysKobo.DBService.DBparam(SysKobo.DBService.DBparam.DBT.PostgreSQL, "localhost", "enterprise", "enterprise", "enterprise", ""), null);
-                if (pg.fill1("select 1").Tables.Count == 0)
-                    return; // no PostgreSQL here: the listing is all that can be checked
                 var sleeper = new System.Threading.Thread(() => pg.fill1("select pg_sleep(3)"));
                 sleeper.Start();
                 System.Threading.Thread.Sleep(1500);
@@ -244,7 +230,6 @@ namespace EnterpriseApplications.Tests
         [Fact]
         public void SqlMonitor_MessageRowsMarkedInLogUnlessScreenOnly()
         {
-            SetMonitorSources();
             var f = OpenMonitor();
             try
             {
@@ -256,7 +241,7 @@ namespace EnterpriseApplications.Tests
                 Get<ToolStripButton>(f, "btnLog").Checked = true;
                 Call(f, "btnConnect_Click", f, EventArgs.Empty);
                 Assert.Equal(2, Get<ListView>(f, "listView1").Items.Count);
-                Assert.Equal("◆  [ODP] pg  Connection Success Oracle Data Provider for .NET", File.ReadAllLines(LstFile).Single());
+                Assert.Equal("◆  [ODP] enterprise  Connection Success Oracle Data Provider for .NET", File.ReadAllLines(LstFile).Single());
             }
             finally
             {

@@ -37,7 +37,6 @@ namespace EnterpriseApplications.Tests
         public void Dispose()
         {
             ini.WriteIniString("AppSettings", "PrintFolder", null);
-            ini.WriteIniString(MenuToOffice.strUNAME, MenuToOffice.strPrinterRep2, null);
             if (Directory.Exists(folder))
                 Directory.Delete(folder, true);
         }
@@ -198,26 +197,6 @@ namespace EnterpriseApplications.Tests
             MenuToOffice single = Menu("", "SLIST=2", "LISTROW=20");
             Assert.False(single._excelControl.CopyPage(single._excelControl.GetSheet(single._excelControl.Open(Template("Report.xlsx"))), 1));
             single._excelControl.Quit();
-        }
-
-        [Fact]
-        public void PrinterAliasIsTakenFromTheIniAndShownDocumentsAreNotPrinted()
-        {
-            ini.WriteIniString(MenuToOffice.strUNAME, MenuToOffice.strPrinterRep2, "Label Printer");
-
-            MenuToOffice office = Menu(MenuToOffice.strPrinterRep2, "PRINTOUT=1");
-            Assert.Equal("Label Printer", office._printInfo.strPName);
-            var book = office._excelControl.Open(Template("Report.xlsx"));
-            office._excelControl.Output(book);
-            office._excelControl.Quit();
-            Assert.Single(Printed("Label Printer"));
-
-            MenuToOffice shown = Menu("", "PRINTOUT=0");
-            var doc = shown._wordControl.Open(Template("Report.docx"));
-            shown._wordControl.Fill(doc, Para, new[] { "1001", "A" });
-            shown._wordControl.Output(doc);
-            shown._wordControl.Quit();
-            Assert.Empty(Printed());
         }
     }
 }

@@ -31,7 +31,7 @@ namespace EnterpriseApplications.Tests
             {
                 foreach (string sql in Directory.GetFiles(Path.Combine(AppPath, "data"), "*.sql").OrderBy(f => f, StringComparer.Ordinal))
                 {
-                    ws.ExecuteNonQuery(new[] { File.ReadAllText(sql) });
+                    ws.ExecuteNonQuery(new[] { File.ReadAllText(sql).Replace("@@HOST@@", System.Net.Dns.GetHostName()) });
                     Assert.False(ws.ws_errorFlg, sql + ": " + ws.ws_errorMsg);
                 }
             }

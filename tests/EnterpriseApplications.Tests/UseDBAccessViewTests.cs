@@ -165,6 +165,34 @@ namespace EnterpriseApplications.Tests
             }
         }
 
+        /// <summary>The report's printer from [DefaultPrinter], here the PrinterLabel alias for the PDF queue (CUPS): printed into its folder; shown, not printed.</summary>
+        [Fact]
+        public void SuccessionMenu_PrintsOnThePrinterChosenForTheReport()
+        {
+            Answer(DialogResult.OK);
+            var ini = new IniFileHandler();
+            ini.WriteIniString("DefaultPrinter", "101", OfficeWorker.MenuToOffice.strPrinterRep2);
+            ini.WriteIniString(OfficeWorker.MenuToOffice.strUNAME, OfficeWorker.MenuToOffice.strPrinterRep2, "PDF");
+            try
+            {
+                foreach (int printOut in new[] { 1, 0 })
+                {
+                    Query("update DBB_PMENU set PRINTOUT = " + printOut + " where SID = 101");
+                    var v = Open03(Patients(), string.Empty);
+                    v.dataGridView1.Rows[1].Selected = true;
+                    Click(v.dataGridView1.ContextMenuStrip, "患者票(Word)");
+                    Assert.Single(Directory.GetFiles(Path.Combine(tmp, "print"), "*.docx", SearchOption.AllDirectories));
+                }
+                Assert.Single(Directory.GetFiles(Path.Combine(tmp, "print", "PDF"), "*.docx"));
+            }
+            finally
+            {
+                Query("update DBB_PMENU set PRINTOUT = 1 where SID = 101");
+                ini.WriteIniString("DefaultPrinter", "101", null);
+                ini.WriteIniString(OfficeWorker.MenuToOffice.strUNAME, OfficeWorker.MenuToOffice.strPrinterRep2, null);
+            }
+        }
+
         [Fact]
         public void SuccessionMenu_ExcelEntryListsAllRowsUnderAHeader()
         {
@@ -360,7 +388,7 @@ namespace EnterpriseApplications.Tests
         public void FormView6_MarksOnlyTheDefaultPrintersRow()
         {
             string host = System.Net.Dns.GetHostName().Replace("'", "''");
-            Query("insert or replace into T_PRINTERINFO (TERMNAME, PNAME, DEFPRINT) values ('" + host + "', 'PDF', '○'), ('" + host + "', 'Label', '')");
+            Query("insert or replace into T_PRINTERINFO (TERMNAME, PNAME, DEFPRINT) values ('" + host + "', 'PDF', ''), ('" + host + "', 'Label', '○')");
             var v = (Succession03)Activator.CreateInstance(typeof(Succession03).Assembly.GetType("UseDBAccess.UForm.formView6"), true);
             v.form_Init(main.iniFile.iniFileName, true);
             v.Text = v.strAppName = "通常使うプリンタの設定";
@@ -369,7 +397,8 @@ namespace EnterpriseApplications.Tests
             v.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "orcl_okitlhr"));
             v.Show();
             Assert.Equal(new[] { "Label", "PDF" }, v.dataGridView1.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["プリンタ名称"].Value));
-            Assert.All(v.dataGridView1.Rows.Cast<DataGridViewRow>(), r => Assert.Equal("", r.Cells["通常使うプリンタ"].Value));
+            // The PDF queue of CUPS is the default printer.
+            Assert.Equal(new[] { "", "○" }, v.dataGridView1.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["通常使うプリンタ"].Value));
             v.Close();
         }
 

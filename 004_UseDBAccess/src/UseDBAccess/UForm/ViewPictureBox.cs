@@ -39,14 +39,14 @@ namespace UseDBAccess.UForm
         {
             try
             {
-                // The file is read into memory so that it is not kept locked.
-                Image img;
-                using (var ms = new MemoryStream(File.ReadAllBytes(file)))
-                    img = new Bitmap(ms);
+                // The file is read into memory so that it is not kept locked; GDI+ reads the stream
+                // for as long as the image lives, so it stays open.
+                Image img = new Bitmap(new MemoryStream(File.ReadAllBytes(file)));
+                // A file that is no picture fails here, at its size, and the picture shown stays.
+                toolStripStatusLabel1.Text = string.Format("{0}  {1} x {2}", file, img.Width, img.Height);
                 if (pictureBox1.Image != null) pictureBox1.Image.Dispose();
                 pictureBox1.Image = img;
                 strFileName = file;
-                toolStripStatusLabel1.Text = string.Format("{0}  {1} x {2}", file, img.Width, img.Height);
             }
             catch (Exception ex)
             {
