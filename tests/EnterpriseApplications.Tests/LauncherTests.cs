@@ -58,7 +58,7 @@ namespace EnterpriseApplications.Tests
         public void ExternalProgramButton_StartsTheProgramWithItsParameters()
         {
             LauncherButton("フォルダを開く").PerformClick();
-            Assert.Contains("explorer.exe " + Tool.GetAppPath(), ProgramFixture.StubsCalls());
+            ProgramFixture.AssertLogged("explorer.exe " + Tool.GetAppPath());
         }
 
         [Fact]
@@ -66,7 +66,7 @@ namespace EnterpriseApplications.Tests
         {
             int before = main.tabControl1.TabCount;
             LauncherButton("フォルダ(画面内)").PerformClick();
-            Assert.Contains("explorer.exe " + Tool.GetAppPath(), ProgramFixture.StubsCalls());
+            ProgramFixture.AssertLogged("explorer.exe " + Tool.GetAppPath());
             // A program without a window is not taken into a tab.
             Assert.Equal(before, main.tabControl1.TabCount);
         }
@@ -89,7 +89,7 @@ namespace EnterpriseApplications.Tests
             ToolStripItemCollection items = LauncherButton("サブメニュー").ContextMenuStrip.Items;
             Assert.Equal(new[] { "ホームフォルダ", "ポータル" }, items.Cast<ToolStripItem>().Select(i => i.Text));
             items[0].PerformClick();
-            Assert.Contains("explorer.exe " + Environment.GetEnvironmentVariable("HOME"), ProgramFixture.StubsCalls());
+            ProgramFixture.AssertLogged("explorer.exe " + Environment.GetEnvironmentVariable("HOME"));
             items[1].PerformClick();
             Assert.Equal("ポータル", main.tabControl1.SelectedTab.Text);
         }

@@ -48,7 +48,7 @@ namespace EnterpriseApplications.Tests
             while (!File.Exists(Path.Combine(root, "EnterpriseApplications.sln"))) root = Path.GetDirectoryName(root);
             db = Path.Combine(dir, "program.db");
             foreach (string sql in Directory.GetFiles(Path.Combine(root, "002_SecondaryUseUControl", "data"), "*.sql").OrderBy(f => f))
-                Sql(db, File.ReadAllText(sql));
+                Sql(db, File.ReadAllText(sql).Replace("@@HOST@@", System.Net.Dns.GetHostName()));
             foreach (string key in new[] { "orcl_okitlhr", "errorlog", "orcl_rentanex" })
             {
                 Win32Api.WritePrivateProfileString(key, "DBtype", "5", ini);
@@ -76,14 +76,6 @@ namespace EnterpriseApplications.Tests
             Sta.g_CMD = null;
             if (iniCopy == null) File.Delete(ini); else File.WriteAllText(ini, iniCopy);
             try { Directory.Delete(dir, true); } catch (IOException) { }
-        }
-
-        /// <summary>Waits until a started stand-in command has logged the line.</summary>
-        void AssertLogged(string line)
-        {
-            for (int i = 0; i < 100 && !(File.Exists(log) && File.ReadAllText(log).Contains(line)); i++)
-                System.Threading.Thread.Sleep(50);
-            Assert.Contains(line, File.Exists(log) ? File.ReadAllText(log) : string.Empty);
         }
 
         /// <summary>Calls the entry point as UserControl05.MethodInvoke does, and adds a returned tab as it does.</summary>
@@ -399,16 +391,26 @@ namespace EnterpriseApplications.Tests
             AssertLogged("explorer.exe " + folder);
         }
 
+        /// <summary>開く: a file with an image extension that is no picture shows its message and keeps the picture shown.</summary>
         [Fact]
-        public void Image_LAUNCHER_ShowsTheOpenedPicture()
+        public void Image_LAUNCHER_OpensPicturesAndKeepsTheLastOneOnABadFile()
         {
-            using (var bmp = new Bitmap(20, 10)) bmp.Save(Path.Combine(dir, "2.png"));
+            string[] files = { Path.Combine(dir, "1.png"), Path.Combine(dir, "bad.png"), Path.Combine(dir, "2.png") };
+            using (var bmp = new Bitmap(20, 10)) bmp.Save(files[0]);
+            File.WriteAllText(files[1], "no picture");
+            using (var bmp = new Bitmap(10, 10)) bmp.Save(files[2]);
             var tp = (TabPage)Launch("Image_LAUNCHER", "画像ビューア");
             var v = Form<UseDBAccess.UForm.ViewPictureBox>(tp);
             Assert.Equal("画像ビューア", tp.Text);
-            // The file the open dialog would give.
-            v.GetType().GetMethod("ShowPicture", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, new object[] { Path.Combine(dir, "2.png") });
-            Assert.Equal(20, v.pictureBox1.Image.Width);
+            foreach (string file in files)
+            {
+                var d = new Dialogs().On(FileDialog(file));
+                using (file == files[1] ? d.Message() : d)
+                    Click(v, "開く");
+                Assert.Equal(0, d.Left);
+                Assert.Equal(file == files[2] ? 10 : 20, v.pictureBox1.Image.Width);
+                Assert.Equal(file == files[1] ? files[0] : file, v.strFileName);
+            }
 
             // The loader has no duplicate check: a second start makes a tab, which the launcher's
             // MainFormTabAdd keeps out (button tabdup 0).
@@ -429,19 +431,19 @@ namespace EnterpriseApplications.Tests
         [Fact]
         public void Set_DefPrint_ListsThisWorkstationsPrintersAndSetsTheDefault()
         {
-            Sql(db, "insert into T_PRINTERINFO (TERMNAME, PNAME) values (@p0, 'PRN 1'), ('other', 'PRN 2')", System.Net.Dns.GetHostName());
-            int rows = -1;
+            Sql(db, "insert into T_PRINTERINFO (TERMNAME, PNAME) values ('other', 'PRN 2')");
+            string[] rows = null;
             using (var d = new Dialogs().On<UseDBAccess.UForm.formView6>(f =>
             {
-                rows = f.dataGridView1.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow);
+                rows = f.dataGridView1.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells["プリンタ名称"].Value.ToString()).ToArray();
                 Click(f, "通常使うプリンタに設定");
             }))
             {
                 Launch("Set_DefPrint", "通常使うプリンタ");
                 Assert.Equal(0, d.Left);
             }
-            Assert.Equal(1, rows);
-            AssertLogged("Rundll32.exe printui.dll,PrintUIEntry /y /n PRN 1");
+            Assert.Equal(new[] { "Label", "PDF" }, rows);
+            AssertLogged("Rundll32.exe printui.dll,PrintUIEntry /y /n Label");
         }
 
         [Fact]

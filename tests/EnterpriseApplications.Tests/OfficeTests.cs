@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using DocumentFormat.OpenXml.Packaging;
+using OfficeWorker;
 using SecondaryUse;
 using SysKobo.DBService;
 using SysKobo.Stdlib;
@@ -38,6 +39,8 @@ namespace EnterpriseApplications.Tests
             main.Close();
             main.Dispose();
             ProgramFixture.Sql(db, "delete from DBB_PMENU where SID >= 900");
+            ini.WriteIniString("DefaultPrinter", "900", null);
+            ini.WriteIniString(MenuToOffice.strUNAME, MenuToOffice.strPrinterRep2, null);
             ini.WriteIniString("AppSettings", "PrintFolder", null);
             if (Directory.Exists(folder))
                 Directory.Delete(folder, true);
@@ -167,6 +170,26 @@ namespace EnterpriseApplications.Tests
             string[] books = Printed();
             Assert.Equal(2, books.Length);
             Assert.Equal(new[] { "2", "3" }, new[] { CellText(books[0], "A7"), CellText(books[1], "A6") });
+        }
+
+        /// <summary>The report's printer from [DefaultPrinter], here the PrinterLabel alias for the PDF queue (CUPS): printed into its folder; a shown report is not printed.</summary>
+        [Fact]
+        public void ReportsPrintOnThePrinterChosenForThem_AndShownOnesAreNotPrinted()
+        {
+            ini.WriteIniString("DefaultPrinter", "900", MenuToOffice.strPrinterRep2);
+            ini.WriteIniString(MenuToOffice.strUNAME, MenuToOffice.strPrinterRep2, "PDF");
+            string template = Path.Combine(Tool.GetAppPath(), "Templates", "Report.docx");
+            MenuRow(900, "印刷", template, 0, 1, 0);
+            MenuRow(901, "表示", template, 0, 1, 0);
+            ProgramFixture.Sql(db, "update DBB_PMENU set PRINTOUT = 0 where SID = 901");
+            DataGridView dgv = Patients(1);
+            using (new Dialogs())
+            {
+                Menu(dgv, "印刷");
+                Menu(dgv, "表示");
+            }
+            Assert.Contains("佐藤 花子", WordText(Printed("PDF").Single()));
+            Assert.Empty(Printed());
         }
     }
 }

@@ -35,7 +35,7 @@ namespace EnterpriseApplications.Tests
             {
                 foreach (string sql in Directory.GetFiles(Path.Combine(AppPath, "data"), "*.sql").OrderBy(f => f, StringComparer.Ordinal))
                 {
-                    ws.ExecuteNonQuery(new[] { File.ReadAllText(sql) });
+                    ws.ExecuteNonQuery(new[] { File.ReadAllText(sql).Replace("@@HOST@@", System.Net.Dns.GetHostName()) });
                     Assert.False(ws.ws_errorFlg, sql + ": " + ws.ws_errorMsg);
                 }
             }
@@ -47,10 +47,13 @@ namespace EnterpriseApplications.Tests
         /// <summary>What the stand-in Windows commands were asked to do.</summary>
         public static string StubsLog { get { return Path.Combine(AppPath, "stubs-bin.log"); } }
 
-        public static string[] StubsCalls()
+        /// <summary>Waits until a stand-in Windows command has logged the line ("name arguments") into $STUBS_BIN_LOG.</summary>
+        public static void AssertLogged(string line)
         {
-            for (int i = 0; i < 50 && !File.Exists(StubsLog); i++) System.Threading.Thread.Sleep(100);
-            return File.Exists(StubsLog) ? File.ReadAllLines(StubsLog) : new string[0];
+            string log = Environment.GetEnvironmentVariable("STUBS_BIN_LOG");
+            for (int i = 0; i < 100 && !(File.Exists(log) && File.ReadAllText(log).Contains(line)); i++)
+                System.Threading.Thread.Sleep(50);
+            Assert.Contains(line, File.Exists(log) ? File.ReadAllText(log) : string.Empty);
         }
 
         /// <summary>The control and all the controls inside it.</summary>

@@ -23,18 +23,12 @@ namespace EnterpriseApplications.Tests
     {
         readonly MainForm main;
         readonly string tmp = Path.Combine(Path.GetTempPath(), "UseDBAccessViewTests_" + Guid.NewGuid().ToString("N"));
-        readonly string calls;
 
-        /// <summary>Programs the menus start are recorded, one line each, by stand-ins put first on PATH.</summary>
         public UseDBAccessViewTests()
         {
             ProgramFixture.Init();
-            string bin = Path.Combine(tmp, "bin");
-            Directory.CreateDirectory(bin);
-            calls = Path.Combine(tmp, "calls.txt");
-            File.WriteAllText(Path.Combine(bin, "explorer.exe"), "#!/bin/sh\necho \"$(basename $0) $*\" >> " + calls + "\n");
-            System.Diagnostics.Process.Start("chmod", "+x " + bin + "/explorer.exe").WaitForExit();
-            Environment.SetEnvironmentVariable("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"));
+            File.Delete(ProgramFixture.StubsLog);
+            Directory.CreateDirectory(tmp);
             new IniFileHandler().WriteIniString("AppSettings", "PrintFolder", Path.Combine(tmp, "print"));
             main = new MainForm();
             main.Show();
@@ -47,12 +41,6 @@ namespace EnterpriseApplications.Tests
             main.Dispose();
             new IniFileHandler().WriteIniString("AppSettings", "PrintFolder", null);
             Directory.Delete(tmp, true);
-        }
-
-        string Calls()
-        {
-            for (int i = 0; i < 50 && !File.Exists(calls); i++) System.Threading.Thread.Sleep(100);
-            return File.Exists(calls) ? File.ReadAllText(calls) : string.Empty;
         }
 
         static DataTable Query(string sql)
@@ -153,7 +141,7 @@ namespace EnterpriseApplications.Tests
             var v = Open03(Patients(), string.Empty);
             v.dataGridView1.CurrentCell = v.dataGridView1[1, 2];
             Click(v.dataGridView1.ContextMenuStrip, "外部プログラム");
-            Assert.Contains("explorer.exe patient=0003", Calls());
+            ProgramFixture.AssertLogged("explorer.exe patient=0003");
             Assert.Equal("患者番号をコピーしました", Clipboard.GetText());
         }
 
@@ -165,7 +153,7 @@ namespace EnterpriseApplications.Tests
             Click(v.dataGridView1.ContextMenuStrip, "画像を開く");
             string file = Path.Combine(ProgramFixture.AppPath, "BlobTmp", "image.png");
             Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, File.ReadAllBytes(file));
-            Assert.Contains("explorer.exe " + file, Calls());
+            ProgramFixture.AssertLogged("explorer.exe " + file);
         }
 
         [Fact]
@@ -194,7 +182,7 @@ namespace EnterpriseApplications.Tests
             v.dataGridView1.Tag = "患者一覧";
             v.dataGridView1.CurrentCell = v.dataGridView1[0, 0];
             Click(v.dataGridView1.ContextMenuStrip, "一覧の全項目");
-            Assert.Contains("explorer.exe 山田 太郎", Calls());
+            ProgramFixture.AssertLogged("explorer.exe 山田 太郎");
         }
 
         static string Log()
@@ -279,7 +267,7 @@ namespace EnterpriseApplications.Tests
         public void FormView6_MarksOnlyTheDefaultPrintersRow()
         {
             string host = System.Net.Dns.GetHostName().Replace("'", "''");
-            Query("insert or replace into T_PRINTERINFO (TERMNAME, PNAME, DEFPRINT) values ('" + host + "', 'PDF', '○'), ('" + host + "', 'Label', '')");
+            Query("insert or replace into T_PRINTERINFO (TERMNAME, PNAME, DEFPRINT) values ('" + host + "', 'PDF', ''), ('" + host + "', 'Label', '○')");
             var v = (Succession03)Activator.CreateInstance(typeof(Succession03).Assembly.GetType("UseDBAccess.UForm.formView6"), true);
             v.form_Init(main.iniFile.iniFileName, true);
             v.Text = v.strAppName = "通常使うプリンタの設定";
@@ -288,7 +276,8 @@ namespace EnterpriseApplications.Tests
             v.SetDBMS(dbsvex.SetDBParam(this, "orcl_okitlhr"), dbsvex.SetDBParam(this, "orcl_okitlhr"));
             v.Show();
             Assert.Equal(new[] { "Label", "PDF" }, v.dataGridView1.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["プリンタ名称"].Value));
-            Assert.All(v.dataGridView1.Rows.Cast<DataGridViewRow>(), r => Assert.Equal("", r.Cells["通常使うプリンタ"].Value));
+            // The PDF queue of CUPS is the default printer.
+            Assert.Equal(new[] { "", "○" }, v.dataGridView1.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["通常使うプリンタ"].Value));
             v.Close();
         }
 
