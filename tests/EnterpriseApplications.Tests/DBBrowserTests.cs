@@ -57,8 +57,7 @@ namespace EnterpriseApplications.Tests
         string SQLiteFile(params string[] sql)
         {
             string file = Path.Combine(dir, "data.db");
-            using (var ws = new websqlcmd(null, new DBparam(5, 3, file), null))
-                Assert.True(ws.ExecuteNonQuery(sql) >= 0, ws.ws_errorMsg);
+            Sql(file, string.Join(";", sql));
             return file;
         }
 
@@ -236,8 +235,7 @@ namespace EnterpriseApplications.Tests
                 Call(browser, "textBox1_KeyDown", null, new KeyEventArgs(Keys.Control | Keys.Enter));
                 ((DataTable)browser.dataGridView1.DataSource).Rows[0]["name"] = "x";
                 Call(browser, "dB反映ToolStripMenuItem_Click", null, EventArgs.Empty);
-                using (var ws = new websqlcmd(null, new DBparam(5, 3, file), null))
-                    Assert.Equal("x", ws.fill1("select name from items where id = 1").Tables[0].Rows[0][0]);
+                Assert.Equal("x", Sql(file, "select name from items where id = 1").Rows[0][0]);
             }
         }
 
@@ -306,8 +304,7 @@ namespace EnterpriseApplications.Tests
                 Call(browser, "csvToolStripMenuItem3_Click", null, EventArgs.Empty);
                 Assert.Contains("3 / 3 件処理しました。", d.Messages[0]);
             }
-            using (var ws = new websqlcmd(null, new DBparam(5, 3, file), null))
-                Assert.Equal("a,B", string.Join(",", ws.fill1("select name from items order by id").Tables[0].Rows.Cast<DataRow>().Select(r => r[0])));
+            Assert.Equal("a,B", string.Join(",", Sql(file, "select name from items order by id").Rows.Cast<DataRow>().Select(r => r[0])));
         }
 
         [Theory]
@@ -441,8 +438,7 @@ namespace EnterpriseApplications.Tests
                 Call(browser, "dataSetToolStripMenuItem_Click", null, EventArgs.Empty);
                 Call(browser, "csvToolStripMenuItem_Click", null, EventArgs.Empty);
             }
-            using (var ws = new websqlcmd(null, new DBparam(5, 3, file), null))
-                Assert.Equal("A,b,c", string.Join(",", ws.fill1("select name from items order by code").Tables[0].Rows.Cast<DataRow>().Select(r => r[0])));
+            Assert.Equal("A,b,c", string.Join(",", Sql(file, "select name from items order by code").Rows.Cast<DataRow>().Select(r => r[0])));
         }
 
         [Fact]
