@@ -82,11 +82,8 @@ namespace EnterpriseApplications.Tests
         /// <summary>Clicks the grid menu's entry, in the 帳票 group or at the top.</summary>
         static void Menu(DataGridView dgv, string title)
         {
-            ContextMenuStrip cms = dgv.ContextMenuStrip;
-            cms.Show(new System.Drawing.Point(0, 0));
-            cms.Close();
-            ToolStripMenuItem group = (ToolStripMenuItem)cms.Items["帳票"];
-            (group.DropDownItems[title] ?? cms.Items[title]).PerformClick();
+            ProgramFixture.Opening(dgv.ContextMenuStrip);
+            ProgramFixture.Item(dgv.ContextMenuStrip, title).PerformClick();
         }
 
         string[] Printed(string sub = "")

@@ -82,6 +82,19 @@ namespace EnterpriseApplications.Tests
             if (o is Button) ((Button)o).PerformClick(); else ((ToolStripItem)o).PerformClick();
         }
 
+        /// <summary>The item of the menu or tool strip, or of its drop-downs, with this text.</summary>
+        public static ToolStripItem Item(ToolStrip menu, string text)
+        {
+            return menu.Items.Cast<ToolStripItem>().SelectMany(Items).FirstOrDefault(i => i.Text == text);
+        }
+
+        /// <summary>Opens and closes the menu, so that its Opening handler sets which items show.</summary>
+        public static void Opening(ContextMenuStrip cms)
+        {
+            cms.Show(new System.Drawing.Point(0, 0));
+            cms.Close();
+        }
+
         static IEnumerable<ToolStripItem> Items(ToolStripItem i)
         {
             var m = i as ToolStripDropDownItem;

@@ -11,6 +11,7 @@ using SysKobo.Stdlib;
 using UseDBAccess;
 using UseDBAccess.USuccession;
 using Xunit;
+using static EnterpriseApplications.Tests.ProgramFixture;
 
 namespace EnterpriseApplications.Tests
 {
@@ -79,25 +80,6 @@ namespace EnterpriseApplications.Tests
             main.tabControl1.SelectedTab = tp;
             p.Show();
             return p;
-        }
-
-        static ToolStripItem Item(ToolStrip menu, string text)
-        {
-            foreach (ToolStripItem i in menu.Items)
-            {
-                if (i.Text == text) return i;
-                var m = i as ToolStripMenuItem;
-                if (m != null)
-                    foreach (ToolStripItem s in m.DropDownItems)
-                        if (s.Text == text) return s;
-            }
-            return null;
-        }
-
-        static void Opening(ContextMenuStrip cms)
-        {
-            cms.Show(new System.Drawing.Point(0, 0));
-            cms.Close();
         }
 
         [Fact]
