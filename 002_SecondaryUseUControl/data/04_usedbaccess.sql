@@ -44,12 +44,13 @@ INSERT OR REPLACE INTO DBB_SQL (SID, SQL_GROUP, SQL_NAME, SQL_CMD) VALUES
 INSERT OR REPLACE INTO DBB_SQL (SID, SQL_GROUP, SQL_NAME, SQL_CMD) VALUES
   (3, 'SAMPLE', '1画像つき一覧', 'select 患者番号, 氏名, 画像 from T_SAMPLE order by 患者番号');
 
--- Patient queries (fReport with a patient number): <p>SQLParam1..4</p> = patient, ward, dept, group.
+-- Patient queries (fReport with a patient number): <p>SQLParam1..4</p> = patient, ward, dept, group,
+-- bound as parameters.
 CREATE TABLE IF NOT EXISTS P_SQL (
   SQLID INTEGER PRIMARY KEY, SQLCMD TEXT, SQLCMD2 TEXT DEFAULT '', SQLCMD3 TEXT DEFAULT '',
   PARAMS INTEGER DEFAULT 0, SQLHIDE TEXT DEFAULT '', SQLDEL INTEGER DEFAULT 0);
 INSERT OR REPLACE INTO P_SQL (SQLID, SQLCMD, PARAMS) VALUES
-  (1, 'select 患者番号, 氏名, 生年月日 from T_SAMPLE where 患者番号 = ''<p>SQLParam1</p>''', 1);
+  (1, 'select 患者番号, 氏名, 生年月日 from T_SAMPLE where 患者番号 = <p>SQLParam1</p>', 1);
 
 -- Data sources of the stored queries (DB_NO = first character of SQL_NAME), and the SQL
 -- monitor's servers (DB_TYPE 2 with DB_APP, its label; DB_NAME host/database): the Oracle

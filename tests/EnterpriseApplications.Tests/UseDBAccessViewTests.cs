@@ -136,6 +136,11 @@ namespace EnterpriseApplications.Tests
             string file = Path.Combine(ProgramFixture.AppPath, "BlobTmp", "image.png");
             Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, File.ReadAllBytes(file));
             ProgramFixture.AssertLogged("explorer.exe " + file);
+            // With several rows selected, each row's file keeps the extension after its row number.
+            v.dataGridView1[1, 2].Selected = true;
+            using (new Dialogs().Message())
+                Click(v.dataGridView1.ContextMenuStrip, "画像を開く");
+            Assert.Equal(new[] { "image.1.png", "image.2.png" }, Directory.GetFiles(Path.GetDirectoryName(file)).Select(Path.GetFileName).OrderBy(f => f));
         }
 
         [Fact]

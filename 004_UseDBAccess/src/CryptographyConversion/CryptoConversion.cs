@@ -47,6 +47,8 @@ namespace CryptographyConversion
         /// <returns></returns>
         public static bool KeyCreate(bool bExport)
         {
+            byte[] oldKey = DESSetting._DesKey, oldIV = DESSetting._DesIV;
+            string oldVer = DESSetting._Ver;
             try
             {
                 var wDes = new TripleDESCryptoServiceProvider();
@@ -58,9 +60,11 @@ namespace CryptographyConversion
                     Key2 = wDes.IV
                 };
                 objDesSetting.Ver = "Version:" + System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
-                if (bExport == true)
+                // A key that could not be saved is not kept: the previous key stays in use.
+                if (bExport == true && !KeyExport())
                 {
-                    KeyExport();
+                    DESSetting._DesKey = oldKey; DESSetting._DesIV = oldIV; DESSetting._Ver = oldVer;
+                    return false;
                 }
             }
             catch (Exception ex)
@@ -84,11 +88,12 @@ namespace CryptographyConversion
                 var wSerializer = new XmlSerializer(typeof(DESSetting));
                 // FileMode.Create overwrites an existing key file, so keys exported earlier are
                 // lost.
-                var wStream = new FileStream(sqlIni, FileMode.Create);
-                // A fresh instance still carries the current static key, IV and version, since the
-                // properties read the shared fields.
-                wSerializer.Serialize(wStream, new DESSetting()); // オブジェクトをシリアライズ
-                wStream.Close();
+                using (var wStream = new FileStream(sqlIni, FileMode.Create))
+                {
+                    // A fresh instance still carries the current static key, IV and version, since
+                    // the properties read the shared fields.
+                    wSerializer.Serialize(wStream, new DESSetting()); // オブジェクトをシリアライズ
+                }
             }
             catch (Exception ex)
             {
@@ -112,11 +117,12 @@ namespace CryptographyConversion
                 var wSerializer = new XmlSerializer(typeof(DESSetting));
                 // Deserializing writes the stored key, IV and version into the shared static
                 // fields through the property setters.
-                var wStream = new FileStream(sqlIni, FileMode.Open);
-                // A missing or unreadable file ends in the catch below, reported with a message
-                // box and a false return.
-                var setting2 = (DESSetting)wSerializer.Deserialize(wStream);
-                wStream.Close();
+                using (var wStream = new FileStream(sqlIni, FileMode.Open))
+                {
+                    // A missing or unreadable file ends in the catch below, reported with a message
+                    // box and a false return.
+                    var setting2 = (DESSetting)wSerializer.Deserialize(wStream);
+                }
             }
             catch (Exception ex)
             {

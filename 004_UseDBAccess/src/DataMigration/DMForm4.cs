@@ -78,9 +78,10 @@ namespace DataMigration
                 //データベースサーバに接続
                 var wSrv = dbsvex.SetDataServer(this, orcl_migration, "");
                 // The target server must be reachable before the source is opened; on a service
-                // error nothing is read and the window title is left unchanged.
+                // error nothing is read, the spinner stops and the window title is left unchanged.
                 if (dbsvex.IsServiceError(wSrv))
                 {
+                    timer2.Stop();
                     return;
                 }
 
@@ -89,9 +90,8 @@ namespace DataMigration
                 // Create the ConnectionStringBuilder.
                 DbConnectionStringBuilder sb = factory.CreateConnectionStringBuilder();
 
-                // The switch is on the target server's type, while every value comes from ds_para,
-                // the source.
-                switch (wSrv.DBType)
+                // The driver and keys follow the source's type, and every value comes from ds_para.
+                switch ((DBparam.DBT)ds_para.DBtype)
                 {
                     case DBparam.DBT.Oracle8I:
                         sb["Driver"] = iniFile.GetIniString(iniClass, "Driver" + ds_para.DBtype.ToString(),
@@ -194,6 +194,7 @@ namespace DataMigration
                 var wSrv = dbsvex.SetDataServer(this, orcl_migration, "");
                 if (dbsvex.IsServiceError(wSrv))
                 {
+                    timer2.Stop();
                     return;
                 }
 

@@ -35,6 +35,7 @@ namespace UseDBAccess
 		{
 		}
 
+		// Returns the stored SQL with its placeholders as parameters @p0, @p1, ..., which the caller binds to param.
 		public string wBrowserSQLData2(object sender, int sqlno, params string[] param)
 		{
 			pDBAError = false;
@@ -76,7 +77,7 @@ namespace UseDBAccess
 				
 					for(var cnt = 0; cnt < intParam; cnt++)
 					{
-						strQuery[0] = strQuery[0].Replace(SQLParam[cnt],param[cnt]);
+						strQuery[0] = strQuery[0].Replace(SQLParam[cnt], "@p" + cnt);
 					}
 				
 					runSql[0] = strQuery[0];
@@ -132,10 +133,10 @@ namespace UseDBAccess
 				
 					for(var cnt = 0; cnt < intParam; cnt++)
 					{
-						strQuery[0] = strQuery[0].Replace(SQLParam[cnt],param[cnt]);
+						strQuery[0] = strQuery[0].Replace(SQLParam[cnt], "@p" + cnt);
 					}
 					runSql[0] = strQuery[0];
-					ds = wBrowser.fill(strQuery);
+					ds = wBrowser.fillParam(strQuery[0], param);
 					if(dbsvex.IsServiceError(wBrowser)){
 						pDBAError = true;
 						pDBErrorMsg = wBrowser.ws_errorMsg;
@@ -195,13 +196,13 @@ namespace UseDBAccess
 				
 					for(var cnt = 0; cnt < intParam; cnt++)
 					{
-						strQuery[0] = strQuery[0].Replace(SQLParam[cnt],param[cnt]);
+						strQuery[0] = strQuery[0].Replace(SQLParam[cnt], "@p" + cnt);
 					}
 
 				
 					runSql[0] = strQuery[0];
 
-					ds = wTarget.fill(strQuery);
+					ds = wTarget.fillParam(strQuery[0], param);
 				
 					if(dbsvex.IsServiceError(wTarget)){
 						Console.WriteLine(wTarget.ws_errorMsg);
@@ -264,13 +265,13 @@ namespace UseDBAccess
 				
 					for(var cnt = 0; cnt < intParam; cnt++)
 					{
-						strQuery[0] = strQuery[0].Replace(SQLParam[cnt],param[cnt]);
+						strQuery[0] = strQuery[0].Replace(SQLParam[cnt], "@p" + cnt);
 					}
 
 				
 					runSql[0] = strQuery[0];
 
-					ds = wTarget.fill(strQuery);
+					ds = wTarget.fillParam(strQuery[0], param);
 				
 					if(dbsvex.IsServiceError(wTarget)){
 						Console.WriteLine(wTarget.ws_errorMsg);
@@ -329,10 +330,10 @@ namespace UseDBAccess
 				
 					for(var cnt = 0; cnt < intParam; cnt++)
 					{
-						strQuery[0] = strQuery[0].Replace(SQLParam[cnt],param[cnt]);
+						strQuery[0] = strQuery[0].Replace(SQLParam[cnt], "@p" + cnt);
 					}
 					runSql[0] = strQuery[0];
-					wBrowser.ExecuteNonQuery(strQuery);
+					wBrowser.ExecuteNonQueryParam(strQuery[0], param);
 				
 					if(dbsvex.IsServiceError(wBrowser)){
 						pDBAError = true;
@@ -390,12 +391,12 @@ namespace UseDBAccess
 				
 					for(var cnt = 0; cnt < intParam; cnt++)
 					{
-						strQuery[0] = strQuery[0].Replace(SQLParam[cnt],param[cnt]);
+						strQuery[0] = strQuery[0].Replace(SQLParam[cnt], "@p" + cnt);
 					}
 
 				
 					runSql[0] = strQuery[0];
-					wTarget.ExecuteNonQuery(strQuery);
+					wTarget.ExecuteNonQueryParam(strQuery[0], param);
 				
 					if(dbsvex.IsServiceError(wTarget)){
 						Console.WriteLine(wTarget.ws_errorMsg);
@@ -414,7 +415,7 @@ namespace UseDBAccess
 			}
 		}
 
-		public static string[] SQLParam = {"<p>SQLParam1</p>","<p>SQLParam2</p>","<p>SQLParam3</p>","<p>SQLParam4</p>","<p>SQLParam5</p>","<p>SQLParam6</p>","<p>SQLParam7</p>","<p>SQLParam9</p>","<p>SQLParam9</p>"};
+		public static string[] SQLParam = {"<p>SQLParam1</p>","<p>SQLParam2</p>","<p>SQLParam3</p>","<p>SQLParam4</p>","<p>SQLParam5</p>","<p>SQLParam6</p>","<p>SQLParam7</p>","<p>SQLParam8</p>","<p>SQLParam9</p>"};
 		public static string GetNextIndex(string strKey, string strTable){
 
 			string strQuery = "( SELECT NVL(MAX(" + strKey + "),0)+1 FROM " + strTable + ")"; 

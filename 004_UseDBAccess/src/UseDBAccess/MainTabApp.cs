@@ -521,8 +521,8 @@ namespace UseDBAccess
             // Standard output is redirected but never read.
             pi.RedirectStandardOutput = true;
 
-            System.Diagnostics.Process p = System.Diagnostics.Process.Start(pi);
-            p.WaitForExit();
+            using (System.Diagnostics.Process p = System.Diagnostics.Process.Start(pi))
+                p.WaitForExit();
         }
     }
 }

@@ -21,8 +21,7 @@ namespace UseDBAccess
         public const string strPASS = "@@PASS@@";
         /// <summary>
         /// This holds processes started by ExecutCommand when it does not wait for them to exit.
-        /// ShowAdviceClose kills the ones still running. Entries are only added here and are never
-        /// removed.
+        /// ShowAdviceClose kills the ones still running, releases them and empties the list.
         /// </summary>
         private static System.Collections.Generic.List<object> p1 = null;
         /// <summary>
@@ -261,7 +260,7 @@ namespace UseDBAccess
             {
                 printerName = strDefaultPrinter;
             }
-            if (IsDefaultPrinter(printerName))
+            if (printerName == GetDefaultPrinter())
             {
                 //既定のプリンタならなにもしない
                 return;
@@ -470,9 +469,9 @@ namespace UseDBAccess
             string bit64 = string.Empty;
             foreach (string subKeyName2 in UninstKey)
             {
-                // An empty TermName reads the local HKLM and HKCU. Otherwise the same hives are
-                // opened on that remote machine through the remote registry, which throws if that
-                // machine cannot be reached.
+                // An empty TermName reads the local HKLM and HKCU. Otherwise HKLM and HKEY_USERS
+                // (the remote registry has no current user) are opened on that remote machine,
+                // which throws if that machine cannot be reached.
                 if (TermName == string.Empty)
                 {
                     using (RegistryKey key2 = Registry.LocalMachine.OpenSubKey(subKeyName2, false))
@@ -535,7 +534,7 @@ namespace UseDBAccess
                             }
                         }
                     }
-                    using (RegistryKey RK = RegistryKey.OpenRemoteBaseKey(RegistryHive.CurrentUser, TermName))
+                    using (RegistryKey RK = RegistryKey.OpenRemoteBaseKey(RegistryHive.Users, TermName))
                     {
                         if (RK != null)
                         {
@@ -634,10 +633,9 @@ namespace UseDBAccess
             // 検索結果取得
             foreach (ManagementObject mgmtObject in collection)
             {
-                // A null HotFixID, Description or ServicePackInEffect on any update would throw
-                // here. The columns hold the hotfix ID, description and service pack, despite
-                // their headers.
-                dt.Rows.Add(new object[] { mgmtObject["HotFixID"].ToString(), mgmtObject["Description"].ToString(), mgmtObject["ServicePackInEffect"].ToString() });
+                // A missing HotFixID, Description or ServicePackInEffect stays empty. The columns
+                // hold the hotfix ID, description and service pack, despite their headers.
+                dt.Rows.Add(new object[] { mgmtObject["HotFixID"]?.ToString(), mgmtObject["Description"]?.ToString(), mgmtObject["ServicePackInEffect"]?.ToString() });
             }
             return dt;
         }
@@ -762,15 +760,16 @@ namespace UseDBAccess
             {
                 return;
             }
-            // This kills every tracked process that is still running. The list itself is not
-            // cleared.
+            // This kills every tracked process that is still running, then releases them all.
             foreach (System.Diagnostics.Process prc in p1)
             {
                 if (prc.HasExited == false)
                 {
                     prc.Kill();
                 }
+                prc.Dispose();
             }
+            p1.Clear();
         }
     }
 }

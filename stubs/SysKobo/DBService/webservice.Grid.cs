@@ -37,7 +37,7 @@ namespace SysKobo.DBService
             {
                 using (DbCommand cmd = Open().CreateCommand())
                 {
-                    cmd.CommandText = sql;
+                    cmd.CommandText = Translate(sql);
                     AddParams(cmd, values);
                     return cmd.ExecuteNonQuery();
                 }
@@ -59,7 +59,7 @@ namespace SysKobo.DBService
                 DbConnection c = Open();
                 using (DbCommand cmd = c.CreateCommand())
                 {
-                    cmd.CommandText = sql;
+                    cmd.CommandText = Translate(sql);
                     AddParams(cmd, values);
                     DbDataAdapter da = Factory().CreateDataAdapter();
                     da.SelectCommand = cmd;

@@ -313,10 +313,11 @@ namespace BBSQL_CHK_for.NET2
                     m_strException2 = "ODBC";
                     return 2;
                 }
-                catch
+                catch (Exception e2)
                 {
-                    m_strException += "Rollback:" + e.Message;
-                    m_strException2 = e.Source;
+                    m_odbcTransaction = null;
+                    m_strException += "Rollback:" + e2.Message;
+                    m_strException2 = e2.Source;
                     return 0;
                 }
             }
@@ -367,6 +368,7 @@ namespace BBSQL_CHK_for.NET2
             try
             {
                 var odbcCommand = new OdbcCommand(strSQL, m_odbcDB);
+                odbcCommand.Transaction = m_odbcTransaction;
                 // The reader holds the connection busy until the caller closes it; the command
                 // itself is not disposed here.
                 return odbcCommand.ExecuteReader();
@@ -392,9 +394,11 @@ namespace BBSQL_CHK_for.NET2
             }
             try
             {
-                var odbcCommand = new OdbcCommand(strSQL, m_odbcDB);
-
-                return odbcCommand.ExecuteScalar();
+                using (var odbcCommand = new OdbcCommand(strSQL, m_odbcDB))
+                {
+                    odbcCommand.Transaction = m_odbcTransaction;
+                    return odbcCommand.ExecuteScalar();
+                }
             }
             catch (Exception e)
             {
@@ -417,11 +421,13 @@ namespace BBSQL_CHK_for.NET2
             }
             try
             {
-                var odbcCommand = new OdbcCommand(strSQL, m_odbcDB);
-
-                // Returns -1 both when no connection is open and when execution throws; check
-                // m_strException to tell them apart.
-                return odbcCommand.ExecuteNonQuery();
+                using (var odbcCommand = new OdbcCommand(strSQL, m_odbcDB))
+                {
+                    odbcCommand.Transaction = m_odbcTransaction;
+                    // Returns -1 both when no connection is open and when execution throws; check
+                    // m_strException to tell them apart.
+                    return odbcCommand.ExecuteNonQuery();
+                }
             }
             catch (Exception e)
             {
@@ -447,6 +453,7 @@ namespace BBSQL_CHK_for.NET2
                 // The adapter is built without running the query, so SQL errors only show up later
                 // in Fill.
                 var dataAdapter = new OdbcDataAdapter(queryString, m_odbcDB);
+                dataAdapter.SelectCommand.Transaction = m_odbcTransaction;
 
                 return dataAdapter;
             }
@@ -471,7 +478,9 @@ namespace BBSQL_CHK_for.NET2
             if (dataAdapter != null)
             {
                 // Fill is not inside a try, so a failing query throws from here to the caller.
-                dataAdapter.Fill(dataset);
+                using (dataAdapter)
+                using (dataAdapter.SelectCommand)
+                    dataAdapter.Fill(dataset);
                 return dataset;
             }
             // Null means no open connection; an empty DataSet means the query ran and returned no
@@ -512,9 +521,8 @@ namespace BBSQL_CHK_for.NET2
             DBparam.DBtype = (int)SysKobo.DBService.DBparam.DBT.ORA;
             DBparam.TimeOut = 15;
             DBparam.Connection = strConnectionString;
-            // IndexOf must be above 0, so a marker at the very start of the string does not match
-            // and falls to the default server.
-            if (strConnectionString.IndexOf("syskobo") > 0)
+            // A marker anywhere in the string, the start included, picks its server.
+            if (strConnectionString.IndexOf("syskobo") >= 0)
             {
                 DBparam.Uid = "system";
                 DBparam.Pwd = "<DB_PASSWORD>";
@@ -525,7 +533,7 @@ namespace BBSQL_CHK_for.NET2
                 DBparam.Url = SysKobo.DBService.webservice.SetDefaultUrlFile(strServer, 1);
                 DBLog.Url = SysKobo.DBService.webservice.SetDefaultUrlFile(strServer, 0);
             }
-            else if (strConnectionString.IndexOf("mellefen") > 0)
+            else if (strConnectionString.IndexOf("mellefen") >= 0)
             {
                 DBparam.Uid = "mpsys";
                 DBparam.Pwd = "<DB_PASSWORD>";
@@ -555,11 +563,11 @@ namespace BBSQL_CHK_for.NET2
             {
                 return true;
             }
-            // The service object is only configured here, with no round trip, so success is
-            // reported even if the server cannot be reached.
-            m_oraConn = SetDataServer(strConnectionString);
             try
             {
+                // The service object is only configured here, with no round trip, so success is
+                // reported even if the server cannot be reached.
+                m_oraConn = SetDataServer(strConnectionString);
                 m_strException = "Connection Success";
                 m_strException2 = "Oracle Data Provider for .NET";
                 return true;

@@ -131,13 +131,14 @@ namespace UseDBAccess.UForm
 				{
 					if (System.Diagnostics.EventLog.Exists( toolStripComboBox1.Text, mName) )
 					{
-						EventLog myLog = new EventLog(toolStripComboBox1.Text, mName);
-
-						foreach (EventLogEntry entry in myLog.Entries)
+						using (EventLog myLog = new EventLog(toolStripComboBox1.Text, mName))
 						{
-							dt.Rows.Add( new object[] { entry.EntryType.ToString(),  entry.MachineName,entry.Source, entry.TimeWritten.ToString("yyyy/MM/dd HH:mm:ss"), entry.Message } );
+							foreach (EventLogEntry entry in myLog.Entries)
+							{
+								dt.Rows.Add( new object[] { entry.EntryType.ToString(),  entry.MachineName,entry.Source, entry.TimeWritten.ToString("yyyy/MM/dd HH:mm:ss"), entry.Message } );
+							}
+							myLog.Close();
 						}
-						myLog.Close();
 					}
 				}
 				catch(System.Security.SecurityException ex)

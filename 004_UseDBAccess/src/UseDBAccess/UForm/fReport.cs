@@ -542,6 +542,8 @@ namespace UseDBAccess.UForm
                 return false;
             }
 
+            using (wSrv2Env)
+            using (wSrv2Data)
             using (new CCursor(this))
             {
                 using (websqlcmd wSrv3 = this.SetDataServer("errorlog", ""))
@@ -562,7 +564,7 @@ namespace UseDBAccess.UForm
                         Application.DoEvents();
 
                         ViewHelper.ColumnsHideSQLCommand(dataGridView1, dbSql);
-                        DataSet dset = wSrv2Data.fill1(dbSql);
+                        DataSet dset = wSrv2Data.fillParam(dbSql, strPtNo, strWard, strDep, strGroup);
                         if (wSrv2Data.IsServiceError())
                         {
                             errinfo.MsgShow(this, wSrv2Data);

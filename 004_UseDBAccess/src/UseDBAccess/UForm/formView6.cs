@@ -96,9 +96,9 @@ namespace UseDBAccess.UForm
                 // printui /y sets the default printer and /n names it. The quotes keep names with
                 // spaces intact.
                 String strParam = "printui.dll,PrintUIEntry /y /n \"" + szDefaultPrinter + "\"";
-                Process p = Process.Start("Rundll32.exe", strParam);
                 // Waits for rundll32 to finish before closing the form.
-                p.WaitForExit();
+                using (Process p = Process.Start("Rundll32.exe", strParam))
+                    p.WaitForExit();
                 this.Close();
             }
             catch (Exception ex)

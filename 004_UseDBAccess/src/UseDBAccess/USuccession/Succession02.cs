@@ -298,9 +298,9 @@ namespace UseDBAccess.USuccession
         /// <param name="e"></param>
         private void お気に入りに追加ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // SelectedItem must be a DataRowView; with nothing selected drv is null and the next
-            // line throws outside any try.
+            // SelectedItem must be a DataRowView; with nothing selected there is nothing to add.
             DataRowView drv = toolStripComboBox1.ComboBox.SelectedItem as DataRowView;
+            if (drv == null) return;
             string sid = drv.Row["sid"].ToString();
             string sql_group = drv.Row["sql_group"].ToString();
             string sql_name = drv.Row["sql_name"].ToString();
@@ -343,14 +343,17 @@ namespace UseDBAccess.USuccession
                     ua.ExecuteNonQuery(sqlText);
                     if (dbsvex.IsServiceError(ua)) errinfo.MsgShow(this, ua);
                     else base.MessageInfo("お気に入りに登録しました");
-                    // ua is disposed only on this path; an exception from ExecuteNonQuery skips
-                    // this line.
+                    // An exception from ExecuteNonQuery skips this line; finally disposes ua then.
                     ua.Dispose(); ua = null;
                 }
             }
             catch (Exception ex)
             {
                 errinfo.MsgShow(this, ex);
+            }
+            finally
+            {
+                if (ua != null) ua.Dispose();
             }
         }
 

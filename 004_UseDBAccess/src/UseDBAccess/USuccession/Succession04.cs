@@ -282,8 +282,9 @@ namespace UseDBAccess.USuccession
         /// <param name="e"></param>
         private void お気に入りから削除ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // With nothing selected in the combo box, drv is null and this throws without a catch.
+            // With nothing selected in the combo box, there is nothing to remove.
             DataRowView drv = toolStripComboBox1.ComboBox.SelectedItem as DataRowView;
+            if (drv == null) return;
             string sid = drv.Row["sid"].ToString();
             string sql_group = drv.Row["sql_group"].ToString();
             string sql_name = drv.Row["sql_name"].ToString();
@@ -314,8 +315,8 @@ namespace UseDBAccess.USuccession
 
             try
             {
-                // The confirmation comes after the service is created, so declining returns
-                // without disposing ua.
+                // The confirmation comes after the service is created; finally disposes ua
+                // on every path.
                 if (MessageDelYesNo() != System.Windows.Forms.DialogResult.Yes) return;
 
                 using ( CCursor cursor = new CCursor(this))
@@ -329,6 +330,10 @@ namespace UseDBAccess.USuccession
             catch (Exception ex)
             {
                 errinfo.MsgShow(this, ex);
+            }
+            finally
+            {
+                if (ua != null) ua.Dispose();
             }
         }
 

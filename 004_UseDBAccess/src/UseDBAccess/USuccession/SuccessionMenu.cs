@@ -822,12 +822,12 @@ namespace UseDBAccess.USuccession
                 for (int i = 0; i < _RowList.Length; i++)
                 {
                     MemoryStream ms = new MemoryStream((byte[])mp.dgv.Rows[_RowList[i]].Cells[Column].Value);
-                    FileStream fs1 = new FileStream(strFileName + _RowList[i].ToString(), FileMode.Create, FileAccess.Write);
+                    FileStream fs1 = new FileStream(Path.ChangeExtension(strFileName, _RowList[i] + Path.GetExtension(strFileName)), FileMode.Create, FileAccess.Write);
                     fs1.Write(ms.ToArray(), 0, (int)ms.Length);
                     fs1.Close();
                 }
 
-                Process.Start(strFileName + _RowList[0].ToString());
+                Process.Start(Path.ChangeExtension(strFileName, _RowList[0] + Path.GetExtension(strFileName)));
             }
         }
 
@@ -954,10 +954,11 @@ namespace UseDBAccess.USuccession
 
             if (bwList1)
             {
-                Microsoft.Office.Interop.Excel.Range oRng2 = objSheet.Range[_printInfo.strTopAdrs + Top_Row.ToString(), Type.Missing];
-                oRng2 = oRng2.Resize[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
+                Microsoft.Office.Interop.Excel.Range oRng1 = objSheet.Range[_printInfo.strTopAdrs + Top_Row.ToString(), Type.Missing];
+                Microsoft.Office.Interop.Excel.Range oRng2 = oRng1.Resize[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
                 oRng2.Value2 = objObj2;
                 if (System.Runtime.InteropServices.Marshal.IsComObject(oRng2)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng2);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(oRng1)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng1);
             }
         }
 
@@ -1036,10 +1037,11 @@ namespace UseDBAccess.USuccession
 
             if (bwList1)
             {
-                Microsoft.Office.Interop.Excel.Range oRng2 = objSheet.Range[_printInfo.strTopAdrs + Top_Row.ToString(), Type.Missing];
-                oRng2 = oRng2.Resize[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
+                Microsoft.Office.Interop.Excel.Range oRng1 = objSheet.Range[_printInfo.strTopAdrs + Top_Row.ToString(), Type.Missing];
+                Microsoft.Office.Interop.Excel.Range oRng2 = oRng1.Resize[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
                 oRng2.Value2 = objObj2;
                 if (System.Runtime.InteropServices.Marshal.IsComObject(oRng2)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng2);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(oRng1)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng1);
             }
         }
 
