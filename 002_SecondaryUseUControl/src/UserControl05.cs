@@ -535,10 +535,16 @@ namespace SecondaryUse.UControl
 					if (this.gdSet != null)
 					{
 						// The per-tab count from the parameter table replaces the default of 20
-						// only when it is zero or more; the grid size, the SID filter already used
-						// in the query and the button layout all derive from nPageItem.
+						// only when it is above zero; the grid size, the SID filter of the query
+						// and the button layout all derive from nPageItem, so a larger count reads
+						// the rows again.
 						int num = Sta.dbb_param(this.gdSet.Tables[1]);
-						this.nPageItem = ((num >= 0) ? num : this.nPageItem);
+						if (num > this.nPageItem)
+						{
+							this.nPageItem = num;
+							this.gdSet = this.GetLauncherData(this.wSrv) ?? this.gdSet;
+						}
+						this.nPageItem = ((num > 0) ? num : this.nPageItem);
 						// Init must run after nPageItem is final, because it sizes the button
 						// array as nPageItem * 7 and places each button on tab j / nPageItem.
 						this.UserControl5_Init();

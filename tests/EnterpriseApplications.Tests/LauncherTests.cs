@@ -52,6 +52,31 @@ namespace EnterpriseApplications.Tests
             Assert.True(LauncherButton("フォルダを開く").Enabled);
             Assert.NotNull(LauncherButton("サブメニュー").ContextMenuStrip);
             Assert.NotNull(ProgramFixture.Find<DBBrowser.Controls.UserBrowser>(launcher, b => true));
+
+            // The per-tab count of DBB_PARAM: 25 reads SID 150 and puts it on the seventh tab;
+            // zero keeps the default of 20.
+            string db = Path.Combine(ProgramFixture.AppPath, "SecondaryUse.db");
+            ProgramFixture.Sql(db, "insert into DBB_LAUNCHER (SID, TEXT, prg) values (150, 'SID150', 'explorer.exe')");
+            try
+            {
+                foreach (string count in new[] { "25", "0" })
+                {
+                    ProgramFixture.Sql(db, "update DBB_PARAM set VALUE1 = @p0 where PKEY = 'lmenu_cnt'", count);
+                    using (MainForm other = new MainForm())
+                    {
+                        other.Show();
+                        formBase l = ProgramFixture.Find<formBase>(other, f => f.GetType().Name == "UserControl05");
+                        Assert.Equal(count == "25" ? "メニュー7" : null, ProgramFixture.Find<Button>(l, b => b.Text == "SID150")?.Parent.Text);
+                        Assert.NotNull(ProgramFixture.Find<Button>(l, b => b.Text == "フォルダを開く"));
+                        other.Close();
+                    }
+                }
+            }
+            finally
+            {
+                ProgramFixture.Sql(db, "delete from DBB_LAUNCHER where SID = 150; update DBB_PARAM set VALUE1 = '20' where PKEY = 'lmenu_cnt'");
+                launcher.iniFile.WriteIniString(launcher.strAppName, "Tab", null);
+            }
         }
 
         [Fact]
