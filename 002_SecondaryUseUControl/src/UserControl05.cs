@@ -993,7 +993,7 @@ namespace SecondaryUse.UControl
 									// process; otherwise it is invoked as a plug-in.
 									if (string.IsNullOrEmpty(lParam.strMethod[0]) || string.IsNullOrEmpty(lParam.strClass[0]))
 									{
-										if (lParam.nTabDup > 0 && Sta.MainFormTabFind(button.Text, this.tabCon) != null)
+										if (lParam.nTabDup < 1 && Sta.MainFormTabFind(button.Text, this.tabCon) != null)
 										{
 											return;
 										}

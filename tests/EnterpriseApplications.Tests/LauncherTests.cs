@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -35,6 +36,12 @@ namespace EnterpriseApplications.Tests
         Button LauncherButton(string text)
         {
             return ProgramFixture.Find<Button>(launcher, b => b.Text == text);
+        }
+
+        /// <summary>The launcher's row of button SID, as read from DBB_LAUNCHER.</summary>
+        DataRow Row(int sid)
+        {
+            return ProgramFixture.Field<DataSet>(launcher, "gdSet").Tables[0].Rows.Find(sid);
         }
 
         ToolStripMenuItem ContextItem(string text)
@@ -82,6 +89,12 @@ namespace EnterpriseApplications.Tests
         [Fact]
         public void ExternalProgramButton_StartsTheProgramWithItsParameters()
         {
+            LauncherButton("フォルダを開く").PerformClick();
+            ProgramFixture.AssertLogged("explorer.exe " + Tool.GetAppPath());
+            // With tab duplication on, an open tab of the same name does not stop it.
+            File.Delete(ProgramFixture.StubsLog);
+            Row(0)["tabdup"] = 1;
+            main.tabControl1.TabPages.Add("フォルダを開く");
             LauncherButton("フォルダを開く").PerformClick();
             ProgramFixture.AssertLogged("explorer.exe " + Tool.GetAppPath());
         }
