@@ -336,7 +336,7 @@ namespace SecondaryUse.UControl
 			{
 				if (strWTitle == string.Empty)
 				{
-					if (bt != null)
+					if (p != null)
 					{
 						p.WaitForInputIdle(lp.nInForm);
 						MethodInfo method = this.thisOwnerForms.GetType().GetMethod("ShowInForm");

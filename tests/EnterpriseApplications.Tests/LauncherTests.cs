@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -42,6 +44,18 @@ namespace EnterpriseApplications.Tests
         DataRow Row(int sid)
         {
             return ProgramFixture.Field<DataSet>(launcher, "gdSet").Tables[0].Rows.Find(sid);
+        }
+
+        /// <summary>An owner that keeps the title of each program it is asked to take in.</summary>
+        class InFormOwner : formBase
+        {
+            public readonly List<string> Titles = new List<string>();
+
+            public bool ShowInForm(string text, string tooltip, Process p)
+            {
+                Titles.Add(text);
+                return true;
+            }
         }
 
         ToolStripMenuItem ContextItem(string text)
@@ -107,6 +121,12 @@ namespace EnterpriseApplications.Tests
             ProgramFixture.AssertLogged("explorer.exe " + Tool.GetAppPath());
             // A program without a window is not taken into a tab.
             Assert.Equal(before, main.tabControl1.TabCount);
+            // An in-form sub-menu entry is offered to the owner under its own title.
+            InFormOwner owner = new InFormOwner();
+            launcher.SetOwner(owner, main.tabControl1);
+            Row(3)["inform"] = 1000;
+            LauncherButton("サブメニュー").ContextMenuStrip.Items[0].PerformClick();
+            Assert.Equal(new[] { "ホームフォルダ" }, owner.Titles);
         }
 
         [Fact]
