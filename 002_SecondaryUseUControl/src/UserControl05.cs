@@ -272,11 +272,9 @@ namespace SecondaryUse.UControl
 						toolStripMenuItem.Tag = dr["sid"].ToString() + '^' + i.ToString();
 						toolStripMenuItem.Visible = true;
 						toolStripMenuItem.Click += this.tsmiAppUser_Click;
-						// This is added once per item, so a button with n items gets n MouseDown
-						// handlers.
-						bt.MouseDown += this.button_MouseDown;
 						contextMenuStrip.Items.Add(toolStripMenuItem);
 					}
+					bt.MouseDown += this.button_MouseDown;
 					bt.ContextMenuStrip = contextMenuStrip;
 				}
 			}
