@@ -552,9 +552,8 @@ namespace SecondaryUse.UControl
 						{
 							dataTable.Columns["sid"]
 						};
-						// Marks which tabs received at least one button from the database; any tab
-						// left false is removed and disposed below, so a tab with only
-						// settings-file buttons disappears.
+						// Marks which tabs received at least one button, from the database or the
+						// settings file; any tab left false is removed and disposed below.
 						bool[] array = new bool[this.tp.Length];
 						int num2 = 0;
 						bool flag = false;
@@ -564,6 +563,7 @@ namespace SecondaryUse.UControl
 							// a non-empty text there means the user has overridden the button, and
 							// the database row is then skipped.
 							this.SetButtonEvent(this.bt[i], i);
+							array[i / this.nPageItem] |= this.bt[i].Text != string.Empty;
 							DataRow dataRow = dataTable.Rows.Find(i.ToString());
 							if (dataRow != null)
 							{
