@@ -1246,6 +1246,7 @@ namespace SecondaryUse.UControl
 			Process browserProcess = this.GetBrowserProcess();
 			if (browserProcess != null)
 			{
+				browserProcess.CloseMainWindow();
 				browserProcess.Close();
 				browserProcess.Dispose();
 			}
