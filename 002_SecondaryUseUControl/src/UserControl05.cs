@@ -1187,13 +1187,13 @@ namespace SecondaryUse.UControl
 
 		private void タブの名前変更ToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			string iniString = this.iniFile.GetIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedIndex.ToString(), this.tabControl1.SelectedTab.Text);
+			string iniString = this.iniFile.GetIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedTab.TabIndex.ToString(), this.tabControl1.SelectedTab.Text);
 			string text = Microsoft.VisualBasic.Interaction.InputBox("タブ名称を入力してください。", this.thisOwnerForms.Text, iniString, -1, -1);
 			if (!(text == string.Empty))
 			{
 				if (iniString != text)
 				{
-					this.iniFile.WriteIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedIndex.ToString(), text);
+					this.iniFile.WriteIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedTab.TabIndex.ToString(), text);
 					this.tabControl1.SelectedTab.Text = text;
 				}
 			}
