@@ -272,11 +272,9 @@ namespace SecondaryUse.UControl
 						toolStripMenuItem.Tag = dr["sid"].ToString() + '^' + i.ToString();
 						toolStripMenuItem.Visible = true;
 						toolStripMenuItem.Click += this.tsmiAppUser_Click;
-						// This is added once per item, so a button with n items gets n MouseDown
-						// handlers.
-						bt.MouseDown += this.button_MouseDown;
 						contextMenuStrip.Items.Add(toolStripMenuItem);
 					}
+					bt.MouseDown += this.button_MouseDown;
 					bt.ContextMenuStrip = contextMenuStrip;
 				}
 			}
@@ -336,7 +334,7 @@ namespace SecondaryUse.UControl
 			{
 				if (strWTitle == string.Empty)
 				{
-					if (bt != null)
+					if (p != null)
 					{
 						p.WaitForInputIdle(lp.nInForm);
 						MethodInfo method = this.thisOwnerForms.GetType().GetMethod("ShowInForm");
@@ -535,10 +533,16 @@ namespace SecondaryUse.UControl
 					if (this.gdSet != null)
 					{
 						// The per-tab count from the parameter table replaces the default of 20
-						// only when it is zero or more; the grid size, the SID filter already used
-						// in the query and the button layout all derive from nPageItem.
+						// only when it is above zero; the grid size, the SID filter of the query
+						// and the button layout all derive from nPageItem, so a larger count reads
+						// the rows again.
 						int num = Sta.dbb_param(this.gdSet.Tables[1]);
-						this.nPageItem = ((num >= 0) ? num : this.nPageItem);
+						if (num > this.nPageItem)
+						{
+							this.nPageItem = num;
+							this.gdSet = this.GetLauncherData(this.wSrv) ?? this.gdSet;
+						}
+						this.nPageItem = ((num > 0) ? num : this.nPageItem);
 						// Init must run after nPageItem is final, because it sizes the button
 						// array as nPageItem * 7 and places each button on tab j / nPageItem.
 						this.UserControl5_Init();
@@ -548,9 +552,8 @@ namespace SecondaryUse.UControl
 						{
 							dataTable.Columns["sid"]
 						};
-						// Marks which tabs received at least one button from the database; any tab
-						// left false is removed and disposed below, so a tab with only
-						// settings-file buttons disappears.
+						// Marks which tabs received at least one button, from the database or the
+						// settings file; any tab left false is removed and disposed below.
 						bool[] array = new bool[this.tp.Length];
 						int num2 = 0;
 						bool flag = false;
@@ -560,6 +563,7 @@ namespace SecondaryUse.UControl
 							// a non-empty text there means the user has overridden the button, and
 							// the database row is then skipped.
 							this.SetButtonEvent(this.bt[i], i);
+							array[i / this.nPageItem] |= this.bt[i].Text != string.Empty;
 							DataRow dataRow = dataTable.Rows.Find(i.ToString());
 							if (dataRow != null)
 							{
@@ -987,7 +991,7 @@ namespace SecondaryUse.UControl
 									// process; otherwise it is invoked as a plug-in.
 									if (string.IsNullOrEmpty(lParam.strMethod[0]) || string.IsNullOrEmpty(lParam.strClass[0]))
 									{
-										if (lParam.nTabDup > 0 && Sta.MainFormTabFind(button.Text, this.tabCon) != null)
+										if (lParam.nTabDup < 1 && Sta.MainFormTabFind(button.Text, this.tabCon) != null)
 										{
 											return;
 										}
@@ -1183,13 +1187,13 @@ namespace SecondaryUse.UControl
 
 		private void タブの名前変更ToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			string iniString = this.iniFile.GetIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedIndex.ToString(), this.tabControl1.SelectedTab.Text);
+			string iniString = this.iniFile.GetIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedTab.TabIndex.ToString(), this.tabControl1.SelectedTab.Text);
 			string text = Microsoft.VisualBasic.Interaction.InputBox("タブ名称を入力してください。", this.thisOwnerForms.Text, iniString, -1, -1);
 			if (!(text == string.Empty))
 			{
 				if (iniString != text)
 				{
-					this.iniFile.WriteIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedIndex.ToString(), text);
+					this.iniFile.WriteIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedTab.TabIndex.ToString(), text);
 					this.tabControl1.SelectedTab.Text = text;
 				}
 			}
@@ -1242,6 +1246,7 @@ namespace SecondaryUse.UControl
 			Process browserProcess = this.GetBrowserProcess();
 			if (browserProcess != null)
 			{
+				browserProcess.CloseMainWindow();
 				browserProcess.Close();
 				browserProcess.Dispose();
 			}

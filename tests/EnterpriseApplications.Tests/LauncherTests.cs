@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -37,6 +40,24 @@ namespace EnterpriseApplications.Tests
             return ProgramFixture.Find<Button>(launcher, b => b.Text == text);
         }
 
+        /// <summary>The launcher's row of button SID, as read from DBB_LAUNCHER.</summary>
+        DataRow Row(int sid)
+        {
+            return ProgramFixture.Field<DataSet>(launcher, "gdSet").Tables[0].Rows.Find(sid);
+        }
+
+        /// <summary>An owner that keeps the title of each program it is asked to take in.</summary>
+        class InFormOwner : formBase
+        {
+            public readonly List<string> Titles = new List<string>();
+
+            public bool ShowInForm(string text, string tooltip, Process p)
+            {
+                Titles.Add(text);
+                return true;
+            }
+        }
+
         ToolStripMenuItem ContextItem(string text)
         {
             return launcher.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == text);
@@ -52,11 +73,42 @@ namespace EnterpriseApplications.Tests
             Assert.True(LauncherButton("フォルダを開く").Enabled);
             Assert.NotNull(LauncherButton("サブメニュー").ContextMenuStrip);
             Assert.NotNull(ProgramFixture.Find<DBBrowser.Controls.UserBrowser>(launcher, b => true));
+
+            // The per-tab count of DBB_PARAM: 25 reads SID 150 and puts it on the seventh tab;
+            // zero keeps the default of 20.
+            string db = Path.Combine(ProgramFixture.AppPath, "SecondaryUse.db");
+            ProgramFixture.Sql(db, "insert into DBB_LAUNCHER (SID, TEXT, prg) values (150, 'SID150', 'explorer.exe')");
+            try
+            {
+                foreach (string count in new[] { "25", "0" })
+                {
+                    ProgramFixture.Sql(db, "update DBB_PARAM set VALUE1 = @p0 where PKEY = 'lmenu_cnt'", count);
+                    using (MainForm other = new MainForm())
+                    {
+                        other.Show();
+                        formBase l = ProgramFixture.Find<formBase>(other, f => f.GetType().Name == "UserControl05");
+                        Assert.Equal(count == "25" ? "メニュー7" : null, ProgramFixture.Find<Button>(l, b => b.Text == "SID150")?.Parent.Text);
+                        Assert.NotNull(ProgramFixture.Find<Button>(l, b => b.Text == "フォルダを開く"));
+                        other.Close();
+                    }
+                }
+            }
+            finally
+            {
+                ProgramFixture.Sql(db, "delete from DBB_LAUNCHER where SID = 150; update DBB_PARAM set VALUE1 = '20' where PKEY = 'lmenu_cnt'");
+                launcher.iniFile.WriteIniString(launcher.strAppName, "Tab", null);
+            }
         }
 
         [Fact]
         public void ExternalProgramButton_StartsTheProgramWithItsParameters()
         {
+            LauncherButton("フォルダを開く").PerformClick();
+            ProgramFixture.AssertLogged("explorer.exe " + Tool.GetAppPath());
+            // With tab duplication on, an open tab of the same name does not stop it.
+            File.Delete(ProgramFixture.StubsLog);
+            Row(0)["tabdup"] = 1;
+            main.tabControl1.TabPages.Add("フォルダを開く");
             LauncherButton("フォルダを開く").PerformClick();
             ProgramFixture.AssertLogged("explorer.exe " + Tool.GetAppPath());
         }
@@ -69,6 +121,12 @@ namespace EnterpriseApplications.Tests
             ProgramFixture.AssertLogged("explorer.exe " + Tool.GetAppPath());
             // A program without a window is not taken into a tab.
             Assert.Equal(before, main.tabControl1.TabCount);
+            // An in-form sub-menu entry is offered to the owner under its own title.
+            InFormOwner owner = new InFormOwner();
+            launcher.SetOwner(owner, main.tabControl1);
+            Row(3)["inform"] = 1000;
+            LauncherButton("サブメニュー").ContextMenuStrip.Items[0].PerformClick();
+            Assert.Equal(new[] { "ホームフォルダ" }, owner.Titles);
         }
 
         [Fact]
