@@ -27,6 +27,7 @@ namespace EnterpriseApplications.Tests
         {
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("HOME", dir);
+            SysKobo.Stdlib.errinfo.Clear();
             owner.form_Init(Path.Combine(dir, "test.ini"), false);
             owner.Controls.Add(tabs);
             owner.Show();
@@ -332,6 +333,30 @@ namespace EnterpriseApplications.Tests
                 using (var d = new Dialogs().On(FileDialog(csv)).Message("No").Message("No").Message("Yes").Message("OK"))
                     Assert.True(inp.InPortData(owner, ws, 1));
                 Assert.Equal(4, Count(ws, table));
+            }
+        }
+
+        /// <summary>An import into a found table keeps its name's case, and stops when the chosen DELETE fails (another table refers to a row).</summary>
+        [Fact]
+        public void Import_OnPostgreSQL_AppendsToTheUpperCaseTable_AndStopsWhenTheDeleteFails()
+        {
+            string csv = Csv("DBB_UP.csv", "code,name\r\n1,a\r\n2,b\r\n");
+            using (websqlcmd ws = Pg())
+            {
+                ws.ExecuteNonQuery(new[] { "drop table if exists dbb_up_ref", "drop table if exists \"DBB_UP\"", "drop table if exists dbb_up",
+                    "create table \"DBB_UP\" (code integer primary key, name varchar(9))", "insert into \"DBB_UP\" values (9, 'z')",
+                    "create table dbb_up_ref (code integer references \"DBB_UP\")", "insert into dbb_up_ref values (9)" });
+                Assert.False(ws.ws_errorFlg, ws.ws_errorMsg);
+                var inp = new DBBrowser.InPort.InPort();
+                using (var d = new Dialogs().On(FileDialog(csv)).Message("No").Message("No").Message("Yes").Message("OK"))
+                    Assert.True(inp.InPortData(owner, ws, 1));
+                Assert.Equal(3, Count(ws, "DBB_UP"));
+                using (var d = new Dialogs().On(FileDialog(Book("up.xlsx", new[] { "DBB_UP" }, new[] { new[] { "3", "c" } }))).Message("No").Message("No").Message("Yes").Message("OK"))
+                    Assert.True(inp.InPortData(owner, ws, 0));
+                Assert.Equal(4, Count(ws, "DBB_UP"));
+                using (var d = new Dialogs().On(FileDialog(csv)).Message("No").Message("Yes").Message("OK"))
+                    Assert.False(inp.InPortData(owner, ws, 1));
+                Assert.Equal(4, Count(ws, "DBB_UP"));
             }
         }
 

@@ -196,7 +196,7 @@ namespace DBBrowser.InPort
                         {
                             #region sqlserver以外 OleDb用
 
-                            sqlm1 = " INSERT INTO  " + strTempName + "  ( ";
+                            sqlm1 = " INSERT INTO  \"" + strTempName + "\"  ( ";
                             sqlm2 = " VALUES ( ";
                             for (int i = 0; i < dt.Columns.Count; i++)
                             {

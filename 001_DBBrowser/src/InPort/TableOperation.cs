@@ -65,8 +65,7 @@ namespace DBBrowser.InPort
 		public TableOperation(string strTempName)
 		{
 			_strVARCHAR = SysKobo.Stdlib.Tool.GetAppSettings("VARCHAR", "VARCHAR(1024)", false);
-			// Kept as passed; case is adjusted later by GetTableName or by the existence checks
-			// and purge methods.
+			// Kept as passed; case is adjusted later by the existence checks and purge methods.
 			_strTableName = strTempName;
 			CreateColumnsTable();
 		}
@@ -102,7 +101,7 @@ namespace DBBrowser.InPort
 			if (formTop.MessageYesNo(strMessage) == System.Windows.Forms.DialogResult.Yes)
 			{
 				// Returns true whenever the user answered Yes, even if the statement failed and
-				// the error was shown, so callers treat Yes as done.
+				// the error was shown; callers read a failure from the service error.
 				wSrv.ExecuteNonQuery1(strSQL);
 				if (dbsvex.IsServiceError(wSrv))
 				{
@@ -530,7 +529,7 @@ namespace DBBrowser.InPort
 			{
 				return string.Empty;
 			}
-			strUpper = GetTableName(wSrv);
+			strUpper = _strTableName;
 
 			strSQLHead = string.Format(" INSERT INTO {1}{0}{2} ( ", strUpper, surround[0], surround[1]);
 			strSQLTail = string.Format(" VALUES ( ");
@@ -675,7 +674,8 @@ namespace DBBrowser.InPort
 		protected int PurgeTableOracle(object sender, websqlcmd wSrv, string strTempName)
 		{
 			// Return values: -1 means the table is absent or was dropped and must be created, 1
-			// means it was emptied or the user chose to append, 0 cancels the import.
+			// means it was emptied or the user chose to append, 0 cancels the import (also after a
+			// failed DELETE).
 			string str0 = string.Empty;
 			formBase formTop = sender as formBase;
 			str0 = IsTableOracle(sender, wSrv, strTempName);
@@ -697,7 +697,7 @@ namespace DBBrowser.InPort
 						}
 						return 1;
 					}
-					return 1;
+					return dbsvex.IsServiceError(wSrv) ? 0 : 1;
 				}
 				else
 				{
@@ -738,7 +738,7 @@ namespace DBBrowser.InPort
 						}
 						return 1;
 					}
-					return 1;
+					return dbsvex.IsServiceError(wSrv) ? 0 : 1;
 				}
 				else
 				{
@@ -966,7 +966,7 @@ namespace DBBrowser.InPort
 						}
 						return 1;
 					}
-					return 1;
+					return dbsvex.IsServiceError(wSrv) ? 0 : 1;
 				}
 				else
 				{
