@@ -223,7 +223,7 @@ namespace EnterpriseApplications.Tests
         [Fact]
         public void Browser_EditorSqlAsksParametersThroughFormViewParam_AndUpdateModeWritesBack()
         {
-            string file = SQLiteFile("create table items (id integer primary key, name text)", "insert into items values (1, 'a')", "insert into items values (2, 'b')");
+            string file = SQLiteFile("create table items (id integer primary key, name text, updated text)", "insert into items values (1, 'a', '')", "insert into items values (2, 'b', '')");
             using (var d = new Dialogs().On(Connect("SQLite", file)).On<Form>(f => { Walk(f).OfType<TextBox>().Single().Text = "b"; Click(f, "OK"); }).Message("Yes"))
             {
                 FormDockPanel browser = OpenBrowser(d);
@@ -232,8 +232,9 @@ namespace EnterpriseApplications.Tests
                 var dt = (DataTable)browser.dataGridView1.DataSource;
                 Assert.Equal(2L, dt.Rows.Cast<DataRow>().Single()["id"]);
 
-                browser.textBox1.Text = "select id, name from items";
+                browser.textBox1.Text = "select id, name, updated from items";
                 Call(browser, "textBox1_KeyDown", null, new KeyEventArgs(Keys.Control | Keys.Enter));
+                Assert.Equal(2, ((DataTable)browser.dataGridView1.DataSource).Rows.Count);
                 ((DataTable)browser.dataGridView1.DataSource).Rows[0]["name"] = "x";
                 Call(browser, "dB反映ToolStripMenuItem_Click", null, EventArgs.Empty);
                 Assert.Equal("x", Sql(file, "select name from items where id = 1").Rows[0][0]);

@@ -81,8 +81,7 @@ namespace DBBrowser.UForm
 					bool[] array2 = new bool[8] { true, true, true, true, true, false, false, false };
 					for (int i = 0; i < array.Length; i++)
 					{
-						int num = lower.IndexOf(array[i]);
-						if (num >= 0)
+						if (System.Text.RegularExpressions.Regex.IsMatch(lower, "\\b" + array[i] + "\\b"))
 						{
 							if (array2[i])
 							{
