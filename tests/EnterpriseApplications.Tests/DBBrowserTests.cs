@@ -297,14 +297,16 @@ namespace EnterpriseApplications.Tests
         {
             string file = SQLiteFile("create table items (id integer primary key, name text)");
             string csv = Csv("items.csv", "id,name\r\n1,a\r\n2,b\r\n");
-            string upd = Csv("upd.csv", "id,name\r\n2,B\r\n");
-            using (var d = new Dialogs().On(Connect("SQLite", file)).On(FileDialog(csv)).Message("OK").On(FileDialog(upd)).Message("OK"))
+            string upd = Csv("upd.csv", "id,name\r\n2,B\r\n"), nokey = Csv("nokey.csv", "code,name\r\n2,C\r\n");
+            using (var d = new Dialogs().On(Connect("SQLite", file)).On(FileDialog(csv)).Message("OK").On(FileDialog(upd)).Message("OK").On(FileDialog(nokey)).Message("OK").Message("OK"))
             {
                 FormDockPanel browser = OpenBrowser(d);
                 Table(browser, "items");
                 Call(browser, "csvToolStripMenuItem_Click", null, EventArgs.Empty);
                 Call(browser, "csvToolStripMenuItem3_Click", null, EventArgs.Empty);
                 Assert.Contains("3 / 3 件処理しました。", d.Messages[0]);
+                Call(browser, "csvToolStripMenuItem3_Click", null, EventArgs.Empty);
+                Assert.Contains("'id'", d.Messages[2]);
             }
             Assert.Equal("a,B", string.Join(",", Sql(file, "select name from items order by id").Rows.Cast<DataRow>().Select(r => r[0])));
         }
@@ -452,10 +454,10 @@ namespace EnterpriseApplications.Tests
                 Assert.Equal(2, Count(ws, "dbb_xl"));
             }
 
-            string file = SQLiteFile("create table items (code text primary key, name text)");
+            string file = SQLiteFile("create table items (code text primary key, name text)", "create table others (id integer primary key, name text)");
             string upd = Book("upd.xlsx", new[] { "S" }, new[] { new[] { "1", "A" } });
             string csv = Csv("more.csv", "code,name\r\n3,c\r\n");
-            using (var d = new Dialogs().On(Connect("SQLite", file)).On(FileDialog(book)).Message("OK").On(FileDialog(upd)).Message("OK").On(FileDialog(csv)).Message("OK"))
+            using (var d = new Dialogs().On(Connect("SQLite", file)).On(FileDialog(book)).Message("OK").On(FileDialog(upd)).Message("OK").On(FileDialog(csv)).Message("OK").On(FileDialog(upd)).Message("OK").Message("OK"))
             {
                 FormDockPanel browser = OpenBrowser(d);
                 Table(browser, "items");
@@ -463,6 +465,9 @@ namespace EnterpriseApplications.Tests
                 Call(browser, "excelToolStripMenuItem1_Click", null, EventArgs.Empty);
                 Call(browser, "dataSetToolStripMenuItem_Click", null, EventArgs.Empty);
                 Call(browser, "csvToolStripMenuItem_Click", null, EventArgs.Empty);
+                Table(browser, "others");
+                Call(browser, "excelToolStripMenuItem1_Click", null, EventArgs.Empty);
+                Assert.Contains("'id'", d.Messages[3]);
             }
             Assert.Equal("A,b,c", string.Join(",", Sql(file, "select name from items order by code").Rows.Cast<DataRow>().Select(r => r[0])));
         }

@@ -566,8 +566,9 @@ namespace DBBrowser.UForm
 					}
 				}
 			}
-			catch
+			catch (Exception value)
 			{
+				MessageInfo(value.Message);
 			}
 			finally
 			{
@@ -820,8 +821,9 @@ namespace DBBrowser.UForm
 					}
 				}
 			}
-			catch
+			catch (Exception value)
 			{
+				MessageInfo(value.Message);
 			}
 			finally
 			{
