@@ -96,7 +96,7 @@ namespace DBBrowser {
 			// Excel2007以上の場合拡張子XLSXで
 			strCnn += strFile + ";";
 			// HDR=YES makes the provider take the first sheet row as column names.
-			strCnn += "Extended Properties=\"Excel 12.0 Xml;HDR=YES\";";
+			strCnn += "Extended Properties=\"" + (Path.GetExtension(strFile).ToLower() == ".xls" ? "Excel 8.0" : "Excel 12.0 Xml") + ";HDR=YES\";";
 
 			DataSet dSet = null;
 			string strSql = string.Empty;
@@ -209,6 +209,8 @@ namespace DBBrowser {
 							// selection needs the same +1.
 							objSheet = (Excel.Worksheet)objSheets[nSelect + 1];
 						} else {
+							objBook.Close(false);
+							objApp.Quit();
 							return null;
 						}
 					}
