@@ -434,7 +434,7 @@ namespace DBBrowser
                     // caret-joined in strCName order.
                     strTemp = iniFile.GetRegString(dbms, "CONNECT" + i.ToString("000"), "");
                     split = Strings.Split(strTemp, "^", -1, Microsoft.VisualBasic.CompareMethod.Binary);
-                    split[0] = (i + 1).ToString();	// sid.
+                    split[strCName.Length - 1] = (i + 1).ToString();	// sid.
 
                     dt.Rows.Add(split);
                 }
@@ -588,6 +588,7 @@ namespace DBBrowser
                 {
                     errinfo.WarningLog(sender, exc, System.Reflection.MethodBase.GetCurrentMethod().Name);
                     Console.WriteLine(exc.ToString());
+                    return false;
                 }
 
                 return true;
