@@ -171,6 +171,7 @@ namespace DBBrowser.UForm {
         private void Create_dataGridView1(object sender, EventArgs e)
         {
             this.dataGridView1 = new DataGridViewCp();
+            this.dataGridView1.Name = "dataGridView1";
             this.dataGridView1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dataGridView1.ContextMenuStrip = this.contextMenuStrip3;
 
@@ -195,6 +196,7 @@ namespace DBBrowser.UForm {
         private void Create_dataGridView2(object sender, EventArgs e)
         {
             this.dataGridView2 = new DataGridViewCp();
+            this.dataGridView2.Name = "dataGridView2";
             this.dataGridView2.Dock = DockStyle.Fill;
             this.dataGridView2.ContextMenuStrip = this.contextMenuStrip2;
 
@@ -217,6 +219,7 @@ namespace DBBrowser.UForm {
         private void Create_dataGridView3(object sender, EventArgs e)
         {
             this.dataGridView3 = new DataGridViewCp();
+            this.dataGridView3.Name = "dataGridView3";
             this.dataGridView3.Dock = DockStyle.Fill;
             this.dataGridView3.ContextMenuStrip = this.contextMenuStrip2;
 
