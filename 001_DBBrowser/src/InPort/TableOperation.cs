@@ -454,8 +454,7 @@ namespace DBBrowser.InPort
 		{
 			String sp = string.Format("  {0}", "");
 			string strSQL = string.Empty;
-			// Column names are lowered in this variant while primary key names below are
-			// upper-cased.
+			// Column and primary key names are lowered in this variant.
 			strSQL = string.Format(" create table {1}{0}{2} ( {3}", _strTableName.ToLower(), surround[0], surround[1], System.Environment.NewLine);
 
 			ColumnSplit(cp.fields,0);
@@ -496,7 +495,7 @@ namespace DBBrowser.InPort
 				{
 					if (string.IsNullOrEmpty(cp.Key[i]) == false)
 					{
-						strKeyList = strKeyList + sp2 + string.Format("{1}{0}{2}", cp.Key[i].ToUpper().TrimEnd(), surround[0], surround[1]);
+						strKeyList = strKeyList + sp2 + string.Format("{1}{0}{2}", cp.Key[i].ToLower().TrimEnd(), surround[0], surround[1]);
 						sp2 = ", ";
 					}
 				}
