@@ -27,6 +27,7 @@ namespace EnterpriseApplications.Tests
         {
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("HOME", dir);
+            SysKobo.Stdlib.errinfo.Clear();
             owner.form_Init(Path.Combine(dir, "test.ini"), false);
             owner.Controls.Add(tabs);
             owner.Show();
@@ -222,7 +223,7 @@ namespace EnterpriseApplications.Tests
         [Fact]
         public void Browser_EditorSqlAsksParametersThroughFormViewParam_AndUpdateModeWritesBack()
         {
-            string file = SQLiteFile("create table items (id integer primary key, name text)", "insert into items values (1, 'a')", "insert into items values (2, 'b')");
+            string file = SQLiteFile("create table items (id integer primary key, name text, updated text)", "insert into items values (1, 'a', '')", "insert into items values (2, 'b', '')");
             using (var d = new Dialogs().On(Connect("SQLite", file)).On<Form>(f => { Walk(f).OfType<TextBox>().Single().Text = "b"; Click(f, "OK"); }).Message("Yes"))
             {
                 FormDockPanel browser = OpenBrowser(d);
@@ -231,8 +232,9 @@ namespace EnterpriseApplications.Tests
                 var dt = (DataTable)browser.dataGridView1.DataSource;
                 Assert.Equal(2L, dt.Rows.Cast<DataRow>().Single()["id"]);
 
-                browser.textBox1.Text = "select id, name from items";
+                browser.textBox1.Text = "select id, name, updated from items";
                 Call(browser, "textBox1_KeyDown", null, new KeyEventArgs(Keys.Control | Keys.Enter));
+                Assert.Equal(2, ((DataTable)browser.dataGridView1.DataSource).Rows.Count);
                 ((DataTable)browser.dataGridView1.DataSource).Rows[0]["name"] = "x";
                 Call(browser, "dB反映ToolStripMenuItem_Click", null, EventArgs.Empty);
                 Assert.Equal("x", Sql(file, "select name from items where id = 1").Rows[0][0]);
@@ -295,14 +297,16 @@ namespace EnterpriseApplications.Tests
         {
             string file = SQLiteFile("create table items (id integer primary key, name text)");
             string csv = Csv("items.csv", "id,name\r\n1,a\r\n2,b\r\n");
-            string upd = Csv("upd.csv", "id,name\r\n2,B\r\n");
-            using (var d = new Dialogs().On(Connect("SQLite", file)).On(FileDialog(csv)).Message("OK").On(FileDialog(upd)).Message("OK"))
+            string upd = Csv("upd.csv", "id,name\r\n2,B\r\n"), nokey = Csv("nokey.csv", "code,name\r\n2,C\r\n");
+            using (var d = new Dialogs().On(Connect("SQLite", file)).On(FileDialog(csv)).Message("OK").On(FileDialog(upd)).Message("OK").On(FileDialog(nokey)).Message("OK").Message("OK"))
             {
                 FormDockPanel browser = OpenBrowser(d);
                 Table(browser, "items");
                 Call(browser, "csvToolStripMenuItem_Click", null, EventArgs.Empty);
                 Call(browser, "csvToolStripMenuItem3_Click", null, EventArgs.Empty);
                 Assert.Contains("3 / 3 件処理しました。", d.Messages[0]);
+                Call(browser, "csvToolStripMenuItem3_Click", null, EventArgs.Empty);
+                Assert.Contains("'id'", d.Messages[2]);
             }
             Assert.Equal("a,B", string.Join(",", Sql(file, "select name from items order by id").Rows.Cast<DataRow>().Select(r => r[0])));
         }
@@ -332,6 +336,30 @@ namespace EnterpriseApplications.Tests
                 using (var d = new Dialogs().On(FileDialog(csv)).Message("No").Message("No").Message("Yes").Message("OK"))
                     Assert.True(inp.InPortData(owner, ws, 1));
                 Assert.Equal(4, Count(ws, table));
+            }
+        }
+
+        /// <summary>An import into a found table keeps its name's case, and stops when the chosen DELETE fails (another table refers to a row).</summary>
+        [Fact]
+        public void Import_OnPostgreSQL_AppendsToTheUpperCaseTable_AndStopsWhenTheDeleteFails()
+        {
+            string csv = Csv("DBB_UP.csv", "code,name\r\n1,a\r\n2,b\r\n");
+            using (websqlcmd ws = Pg())
+            {
+                ws.ExecuteNonQuery(new[] { "drop table if exists dbb_up_ref", "drop table if exists \"DBB_UP\"", "drop table if exists dbb_up",
+                    "create table \"DBB_UP\" (code integer primary key, name varchar(9))", "insert into \"DBB_UP\" values (9, 'z')",
+                    "create table dbb_up_ref (code integer references \"DBB_UP\")", "insert into dbb_up_ref values (9)" });
+                Assert.False(ws.ws_errorFlg, ws.ws_errorMsg);
+                var inp = new DBBrowser.InPort.InPort();
+                using (var d = new Dialogs().On(FileDialog(csv)).Message("No").Message("No").Message("Yes").Message("OK"))
+                    Assert.True(inp.InPortData(owner, ws, 1));
+                Assert.Equal(3, Count(ws, "DBB_UP"));
+                using (var d = new Dialogs().On(FileDialog(Book("up.xlsx", new[] { "DBB_UP" }, new[] { new[] { "3", "c" } }))).Message("No").Message("No").Message("Yes").Message("OK"))
+                    Assert.True(inp.InPortData(owner, ws, 0));
+                Assert.Equal(4, Count(ws, "DBB_UP"));
+                using (var d = new Dialogs().On(FileDialog(csv)).Message("No").Message("Yes").Message("OK"))
+                    Assert.False(inp.InPortData(owner, ws, 1));
+                Assert.Equal(4, Count(ws, "DBB_UP"));
             }
         }
 
@@ -426,10 +454,10 @@ namespace EnterpriseApplications.Tests
                 Assert.Equal(2, Count(ws, "dbb_xl"));
             }
 
-            string file = SQLiteFile("create table items (code text primary key, name text)");
+            string file = SQLiteFile("create table items (code text primary key, name text)", "create table others (id integer primary key, name text)");
             string upd = Book("upd.xlsx", new[] { "S" }, new[] { new[] { "1", "A" } });
             string csv = Csv("more.csv", "code,name\r\n3,c\r\n");
-            using (var d = new Dialogs().On(Connect("SQLite", file)).On(FileDialog(book)).Message("OK").On(FileDialog(upd)).Message("OK").On(FileDialog(csv)).Message("OK"))
+            using (var d = new Dialogs().On(Connect("SQLite", file)).On(FileDialog(book)).Message("OK").On(FileDialog(upd)).Message("OK").On(FileDialog(csv)).Message("OK").On(FileDialog(upd)).Message("OK").Message("OK"))
             {
                 FormDockPanel browser = OpenBrowser(d);
                 Table(browser, "items");
@@ -437,6 +465,9 @@ namespace EnterpriseApplications.Tests
                 Call(browser, "excelToolStripMenuItem1_Click", null, EventArgs.Empty);
                 Call(browser, "dataSetToolStripMenuItem_Click", null, EventArgs.Empty);
                 Call(browser, "csvToolStripMenuItem_Click", null, EventArgs.Empty);
+                Table(browser, "others");
+                Call(browser, "excelToolStripMenuItem1_Click", null, EventArgs.Empty);
+                Assert.Contains("'id'", d.Messages[3]);
             }
             Assert.Equal("A,b,c", string.Join(",", Sql(file, "select name from items order by code").Rows.Cast<DataRow>().Select(r => r[0])));
         }

@@ -65,8 +65,7 @@ namespace DBBrowser.InPort
 		public TableOperation(string strTempName)
 		{
 			_strVARCHAR = SysKobo.Stdlib.Tool.GetAppSettings("VARCHAR", "VARCHAR(1024)", false);
-			// Kept as passed; case is adjusted later by GetTableName or by the existence checks
-			// and purge methods.
+			// Kept as passed; case is adjusted later by the existence checks and purge methods.
 			_strTableName = strTempName;
 			CreateColumnsTable();
 		}
@@ -102,7 +101,7 @@ namespace DBBrowser.InPort
 			if (formTop.MessageYesNo(strMessage) == System.Windows.Forms.DialogResult.Yes)
 			{
 				// Returns true whenever the user answered Yes, even if the statement failed and
-				// the error was shown, so callers treat Yes as done.
+				// the error was shown; callers read a failure from the service error.
 				wSrv.ExecuteNonQuery1(strSQL);
 				if (dbsvex.IsServiceError(wSrv))
 				{
@@ -455,8 +454,7 @@ namespace DBBrowser.InPort
 		{
 			String sp = string.Format("  {0}", "");
 			string strSQL = string.Empty;
-			// Column names are lowered in this variant while primary key names below are
-			// upper-cased.
+			// Column and primary key names are lowered in this variant.
 			strSQL = string.Format(" create table {1}{0}{2} ( {3}", _strTableName.ToLower(), surround[0], surround[1], System.Environment.NewLine);
 
 			ColumnSplit(cp.fields,0);
@@ -497,7 +495,7 @@ namespace DBBrowser.InPort
 				{
 					if (string.IsNullOrEmpty(cp.Key[i]) == false)
 					{
-						strKeyList = strKeyList + sp2 + string.Format("{1}{0}{2}", cp.Key[i].ToUpper().TrimEnd(), surround[0], surround[1]);
+						strKeyList = strKeyList + sp2 + string.Format("{1}{0}{2}", cp.Key[i].ToLower().TrimEnd(), surround[0], surround[1]);
 						sp2 = ", ";
 					}
 				}
@@ -530,7 +528,7 @@ namespace DBBrowser.InPort
 			{
 				return string.Empty;
 			}
-			strUpper = GetTableName(wSrv);
+			strUpper = _strTableName;
 
 			strSQLHead = string.Format(" INSERT INTO {1}{0}{2} ( ", strUpper, surround[0], surround[1]);
 			strSQLTail = string.Format(" VALUES ( ");
@@ -675,7 +673,8 @@ namespace DBBrowser.InPort
 		protected int PurgeTableOracle(object sender, websqlcmd wSrv, string strTempName)
 		{
 			// Return values: -1 means the table is absent or was dropped and must be created, 1
-			// means it was emptied or the user chose to append, 0 cancels the import.
+			// means it was emptied or the user chose to append, 0 cancels the import (also after a
+			// failed DELETE).
 			string str0 = string.Empty;
 			formBase formTop = sender as formBase;
 			str0 = IsTableOracle(sender, wSrv, strTempName);
@@ -697,7 +696,7 @@ namespace DBBrowser.InPort
 						}
 						return 1;
 					}
-					return 1;
+					return dbsvex.IsServiceError(wSrv) ? 0 : 1;
 				}
 				else
 				{
@@ -738,7 +737,7 @@ namespace DBBrowser.InPort
 						}
 						return 1;
 					}
-					return 1;
+					return dbsvex.IsServiceError(wSrv) ? 0 : 1;
 				}
 				else
 				{
@@ -966,7 +965,7 @@ namespace DBBrowser.InPort
 						}
 						return 1;
 					}
-					return 1;
+					return dbsvex.IsServiceError(wSrv) ? 0 : 1;
 				}
 				else
 				{
