@@ -22,6 +22,7 @@ namespace EnterpriseApplications.Tests
         readonly formBase owner = new formBase();
         readonly TabControl tabs = new TabControl();
         readonly MenuParam mp;
+        readonly string home = Environment.GetEnvironmentVariable("HOME");
 
         public DBBrowserTests()
         {
@@ -37,6 +38,7 @@ namespace EnterpriseApplications.Tests
         public void Dispose()
         {
             owner.Dispose();
+            Environment.SetEnvironmentVariable("HOME", home);
             Directory.Delete(dir, true);
         }
 

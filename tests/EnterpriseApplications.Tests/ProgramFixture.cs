@@ -106,6 +106,8 @@ namespace EnterpriseApplications.Tests
         {
             return f =>
             {
+                // mono's dialog starts in the desktop when its last folder is gone, and its Open fails there when the desktop folder is missing.
+                Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
                 Walk(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
                 Walk(f).OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
             };
