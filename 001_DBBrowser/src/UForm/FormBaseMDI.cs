@@ -50,19 +50,19 @@ namespace DBBrowser.UForm
 			InitializeComponent();
 		}
 
-		protected void submit_sql(DataGridViewCp dgv, string sql2, bool bModeInit = true)
+		protected void submit_sql(DataGridViewCp dgv, string sql, bool bModeInit = true)
 		{
 			errinfo.Clear();
-			string sqls = sql2;
-			if (ChekString(sql2, "<p>", "</p>"))
+			string sqls = sql;
+			if (ChekString(sql, "<p>", "</p>"))
 			{
 				using (formViewParam formViewParam = new formViewParam())
 				{
 					formViewParam.form_Init(iniFile.iniFileName, true);
 					ThisToForm(formViewParam);
-					formViewParam.sql = sql2;
+					formViewParam.sql = sql;
 					formViewParam.idx = 0;
-					formViewParam.sql = sql2;
+					formViewParam.sql = sql;
 					if (formViewParam.ShowDialog(this) != DialogResult.OK)
 					{
 						pParamEmpty();
@@ -77,13 +77,13 @@ namespace DBBrowser.UForm
 				using (CCursor cCursor = new CCursor(this))
 				{
 					string lower = sqls.ToLower();
-					string[] array = new string[8] { "insert", "update", "delete", "create", "drop", "select", "show", "pragma" };
-					bool[] array2 = new bool[8] { true, true, true, true, true, false, false, false };
-					for (int i = 0; i < array.Length; i++)
+					string[] keywords = new string[8] { "insert", "update", "delete", "create", "drop", "select", "show", "pragma" };
+					bool[] isNonQuery = new bool[8] { true, true, true, true, true, false, false, false };
+					for (int i = 0; i < keywords.Length; i++)
 					{
-						if (System.Text.RegularExpressions.Regex.IsMatch(lower, "\\b" + array[i] + "\\b"))
+						if (System.Text.RegularExpressions.Regex.IsMatch(lower, "\\b" + keywords[i] + "\\b"))
 						{
-							if (array2[i])
+							if (isNonQuery[i])
 							{
 								wSrv.ExecuteNonQuery1(sqls);
 								if (!IsDBError(this, wSrv, ""))
@@ -103,9 +103,9 @@ namespace DBBrowser.UForm
 					}
 				}
 			}
-			catch (Exception value)
+			catch (Exception ex)
 			{
-				errinfo.MsgShow(this, value);
+				errinfo.MsgShow(this, ex);
 			}
 
 			pParamEmpty();
@@ -145,7 +145,7 @@ namespace DBBrowser.UForm
 			if (Tool.KeyIsShiftCtrl(true))
 			{
 				string sql = wSrv.ShowColumns(tv.SelectedNode.Text);
-				string[] array = wSrv.ShowColumnsName();
+				string[] columnNames = wSrv.ShowColumnsName();
 				DataSet dataSet = wSrv.fill1(sql);
 				if (dbsvex.IsServiceError(wSrv))
 				{
@@ -158,11 +158,11 @@ namespace DBBrowser.UForm
 					DataRow dataRow = dataSet.Tables[0].Rows[i];
 					if (i < 1)
 					{
-						result = result + string.Format("   {0} ", dataRow[array[0]].ToString().ToLower()) + Environment.NewLine;
+						result = result + string.Format("   {0} ", dataRow[columnNames[0]].ToString().ToLower()) + Environment.NewLine;
 					}
 					else
 					{
-						result = result + string.Format(" , {0} ", dataRow[array[0]].ToString().ToLower()) + Environment.NewLine;
+						result = result + string.Format(" , {0} ", dataRow[columnNames[0]].ToString().ToLower()) + Environment.NewLine;
 					}
 				}
 			}
@@ -177,7 +177,7 @@ namespace DBBrowser.UForm
 
 		public bool Form_Tree_Data_Load(TreeView tv, string sql, string MiddleRight = "", string MiddleCenter = "")
 		{
-			string text = "TABLE_NAME";
+			string nameColumn = "TABLE_NAME";
 			DataSet dataSet = wSrv.fill1(sql);
 			if (IsDBError(this, wSrv, ""))
 			{
@@ -209,26 +209,26 @@ namespace DBBrowser.UForm
 					break;
 			}
 
-			bool flag = false;
+			bool bFound = false;
 			for (int i = 0; i < dataSet.Tables[0].Columns.Count; i++)
 			{
-				if (text == dataSet.Tables[0].Columns[i].ColumnName)
+				if (nameColumn == dataSet.Tables[0].Columns[i].ColumnName)
 				{
-					flag = true;
+					bFound = true;
 				}
 
 				Console.WriteLine(dataSet.Tables[0].Columns[i].ColumnName);
 			}
 
-			if (!flag)
+			if (!bFound)
 			{
-				text = dataSet.Tables[0].Columns[0].ColumnName;
+				nameColumn = dataSet.Tables[0].Columns[0].ColumnName;
 			}
 
 			for (int j = 0; j < count; j++)
 			{
 				DataRow dataRow = dataSet.Tables[0].Rows[j];
-				tv.Nodes[0].Nodes.Add(dataRow[text].ToString(), dataRow[text].ToString(), 1, 2);
+				tv.Nodes[0].Nodes.Add(dataRow[nameColumn].ToString(), dataRow[nameColumn].ToString(), 1, 2);
 			}
 
 			tv.Nodes[0].Expand();
@@ -310,7 +310,7 @@ namespace DBBrowser.UForm
 
 		protected bool GetDBService()
 		{
-			bool flag = false;
+			bool bError = false;
 			errinfo.Clear();
 			if (wSrv == null)
 			{
@@ -321,21 +321,21 @@ namespace DBBrowser.UForm
 					Console.WriteLine(EditErrMsg(wSrv.DataBase, wSrv.ws_errorMsg, wSrv.ws_errorSql));
 				}
 
-				flag = wSrv.ws_errorFlg;
+				bError = wSrv.ws_errorFlg;
 			}
 
-			return !flag;
+			return !bError;
 		}
 
 		protected void pParamEmpty()
 		{
-			for (int num = 0; num < 8; num++)
+			for (int i = 0; i < 8; i++)
 			{
-				pName[0, num] = null;
-				pValue[0, num] = null;
-				pType[0, num] = null;
-				pKey[0, num] = null;
-				pIme[0, num] = null;
+				pName[0, i] = null;
+				pValue[0, i] = null;
+				pType[0, i] = null;
+				pKey[0, i] = null;
+				pIme[0, i] = null;
 			}
 		}
 
