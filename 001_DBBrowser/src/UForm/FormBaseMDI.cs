@@ -361,17 +361,17 @@ namespace DBBrowser.UForm
 
 		protected void ExcelInport(TreeView tv, bool bdoublequotation, bool todate = true)
 		{
-			int num = 0;
+			int errorCount = 0;
 			DataSet dataSet = null;
 			string msg = string.Empty;
-			string empty = string.Empty;
+			string quote = string.Empty;
 			if (!IsSelectedNode(tv))
 			{
 				return;
 			}
 
 			errinfo.Clear();
-			int num2 = 0;
+			int importCount = 0;
 			using (CCursor cCursor = new CCursor(this))
 			{
 				using (InportExcelClass inportExcelClass = new InportExcelClass())
@@ -390,70 +390,64 @@ namespace DBBrowser.UForm
 			}
             
             {
-				empty = (bdoublequotation ? "\"" : string.Empty);
+				quote = (bdoublequotation ? "\"" : string.Empty);
 				try
 				{
 					using (CCursor cCursor = new CCursor(this))
 					{
 						DataTable dataTable = dataSet.Tables[0];
-						string text = " insert into " + wSrv.TableNameModify(tv.SelectedNode.Text) + " ( ";
+						string insertHead = " insert into " + wSrv.TableNameModify(tv.SelectedNode.Text) + " ( ";
 						for (int i = 0; i < dataTable.Columns.Count - 1; i++)
 						{
-							string name = text;
-							text = name + empty + dataTable.Columns[i].ColumnName.ToLower() + empty + ", ";
+							insertHead = insertHead + quote + dataTable.Columns[i].ColumnName.ToLower() + quote + ", ";
 						}
 
-						string name2 = text;
-						text = name2 + empty + dataTable.Columns[dataTable.Columns.Count - 1].ColumnName.ToLower() + empty + " ) VALUES ( ";
+						insertHead = insertHead + quote + dataTable.Columns[dataTable.Columns.Count - 1].ColumnName.ToLower() + quote + " ) VALUES ( ";
 						for (int j = 0; j < dataTable.Rows.Count; j++)
 						{
 							DataRow dataRow = dataTable.Rows[j];
-							string text3 = string.Empty;
-							string text2 = text;
+							string cellValue = string.Empty;
+							string insertSql = insertHead;
 							for (int k = 0; k < dataTable.Columns.Count - 1; k++)
 							{
-								text3 = dataRow[k].ToString();
-								if (Tool.IsDate(text3))
+								cellValue = dataRow[k].ToString();
+								if (Tool.IsDate(cellValue))
 								{
-									if (todate != false)
+									if (todate)
 									{
-										text2 = text2 + wSrv.to_datestring(text3) + ",";
+										insertSql = insertSql + wSrv.to_datestring(cellValue) + ",";
 										continue;
 									}
 
-									string name5 = text2;
-									text2 = name5 + "'" + text3.Replace("'", "''") + "',";
+									insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "',";
 								}
 								else
 								{
-									string name4 = text2;
-									text2 = name4 + "'" + text3.Replace("'", "''") + "',";
+									insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "',";
 								}
 							}
 
-							text3 = dataRow[dataTable.Columns.Count - 1].ToString();
-							if (Tool.IsDate(text3))
+							cellValue = dataRow[dataTable.Columns.Count - 1].ToString();
+							if (Tool.IsDate(cellValue))
 							{
-								if (todate != false)
+								if (todate)
 								{
-									text2 = text2 + wSrv.to_datestring(text3) + " )";
+									insertSql = insertSql + wSrv.to_datestring(cellValue) + " )";
 								}
 								else
 								{
-									string name6 = text2;
-									text2 = name6 + "'" + text3.Replace("'", "''") + "' )";
+									insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "' )";
 								}
 							}
 							else
 							{
-								string name3 = text2;
-								text2 = name3 + "'" + text3.Replace("'", "''") + "' )";
+								insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "' )";
 							}
 
-							wSrv.ExecuteNonQuery1(text2);
+							wSrv.ExecuteNonQuery1(insertSql);
 							if (dbsvex.IsServiceError(wSrv))
 							{
-								num++;
+								errorCount++;
 								errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
 								Console.WriteLine(wSrv.ws_errorMsg);
 								if (string.IsNullOrEmpty(msg))
@@ -465,13 +459,13 @@ namespace DBBrowser.UForm
 								continue;
 							}
 
-							num2++;
+							importCount++;
 						}
 					}
 				}
 				finally
 				{
-					MessageInfo("インポート件数 : " + num2 + Environment.NewLine + "エラー件数 : " + num);
+					MessageInfo("インポート件数 : " + importCount + Environment.NewLine + "エラー件数 : " + errorCount);
 					if (Tool.IsNoEmpty(msg))
 					{
 						MessageInfo(msg);
@@ -623,17 +617,17 @@ namespace DBBrowser.UForm
 
 		protected void CsvInport(TreeView tv, bool bdoublequotation, bool todate = true)
 		{
-			int num = 0;
+			int errorCount = 0;
 			DataSet dataSet = null;
 			string msg = string.Empty;
-			string empty = string.Empty;
+			string quote = string.Empty;
 			if (!IsSelectedNode(tv))
 			{
 				return;
 			}
 
 			errinfo.Clear();
-			int num2 = 0;
+			int importCount = 0;
 			using (new CCursor(this))
 			{
 				dataSet = InportCsv(this, string.Empty, "", "");
@@ -654,68 +648,62 @@ namespace DBBrowser.UForm
 				{
 					using (new CCursor(this))
 					{
-						empty = (bdoublequotation ? "\"" : string.Empty);
+						quote = (bdoublequotation ? "\"" : string.Empty);
 						DataTable dataTable = dataSet.Tables[0];
-						string text = " insert into " + wSrv.TableNameModify(tv.SelectedNode.Text) + " ( ";
+						string insertHead = " insert into " + wSrv.TableNameModify(tv.SelectedNode.Text) + " ( ";
 						for (int i = 0; i < dataTable.Columns.Count - 1; i++)
 						{
-							string text2 = tableOperation.ColumnSplit(dataTable.Columns[i].ColumnName, wSrv);
-							string name = text;
-							text = name + empty + text2 + empty + ", ";
+							string columnName = tableOperation.ColumnSplit(dataTable.Columns[i].ColumnName, wSrv);
+							insertHead = insertHead + quote + columnName + quote + ", ";
 						}
 
-						string text3 = tableOperation.ColumnSplit(dataTable.Columns[dataTable.Columns.Count - 1].ColumnName, wSrv);
-						string name2 = text;
-						text = name2 + empty + text3 + empty + " ) VALUES ( ";
+						string lastColumnName = tableOperation.ColumnSplit(dataTable.Columns[dataTable.Columns.Count - 1].ColumnName, wSrv);
+						insertHead = insertHead + quote + lastColumnName + quote + " ) VALUES ( ";
 						for (int j = 0; j < dataTable.Rows.Count; j++)
 						{
 							DataRow dataRow = dataTable.Rows[j];
-							string empty2 = string.Empty;
-							string text4 = text;
+							string cellValue = string.Empty;
+							string insertSql = insertHead;
 							for (int k = 0; k < dataTable.Columns.Count - 1; k++)
 							{
-								empty2 = dataRow[k].ToString();
-								if (Tool.IsDate(empty2))
+								cellValue = dataRow[k].ToString();
+								if (Tool.IsDate(cellValue))
 								{
-									if (todate != false)
+									if (todate)
 									{
-										text4 = text4 + wSrv.to_datestring(empty2) + ",";
+										insertSql = insertSql + wSrv.to_datestring(cellValue) + ",";
 										continue;
 									}
 
-									string name4 = text4;
-									text4 = name4 + "'" + empty2.Replace("'", "''") + "',";
+									insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "',";
 								}
 								else
 								{
-									string name3 = text4;
-									text4 = name3 + "'" + empty2.Replace("'", "''") + "',";
+									insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "',";
 								}
 							}
 
-							empty2 = dataRow[dataTable.Columns.Count - 1].ToString();
-							if (Tool.IsDate(empty2))
+							cellValue = dataRow[dataTable.Columns.Count - 1].ToString();
+							if (Tool.IsDate(cellValue))
 							{
-								if (todate != false)
+								if (todate)
 								{
-									text4 = text4 + wSrv.to_datestring(empty2) + " )";
+									insertSql = insertSql + wSrv.to_datestring(cellValue) + " )";
 								}
 								else
 								{
-									string name6 = text4;
-									text4 = name6 + "'" + empty2.Replace("'", "''") + "' )";
+									insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "' )";
 								}
 							}
 							else
 							{
-								string name5 = text4;
-								text4 = name5 + "'" + empty2.Replace("'", "''") + "' )";
+								insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "' )";
 							}
 
-							wSrv.ExecuteNonQuery1(text4);
+							wSrv.ExecuteNonQuery1(insertSql);
 							if (dbsvex.IsServiceError(wSrv))
 							{
-								num++;
+								errorCount++;
 								errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
 								Console.WriteLine(wSrv.ws_errorMsg);
 								if (string.IsNullOrEmpty(msg))
@@ -727,14 +715,14 @@ namespace DBBrowser.UForm
 								continue;
 							}
 
-							num2++;
+							importCount++;
 						}
 					}
 				}
 			}
 			finally
 			{
-				MessageInfo("インポート件数 : " + num2 + Environment.NewLine + "エラー件数 : " + num);
+				MessageInfo("インポート件数 : " + importCount + Environment.NewLine + "エラー件数 : " + errorCount);
 				if (Tool.IsNoEmpty(msg))
 				{
 					MessageInfo(msg);
