@@ -482,7 +482,7 @@ namespace DBBrowser.UForm
 			}
 
 			errinfo.Clear();
-			int num = 0;
+			int updateCount = 0;
 			try
 			{
 				using (CCursor cCursor = new CCursor(this))
@@ -490,7 +490,7 @@ namespace DBBrowser.UForm
 					using (InportExcelClass inportExcelClass = new InportExcelClass())
 					{
 						string sql = wSrv.ShowPrimaryKey(tv.SelectedNode.Text);
-						DataSet dataSet = wSrv.fill1(sql);
+						DataSet keyDataSet = wSrv.fill1(sql);
 						if (dbsvex.IsServiceError(wSrv))
 						{
 							errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
@@ -498,7 +498,7 @@ namespace DBBrowser.UForm
 							return;
 						}
 
-						if (dataSet.Tables[0].Rows.Count < 1)
+						if (keyDataSet.Tables[0].Rows.Count < 1)
 						{
 							errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
 							Console.WriteLine(wSrv.ws_errorMsg);
@@ -506,18 +506,18 @@ namespace DBBrowser.UForm
 							return;
 						}
 
-						DataSet dataSet2 = inportExcelClass.InportExcel(this, string.Empty, string.Empty);
-						if (dataSet2 == null)
+						DataSet dataSet = inportExcelClass.InportExcel(this, string.Empty, string.Empty);
+						if (dataSet == null)
 						{
 							return;
 						}
 
-						if (dataSet2.Tables[0].Rows.Count < 1)
+						if (dataSet.Tables[0].Rows.Count < 1)
 						{
 							return;
 						}
 
-						DataTable dataTable = dataSet2.Tables[0];
+						DataTable dataTable = dataSet.Tables[0];
 						sql = " update " + wSrv.TableNameModify(tv.SelectedNode.Text) + " set  ";
 						for (int i = 0; i < dataTable.Rows.Count; i++)
 						{
@@ -525,15 +525,14 @@ namespace DBBrowser.UForm
 							string cmd = sql;
 							for (int j = 1; j < dataTable.Columns.Count; j++)
 							{
-								string name = cmd;
-								cmd = name + dataTable.Columns[j].ColumnName + " = '" + dataRow[j].ToString().Replace("'", "''") + "',";
+								cmd = cmd + dataTable.Columns[j].ColumnName + " = '" + dataRow[j].ToString().Replace("'", "''") + "',";
 							}
 
 							cmd = cmd.Remove(cmd.Length - 1, 1);
-							for (int k = 0; k < dataSet.Tables[0].Rows.Count; k++)
+							for (int k = 0; k < keyDataSet.Tables[0].Rows.Count; k++)
 							{
-								DataRow dataRow2 = dataSet.Tables[0].Rows[k];
-								string pkColumnName = dataRow2[0].ToString();
+								DataRow keyRow = keyDataSet.Tables[0].Rows[k];
+								string pkColumnName = keyRow[0].ToString();
 								if (k < 1)
 								{
 									cmd += " where ";
@@ -543,8 +542,7 @@ namespace DBBrowser.UForm
 									cmd += " and ";
 								}
 
-								string name2 = cmd;
-								cmd = name2 + pkColumnName + " = '" + dataRow[pkColumnName].ToString().Replace("'", "''") + "'";
+								cmd = cmd + pkColumnName + " = '" + dataRow[pkColumnName].ToString().Replace("'", "''") + "'";
 							}
 
 							wSrv.ExecuteNonQuery1(cmd);
@@ -555,18 +553,18 @@ namespace DBBrowser.UForm
 								continue;
 							}
 
-							num++;
+							updateCount++;
 						}
 					}
 				}
 			}
-			catch (Exception value)
+			catch (Exception ex)
 			{
-				MessageInfo(value.Message);
+				MessageInfo(ex.Message);
 			}
 			finally
 			{
-				MessageInfo("アップデート件数 : " + num);
+				MessageInfo("アップデート件数 : " + updateCount);
 			}
 		}
 
@@ -739,20 +737,20 @@ namespace DBBrowser.UForm
 
 			errinfo.Clear();
 			ArrayList arrayList = null;
-			int num = 0;
+			int updateCount = 0;
 			try
 			{
 				using (new CCursor(this))
 				{
 					string sql = wSrv.ShowPrimaryKey(tv.SelectedNode.Text);
-					DataSet dataSet = wSrv.fill1(sql);
+					DataSet keyDataSet = wSrv.fill1(sql);
 					if (IsDBError(this, wSrv, ""))
 					{
 						errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
 						return;
 					}
 
-					if (dataSet.Tables[0].Rows.Count < 1)
+					if (keyDataSet.Tables[0].Rows.Count < 1)
 					{
 						errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
 						Console.WriteLine(wSrv.ws_errorMsg);
@@ -766,8 +764,8 @@ namespace DBBrowser.UForm
 						return;
 					}
 
-					DataSet dataSet2 = ConvertTexttoExcel(arrayList);
-					DataTable dataTable = dataSet2.Tables[0];
+					DataSet dataSet = ConvertTexttoExcel(arrayList);
+					DataTable dataTable = dataSet.Tables[0];
 					sql = " update " + wSrv.TableNameModify(tv.SelectedNode.Text) + " set  ";
 					for (int i = 0; i < dataTable.Rows.Count; i++)
 					{
@@ -775,15 +773,14 @@ namespace DBBrowser.UForm
 						string cmd = sql;
 						for (int j = 1; j < dataTable.Columns.Count; j++)
 						{
-							string name = cmd;
-							cmd = name + dataTable.Columns[j].ColumnName + " = '" + dataRow[j].ToString().Replace("'", "''") + "',";
+							cmd = cmd + dataTable.Columns[j].ColumnName + " = '" + dataRow[j].ToString().Replace("'", "''") + "',";
 						}
 
 						cmd = cmd.Remove(cmd.Length - 1, 1);
-						for (int k = 0; k < dataSet.Tables[0].Rows.Count; k++)
+						for (int k = 0; k < keyDataSet.Tables[0].Rows.Count; k++)
 						{
-							DataRow dataRow2 = dataSet.Tables[0].Rows[k];
-							string pkColumnName = dataRow2[0].ToString();
+							DataRow keyRow = keyDataSet.Tables[0].Rows[k];
+							string pkColumnName = keyRow[0].ToString();
 							if (k < 1)
 							{
 								cmd += " where ";
@@ -793,8 +790,7 @@ namespace DBBrowser.UForm
 								cmd += " and ";
 							}
 
-							string name2 = cmd;
-							cmd = name2 + pkColumnName + " = '" + dataRow[pkColumnName].ToString().Replace("'", "''") + "'";
+							cmd = cmd + pkColumnName + " = '" + dataRow[pkColumnName].ToString().Replace("'", "''") + "'";
 						}
 
 						wSrv.ExecuteNonQuery1(cmd);
@@ -805,17 +801,17 @@ namespace DBBrowser.UForm
 							continue;
 						}
 
-						num++;
+						updateCount++;
 					}
 				}
 			}
-			catch (Exception value)
+			catch (Exception ex)
 			{
-				MessageInfo(value.Message);
+				MessageInfo(ex.Message);
 			}
 			finally
 			{
-				MessageInfo("アップデート件数 : " + num);
+				MessageInfo("アップデート件数 : " + updateCount);
 			}
 		}
 
