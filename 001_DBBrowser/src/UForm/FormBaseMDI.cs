@@ -818,9 +818,9 @@ namespace DBBrowser.UForm
 		protected void TextInsert(RichTextBoxEx tb1, string strInsert, string strInsert2)
 		{
 			int selectionStart = tb1.SelectionStart;
-			string text = tb1.Text.Substring(0, selectionStart);
-			string text2 = tb1.Text.Substring(selectionStart);
-			tb1.Text = text + strInsert + strInsert2 + text2;
+			string strBefore = tb1.Text.Substring(0, selectionStart);
+			string strAfter = tb1.Text.Substring(selectionStart);
+			tb1.Text = strBefore + strInsert + strInsert2 + strAfter;
 			tb1.SelectionStart = selectionStart + strInsert.Length;
 			tb1.Focus();
 		}
@@ -828,48 +828,48 @@ namespace DBBrowser.UForm
 		protected void SetContextMenuStrip(RichTextBox rt)
 		{
 			ContextMenuStrip contextMenuStrip = new ContextMenuStrip();
-			ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem("保存");
-			ToolStripMenuItem toolStripMenuItem2 = new ToolStripMenuItem("名前を付けて保存");
-			ToolStripMenuItem toolStripMenuItem3 = new ToolStripMenuItem("ファイルを開く");
-			ToolStripMenuItem toolStripMenuItem4 = new ToolStripMenuItem("コマンドテスト");
-			toolStripMenuItem4.Click += tmiTxtCmdTest_Click;
-			ToolStripMenuItem toolStripMenuItem5 = new ToolStripMenuItem("右端で折り返す");
-			toolStripMenuItem5.Click += tmiTxtWordWrap_Click;
-			toolStripMenuItem5.Checked = rt.WordWrap;
-			toolStripMenuItem.Click += tmiTxtSave_Click;
-			toolStripMenuItem2.Click += tmiTxtNewSave_Click;
-			toolStripMenuItem3.Click += tmiTxtLoad_Click;
-			ToolStripMenuItem toolStripMenuItem6 = new ToolStripMenuItem("すべて選択");
-			toolStripMenuItem6.Click += tmiTxtSelAll_Click;
-			ToolStripMenuItem toolStripMenuItem7 = new ToolStripMenuItem("切り取り");
-			toolStripMenuItem7.Click += tmiTxtCut_Click;
-			ToolStripMenuItem toolStripMenuItem8 = new ToolStripMenuItem("コピー");
-			toolStripMenuItem8.Click += tmiTxtCopy_Click;
-			ToolStripMenuItem toolStripMenuItem9 = new ToolStripMenuItem("貼り付け");
-			toolStripMenuItem9.Click += tmiTxtPaste_Click;
-			ToolStripMenuItem toolStripMenuItem10 = new ToolStripMenuItem("タブ幅") { Tag = rt };
+			ToolStripMenuItem tmiSave = new ToolStripMenuItem("保存");
+			ToolStripMenuItem tmiNewSave = new ToolStripMenuItem("名前を付けて保存");
+			ToolStripMenuItem tmiLoad = new ToolStripMenuItem("ファイルを開く");
+			ToolStripMenuItem tmiCmdTest = new ToolStripMenuItem("コマンドテスト");
+			tmiCmdTest.Click += tmiTxtCmdTest_Click;
+			ToolStripMenuItem tmiWordWrap = new ToolStripMenuItem("右端で折り返す");
+			tmiWordWrap.Click += tmiTxtWordWrap_Click;
+			tmiWordWrap.Checked = rt.WordWrap;
+			tmiSave.Click += tmiTxtSave_Click;
+			tmiNewSave.Click += tmiTxtNewSave_Click;
+			tmiLoad.Click += tmiTxtLoad_Click;
+			ToolStripMenuItem tmiSelAll = new ToolStripMenuItem("すべて選択");
+			tmiSelAll.Click += tmiTxtSelAll_Click;
+			ToolStripMenuItem tmiCut = new ToolStripMenuItem("切り取り");
+			tmiCut.Click += tmiTxtCut_Click;
+			ToolStripMenuItem tmiCopy = new ToolStripMenuItem("コピー");
+			tmiCopy.Click += tmiTxtCopy_Click;
+			ToolStripMenuItem tmiPaste = new ToolStripMenuItem("貼り付け");
+			tmiPaste.Click += tmiTxtPaste_Click;
+			ToolStripMenuItem tmiTabLength = new ToolStripMenuItem("タブ幅") { Tag = rt };
 			foreach (int n in new int[] { 2, 4, 8 })
-				toolStripMenuItem10.DropDownItems.Add(new ToolStripMenuItem(n.ToString(), null, tmiTabLength_Click) { Tag = n });
-			ToolStripMenuItem toolStripMenuItem11 = new ToolStripMenuItem("フォント", null, tmiTxtFont_Click);
+				tmiTabLength.DropDownItems.Add(new ToolStripMenuItem(n.ToString(), null, tmiTabLength_Click) { Tag = n });
+			ToolStripMenuItem tmiFont = new ToolStripMenuItem("フォント", null, tmiTxtFont_Click);
 			contextMenuStrip.Opening += cmTxt_Opening;
 			contextMenuStrip.Items.AddRange(new ToolStripItem[13]
 			{
-				toolStripMenuItem6,
-				toolStripMenuItem7,
-				toolStripMenuItem8,
-				toolStripMenuItem9,
+				tmiSelAll,
+				tmiCut,
+				tmiCopy,
+				tmiPaste,
 				new ToolStripSeparator(),
-				toolStripMenuItem3,
-				toolStripMenuItem,
-				toolStripMenuItem2,
-				toolStripMenuItem5,
-				toolStripMenuItem10,
-				toolStripMenuItem11,
+				tmiLoad,
+				tmiSave,
+				tmiNewSave,
+				tmiWordWrap,
+				tmiTabLength,
+				tmiFont,
 				new ToolStripSeparator(),
-				toolStripMenuItem4
+				tmiCmdTest
 			});
 			rt.ContextMenuStrip = contextMenuStrip;
-			toolStripMenuItem.ForeColor = Color.Black;
+			tmiSave.ForeColor = Color.Black;
 		}
 
 		protected RichTextBoxEx GetTxtBox(ToolStripMenuItem tmi)
@@ -909,71 +909,71 @@ namespace DBBrowser.UForm
 			ContextMenuStrip contextMenuStrip = sender as ContextMenuStrip;
 			if (contextMenuStrip != null)
 			{
-				ToolStripMenuItem toolStripMenuItem = contextMenuStrip.Items[0] as ToolStripMenuItem;
-				ToolStripMenuItem toolStripMenuItem2 = contextMenuStrip.Items[1] as ToolStripMenuItem;
-				ToolStripMenuItem toolStripMenuItem3 = contextMenuStrip.Items[2] as ToolStripMenuItem;
-				ToolStripMenuItem toolStripMenuItem4 = contextMenuStrip.Items[3] as ToolStripMenuItem;
+				ToolStripMenuItem tmiSelAll = contextMenuStrip.Items[0] as ToolStripMenuItem;
+				ToolStripMenuItem tmiCut = contextMenuStrip.Items[1] as ToolStripMenuItem;
+				ToolStripMenuItem tmiCopy = contextMenuStrip.Items[2] as ToolStripMenuItem;
+				ToolStripMenuItem tmiPaste = contextMenuStrip.Items[3] as ToolStripMenuItem;
 				ToolStripSeparator toolStripSeparator = contextMenuStrip.Items[4] as ToolStripSeparator;
 				RichTextBoxEx richTextBoxEx = contextMenuStrip.SourceControl as RichTextBoxEx;
 				if (richTextBoxEx != null)
 				{
-					bool flag = false;
+					bool bAnyShown = false;
 					if (richTextBoxEx.TextLength > 0)
 					{
-						flag = true;
-						toolStripMenuItem.Visible = true;
+						bAnyShown = true;
+						tmiSelAll.Visible = true;
 					}
 					else
 					{
-						toolStripMenuItem.Visible = false;
+						tmiSelAll.Visible = false;
 					}
 
 					if (richTextBoxEx.SelectedText.Length > 0)
 					{
-						toolStripMenuItem2.Visible = true;
-						toolStripMenuItem3.Visible = true;
-						flag = true;
+						tmiCut.Visible = true;
+						tmiCopy.Visible = true;
+						bAnyShown = true;
 					}
 					else
 					{
-						toolStripMenuItem2.Visible = false;
-						toolStripMenuItem3.Visible = false;
+						tmiCut.Visible = false;
+						tmiCopy.Visible = false;
 					}
 
 					IDataObject dataObject = Clipboard.GetDataObject();
-					bool flag2 = false;
-					int num = 0;
+					bool bCanPaste = false;
+					int formatCount = 0;
 					string[] formats = dataObject != null ? dataObject.GetFormats() : new string[0];
 					foreach (string format in formats)
 					{
-						num++;
+						formatCount++;
 						if (richTextBoxEx.CanPaste(DataFormats.GetFormat(format)))
 						{
-							flag2 = true;
+							bCanPaste = true;
 						}
 					}
 
-					if (flag2 || num > 0)
+					if (bCanPaste || formatCount > 0)
 					{
-						toolStripMenuItem4.Visible = true;
-						flag = true;
-						if (flag2)
+						tmiPaste.Visible = true;
+						bAnyShown = true;
+						if (bCanPaste)
 						{
-							toolStripMenuItem4.Enabled = true;
+							tmiPaste.Enabled = true;
 						}
 						else
 						{
-							toolStripMenuItem4.Enabled = false;
+							tmiPaste.Enabled = false;
 						}
 					}
 					else
 					{
-						toolStripMenuItem4.Visible = false;
+						tmiPaste.Visible = false;
 					}
 
 					if (toolStripSeparator != null)
 					{
-						if (flag)
+						if (bAnyShown)
 						{
 							toolStripSeparator.Visible = true;
 						}
@@ -1038,23 +1038,23 @@ namespace DBBrowser.UForm
 			RichTextBoxEx txtBox = GetTxtBox(tmi);
 			if (txtBox != null)
 			{
-				string text = $"'{DateTime.Today.ToString("yyyyMMdd")}'";
-				string text2 = $"'{DateTime.Today.AddMonths(-777).ToString("yyyyMMdd")}'";
-				string text3 = "select " + Environment.NewLine;
-				text3 = text3 + text + " 日付１," + Environment.NewLine;
-				text3 = text3 + text2 + " 日付２," + Environment.NewLine;
-				text3 = text3 + wSrv.sysdate(false) + "\"sysdate(%Y%m%d)\"," + Environment.NewLine;
-				text3 = text3 + wSrv.sysdate(true) + "\"sysdate(%Y/%m/%d)\"," + Environment.NewLine;
-				text3 = text3 + wSrv.to_date(text, "'YYYYMMDD'") + " to_date, " + Environment.NewLine;
-				text3 = text3 + wSrv.nvl("null", "123") + " nvl, " + Environment.NewLine;
-				text3 = text3 + wSrv.lpad("dummy", 10, "1111111111") + " lpad," + Environment.NewLine;
-				text3 = text3 + wSrv.TO_WAREKI(text2) + " TO_WAREKI," + Environment.NewLine;
-				text3 = text3 + wSrv.curday("-10") + " curday, " + Environment.NewLine;
-				text3 = text3 + wSrv.YEARS_OF_AGE(text, text2) + " YEARS_OF_AGE, " + Environment.NewLine;
-				text3 = text3 + wSrv.YEARS_OF_AGE_DAY(text, text2) + " YEARS_OF_AGE_DAY, " + Environment.NewLine;
-				text3 = text3 + wSrv.YEARS_OF_AGE_MON(text, text2) + " YEARS_OF_AGE_MON " + Environment.NewLine;
-				text3 += " from dual ";
-				txtBox.Text = text3;
+				string today = $"'{DateTime.Today.ToString("yyyyMMdd")}'";
+				string pastDate = $"'{DateTime.Today.AddMonths(-777).ToString("yyyyMMdd")}'";
+				string sql = "select " + Environment.NewLine;
+				sql = sql + today + " 日付１," + Environment.NewLine;
+				sql = sql + pastDate + " 日付２," + Environment.NewLine;
+				sql = sql + wSrv.sysdate(false) + "\"sysdate(%Y%m%d)\"," + Environment.NewLine;
+				sql = sql + wSrv.sysdate(true) + "\"sysdate(%Y/%m/%d)\"," + Environment.NewLine;
+				sql = sql + wSrv.to_date(today, "'YYYYMMDD'") + " to_date, " + Environment.NewLine;
+				sql = sql + wSrv.nvl("null", "123") + " nvl, " + Environment.NewLine;
+				sql = sql + wSrv.lpad("dummy", 10, "1111111111") + " lpad," + Environment.NewLine;
+				sql = sql + wSrv.TO_WAREKI(pastDate) + " TO_WAREKI," + Environment.NewLine;
+				sql = sql + wSrv.curday("-10") + " curday, " + Environment.NewLine;
+				sql = sql + wSrv.YEARS_OF_AGE(today, pastDate) + " YEARS_OF_AGE, " + Environment.NewLine;
+				sql = sql + wSrv.YEARS_OF_AGE_DAY(today, pastDate) + " YEARS_OF_AGE_DAY, " + Environment.NewLine;
+				sql = sql + wSrv.YEARS_OF_AGE_MON(today, pastDate) + " YEARS_OF_AGE_MON " + Environment.NewLine;
+				sql += " from dual ";
+				txtBox.Text = sql;
 			}
 		}
 
@@ -1097,21 +1097,20 @@ namespace DBBrowser.UForm
 				return;
 			}
 
-			ToolStripMenuItem toolStripMenuItem2 = toolStripMenuItem.OwnerItem as ToolStripMenuItem;
-			if (toolStripMenuItem2 == null)
+			ToolStripMenuItem parentItem = toolStripMenuItem.OwnerItem as ToolStripMenuItem;
+			if (parentItem == null)
 			{
 				return;
 			}
 
-			RichTextBoxEx richTextBoxEx = toolStripMenuItem2.Tag as RichTextBoxEx;
+			RichTextBoxEx richTextBoxEx = parentItem.Tag as RichTextBoxEx;
 			if (richTextBoxEx == null)
 			{
 				return;
 			}
 
-			int num = (int)toolStripMenuItem.Tag;
-			richTextBoxEx.TabSpaceLength = num;
-			foreach (ToolStripMenuItem dropDownItem in toolStripMenuItem2.DropDownItems)
+			richTextBoxEx.TabSpaceLength = (int)toolStripMenuItem.Tag;
+			foreach (ToolStripMenuItem dropDownItem in parentItem.DropDownItems)
 			{
 				if (dropDownItem.Checked)
 				{
