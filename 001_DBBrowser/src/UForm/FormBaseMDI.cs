@@ -576,26 +576,26 @@ namespace DBBrowser.UForm
 			}
 
 			errinfo.Clear();
-			ArrayList arrayList = null;
+			ArrayList arrCsvData = null;
 			using (new CCursor(this))
 			{
-				arrayList = GetArrCsvData(this, string.Empty, string.Empty, string.Empty);
-				if (arrayList.Count < 1)
+				arrCsvData = GetArrCsvData(this, string.Empty, string.Empty, string.Empty);
+				if (arrCsvData.Count < 1)
 				{
 					return;
 				}
 			}
 
-			string[] array = (string[])arrayList[0];
+			string[] header = (string[])arrCsvData[0];
 			using (DBBrowser.InPort.TableOperation tableOperation = new DBBrowser.InPort.TableOperation())
 			{
 				tableOperation.GetSurround(wSrv);
-				tableOperation.ColumnSplit(array, 0);
-				arrayList[0] = tableOperation.GetColumn();
+				tableOperation.ColumnSplit(header, 0);
+				arrCsvData[0] = tableOperation.GetColumn();
 				using (FormInport formInport = new FormInport())
 				{
 					formInport.wSrv = wSrv;
-					formInport.arrCsvData = arrayList;
+					formInport.arrCsvData = arrCsvData;
 					formInport.strBName = strCsvFileName;
 					formInport.strTName = tv.SelectedNode.Text;
 					formInport.strCName = string.Empty;
@@ -603,7 +603,7 @@ namespace DBBrowser.UForm
 					formInport.sqlcnt = 32;
 					formInport.ShowDialog(this);
 					int inscnt = formInport.inscnt;
-					string message = string.Format("{0} / {1} 件処理しました。", inscnt, arrayList.Count);
+					string message = string.Format("{0} / {1} 件処理しました。", inscnt, arrCsvData.Count);
 					MessageInfo(message);
 					if (Tool.IsNoEmpty(formInport.strErrMsg))
 					{
@@ -736,7 +736,7 @@ namespace DBBrowser.UForm
 			}
 
 			errinfo.Clear();
-			ArrayList arrayList = null;
+			ArrayList arrCsvData = null;
 			int updateCount = 0;
 			try
 			{
@@ -758,13 +758,13 @@ namespace DBBrowser.UForm
 						return;
 					}
 
-					arrayList = GetArrCsvData(this, string.Empty, string.Empty, string.Empty);
-					if (arrayList.Count < 1)
+					arrCsvData = GetArrCsvData(this, string.Empty, string.Empty, string.Empty);
+					if (arrCsvData.Count < 1)
 					{
 						return;
 					}
 
-					DataSet dataSet = ConvertTexttoExcel(arrayList);
+					DataSet dataSet = ConvertTexttoExcel(arrCsvData);
 					DataTable dataTable = dataSet.Tables[0];
 					sql = " update " + wSrv.TableNameModify(tv.SelectedNode.Text) + " set  ";
 					for (int i = 0; i < dataTable.Rows.Count; i++)
