@@ -207,7 +207,7 @@ namespace DBBrowser
                 // the table is created only when the file was not there yet.
                 bIsCreate = IsSQLiteFile();
                 errinfo.Clear();
-                DBparam pm = new DBparam(5, 3, strDBFile);
+                DBparam pm = new DBparam((int)DBparam.DBT.SQLite, 3, strDBFile);
                 pm.Pwd = dbsvex.ChangeParam(string.Format("{0}:{1}", Tool.AppName, Tool.ProductName), true, false);
                 wSrv = new websqlcmd(sender, pm, Public.c_dbLogpm);
 

@@ -554,7 +554,7 @@ namespace DBBrowser.UForm {
                         }
                     }
 
-                    this.dbParam.DBtype = 5;
+                    this.dbParam.DBtype = (int)DBparam.DBT.SQLite;
 
                     if (this.GetDBService() == true)
                     {
