@@ -714,17 +714,17 @@ namespace DBBrowser
 
             protected dnsParam Row2Struct(System.Data.DataRow dr, dnsParam wdp)
             {
-                wdp.sid = (string)dr["sid"].ToString();
-                wdp.dbms = (string)dr["dbms"].ToString();
-                wdp.server = (string)dr["server"].ToString();
-                wdp.url = (string)dr["url"].ToString();
-                wdp.database = (string)dr["database"].ToString();
-                wdp.user = (string)dr["user"].ToString();
-                wdp.pass = (string)dr["pass"].ToString();
-                wdp.driver = (string)dr["driver"].ToString();
-                wdp.connecttype = (string)dr["connecttype"].ToString();
-                wdp.connection = (string)dr["connection"].ToString();
-                wdp.pathreplace = (string)dr["pathreplace"].ToString();
+                wdp.sid = dr["sid"].ToString();
+                wdp.dbms = dr["dbms"].ToString();
+                wdp.server = dr["server"].ToString();
+                wdp.url = dr["url"].ToString();
+                wdp.database = dr["database"].ToString();
+                wdp.user = dr["user"].ToString();
+                wdp.pass = dr["pass"].ToString();
+                wdp.driver = dr["driver"].ToString();
+                wdp.connecttype = dr["connecttype"].ToString();
+                wdp.connection = dr["connection"].ToString();
+                wdp.pathreplace = dr["pathreplace"].ToString();
 
                 return wdp;
             }
