@@ -119,25 +119,25 @@ namespace DBBrowser.InPort
 		/// <returns></returns>
 		public string[] GetSurround(websqlcmd wSrv)
 		{
-			// The array names do not match the database they are returned for: SQLite and any
-			// unlisted type get square brackets, Oracle and PostgreSQL get double quotes.
-			String[] Oracle = { "[", "]" };
+			// SQLite and any unlisted type get square brackets, Oracle and PostgreSQL get double
+			// quotes.
+			String[] SQLite = { "[", "]" };
+			String[] Oracle = { "\"", "\"" };
 			String[] PostgreSQL = { "\"", "\"" };
-			String[] MySQL = { "\"", "\"" };
 
 			if (wSrv.DBType == DBparam.DBT.SQLite)
 			{
-				return Oracle;
+				return SQLite;
 			}
 			else if (wSrv.DBType == DBparam.DBT.Oracle)
 			{
-				return PostgreSQL;
+				return Oracle;
 			}
 			else if (wSrv.DBType == DBparam.DBT.PostgreSQL)
 			{
-				return MySQL;
+				return PostgreSQL;
 			}
-			return Oracle;
+			return SQLite;
 		}
 
 		/// <summary>
@@ -518,7 +518,7 @@ namespace DBBrowser.InPort
 		public string EditInsertSQL(websqlcmd wSrv, String[] surround, String[] fields, String[] datas)
 		{
 			String sp = string.Empty;
-			string strUpper = string.Empty;
+			string strTable = string.Empty;
 			string strSQLHead = string.Empty;
 			string strSQLTail = string.Empty;
 			string strField = string.Empty;
@@ -528,9 +528,9 @@ namespace DBBrowser.InPort
 			{
 				return string.Empty;
 			}
-			strUpper = _strTableName;
+			strTable = _strTableName;
 
-			strSQLHead = string.Format(" INSERT INTO {1}{0}{2} ( ", strUpper, surround[0], surround[1]);
+			strSQLHead = string.Format(" INSERT INTO {1}{0}{2} ( ", strTable, surround[0], surround[1]);
 			strSQLTail = string.Format(" VALUES ( ");
 			for (int i = 0; i < datas.Length; i++)
 			{
