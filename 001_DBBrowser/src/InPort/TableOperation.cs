@@ -587,15 +587,15 @@ namespace DBBrowser.InPort
 		/// <returns></returns>
 		protected string IsTableOracle(object sender, websqlcmd wSrv, string strTempName)
 		{
-			string str0 = strTempName.ToUpper();
+			string strUpper = strTempName.ToUpper();
 			// Both the upper-cased and the given name are searched, so a table created with either
 			// case is found.
-			string strSQL = " select table_name from user_tables where table_name in ( '" + str0.Replace("'", "''") + "','" + strTempName.Replace("'", "''") + "' ) ";
+			string strSQL = " select table_name from user_tables where table_name in ( '" + strUpper.Replace("'", "''") + "','" + strTempName.Replace("'", "''") + "' ) ";
 			DataSet ds;
 			formBase formTop = sender as formBase;
 			// Set before the query so a failed or empty lookup still leaves the upper-cased name
 			// for later statements; on success the stored name from the catalog replaces it.
-			_strTableName = str0;
+			_strTableName = strUpper;
 			ds = wSrv.fill1(strSQL);
 			if (dbsvex.IsServiceError(wSrv))
 			{
@@ -618,11 +618,11 @@ namespace DBBrowser.InPort
 		/// <returns></returns>
 		protected string IsTablePostgre(object sender, websqlcmd wSrv, string strTempName)
 		{
-			string str0 = strTempName.ToLower();
-			string strSQL = " select tablename from pg_tables where tablename  in ( '" + str0.Replace("'", "''") + "','" + strTempName.Replace("'", "''") + "' ) ";
+			string strLower = strTempName.ToLower();
+			string strSQL = " select tablename from pg_tables where tablename  in ( '" + strLower.Replace("'", "''") + "','" + strTempName.Replace("'", "''") + "' ) ";
 			DataSet ds;
 			formBase formTop = sender as formBase;
-			_strTableName = str0;
+			_strTableName = strLower;
 			ds = wSrv.fill1(strSQL);
 			if (dbsvex.IsServiceError(wSrv))
 			{
@@ -675,10 +675,10 @@ namespace DBBrowser.InPort
 			// Return values: -1 means the table is absent or was dropped and must be created, 1
 			// means it was emptied or the user chose to append, 0 cancels the import (also after a
 			// failed DELETE).
-			string str0 = string.Empty;
+			string strFound = string.Empty;
 			formBase formTop = sender as formBase;
-			str0 = IsTableOracle(sender, wSrv, strTempName);
-			if (string.IsNullOrEmpty(str0))
+			strFound = IsTableOracle(sender, wSrv, strTempName);
+			if (string.IsNullOrEmpty(strFound))
 			{
 				_strTableName = strTempName.ToUpper();
 			}
@@ -686,9 +686,9 @@ namespace DBBrowser.InPort
 			{
 				// The user is asked in order: drop, otherwise delete all rows, otherwise append.
 				// Declining all three cancels.
-				if (!ExecuteNonQuery(sender, wSrv, string.Format("drop table \"{0}\" CASCADE CONSTRAINTS PURGE", str0), string.Format("{0} のテーブルが存在します。DROP しますか？", str0)))
+				if (!ExecuteNonQuery(sender, wSrv, string.Format("drop table \"{0}\" CASCADE CONSTRAINTS PURGE", strFound), string.Format("{0} のテーブルが存在します。DROP しますか？", strFound)))
 				{
-					if (!ExecuteNonQuery(sender, wSrv, string.Format("delete from \"{0}\" ", str0), string.Format("{0} のテーブルが存在します。DELETE しますか？", str0)))
+					if (!ExecuteNonQuery(sender, wSrv, string.Format("delete from \"{0}\" ", strFound), string.Format("{0} のテーブルが存在します。DELETE しますか？", strFound)))
 					{
 						if (formTop.MessageYesNo("追加インポートしますか？") != System.Windows.Forms.DialogResult.Yes)
 						{
@@ -718,18 +718,18 @@ namespace DBBrowser.InPort
 		/// </returns>
 		protected int PurgeTablePostgre(object sender, websqlcmd wSrv, string strTempName)
 		{
-			string str0 = string.Empty;
+			string strFound = string.Empty;
 			formBase formTop = sender as formBase;
-			str0 = IsTablePostgre(sender, wSrv, strTempName);
-			if (string.IsNullOrEmpty(str0))
+			strFound = IsTablePostgre(sender, wSrv, strTempName);
+			if (string.IsNullOrEmpty(strFound))
 			{
 				_strTableName = strTempName.ToLower();
 			}
 			else
 			{
-				if (!ExecuteNonQuery(sender, wSrv, string.Format("drop table \"{0}\" ", str0), string.Format("{0} のテーブルが存在します。DROP しますか？", str0)))
+				if (!ExecuteNonQuery(sender, wSrv, string.Format("drop table \"{0}\" ", strFound), string.Format("{0} のテーブルが存在します。DROP しますか？", strFound)))
 				{
-					if (!ExecuteNonQuery(sender, wSrv, string.Format("delete from \"{0}\" ", str0), string.Format("{0} のテーブルが存在します。DELETE しますか？", str0)))
+					if (!ExecuteNonQuery(sender, wSrv, string.Format("delete from \"{0}\" ", strFound), string.Format("{0} のテーブルが存在します。DELETE しますか？", strFound)))
 					{
 						if (formTop.MessageYesNo("追加インポートしますか？") != System.Windows.Forms.DialogResult.Yes)
 						{
@@ -907,13 +907,13 @@ namespace DBBrowser.InPort
 		/// <returns></returns>
 		protected string IsTableSQLite(object sender, websqlcmd wSrv, string strTempName)
 		{
-			string str0 = strTempName.ToUpper();
+			string strUpper = strTempName.ToUpper();
 			// SQLite matches the given name and its upper-cased form; on success tbl_name gives
 			// the stored spelling.
-			string strSQL  = " select * from sqlite_master where type='table' and ( name = '"+ strTempName.Replace("'", "''") +"' or name = '" +str0.Replace("'", "''") + "') " ;
+			string strSQL  = " select * from sqlite_master where type='table' and ( name = '"+ strTempName.Replace("'", "''") +"' or name = '" +strUpper.Replace("'", "''") + "') " ;
 			DataSet ds;
 			formBase formTop = sender as formBase;
-			_strTableName = str0;
+			_strTableName = strUpper;
 			ds = wSrv.fill1(strSQL);
 			if (dbsvex.IsServiceError(wSrv))
 			{
@@ -940,10 +940,10 @@ namespace DBBrowser.InPort
 		/// </returns>
 		protected int PurgeTableSQLite(object sender, websqlcmd wSrv, string strTempName)
 		{
-			string str0 = string.Empty;
+			string strFound = string.Empty;
 			formBase formTop = sender as formBase;
-			str0 = IsTableSQLite(sender, wSrv, strTempName);
-			if (string.IsNullOrEmpty(str0))
+			strFound = IsTableSQLite(sender, wSrv, strTempName);
+			if (string.IsNullOrEmpty(strFound))
 			{
 				// A new SQLite table is named in upper case, matching the upper-cased name
 				// EditCreateSQLToUpper writes.
@@ -952,12 +952,12 @@ namespace DBBrowser.InPort
 			else
 			{
 				if (!ExecuteNonQuery(sender, wSrv,
-								string.Format("drop table [{0}] ", str0),
-								string.Format("{0} のテーブルが存在します。DROP しますか？", str0)))
+								string.Format("drop table [{0}] ", strFound),
+								string.Format("{0} のテーブルが存在します。DROP しますか？", strFound)))
 				{
 					if (!ExecuteNonQuery(sender, wSrv,
-								string.Format("delete from [{0}] ", str0),
-								string.Format("{0} のテーブルが存在します。DELETE しますか？", str0)))
+								string.Format("delete from [{0}] ", strFound),
+								string.Format("{0} のテーブルが存在します。DELETE しますか？", strFound)))
 					{
 						if (formTop.MessageYesNo("追加インポートしますか？") != System.Windows.Forms.DialogResult.Yes)
 						{
