@@ -63,10 +63,10 @@ namespace DBBrowser {
 
 			string Extension = Path.GetExtension(strFile);
 
-			string strTransaction = Tool.GetAppSettings("InportExcelType", "", false);
+			string strInportExcelType = Tool.GetAppSettings("InportExcelType", "", false);
 			// Only the exact value "OleDB" selects the provider path; any other or missing setting
 			// uses Interop.
-			if (strTransaction == "OleDB") {
+			if (strInportExcelType == "OleDB") {
 				return InportExcelOleDBProvider(sender, strFile);
 			}
 
@@ -80,18 +80,18 @@ namespace DBBrowser {
 		/// --------------------------------------------------------------
 		private DataSet InportExcelOleDBProvider(object sender, string strFile) {
 			string strCnn = string.Empty;
-			DBparam DBparam = dbsvex.SetDBParam(this, "LocalExcel");
+			DBparam dbParam = dbsvex.SetDBParam(this, "LocalExcel");
 
-			if (DBparam == null) {
-				DBparam = new DBparam();
+			if (dbParam == null) {
+				dbParam = new DBparam();
 			}
-			if (string.IsNullOrEmpty(DBparam.Driver)) {
-				DBparam.Driver = Tool.GetAppSettings(webservice.OleDBProvider, "", false);
+			if (string.IsNullOrEmpty(dbParam.Driver)) {
+				dbParam.Driver = Tool.GetAppSettings(webservice.OleDBProvider, "", false);
 			}
 
 			errinfo.Clear();
 
-			strCnn = "Provider=" + DBparam.Driver + ";Data Source=";
+			strCnn = "Provider=" + dbParam.Driver + ";Data Source=";
 
 			// Excel2007以上の場合拡張子XLSXで
 			strCnn += strFile + ";";
@@ -233,8 +233,8 @@ namespace DBBrowser {
 					for (int i = 1; i <= nCols; i++) {
 						objCol = arrayObj[1, i];
 						if (Tool.IsNoEmpty(objCol)) {
-							string nrs = objCol.ToString().Replace(".", "");
-							dTable.Columns.Add(nrs);
+							string strColName = objCol.ToString().Replace(".", "");
+							dTable.Columns.Add(strColName);
 						} else {
 							// An empty name makes DataColumnCollection assign a default ColumnN
 							// name. Repeated header text throws a DuplicateNameException.
