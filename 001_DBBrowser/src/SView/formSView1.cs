@@ -43,9 +43,9 @@ namespace DBBrowser.SView
             DataSet ds = WebService.fill1(WebService.ShowColumns(strTableName));
             if (dbsvex.IsServiceError(WebService))
                 return 0;
-            string name = WebService.ShowColumnsName()[0];
+            string nameColumn = WebService.ShowColumnsName()[0];
             foreach (DataRow r in ds.Tables[0].Rows)
-                columns.Add(r[name].ToString());
+                columns.Add(r[nameColumn].ToString());
             return columns.Count;
         }
 

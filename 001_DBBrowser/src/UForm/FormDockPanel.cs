@@ -296,8 +296,8 @@ namespace DBBrowser.UForm {
 
             // Both queries are built before anything is shown, so a service error from either one
             // stops the update of both panes.
-            string s1 = wSrv.ShowStatus(treeView1.SelectedNode.Text);
-            string s2 = wSrv.ShowColumns(treeView1.SelectedNode.Text);
+            string statusSql = wSrv.ShowStatus(treeView1.SelectedNode.Text);
+            string columnsSql = wSrv.ShowColumns(treeView1.SelectedNode.Text);
 
             if (dbsvex.IsServiceError(wSrv) == true)
                 return;
@@ -307,8 +307,8 @@ namespace DBBrowser.UForm {
                 // The wait cursor is restored by Dispose even when loading throws.
                 using (new CCursor(this))
                 {
-                    Form_View_Data_Load2(wSrv, s1, string.Empty, string.Empty);
-                    Form_View_Data_Load3(wSrv, s2, string.Empty, string.Empty);
+                    Form_View_Data_Load2(wSrv, statusSql, string.Empty, string.Empty);
+                    Form_View_Data_Load3(wSrv, columnsSql, string.Empty, string.Empty);
                 }
             }
             catch (Exception er)
@@ -861,15 +861,15 @@ namespace DBBrowser.UForm {
 
                 using (new CCursor(this))
                 {
-                    DataSet dt = new DataSet();
+                    DataSet ds = new DataSet();
 
                     // A copy of the bound table is sent, so the update works on a detached
                     // snapshot rather than on the table the grid is still bound to.
-                    dt.Tables.Add(((DataTable)this.dataGridView1.DataSource).Copy());
+                    ds.Tables.Add(((DataTable)this.dataGridView1.DataSource).Copy());
 
                     // The editor text is passed along with the data, so it must still hold the
                     // SELECT that produced the grid when DB反映 is chosen.
-                    this.wSrv.BuilderUpdate(dt, this.textBox1.Text);
+                    this.wSrv.BuilderUpdate(ds, this.textBox1.Text);
                 }
 
                 if (base.IsDBError(this, wSrv, "") == true)
