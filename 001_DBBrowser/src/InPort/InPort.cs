@@ -52,25 +52,25 @@ namespace DBBrowser.InPort
         /// <returns></returns>
         public bool InPortData(formBase sender, websqlcmd wSrv, int nType = 0)
         {
-            string csvFileName = string.Empty;
+            string strInpFName = string.Empty;
 
             // Excelファイル
             if (nType == 0)
             {
-                csvFileName = openFileDialog(sender, string.Empty, string.Empty, openFileDialogFilter2, "Excelﾌｧｲﾙを開く");
-                if (string.IsNullOrEmpty(csvFileName))
+                strInpFName = openFileDialog(sender, string.Empty, string.Empty, openFileDialogFilter2, "Excelﾌｧｲﾙを開く");
+                if (string.IsNullOrEmpty(strInpFName))
                     return false;
-                return InportExcel(sender, csvFileName, wSrv);
+                return InportExcel(sender, strInpFName, wSrv);
             }
 
             // CSVファイル
-            csvFileName = openFileDialog(sender, string.Empty, string.Empty, openFileDialogFilter1, "CSVﾌｧｲﾙを開く");
-            if (string.IsNullOrEmpty(csvFileName))
+            strInpFName = openFileDialog(sender, string.Empty, string.Empty, openFileDialogFilter1, "CSVﾌｧｲﾙを開く");
+            if (string.IsNullOrEmpty(strInpFName))
                 return false;
 
-            string strTblName = Path.GetFileNameWithoutExtension(csvFileName).ToUpper();
+            string strTblName = Path.GetFileNameWithoutExtension(strInpFName).ToUpper();
 
-            return InportCsv(sender, csvFileName, wSrv, strTblName);
+            return InportCsv(sender, strInpFName, wSrv, strTblName);
         }
 
         private bool InportCsv(formBase sender, string strInpFName,
