@@ -50,19 +50,19 @@ namespace DBBrowser.UForm
 			InitializeComponent();
 		}
 
-		protected void submit_sql(DataGridViewCp dgv, string sql2, bool bModeInit = true)
+		protected void submit_sql(DataGridViewCp dgv, string sql, bool bModeInit = true)
 		{
 			errinfo.Clear();
-			string sqls = sql2;
-			if (ChekString(sql2, "<p>", "</p>"))
+			string sqls = sql;
+			if (ChekString(sql, "<p>", "</p>"))
 			{
 				using (formViewParam formViewParam = new formViewParam())
 				{
 					formViewParam.form_Init(iniFile.iniFileName, true);
 					ThisToForm(formViewParam);
-					formViewParam.sql = sql2;
+					formViewParam.sql = sql;
 					formViewParam.idx = 0;
-					formViewParam.sql = sql2;
+					formViewParam.sql = sql;
 					if (formViewParam.ShowDialog(this) != DialogResult.OK)
 					{
 						pParamEmpty();
@@ -77,13 +77,13 @@ namespace DBBrowser.UForm
 				using (CCursor cCursor = new CCursor(this))
 				{
 					string lower = sqls.ToLower();
-					string[] array = new string[8] { "insert", "update", "delete", "create", "drop", "select", "show", "pragma" };
-					bool[] array2 = new bool[8] { true, true, true, true, true, false, false, false };
-					for (int i = 0; i < array.Length; i++)
+					string[] keywords = new string[8] { "insert", "update", "delete", "create", "drop", "select", "show", "pragma" };
+					bool[] isNonQuery = new bool[8] { true, true, true, true, true, false, false, false };
+					for (int i = 0; i < keywords.Length; i++)
 					{
-						if (System.Text.RegularExpressions.Regex.IsMatch(lower, "\\b" + array[i] + "\\b"))
+						if (System.Text.RegularExpressions.Regex.IsMatch(lower, "\\b" + keywords[i] + "\\b"))
 						{
-							if (array2[i])
+							if (isNonQuery[i])
 							{
 								wSrv.ExecuteNonQuery1(sqls);
 								if (!IsDBError(this, wSrv, ""))
@@ -103,9 +103,9 @@ namespace DBBrowser.UForm
 					}
 				}
 			}
-			catch (Exception value)
+			catch (Exception ex)
 			{
-				errinfo.MsgShow(this, value);
+				errinfo.MsgShow(this, ex);
 			}
 
 			pParamEmpty();
@@ -145,7 +145,7 @@ namespace DBBrowser.UForm
 			if (Tool.KeyIsShiftCtrl(true))
 			{
 				string sql = wSrv.ShowColumns(tv.SelectedNode.Text);
-				string[] array = wSrv.ShowColumnsName();
+				string[] columnNames = wSrv.ShowColumnsName();
 				DataSet dataSet = wSrv.fill1(sql);
 				if (dbsvex.IsServiceError(wSrv))
 				{
@@ -158,11 +158,11 @@ namespace DBBrowser.UForm
 					DataRow dataRow = dataSet.Tables[0].Rows[i];
 					if (i < 1)
 					{
-						result = result + string.Format("   {0} ", dataRow[array[0]].ToString().ToLower()) + Environment.NewLine;
+						result = result + string.Format("   {0} ", dataRow[columnNames[0]].ToString().ToLower()) + Environment.NewLine;
 					}
 					else
 					{
-						result = result + string.Format(" , {0} ", dataRow[array[0]].ToString().ToLower()) + Environment.NewLine;
+						result = result + string.Format(" , {0} ", dataRow[columnNames[0]].ToString().ToLower()) + Environment.NewLine;
 					}
 				}
 			}
@@ -177,7 +177,7 @@ namespace DBBrowser.UForm
 
 		public bool Form_Tree_Data_Load(TreeView tv, string sql, string MiddleRight = "", string MiddleCenter = "")
 		{
-			string text = "TABLE_NAME";
+			string nameColumn = "TABLE_NAME";
 			DataSet dataSet = wSrv.fill1(sql);
 			if (IsDBError(this, wSrv, ""))
 			{
@@ -209,26 +209,26 @@ namespace DBBrowser.UForm
 					break;
 			}
 
-			bool flag = false;
+			bool bFound = false;
 			for (int i = 0; i < dataSet.Tables[0].Columns.Count; i++)
 			{
-				if (text == dataSet.Tables[0].Columns[i].ColumnName)
+				if (nameColumn == dataSet.Tables[0].Columns[i].ColumnName)
 				{
-					flag = true;
+					bFound = true;
 				}
 
 				Console.WriteLine(dataSet.Tables[0].Columns[i].ColumnName);
 			}
 
-			if (!flag)
+			if (!bFound)
 			{
-				text = dataSet.Tables[0].Columns[0].ColumnName;
+				nameColumn = dataSet.Tables[0].Columns[0].ColumnName;
 			}
 
 			for (int j = 0; j < count; j++)
 			{
 				DataRow dataRow = dataSet.Tables[0].Rows[j];
-				tv.Nodes[0].Nodes.Add(dataRow[text].ToString(), dataRow[text].ToString(), 1, 2);
+				tv.Nodes[0].Nodes.Add(dataRow[nameColumn].ToString(), dataRow[nameColumn].ToString(), 1, 2);
 			}
 
 			tv.Nodes[0].Expand();
@@ -310,7 +310,7 @@ namespace DBBrowser.UForm
 
 		protected bool GetDBService()
 		{
-			bool flag = false;
+			bool bError = false;
 			errinfo.Clear();
 			if (wSrv == null)
 			{
@@ -321,21 +321,21 @@ namespace DBBrowser.UForm
 					Console.WriteLine(EditErrMsg(wSrv.DataBase, wSrv.ws_errorMsg, wSrv.ws_errorSql));
 				}
 
-				flag = wSrv.ws_errorFlg;
+				bError = wSrv.ws_errorFlg;
 			}
 
-			return !flag;
+			return !bError;
 		}
 
 		protected void pParamEmpty()
 		{
-			for (int num = 0; num < 8; num++)
+			for (int i = 0; i < 8; i++)
 			{
-				pName[0, num] = null;
-				pValue[0, num] = null;
-				pType[0, num] = null;
-				pKey[0, num] = null;
-				pIme[0, num] = null;
+				pName[0, i] = null;
+				pValue[0, i] = null;
+				pType[0, i] = null;
+				pKey[0, i] = null;
+				pIme[0, i] = null;
 			}
 		}
 
@@ -361,17 +361,17 @@ namespace DBBrowser.UForm
 
 		protected void ExcelInport(TreeView tv, bool bdoublequotation, bool todate = true)
 		{
-			int num = 0;
+			int errorCount = 0;
 			DataSet dataSet = null;
 			string msg = string.Empty;
-			string empty = string.Empty;
+			string quote = string.Empty;
 			if (!IsSelectedNode(tv))
 			{
 				return;
 			}
 
 			errinfo.Clear();
-			int num2 = 0;
+			int importCount = 0;
 			using (CCursor cCursor = new CCursor(this))
 			{
 				using (InportExcelClass inportExcelClass = new InportExcelClass())
@@ -390,70 +390,64 @@ namespace DBBrowser.UForm
 			}
             
             {
-				empty = (bdoublequotation ? "\"" : string.Empty);
+				quote = (bdoublequotation ? "\"" : string.Empty);
 				try
 				{
 					using (CCursor cCursor = new CCursor(this))
 					{
 						DataTable dataTable = dataSet.Tables[0];
-						string text = " insert into " + wSrv.TableNameModify(tv.SelectedNode.Text) + " ( ";
+						string insertHead = " insert into " + wSrv.TableNameModify(tv.SelectedNode.Text) + " ( ";
 						for (int i = 0; i < dataTable.Columns.Count - 1; i++)
 						{
-							string name = text;
-							text = name + empty + dataTable.Columns[i].ColumnName.ToLower() + empty + ", ";
+							insertHead = insertHead + quote + dataTable.Columns[i].ColumnName.ToLower() + quote + ", ";
 						}
 
-						string name2 = text;
-						text = name2 + empty + dataTable.Columns[dataTable.Columns.Count - 1].ColumnName.ToLower() + empty + " ) VALUES ( ";
+						insertHead = insertHead + quote + dataTable.Columns[dataTable.Columns.Count - 1].ColumnName.ToLower() + quote + " ) VALUES ( ";
 						for (int j = 0; j < dataTable.Rows.Count; j++)
 						{
 							DataRow dataRow = dataTable.Rows[j];
-							string text3 = string.Empty;
-							string text2 = text;
+							string cellValue = string.Empty;
+							string insertSql = insertHead;
 							for (int k = 0; k < dataTable.Columns.Count - 1; k++)
 							{
-								text3 = dataRow[k].ToString();
-								if (Tool.IsDate(text3))
+								cellValue = dataRow[k].ToString();
+								if (Tool.IsDate(cellValue))
 								{
-									if (todate != false)
+									if (todate)
 									{
-										text2 = text2 + wSrv.to_datestring(text3) + ",";
+										insertSql = insertSql + wSrv.to_datestring(cellValue) + ",";
 										continue;
 									}
 
-									string name5 = text2;
-									text2 = name5 + "'" + text3.Replace("'", "''") + "',";
+									insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "',";
 								}
 								else
 								{
-									string name4 = text2;
-									text2 = name4 + "'" + text3.Replace("'", "''") + "',";
+									insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "',";
 								}
 							}
 
-							text3 = dataRow[dataTable.Columns.Count - 1].ToString();
-							if (Tool.IsDate(text3))
+							cellValue = dataRow[dataTable.Columns.Count - 1].ToString();
+							if (Tool.IsDate(cellValue))
 							{
-								if (todate != false)
+								if (todate)
 								{
-									text2 = text2 + wSrv.to_datestring(text3) + " )";
+									insertSql = insertSql + wSrv.to_datestring(cellValue) + " )";
 								}
 								else
 								{
-									string name6 = text2;
-									text2 = name6 + "'" + text3.Replace("'", "''") + "' )";
+									insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "' )";
 								}
 							}
 							else
 							{
-								string name3 = text2;
-								text2 = name3 + "'" + text3.Replace("'", "''") + "' )";
+								insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "' )";
 							}
 
-							wSrv.ExecuteNonQuery1(text2);
+							wSrv.ExecuteNonQuery1(insertSql);
 							if (dbsvex.IsServiceError(wSrv))
 							{
-								num++;
+								errorCount++;
 								errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
 								Console.WriteLine(wSrv.ws_errorMsg);
 								if (string.IsNullOrEmpty(msg))
@@ -465,13 +459,13 @@ namespace DBBrowser.UForm
 								continue;
 							}
 
-							num2++;
+							importCount++;
 						}
 					}
 				}
 				finally
 				{
-					MessageInfo("インポート件数 : " + num2 + Environment.NewLine + "エラー件数 : " + num);
+					MessageInfo("インポート件数 : " + importCount + Environment.NewLine + "エラー件数 : " + errorCount);
 					if (Tool.IsNoEmpty(msg))
 					{
 						MessageInfo(msg);
@@ -488,7 +482,7 @@ namespace DBBrowser.UForm
 			}
 
 			errinfo.Clear();
-			int num = 0;
+			int updateCount = 0;
 			try
 			{
 				using (CCursor cCursor = new CCursor(this))
@@ -496,7 +490,7 @@ namespace DBBrowser.UForm
 					using (InportExcelClass inportExcelClass = new InportExcelClass())
 					{
 						string sql = wSrv.ShowPrimaryKey(tv.SelectedNode.Text);
-						DataSet dataSet = wSrv.fill1(sql);
+						DataSet keyDataSet = wSrv.fill1(sql);
 						if (dbsvex.IsServiceError(wSrv))
 						{
 							errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
@@ -504,7 +498,7 @@ namespace DBBrowser.UForm
 							return;
 						}
 
-						if (dataSet.Tables[0].Rows.Count < 1)
+						if (keyDataSet.Tables[0].Rows.Count < 1)
 						{
 							errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
 							Console.WriteLine(wSrv.ws_errorMsg);
@@ -512,18 +506,18 @@ namespace DBBrowser.UForm
 							return;
 						}
 
-						DataSet dataSet2 = inportExcelClass.InportExcel(this, string.Empty, string.Empty);
-						if (dataSet2 == null)
+						DataSet dataSet = inportExcelClass.InportExcel(this, string.Empty, string.Empty);
+						if (dataSet == null)
 						{
 							return;
 						}
 
-						if (dataSet2.Tables[0].Rows.Count < 1)
+						if (dataSet.Tables[0].Rows.Count < 1)
 						{
 							return;
 						}
 
-						DataTable dataTable = dataSet2.Tables[0];
+						DataTable dataTable = dataSet.Tables[0];
 						sql = " update " + wSrv.TableNameModify(tv.SelectedNode.Text) + " set  ";
 						for (int i = 0; i < dataTable.Rows.Count; i++)
 						{
@@ -531,15 +525,14 @@ namespace DBBrowser.UForm
 							string cmd = sql;
 							for (int j = 1; j < dataTable.Columns.Count; j++)
 							{
-								string name = cmd;
-								cmd = name + dataTable.Columns[j].ColumnName + " = '" + dataRow[j].ToString().Replace("'", "''") + "',";
+								cmd = cmd + dataTable.Columns[j].ColumnName + " = '" + dataRow[j].ToString().Replace("'", "''") + "',";
 							}
 
 							cmd = cmd.Remove(cmd.Length - 1, 1);
-							for (int k = 0; k < dataSet.Tables[0].Rows.Count; k++)
+							for (int k = 0; k < keyDataSet.Tables[0].Rows.Count; k++)
 							{
-								DataRow dataRow2 = dataSet.Tables[0].Rows[k];
-								string pkColumnName = dataRow2[0].ToString();
+								DataRow keyRow = keyDataSet.Tables[0].Rows[k];
+								string pkColumnName = keyRow[0].ToString();
 								if (k < 1)
 								{
 									cmd += " where ";
@@ -549,8 +542,7 @@ namespace DBBrowser.UForm
 									cmd += " and ";
 								}
 
-								string name2 = cmd;
-								cmd = name2 + pkColumnName + " = '" + dataRow[pkColumnName].ToString().Replace("'", "''") + "'";
+								cmd = cmd + pkColumnName + " = '" + dataRow[pkColumnName].ToString().Replace("'", "''") + "'";
 							}
 
 							wSrv.ExecuteNonQuery1(cmd);
@@ -561,18 +553,18 @@ namespace DBBrowser.UForm
 								continue;
 							}
 
-							num++;
+							updateCount++;
 						}
 					}
 				}
 			}
-			catch (Exception value)
+			catch (Exception ex)
 			{
-				MessageInfo(value.Message);
+				MessageInfo(ex.Message);
 			}
 			finally
 			{
-				MessageInfo("アップデート件数 : " + num);
+				MessageInfo("アップデート件数 : " + updateCount);
 			}
 		}
 
@@ -584,26 +576,26 @@ namespace DBBrowser.UForm
 			}
 
 			errinfo.Clear();
-			ArrayList arrayList = null;
+			ArrayList arrCsvData = null;
 			using (new CCursor(this))
 			{
-				arrayList = GetArrCsvData(this, string.Empty, string.Empty, string.Empty);
-				if (arrayList.Count < 1)
+				arrCsvData = GetArrCsvData(this, string.Empty, string.Empty, string.Empty);
+				if (arrCsvData.Count < 1)
 				{
 					return;
 				}
 			}
 
-			string[] array = (string[])arrayList[0];
+			string[] header = (string[])arrCsvData[0];
 			using (DBBrowser.InPort.TableOperation tableOperation = new DBBrowser.InPort.TableOperation())
 			{
 				tableOperation.GetSurround(wSrv);
-				tableOperation.ColumnSplit(array, 0);
-				arrayList[0] = tableOperation.GetColumn();
+				tableOperation.ColumnSplit(header, 0);
+				arrCsvData[0] = tableOperation.GetColumn();
 				using (FormInport formInport = new FormInport())
 				{
 					formInport.wSrv = wSrv;
-					formInport.arrCsvData = arrayList;
+					formInport.arrCsvData = arrCsvData;
 					formInport.strBName = strCsvFileName;
 					formInport.strTName = tv.SelectedNode.Text;
 					formInport.strCName = string.Empty;
@@ -611,7 +603,7 @@ namespace DBBrowser.UForm
 					formInport.sqlcnt = 32;
 					formInport.ShowDialog(this);
 					int inscnt = formInport.inscnt;
-					string message = string.Format("{0} / {1} 件処理しました。", inscnt, arrayList.Count);
+					string message = string.Format("{0} / {1} 件処理しました。", inscnt, arrCsvData.Count);
 					MessageInfo(message);
 					if (Tool.IsNoEmpty(formInport.strErrMsg))
 					{
@@ -623,17 +615,17 @@ namespace DBBrowser.UForm
 
 		protected void CsvInport(TreeView tv, bool bdoublequotation, bool todate = true)
 		{
-			int num = 0;
+			int errorCount = 0;
 			DataSet dataSet = null;
 			string msg = string.Empty;
-			string empty = string.Empty;
+			string quote = string.Empty;
 			if (!IsSelectedNode(tv))
 			{
 				return;
 			}
 
 			errinfo.Clear();
-			int num2 = 0;
+			int importCount = 0;
 			using (new CCursor(this))
 			{
 				dataSet = InportCsv(this, string.Empty, "", "");
@@ -654,68 +646,62 @@ namespace DBBrowser.UForm
 				{
 					using (new CCursor(this))
 					{
-						empty = (bdoublequotation ? "\"" : string.Empty);
+						quote = (bdoublequotation ? "\"" : string.Empty);
 						DataTable dataTable = dataSet.Tables[0];
-						string text = " insert into " + wSrv.TableNameModify(tv.SelectedNode.Text) + " ( ";
+						string insertHead = " insert into " + wSrv.TableNameModify(tv.SelectedNode.Text) + " ( ";
 						for (int i = 0; i < dataTable.Columns.Count - 1; i++)
 						{
-							string text2 = tableOperation.ColumnSplit(dataTable.Columns[i].ColumnName, wSrv);
-							string name = text;
-							text = name + empty + text2 + empty + ", ";
+							string columnName = tableOperation.ColumnSplit(dataTable.Columns[i].ColumnName, wSrv);
+							insertHead = insertHead + quote + columnName + quote + ", ";
 						}
 
-						string text3 = tableOperation.ColumnSplit(dataTable.Columns[dataTable.Columns.Count - 1].ColumnName, wSrv);
-						string name2 = text;
-						text = name2 + empty + text3 + empty + " ) VALUES ( ";
+						string lastColumnName = tableOperation.ColumnSplit(dataTable.Columns[dataTable.Columns.Count - 1].ColumnName, wSrv);
+						insertHead = insertHead + quote + lastColumnName + quote + " ) VALUES ( ";
 						for (int j = 0; j < dataTable.Rows.Count; j++)
 						{
 							DataRow dataRow = dataTable.Rows[j];
-							string empty2 = string.Empty;
-							string text4 = text;
+							string cellValue = string.Empty;
+							string insertSql = insertHead;
 							for (int k = 0; k < dataTable.Columns.Count - 1; k++)
 							{
-								empty2 = dataRow[k].ToString();
-								if (Tool.IsDate(empty2))
+								cellValue = dataRow[k].ToString();
+								if (Tool.IsDate(cellValue))
 								{
-									if (todate != false)
+									if (todate)
 									{
-										text4 = text4 + wSrv.to_datestring(empty2) + ",";
+										insertSql = insertSql + wSrv.to_datestring(cellValue) + ",";
 										continue;
 									}
 
-									string name4 = text4;
-									text4 = name4 + "'" + empty2.Replace("'", "''") + "',";
+									insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "',";
 								}
 								else
 								{
-									string name3 = text4;
-									text4 = name3 + "'" + empty2.Replace("'", "''") + "',";
+									insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "',";
 								}
 							}
 
-							empty2 = dataRow[dataTable.Columns.Count - 1].ToString();
-							if (Tool.IsDate(empty2))
+							cellValue = dataRow[dataTable.Columns.Count - 1].ToString();
+							if (Tool.IsDate(cellValue))
 							{
-								if (todate != false)
+								if (todate)
 								{
-									text4 = text4 + wSrv.to_datestring(empty2) + " )";
+									insertSql = insertSql + wSrv.to_datestring(cellValue) + " )";
 								}
 								else
 								{
-									string name6 = text4;
-									text4 = name6 + "'" + empty2.Replace("'", "''") + "' )";
+									insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "' )";
 								}
 							}
 							else
 							{
-								string name5 = text4;
-								text4 = name5 + "'" + empty2.Replace("'", "''") + "' )";
+								insertSql = insertSql + "'" + cellValue.Replace("'", "''") + "' )";
 							}
 
-							wSrv.ExecuteNonQuery1(text4);
+							wSrv.ExecuteNonQuery1(insertSql);
 							if (dbsvex.IsServiceError(wSrv))
 							{
-								num++;
+								errorCount++;
 								errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
 								Console.WriteLine(wSrv.ws_errorMsg);
 								if (string.IsNullOrEmpty(msg))
@@ -727,14 +713,14 @@ namespace DBBrowser.UForm
 								continue;
 							}
 
-							num2++;
+							importCount++;
 						}
 					}
 				}
 			}
 			finally
 			{
-				MessageInfo("インポート件数 : " + num2 + Environment.NewLine + "エラー件数 : " + num);
+				MessageInfo("インポート件数 : " + importCount + Environment.NewLine + "エラー件数 : " + errorCount);
 				if (Tool.IsNoEmpty(msg))
 				{
 					MessageInfo(msg);
@@ -750,21 +736,21 @@ namespace DBBrowser.UForm
 			}
 
 			errinfo.Clear();
-			ArrayList arrayList = null;
-			int num = 0;
+			ArrayList arrCsvData = null;
+			int updateCount = 0;
 			try
 			{
 				using (new CCursor(this))
 				{
 					string sql = wSrv.ShowPrimaryKey(tv.SelectedNode.Text);
-					DataSet dataSet = wSrv.fill1(sql);
+					DataSet keyDataSet = wSrv.fill1(sql);
 					if (IsDBError(this, wSrv, ""))
 					{
 						errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
 						return;
 					}
 
-					if (dataSet.Tables[0].Rows.Count < 1)
+					if (keyDataSet.Tables[0].Rows.Count < 1)
 					{
 						errinfo.WarningLog(this, wSrv, MethodInfo.GetCurrentMethod().Name);
 						Console.WriteLine(wSrv.ws_errorMsg);
@@ -772,14 +758,14 @@ namespace DBBrowser.UForm
 						return;
 					}
 
-					arrayList = GetArrCsvData(this, string.Empty, string.Empty, string.Empty);
-					if (arrayList.Count < 1)
+					arrCsvData = GetArrCsvData(this, string.Empty, string.Empty, string.Empty);
+					if (arrCsvData.Count < 1)
 					{
 						return;
 					}
 
-					DataSet dataSet2 = ConvertTexttoExcel(arrayList);
-					DataTable dataTable = dataSet2.Tables[0];
+					DataSet dataSet = ConvertTexttoExcel(arrCsvData);
+					DataTable dataTable = dataSet.Tables[0];
 					sql = " update " + wSrv.TableNameModify(tv.SelectedNode.Text) + " set  ";
 					for (int i = 0; i < dataTable.Rows.Count; i++)
 					{
@@ -787,15 +773,14 @@ namespace DBBrowser.UForm
 						string cmd = sql;
 						for (int j = 1; j < dataTable.Columns.Count; j++)
 						{
-							string name = cmd;
-							cmd = name + dataTable.Columns[j].ColumnName + " = '" + dataRow[j].ToString().Replace("'", "''") + "',";
+							cmd = cmd + dataTable.Columns[j].ColumnName + " = '" + dataRow[j].ToString().Replace("'", "''") + "',";
 						}
 
 						cmd = cmd.Remove(cmd.Length - 1, 1);
-						for (int k = 0; k < dataSet.Tables[0].Rows.Count; k++)
+						for (int k = 0; k < keyDataSet.Tables[0].Rows.Count; k++)
 						{
-							DataRow dataRow2 = dataSet.Tables[0].Rows[k];
-							string pkColumnName = dataRow2[0].ToString();
+							DataRow keyRow = keyDataSet.Tables[0].Rows[k];
+							string pkColumnName = keyRow[0].ToString();
 							if (k < 1)
 							{
 								cmd += " where ";
@@ -805,8 +790,7 @@ namespace DBBrowser.UForm
 								cmd += " and ";
 							}
 
-							string name2 = cmd;
-							cmd = name2 + pkColumnName + " = '" + dataRow[pkColumnName].ToString().Replace("'", "''") + "'";
+							cmd = cmd + pkColumnName + " = '" + dataRow[pkColumnName].ToString().Replace("'", "''") + "'";
 						}
 
 						wSrv.ExecuteNonQuery1(cmd);
@@ -817,26 +801,26 @@ namespace DBBrowser.UForm
 							continue;
 						}
 
-						num++;
+						updateCount++;
 					}
 				}
 			}
-			catch (Exception value)
+			catch (Exception ex)
 			{
-				MessageInfo(value.Message);
+				MessageInfo(ex.Message);
 			}
 			finally
 			{
-				MessageInfo("アップデート件数 : " + num);
+				MessageInfo("アップデート件数 : " + updateCount);
 			}
 		}
 
 		protected void TextInsert(RichTextBoxEx tb1, string strInsert, string strInsert2)
 		{
 			int selectionStart = tb1.SelectionStart;
-			string text = tb1.Text.Substring(0, selectionStart);
-			string text2 = tb1.Text.Substring(selectionStart);
-			tb1.Text = text + strInsert + strInsert2 + text2;
+			string strBefore = tb1.Text.Substring(0, selectionStart);
+			string strAfter = tb1.Text.Substring(selectionStart);
+			tb1.Text = strBefore + strInsert + strInsert2 + strAfter;
 			tb1.SelectionStart = selectionStart + strInsert.Length;
 			tb1.Focus();
 		}
@@ -844,48 +828,48 @@ namespace DBBrowser.UForm
 		protected void SetContextMenuStrip(RichTextBox rt)
 		{
 			ContextMenuStrip contextMenuStrip = new ContextMenuStrip();
-			ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem("保存");
-			ToolStripMenuItem toolStripMenuItem2 = new ToolStripMenuItem("名前を付けて保存");
-			ToolStripMenuItem toolStripMenuItem3 = new ToolStripMenuItem("ファイルを開く");
-			ToolStripMenuItem toolStripMenuItem4 = new ToolStripMenuItem("コマンドテスト");
-			toolStripMenuItem4.Click += tmiTxtCmdTest_Click;
-			ToolStripMenuItem toolStripMenuItem5 = new ToolStripMenuItem("右端で折り返す");
-			toolStripMenuItem5.Click += tmiTxtWordWrap_Click;
-			toolStripMenuItem5.Checked = rt.WordWrap;
-			toolStripMenuItem.Click += tmiTxtSave_Click;
-			toolStripMenuItem2.Click += tmiTxtNewSave_Click;
-			toolStripMenuItem3.Click += tmiTxtLoad_Click;
-			ToolStripMenuItem toolStripMenuItem6 = new ToolStripMenuItem("すべて選択");
-			toolStripMenuItem6.Click += tmiTxtSelAll_Click;
-			ToolStripMenuItem toolStripMenuItem7 = new ToolStripMenuItem("切り取り");
-			toolStripMenuItem7.Click += tmiTxtCut_Click;
-			ToolStripMenuItem toolStripMenuItem8 = new ToolStripMenuItem("コピー");
-			toolStripMenuItem8.Click += tmiTxtCopy_Click;
-			ToolStripMenuItem toolStripMenuItem9 = new ToolStripMenuItem("貼り付け");
-			toolStripMenuItem9.Click += tmiTxtPaste_Click;
-			ToolStripMenuItem toolStripMenuItem10 = new ToolStripMenuItem("タブ幅") { Tag = rt };
+			ToolStripMenuItem tmiSave = new ToolStripMenuItem("保存");
+			ToolStripMenuItem tmiNewSave = new ToolStripMenuItem("名前を付けて保存");
+			ToolStripMenuItem tmiLoad = new ToolStripMenuItem("ファイルを開く");
+			ToolStripMenuItem tmiCmdTest = new ToolStripMenuItem("コマンドテスト");
+			tmiCmdTest.Click += tmiTxtCmdTest_Click;
+			ToolStripMenuItem tmiWordWrap = new ToolStripMenuItem("右端で折り返す");
+			tmiWordWrap.Click += tmiTxtWordWrap_Click;
+			tmiWordWrap.Checked = rt.WordWrap;
+			tmiSave.Click += tmiTxtSave_Click;
+			tmiNewSave.Click += tmiTxtNewSave_Click;
+			tmiLoad.Click += tmiTxtLoad_Click;
+			ToolStripMenuItem tmiSelAll = new ToolStripMenuItem("すべて選択");
+			tmiSelAll.Click += tmiTxtSelAll_Click;
+			ToolStripMenuItem tmiCut = new ToolStripMenuItem("切り取り");
+			tmiCut.Click += tmiTxtCut_Click;
+			ToolStripMenuItem tmiCopy = new ToolStripMenuItem("コピー");
+			tmiCopy.Click += tmiTxtCopy_Click;
+			ToolStripMenuItem tmiPaste = new ToolStripMenuItem("貼り付け");
+			tmiPaste.Click += tmiTxtPaste_Click;
+			ToolStripMenuItem tmiTabLength = new ToolStripMenuItem("タブ幅") { Tag = rt };
 			foreach (int n in new int[] { 2, 4, 8 })
-				toolStripMenuItem10.DropDownItems.Add(new ToolStripMenuItem(n.ToString(), null, tmiTabLength_Click) { Tag = n });
-			ToolStripMenuItem toolStripMenuItem11 = new ToolStripMenuItem("フォント", null, tmiTxtFont_Click);
+				tmiTabLength.DropDownItems.Add(new ToolStripMenuItem(n.ToString(), null, tmiTabLength_Click) { Tag = n });
+			ToolStripMenuItem tmiFont = new ToolStripMenuItem("フォント", null, tmiTxtFont_Click);
 			contextMenuStrip.Opening += cmTxt_Opening;
 			contextMenuStrip.Items.AddRange(new ToolStripItem[13]
 			{
-				toolStripMenuItem6,
-				toolStripMenuItem7,
-				toolStripMenuItem8,
-				toolStripMenuItem9,
+				tmiSelAll,
+				tmiCut,
+				tmiCopy,
+				tmiPaste,
 				new ToolStripSeparator(),
-				toolStripMenuItem3,
-				toolStripMenuItem,
-				toolStripMenuItem2,
-				toolStripMenuItem5,
-				toolStripMenuItem10,
-				toolStripMenuItem11,
+				tmiLoad,
+				tmiSave,
+				tmiNewSave,
+				tmiWordWrap,
+				tmiTabLength,
+				tmiFont,
 				new ToolStripSeparator(),
-				toolStripMenuItem4
+				tmiCmdTest
 			});
 			rt.ContextMenuStrip = contextMenuStrip;
-			toolStripMenuItem.ForeColor = Color.Black;
+			tmiSave.ForeColor = Color.Black;
 		}
 
 		protected RichTextBoxEx GetTxtBox(ToolStripMenuItem tmi)
@@ -925,71 +909,71 @@ namespace DBBrowser.UForm
 			ContextMenuStrip contextMenuStrip = sender as ContextMenuStrip;
 			if (contextMenuStrip != null)
 			{
-				ToolStripMenuItem toolStripMenuItem = contextMenuStrip.Items[0] as ToolStripMenuItem;
-				ToolStripMenuItem toolStripMenuItem2 = contextMenuStrip.Items[1] as ToolStripMenuItem;
-				ToolStripMenuItem toolStripMenuItem3 = contextMenuStrip.Items[2] as ToolStripMenuItem;
-				ToolStripMenuItem toolStripMenuItem4 = contextMenuStrip.Items[3] as ToolStripMenuItem;
+				ToolStripMenuItem tmiSelAll = contextMenuStrip.Items[0] as ToolStripMenuItem;
+				ToolStripMenuItem tmiCut = contextMenuStrip.Items[1] as ToolStripMenuItem;
+				ToolStripMenuItem tmiCopy = contextMenuStrip.Items[2] as ToolStripMenuItem;
+				ToolStripMenuItem tmiPaste = contextMenuStrip.Items[3] as ToolStripMenuItem;
 				ToolStripSeparator toolStripSeparator = contextMenuStrip.Items[4] as ToolStripSeparator;
 				RichTextBoxEx richTextBoxEx = contextMenuStrip.SourceControl as RichTextBoxEx;
 				if (richTextBoxEx != null)
 				{
-					bool flag = false;
+					bool bAnyShown = false;
 					if (richTextBoxEx.TextLength > 0)
 					{
-						flag = true;
-						toolStripMenuItem.Visible = true;
+						bAnyShown = true;
+						tmiSelAll.Visible = true;
 					}
 					else
 					{
-						toolStripMenuItem.Visible = false;
+						tmiSelAll.Visible = false;
 					}
 
 					if (richTextBoxEx.SelectedText.Length > 0)
 					{
-						toolStripMenuItem2.Visible = true;
-						toolStripMenuItem3.Visible = true;
-						flag = true;
+						tmiCut.Visible = true;
+						tmiCopy.Visible = true;
+						bAnyShown = true;
 					}
 					else
 					{
-						toolStripMenuItem2.Visible = false;
-						toolStripMenuItem3.Visible = false;
+						tmiCut.Visible = false;
+						tmiCopy.Visible = false;
 					}
 
 					IDataObject dataObject = Clipboard.GetDataObject();
-					bool flag2 = false;
-					int num = 0;
+					bool bCanPaste = false;
+					int formatCount = 0;
 					string[] formats = dataObject != null ? dataObject.GetFormats() : new string[0];
 					foreach (string format in formats)
 					{
-						num++;
+						formatCount++;
 						if (richTextBoxEx.CanPaste(DataFormats.GetFormat(format)))
 						{
-							flag2 = true;
+							bCanPaste = true;
 						}
 					}
 
-					if (flag2 || num > 0)
+					if (bCanPaste || formatCount > 0)
 					{
-						toolStripMenuItem4.Visible = true;
-						flag = true;
-						if (flag2)
+						tmiPaste.Visible = true;
+						bAnyShown = true;
+						if (bCanPaste)
 						{
-							toolStripMenuItem4.Enabled = true;
+							tmiPaste.Enabled = true;
 						}
 						else
 						{
-							toolStripMenuItem4.Enabled = false;
+							tmiPaste.Enabled = false;
 						}
 					}
 					else
 					{
-						toolStripMenuItem4.Visible = false;
+						tmiPaste.Visible = false;
 					}
 
 					if (toolStripSeparator != null)
 					{
-						if (flag)
+						if (bAnyShown)
 						{
 							toolStripSeparator.Visible = true;
 						}
@@ -1054,23 +1038,23 @@ namespace DBBrowser.UForm
 			RichTextBoxEx txtBox = GetTxtBox(tmi);
 			if (txtBox != null)
 			{
-				string text = $"'{DateTime.Today.ToString("yyyyMMdd")}'";
-				string text2 = $"'{DateTime.Today.AddMonths(-777).ToString("yyyyMMdd")}'";
-				string text3 = "select " + Environment.NewLine;
-				text3 = text3 + text + " 日付１," + Environment.NewLine;
-				text3 = text3 + text2 + " 日付２," + Environment.NewLine;
-				text3 = text3 + wSrv.sysdate(false) + "\"sysdate(%Y%m%d)\"," + Environment.NewLine;
-				text3 = text3 + wSrv.sysdate(true) + "\"sysdate(%Y/%m/%d)\"," + Environment.NewLine;
-				text3 = text3 + wSrv.to_date(text, "'YYYYMMDD'") + " to_date, " + Environment.NewLine;
-				text3 = text3 + wSrv.nvl("null", "123") + " nvl, " + Environment.NewLine;
-				text3 = text3 + wSrv.lpad("dummy", 10, "1111111111") + " lpad," + Environment.NewLine;
-				text3 = text3 + wSrv.TO_WAREKI(text2) + " TO_WAREKI," + Environment.NewLine;
-				text3 = text3 + wSrv.curday("-10") + " curday, " + Environment.NewLine;
-				text3 = text3 + wSrv.YEARS_OF_AGE(text, text2) + " YEARS_OF_AGE, " + Environment.NewLine;
-				text3 = text3 + wSrv.YEARS_OF_AGE_DAY(text, text2) + " YEARS_OF_AGE_DAY, " + Environment.NewLine;
-				text3 = text3 + wSrv.YEARS_OF_AGE_MON(text, text2) + " YEARS_OF_AGE_MON " + Environment.NewLine;
-				text3 += " from dual ";
-				txtBox.Text = text3;
+				string today = $"'{DateTime.Today.ToString("yyyyMMdd")}'";
+				string pastDate = $"'{DateTime.Today.AddMonths(-777).ToString("yyyyMMdd")}'";
+				string sql = "select " + Environment.NewLine;
+				sql = sql + today + " 日付１," + Environment.NewLine;
+				sql = sql + pastDate + " 日付２," + Environment.NewLine;
+				sql = sql + wSrv.sysdate(false) + "\"sysdate(%Y%m%d)\"," + Environment.NewLine;
+				sql = sql + wSrv.sysdate(true) + "\"sysdate(%Y/%m/%d)\"," + Environment.NewLine;
+				sql = sql + wSrv.to_date(today, "'YYYYMMDD'") + " to_date, " + Environment.NewLine;
+				sql = sql + wSrv.nvl("null", "123") + " nvl, " + Environment.NewLine;
+				sql = sql + wSrv.lpad("dummy", 10, "1111111111") + " lpad," + Environment.NewLine;
+				sql = sql + wSrv.TO_WAREKI(pastDate) + " TO_WAREKI," + Environment.NewLine;
+				sql = sql + wSrv.curday("-10") + " curday, " + Environment.NewLine;
+				sql = sql + wSrv.YEARS_OF_AGE(today, pastDate) + " YEARS_OF_AGE, " + Environment.NewLine;
+				sql = sql + wSrv.YEARS_OF_AGE_DAY(today, pastDate) + " YEARS_OF_AGE_DAY, " + Environment.NewLine;
+				sql = sql + wSrv.YEARS_OF_AGE_MON(today, pastDate) + " YEARS_OF_AGE_MON " + Environment.NewLine;
+				sql += " from dual ";
+				txtBox.Text = sql;
 			}
 		}
 
@@ -1113,21 +1097,20 @@ namespace DBBrowser.UForm
 				return;
 			}
 
-			ToolStripMenuItem toolStripMenuItem2 = toolStripMenuItem.OwnerItem as ToolStripMenuItem;
-			if (toolStripMenuItem2 == null)
+			ToolStripMenuItem parentItem = toolStripMenuItem.OwnerItem as ToolStripMenuItem;
+			if (parentItem == null)
 			{
 				return;
 			}
 
-			RichTextBoxEx richTextBoxEx = toolStripMenuItem2.Tag as RichTextBoxEx;
+			RichTextBoxEx richTextBoxEx = parentItem.Tag as RichTextBoxEx;
 			if (richTextBoxEx == null)
 			{
 				return;
 			}
 
-			int num = (int)toolStripMenuItem.Tag;
-			richTextBoxEx.TabSpaceLength = num;
-			foreach (ToolStripMenuItem dropDownItem in toolStripMenuItem2.DropDownItems)
+			richTextBoxEx.TabSpaceLength = (int)toolStripMenuItem.Tag;
+			foreach (ToolStripMenuItem dropDownItem in parentItem.DropDownItems)
 			{
 				if (dropDownItem.Checked)
 				{
