@@ -109,11 +109,11 @@ namespace SecondaryUse.UControl
 			this.tabControl1.ImageList = base.ImageListToSize(16);
 			string[] array = UseDBAccess.Sta.LManu.Split(new char[]
 			{
-				'^'
+				delimiter
 			});
 			string[] array2 = UseDBAccess.Sta.LImage.Split(new char[]
 			{
-				'^'
+				delimiter
 			});
 			for (int i = 0; i < this.tp.Length; i++)
 			{
@@ -195,7 +195,7 @@ namespace SecondaryUse.UControl
 			{
 				string[] array = dr["enable"].ToString().Split(new char[]
 				{
-					'^'
+					delimiter
 				});
 				if (array.Length < 2)
 				{
@@ -259,7 +259,7 @@ namespace SecondaryUse.UControl
 					bt.Click -= this.button3_Click;
 					string[] array = dr["menutitle"].ToString().Split(new char[]
 					{
-						'^'
+						delimiter
 					});
 					ContextMenuStrip contextMenuStrip = null;
 					contextMenuStrip = new ContextMenuStrip();
@@ -269,7 +269,7 @@ namespace SecondaryUse.UControl
 					{
 						ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem(array[i]);
 						toolStripMenuItem.Name = array[i];
-						toolStripMenuItem.Tag = dr["sid"].ToString() + '^' + i.ToString();
+						toolStripMenuItem.Tag = dr["sid"].ToString() + delimiter + i.ToString();
 						toolStripMenuItem.Visible = true;
 						toolStripMenuItem.Click += this.tsmiAppUser_Click;
 						contextMenuStrip.Items.Add(toolStripMenuItem);
@@ -431,7 +431,7 @@ namespace SecondaryUse.UControl
 					ToolStripMenuItem toolStripMenuItem = sender as ToolStripMenuItem;
 					string[] array = toolStripMenuItem.Tag.ToString().Split(new char[]
 					{
-						'^'
+						delimiter
 					});
 					LParam lParam = new LParam();
 					lParam.GetIniString(this.bt[Tool.atoi(array[0])], base.strAppName, this.iniFile.iniFileName);
@@ -573,7 +573,7 @@ namespace SecondaryUse.UControl
 								{
 									string[] array2 = text.Split(new char[]
 									{
-										'^'
+										delimiter
 									});
 									// A prg value can list several paths separated by '^'. A path
 									// that has a directory part but no file on disk marks the
@@ -781,7 +781,7 @@ namespace SecondaryUse.UControl
 			lp.strParam = Tool.UserReplace(lp.strParam);
 			string[] array = lp.strOptions.Split(new char[]
 			{
-				'^'
+				delimiter
 			});
 			if (array.Length > 4)
 			{
@@ -1069,7 +1069,7 @@ namespace SecondaryUse.UControl
 			lp.WorkingDirectory = Path.GetDirectoryName(lp.strPrg);
 			if (Tool.IsNoEmpty(lp.WorkingDirectory) && !File.Exists(lp.strPrg))
 			{
-				errinfo.MsgShow(base.Owner, lp.strPrg + " ファイルがありません！");
+				errinfo.MsgShow(base.Owner, lp.strPrg + strNoExeFileMsg);
 				return false;
 			}
 			lp.strPrg = Tool.UserReplace(lp.strPrg);
