@@ -103,15 +103,15 @@ namespace SecondaryUse.UControl
 				this.tabPage7
 			};
 			this.bt = new Button[this.nPageItem * 7];
-			int num = 0;
+			int nRow = 0;
 			base.strAppName = base.Name;
 			this.constURL = Tool.GetAppSettings("PortalURL", "", false);
 			this.tabControl1.ImageList = base.ImageListToSize(16);
-			string[] array = UseDBAccess.Sta.LManu.Split(new char[]
+			string[] strTabNames = UseDBAccess.Sta.LManu.Split(new char[]
 			{
 				delimiter
 			});
-			string[] array2 = UseDBAccess.Sta.LImage.Split(new char[]
+			string[] strTabImages = UseDBAccess.Sta.LImage.Split(new char[]
 			{
 				delimiter
 			});
@@ -120,26 +120,26 @@ namespace SecondaryUse.UControl
 				Label label = new Label();
 				this.tp[i].Controls.Add(label);
 				label.Location = new Point(6, 12);
-				label.Text = this.iniFile.GetIniString(base.strAppName, "TABPAGE" + i.ToString(), array[i]);
+				label.Text = this.iniFile.GetIniString(base.strAppName, "TABPAGE" + i.ToString(), strTabNames[i]);
 				label.Size = new Size(210, 27);
 				label.AutoSize = true;
 				label.Name = "label" + i.ToString();
 				label.Font = new Font("MS UI Gothic", 14.25f, FontStyle.Bold, GraphicsUnit.Point, 128);
 				label.Tag = label.Name;
-				if (array.Length >= i)
+				if (strTabNames.Length >= i)
 				{
 					this.tp[i].Text = label.Text;
-					this.tp[i].ImageIndex = this.iniFile.GetIniInt(base.strAppName, "TABIMAGE" + i.ToString(), Tool.atoi(array2[i]));
+					this.tp[i].ImageIndex = this.iniFile.GetIniInt(base.strAppName, "TABIMAGE" + i.ToString(), Tool.atoi(strTabImages[i]));
 				}
 			}
 			for (int j = 0; j < this.bt.Length; j++)
 			{
 				// Row within the tab: with 20 per tab, button 45 is on tab 2 at row 5, so y = 45 +
 				// 33 * 5 = 210.
-				num = j % this.nPageItem;
+				nRow = j % this.nPageItem;
 				Button button = new Button();
 				this.tp[j / this.nPageItem].Controls.Add(button);
-				button.Location = new Point(6, 45 + 33 * num);
+				button.Location = new Point(6, 45 + 33 * nRow);
 				button.Name = "button" + j.ToString();
 				button.Size = new Size(210, 27);
 				button.TabIndex = j;
@@ -156,20 +156,20 @@ namespace SecondaryUse.UControl
 		/// </summary>
 		private System.Data.DataSet GetLauncherData(SysKobo.DBService.websqlcmd wSrv)
 		{
-			string[] array = new string[2];
-			array[0] = string.Format("select a.* , b.title from DBB_LAUNCHER{0} a ", dbsvex.GetDBKbn());
-			array[0] += " left join dbb_action b on b.method = a.method and b.options = a.options and b.umuflg = 1 ";
+			string[] strSQL = new string[2];
+			strSQL[0] = string.Format("select a.* , b.title from DBB_LAUNCHER{0} a ", dbsvex.GetDBKbn());
+			strSQL[0] += " left join dbb_action b on b.method = a.method and b.options = a.options and b.umuflg = 1 ";
 			// Only SIDs that fit the button grid are read; with 20 buttons per tab and 7 tabs this
 			// is SID 0 through 139, and each SID is the index of the button it fills.
-			array[0] += " where a.SID >= 0  and  a.SID < " + (this.nPageItem * 7).ToString();
+			strSQL[0] += " where a.SID >= 0  and  a.SID < " + (this.nPageItem * 7).ToString();
 			// App 0 rows appear in both bitnesses, while 32 or 64 rows appear only when the
 			// running process matches, judged from the pointer size (8 bytes means a 64-bit
 			// process).
-			array[0] += " and ( a.App = 0 or a.App = " + ((IntPtr.Size == 8) ? "64" : "32") + " ) ";
-			array[0] += " and a.MLEVEL <= " + Sta.MenuLevel;
-			array[0] += base.GetSQL_Where(wSrv);
-			array[1] = string.Format(" select * from DBB_PARAM{0} where PKEY = 'lmenu_cnt' ", dbsvex.GetDBKbn());
-			System.Data.DataSet result = wSrv.fill(array);
+			strSQL[0] += " and ( a.App = 0 or a.App = " + ((IntPtr.Size == 8) ? "64" : "32") + " ) ";
+			strSQL[0] += " and a.MLEVEL <= " + Sta.MenuLevel;
+			strSQL[0] += base.GetSQL_Where(wSrv);
+			strSQL[1] = string.Format(" select * from DBB_PARAM{0} where PKEY = 'lmenu_cnt' ", dbsvex.GetDBKbn());
+			System.Data.DataSet result = wSrv.fill(strSQL);
 			if (dbsvex.IsServiceError(wSrv))
 			{
 				errinfo.MsgShow(base.Owner, wSrv);
@@ -193,31 +193,31 @@ namespace SecondaryUse.UControl
 			}
 			else
 			{
-				string[] array = dr["enable"].ToString().Split(new char[]
+				string[] strEnable = dr["enable"].ToString().Split(new char[]
 				{
 					delimiter
 				});
-				if (array.Length < 2)
+				if (strEnable.Length < 2)
 				{
 					result = true;
 				}
 				else
 				{
-					bool flag = true;
-					int num = Tool.atoi(array[0]);
-					if (num == 1)
+					bool bExists = true;
+					int nMode = Tool.atoi(strEnable[0]);
+					if (nMode == 1)
 					{
-						for (int i = 1; i < array.Length; i++)
+						for (int i = 1; i < strEnable.Length; i++)
 						{
-							string text = Tool.PathReplace(array[i]);
-							if (!File.Exists(text))
+							string strPath = Tool.PathReplace(strEnable[i]);
+							if (!File.Exists(strPath))
 							{
-								flag = false;
+								bExists = false;
 								break;
 							}
 						}
 					}
-					if (flag)
+					if (bExists)
 					{
 						result = true;
 					}
@@ -257,7 +257,7 @@ namespace SecondaryUse.UControl
 				if (dr["menutitle"].ToString() != string.Empty)
 				{
 					bt.Click -= this.button3_Click;
-					string[] array = dr["menutitle"].ToString().Split(new char[]
+					string[] strMenuTitles = dr["menutitle"].ToString().Split(new char[]
 					{
 						delimiter
 					});
@@ -265,10 +265,10 @@ namespace SecondaryUse.UControl
 					contextMenuStrip = new ContextMenuStrip();
 					contextMenuStrip.Name = "SyskoboReportMenuStrip" + dr["sid"].ToString();
 					contextMenuStrip.AutoSize = true;
-					for (int i = 0; i < array.Length; i++)
+					for (int i = 0; i < strMenuTitles.Length; i++)
 					{
-						ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem(array[i]);
-						toolStripMenuItem.Name = array[i];
+						ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem(strMenuTitles[i]);
+						toolStripMenuItem.Name = strMenuTitles[i];
 						toolStripMenuItem.Tag = dr["sid"].ToString() + delimiter + i.ToString();
 						toolStripMenuItem.Visible = true;
 						toolStripMenuItem.Click += this.tsmiAppUser_Click;
