@@ -301,22 +301,22 @@ namespace SecondaryUse.UControl
 				return false;
 			}
 			ConstructorInfo constructorInfo = type.GetConstructor(Type.EmptyTypes);
-			object obj = constructorInfo.Invoke(new object[0]);
+			object objInstance = constructorInfo.Invoke(new object[0]);
 			MethodInfo method = type.GetMethod(lp.strMethod[nIndex]);
 			if (method == null)
 			{
 				errinfo.MsgShow(base.Owner, "メソッドの読み込みに失敗しました。");
 				return false;
 			}
-			SysKobo.Controls.DataGridMenu.MenuParam param = new SysKobo.Controls.DataGridMenu.MenuParam(this.thisOwnerForms, this.tabCon, (DataGridView)null, lp.strTitle, lp.strParam, lp.strOptions, this.toolLabel, 0, false);
+			SysKobo.Controls.DataGridMenu.MenuParam param = new SysKobo.Controls.DataGridMenu.MenuParam(this.thisOwnerForms, this.tabCon, null, lp.strTitle, lp.strParam, lp.strOptions, this.toolLabel, 0, false);
 			param.bHideOwner = lp.bHideMain;
-			object obj2 = method.Invoke(obj, new object[]
+			object objTabPage = method.Invoke(objInstance, new object[]
 			{
 				param
 			});
-			if (obj2 != null)
+			if (objTabPage != null)
 			{
-				Sta.MainFormTabAdd((TabPage)obj2, this.tabCon, lp.nTabDup > 0);
+				Sta.MainFormTabAdd((TabPage)objTabPage, this.tabCon, lp.nTabDup > 0);
 			}
 			return true;
 		}
@@ -429,12 +429,12 @@ namespace SecondaryUse.UControl
 				using (new SysKobo.Stdlib.CCursor(base.Owner))
 				{
 					ToolStripMenuItem toolStripMenuItem = sender as ToolStripMenuItem;
-					string[] array = toolStripMenuItem.Tag.ToString().Split(new char[]
+					string[] strTag = toolStripMenuItem.Tag.ToString().Split(new char[]
 					{
 						delimiter
 					});
 					LParam lParam = new LParam();
-					lParam.GetIniString(this.bt[Tool.atoi(array[0])], base.strAppName, this.iniFile.iniFileName);
+					lParam.GetIniString(this.bt[Tool.atoi(strTag[0])], base.strAppName, this.iniFile.iniFileName);
 					// With tab duplication off, an already open tab of the same title cancels the
 					// launch.
 					if (lParam.nTabDup < 1 && Sta.MainFormTabFind(lParam.strTitle, this.tabCon) != null)
@@ -448,18 +448,18 @@ namespace SecondaryUse.UControl
 						{
 							dataTable.Columns["SID"]
 						};
-						lParam.GetMasterParam(dataTable.Rows.Find(array[0]));
+						lParam.GetMasterParam(dataTable.Rows.Find(strTag[0]));
 					}
 					// The index of the menu entry picks the matching item from each of the
 					// per-entry arrays; a missing entry becomes empty, and an empty program ends
 					// here.
-					int num = Tool.atoi(array[1]);
-					lParam.strTitle = ((lParam.strMTitle.Length > num) ? lParam.strMTitle[num] : string.Empty);
-					lParam.strPrg = ((lParam.strMPrg.Length > num) ? lParam.strMPrg[num] : string.Empty);
-					lParam.strParam = ((lParam.strMParam.Length > num) ? lParam.strMParam[num] : string.Empty);
-					string strWTitle = (lParam.strWTitle.Length > num) ? lParam.strWTitle[num] : string.Empty;
-					string strMethod = (lParam.strMethod.Length > num) ? lParam.strMethod[num] : string.Empty;
-					string text = (lParam.strClass.Length > num) ? lParam.strClass[num] : string.Empty;
+					int nEntry = Tool.atoi(strTag[1]);
+					lParam.strTitle = ((lParam.strMTitle.Length > nEntry) ? lParam.strMTitle[nEntry] : string.Empty);
+					lParam.strPrg = ((lParam.strMPrg.Length > nEntry) ? lParam.strMPrg[nEntry] : string.Empty);
+					lParam.strParam = ((lParam.strMParam.Length > nEntry) ? lParam.strMParam[nEntry] : string.Empty);
+					string strWTitle = (lParam.strWTitle.Length > nEntry) ? lParam.strWTitle[nEntry] : string.Empty;
+					string strMethod = (lParam.strMethod.Length > nEntry) ? lParam.strMethod[nEntry] : string.Empty;
+					string strClass = (lParam.strClass.Length > nEntry) ? lParam.strClass[nEntry] : string.Empty;
 					if (string.IsNullOrEmpty(lParam.strPrg))
 					{
 						return;
@@ -468,7 +468,7 @@ namespace SecondaryUse.UControl
 					{
 						this.ShowWebBrowser(lParam.strTitle, lParam);
 					}
-					else if (string.IsNullOrEmpty(strMethod) || string.IsNullOrEmpty(text))
+					else if (string.IsNullOrEmpty(strMethod) || string.IsNullOrEmpty(strClass))
 					{
 						ProcessStartInfo processStartInfo = new ProcessStartInfo();
 						// The process is started elevated when the entry asks for another user or
@@ -497,7 +497,7 @@ namespace SecondaryUse.UControl
 							this.thisOwnerForms.Close();
 						}
 					}
-					else if (!this.MethodInvoke(lParam, num))
+					else if (!this.MethodInvoke(lParam, nEntry))
 					{
 						return;
 					}
@@ -507,9 +507,9 @@ namespace SecondaryUse.UControl
 					}
 				}
 			}
-			catch (Exception e2)
+			catch (Exception ex)
 			{
-				errinfo.MsgShow(base.Owner, e2);
+				errinfo.MsgShow(base.Owner, ex);
 			}
 		}
 
@@ -536,13 +536,13 @@ namespace SecondaryUse.UControl
 						// only when it is above zero; the grid size, the SID filter of the query
 						// and the button layout all derive from nPageItem, so a larger count reads
 						// the rows again.
-						int num = Sta.dbb_param(this.gdSet.Tables[1]);
-						if (num > this.nPageItem)
+						int nItemCount = Sta.dbb_param(this.gdSet.Tables[1]);
+						if (nItemCount > this.nPageItem)
 						{
-							this.nPageItem = num;
+							this.nPageItem = nItemCount;
 							this.gdSet = this.GetLauncherData(this.wSrv) ?? this.gdSet;
 						}
-						this.nPageItem = ((num > 0) ? num : this.nPageItem);
+						this.nPageItem = ((nItemCount > 0) ? nItemCount : this.nPageItem);
 						// Init must run after nPageItem is final, because it sizes the button
 						// array as nPageItem * 7 and places each button on tab j / nPageItem.
 						this.UserControl5_Init();
@@ -554,24 +554,24 @@ namespace SecondaryUse.UControl
 						};
 						// Marks which tabs received at least one button, from the database or the
 						// settings file; any tab left false is removed and disposed below.
-						bool[] array = new bool[this.tp.Length];
-						int num2 = 0;
-						bool flag = false;
+						bool[] bTabUsed = new bool[this.tp.Length];
+						int nTab = 0;
+						bool bNoFile = false;
 						for (int i = 0; i < this.bt.Length; i++)
 						{
 							// SetButtonEvent first loads the button's text from the settings file;
 							// a non-empty text there means the user has overridden the button, and
 							// the database row is then skipped.
 							this.SetButtonEvent(this.bt[i], i);
-							array[i / this.nPageItem] |= this.bt[i].Text != string.Empty;
+							bTabUsed[i / this.nPageItem] |= this.bt[i].Text != string.Empty;
 							DataRow dataRow = dataTable.Rows.Find(i.ToString());
 							if (dataRow != null)
 							{
-								flag = false;
-								string text = Tool.PathReplace(dataRow["prg"].ToString());
-								if (Tool.IsNoEmpty(text) && !Tool.IsUrl(text))
+								bNoFile = false;
+								string strPrg = Tool.PathReplace(dataRow["prg"].ToString());
+								if (Tool.IsNoEmpty(strPrg) && !Tool.IsUrl(strPrg))
 								{
-									string[] array2 = text.Split(new char[]
+									string[] strPaths = strPrg.Split(new char[]
 									{
 										delimiter
 									});
@@ -579,24 +579,24 @@ namespace SecondaryUse.UControl
 									// that has a directory part but no file on disk marks the
 									// button as missing, while a bare file name is not checked and
 									// is left for the shell to resolve.
-									for (int j = 0; j < array2.Length; j++)
+									for (int j = 0; j < strPaths.Length; j++)
 									{
-										string path = array2[j];
+										string path = strPaths[j];
 										string directoryName = Path.GetDirectoryName(path);
 										if (directoryName != string.Empty && !File.Exists(path))
 										{
-											flag = true;
+											bNoFile = true;
 										}
 									}
 								}
 								if (this.bt[i].Text == string.Empty)
 								{
-									// With flag set the row's text and events are not applied, so
+									// With bNoFile set the row's text and events are not applied, so
 									// a button whose program file is missing stays blank, yet its
 									// tab still counts as used.
-									this.SetButton(this.bt[i], dataRow, flag);
-									num2 = i / this.nPageItem;
-									array[num2] = true;
+									this.SetButton(this.bt[i], dataRow, bNoFile);
+									nTab = i / this.nPageItem;
+									bTabUsed[nTab] = true;
 								}
 								else
 								{
@@ -607,13 +607,13 @@ namespace SecondaryUse.UControl
 										this.bt[i].Tag,
 										this.bt[i].Text
 									});
-									flag = true;
+									bNoFile = true;
 								}
 							}
 						}
-						for (int k = 0; k < array.Length; k++)
+						for (int k = 0; k < bTabUsed.Length; k++)
 						{
-							if (!array[k])
+							if (!bTabUsed[k])
 							{
 								this.tabControl1.TabPages.Remove(this.tp[k]);
 								this.tp[k].Dispose();
