@@ -636,8 +636,7 @@ namespace SecondaryUse.UControl
 		{
 			if (Sta.PortalView < 2)
 			{
-				int num = UserWebView2.IsWebView2();
-				if (num > 0)
+				if (UserWebView2.IsWebView2() > 0)
 				{
 					if (this.userControl002 == null)
 					{
@@ -694,10 +693,9 @@ namespace SecondaryUse.UControl
 			Process[] processesByName = Process.GetProcessesByName(fileNameWithoutExtension);
 			if (processesByName.Length >= 1)
 			{
-				Process[] array = processesByName;
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < processesByName.Length; i++)
 				{
-					Process process = array[i];
+					Process process = processesByName[i];
 					Console.WriteLine("{0}/{1}/{2}", process.ProcessName, process.Id, process.MainWindowTitle);
 					if (process.MainWindowTitle.Contains(Sta.PortalName))
 					{
@@ -808,8 +806,7 @@ namespace SecondaryUse.UControl
 		public void ShowWebBrowser(System.Windows.Forms.TabControl tabCon, string name, string strPrg, string strParam, string ErrorsSuppressed, string proxy = "", string Bypass = "", string user = "", string pass = "")
 		{
 			TabPage tabPage = new TabPage();
-			int num = UserWebView2.IsWebView2();
-			if (num > 0)
+			if (UserWebView2.IsWebView2() > 0)
 			{
 				UserWebView2 userWebView = new UserWebView2();
 				userWebView.SetOwner(this.thisOwnerForms, tabCon, true);
@@ -1120,7 +1117,6 @@ namespace SecondaryUse.UControl
 			Button button = sender as Button;
 			button.Click -= this.button3_Click;
 			string[] array = (string[])e.Data.GetData(DataFormats.FileDrop);
-			Path.GetFileNameWithoutExtension(array[0]);
 			button.Text = Path.GetFileNameWithoutExtension(array[0]);
 			button.Click += this.button3_Click;
 			this.iniFile.WriteIniString(base.strAppName, LParam.KeyName[0] + button.Tag.ToString(), button.Text);
@@ -1222,7 +1218,7 @@ namespace SecondaryUse.UControl
 			e.Graphics.FillRectangle(solidBrush, e.Bounds);
 			StringFormat stringFormat = new StringFormat();
 			// Text is drawn 6 px lower to centre it in the 42 px tall tab.
-			RectangleF layoutRectangle = new RectangleF((float)e.Bounds.X, (float)(e.Bounds.Y + 6), (float)e.Bounds.Width, (float)e.Bounds.Height);
+			RectangleF layoutRectangle = new RectangleF(e.Bounds.X, e.Bounds.Y + 6, e.Bounds.Width, e.Bounds.Height);
 			stringFormat.Alignment = StringAlignment.Center;
 			e.Graphics.DrawString(this.tabControl1.TabPages[e.Index].Text, this.tabControl1.Font, solidBrush2, layoutRectangle, stringFormat);
 		}
