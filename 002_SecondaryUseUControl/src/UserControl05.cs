@@ -386,12 +386,12 @@ namespace SecondaryUse.UControl
 						if (!p.HasExited)
 						{
 							p.WaitForInputIdle(lp.nInForm);
-							MethodInfo method2 = this.thisOwnerForms.GetType().GetMethod("ShowInForm");
-							if (method2 != null)
+							MethodInfo method = this.thisOwnerForms.GetType().GetMethod("ShowInForm");
+							if (method != null)
 							{
 								if (bt == null)
 								{
-									result = !(bool)method2.Invoke(this.thisOwnerForms, new object[]
+									result = !(bool)method.Invoke(this.thisOwnerForms, new object[]
 									{
 										lp.strTitle,
 										lp.strtooltip,
@@ -400,7 +400,7 @@ namespace SecondaryUse.UControl
 								}
 								else
 								{
-									result = !(bool)method2.Invoke(this.thisOwnerForms, new object[]
+									result = !(bool)method.Invoke(this.thisOwnerForms, new object[]
 									{
 										bt.Text,
 										this.toolTip1.GetToolTip(bt),
@@ -751,14 +751,14 @@ namespace SecondaryUse.UControl
 			Control control = sender as Control;
 			if (control.Tag != null)
 			{
-				string[] array = control.Tag.ToString().Split(new char[]
+				string[] strTag = control.Tag.ToString().Split(new char[]
 				{
 					','
 				});
 				// The Tag handle is parsed as a 32-bit int; a destroyed window is skipped.
-				if (Win32Api.IsWindow((IntPtr)int.Parse(array[0])))
+				if (Win32Api.IsWindow((IntPtr)int.Parse(strTag[0])))
 				{
-					Win32Api.MoveWindow((IntPtr)int.Parse(array[0]), 0, 0, control.Size.Width, control.Size.Height, 1);
+					Win32Api.MoveWindow((IntPtr)int.Parse(strTag[0]), 0, 0, control.Size.Width, control.Size.Height, 1);
 				}
 			}
 		}
@@ -777,19 +777,19 @@ namespace SecondaryUse.UControl
 		{
 			lp.strPrg = Tool.UserReplace(lp.strPrg);
 			lp.strParam = Tool.UserReplace(lp.strParam);
-			string[] array = lp.strOptions.Split(new char[]
+			string[] strOption = lp.strOptions.Split(new char[]
 			{
 				delimiter
 			});
-			if (array.Length > 4)
+			if (strOption.Length > 4)
 			{
-				this.ShowWebBrowser(this.tabCon, name, lp.strPrg, lp.strParam, array[0], array[1], array[2], array[3], array[4]);
+				this.ShowWebBrowser(this.tabCon, name, lp.strPrg, lp.strParam, strOption[0], strOption[1], strOption[2], strOption[3], strOption[4]);
 			}
 			else
 			{
-				if (array.Length > 0)
+				if (strOption.Length > 0)
 				{
-					this.ShowWebBrowser(this.tabCon, name, lp.strPrg, lp.strParam, array[0], "", "", "", "");
+					this.ShowWebBrowser(this.tabCon, name, lp.strPrg, lp.strParam, strOption[0], "", "", "", "");
 				}
 				else
 				{
@@ -888,11 +888,11 @@ namespace SecondaryUse.UControl
 				Win32Api.UrlMkSetSessionOption(43, username, username.Length, 0);
 				Win32Api.UrlMkSetSessionOption(44, password, password.Length, 0);
 			}
-			SysKobo.Win32Api.INTERNET_PROXY_INFO iNTERNET_PROXY_INFO = default(SysKobo.Win32Api.INTERNET_PROXY_INFO);
-			iNTERNET_PROXY_INFO.dwAccessType = SysKobo.Win32Api.InternetOpenType.INTERNET_OPEN_TYPE_PROXY;
-			iNTERNET_PROXY_INFO.lpszProxy = proxy;
-			iNTERNET_PROXY_INFO.lpszProxyBypass = Bypass;
-			Win32Api.UrlMkSetSessionOption(38, ref iNTERNET_PROXY_INFO, Marshal.SizeOf<SysKobo.Win32Api.INTERNET_PROXY_INFO>(iNTERNET_PROXY_INFO), 0);
+			SysKobo.Win32Api.INTERNET_PROXY_INFO proxyInfo = default(SysKobo.Win32Api.INTERNET_PROXY_INFO);
+			proxyInfo.dwAccessType = SysKobo.Win32Api.InternetOpenType.INTERNET_OPEN_TYPE_PROXY;
+			proxyInfo.lpszProxy = proxy;
+			proxyInfo.lpszProxyBypass = Bypass;
+			Win32Api.UrlMkSetSessionOption(38, ref proxyInfo, Marshal.SizeOf<SysKobo.Win32Api.INTERNET_PROXY_INFO>(proxyInfo), 0);
 		}
 
 		/// <summary>
@@ -909,10 +909,10 @@ namespace SecondaryUse.UControl
 			else
 			{
 				Assembly assembly = null;
-				string text = Tool.GetAppPath() + "\\" + Path.GetFileName(strDllName);
-				if (File.Exists(text))
+				string strAppDll = Tool.GetAppPath() + "\\" + Path.GetFileName(strDllName);
+				if (File.Exists(strAppDll))
 				{
-					strDllName = text;
+					strDllName = strAppDll;
 				}
 				else
 				{
@@ -968,9 +968,9 @@ namespace SecondaryUse.UControl
 				{
 					if (lParam.nCert > 0 && !Tool.IsCert("", "", ""))
 					{
-						string text = "証明書がインストールされていません";
-						errinfo.SendSyslog(this, string.Empty, text);
-						MessageBox.Show(this, text, Tool.AppName);
+						string strMsg = "証明書がインストールされていません";
+						errinfo.SendSyslog(this, string.Empty, strMsg);
+						MessageBox.Show(this, strMsg, Tool.AppName);
 					}
 					else
 					{
@@ -1035,9 +1035,9 @@ namespace SecondaryUse.UControl
 									}
 								}
 							}
-							catch (Exception e2)
+							catch (Exception ex)
 							{
-								errinfo.MsgShow(base.Owner, e2);
+								errinfo.MsgShow(base.Owner, ex);
 							}
 							if (!string.IsNullOrEmpty(lParam.strClip))
 							{
@@ -1079,13 +1079,13 @@ namespace SecondaryUse.UControl
 			TabPage tabPage = sender as TabPage;
 			if (tabPage.Tag != null)
 			{
-				string[] array = tabPage.Tag.ToString().Split(new char[]
+				string[] strTag = tabPage.Tag.ToString().Split(new char[]
 				{
 					','
 				});
-				if (Win32Api.IsWindow((IntPtr)int.Parse(array[0])))
+				if (Win32Api.IsWindow((IntPtr)int.Parse(strTag[0])))
 				{
-					Win32Api.MoveWindow((IntPtr)int.Parse(array[0]), 0, 0, tabPage.Size.Width, tabPage.Size.Height, 1);
+					Win32Api.MoveWindow((IntPtr)int.Parse(strTag[0]), 0, 0, tabPage.Size.Width, tabPage.Size.Height, 1);
 				}
 				else
 				{
@@ -1116,11 +1116,11 @@ namespace SecondaryUse.UControl
 		{
 			Button button = sender as Button;
 			button.Click -= this.button3_Click;
-			string[] array = (string[])e.Data.GetData(DataFormats.FileDrop);
-			button.Text = Path.GetFileNameWithoutExtension(array[0]);
+			string[] strFiles = (string[])e.Data.GetData(DataFormats.FileDrop);
+			button.Text = Path.GetFileNameWithoutExtension(strFiles[0]);
 			button.Click += this.button3_Click;
 			this.iniFile.WriteIniString(base.strAppName, LParam.KeyName[0] + button.Tag.ToString(), button.Text);
-			this.iniFile.WriteIniString(base.strAppName, LParam.KeyName[1] + button.Tag.ToString(), array[0]);
+			this.iniFile.WriteIniString(base.strAppName, LParam.KeyName[1] + button.Tag.ToString(), strFiles[0]);
 			Console.WriteLine("☆ {0} {1} {2} {3}", new object[]
 			{
 				Sta.strIniUser,
@@ -1136,10 +1136,10 @@ namespace SecondaryUse.UControl
 			// refused.
 			if (e.Data.GetDataPresent(DataFormats.FileDrop))
 			{
-				string[] array = (string[])e.Data.GetData(DataFormats.FileDrop);
-				for (int i = 0; i < array.Length; i++)
+				string[] strFiles = (string[])e.Data.GetData(DataFormats.FileDrop);
+				for (int i = 0; i < strFiles.Length; i++)
 				{
-					string path = array[i];
+					string path = strFiles[i];
 					if (!File.Exists(path))
 					{
 						return;
@@ -1163,14 +1163,14 @@ namespace SecondaryUse.UControl
 
 		private void 初期表示画面の変更ToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			string iniString = this.iniFile.GetIniString(base.strAppName, "URL", this.constURL);
-			string text = Microsoft.VisualBasic.Interaction.InputBox("初期表示を行うURLを入力してください。", this.thisOwnerForms.Text, iniString, -1, -1);
-			if (!(text == string.Empty))
+			string strOldURL = this.iniFile.GetIniString(base.strAppName, "URL", this.constURL);
+			string strURL = Microsoft.VisualBasic.Interaction.InputBox("初期表示を行うURLを入力してください。", this.thisOwnerForms.Text, strOldURL, -1, -1);
+			if (strURL != string.Empty)
 			{
-				if (iniString != text)
+				if (strOldURL != strURL)
 				{
-					this.iniFile.WriteIniString(base.strAppName, "URL", text);
-					this.UserBrowserNavigate(text);
+					this.iniFile.WriteIniString(base.strAppName, "URL", strURL);
+					this.UserBrowserNavigate(strURL);
 				}
 			}
 		}
@@ -1183,44 +1183,44 @@ namespace SecondaryUse.UControl
 
 		private void タブの名前変更ToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			string iniString = this.iniFile.GetIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedTab.TabIndex.ToString(), this.tabControl1.SelectedTab.Text);
-			string text = Microsoft.VisualBasic.Interaction.InputBox("タブ名称を入力してください。", this.thisOwnerForms.Text, iniString, -1, -1);
-			if (!(text == string.Empty))
+			string strOldName = this.iniFile.GetIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedTab.TabIndex.ToString(), this.tabControl1.SelectedTab.Text);
+			string strName = Microsoft.VisualBasic.Interaction.InputBox("タブ名称を入力してください。", this.thisOwnerForms.Text, strOldName, -1, -1);
+			if (strName != string.Empty)
 			{
-				if (iniString != text)
+				if (strOldName != strName)
 				{
-					this.iniFile.WriteIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedTab.TabIndex.ToString(), text);
-					this.tabControl1.SelectedTab.Text = text;
+					this.iniFile.WriteIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedTab.TabIndex.ToString(), strName);
+					this.tabControl1.SelectedTab.Text = strName;
 				}
 			}
 		}
 
 		private void tOPを表示ToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			string iniString = this.iniFile.GetIniString(base.strAppName, "URL", this.constURL);
-			this.UserBrowserNavigate(iniString);
+			string strURL = this.iniFile.GetIniString(base.strAppName, "URL", this.constURL);
+			this.UserBrowserNavigate(strURL);
 		}
 
 		private void tabControl1_DrawItem(object sender, DrawItemEventArgs e)
 		{
-			SolidBrush solidBrush;
-			SolidBrush solidBrush2;
+			SolidBrush backBrush;
+			SolidBrush textBrush;
 			if (this.tabControl1.SelectedIndex == e.Index)
 			{
-				solidBrush = new SolidBrush(Color.Navy);
-				solidBrush2 = new SolidBrush(Color.White);
+				backBrush = new SolidBrush(Color.Navy);
+				textBrush = new SolidBrush(Color.White);
 			}
 			else
 			{
-				solidBrush = new SolidBrush(SystemColors.Control);
-				solidBrush2 = new SolidBrush(Color.Black);
+				backBrush = new SolidBrush(SystemColors.Control);
+				textBrush = new SolidBrush(Color.Black);
 			}
-			e.Graphics.FillRectangle(solidBrush, e.Bounds);
+			e.Graphics.FillRectangle(backBrush, e.Bounds);
 			StringFormat stringFormat = new StringFormat();
 			// Text is drawn 6 px lower to centre it in the 42 px tall tab.
 			RectangleF layoutRectangle = new RectangleF(e.Bounds.X, e.Bounds.Y + 6, e.Bounds.Width, e.Bounds.Height);
 			stringFormat.Alignment = StringAlignment.Center;
-			e.Graphics.DrawString(this.tabControl1.TabPages[e.Index].Text, this.tabControl1.Font, solidBrush2, layoutRectangle, stringFormat);
+			e.Graphics.DrawString(this.tabControl1.TabPages[e.Index].Text, this.tabControl1.Font, textBrush, layoutRectangle, stringFormat);
 		}
 
 		private void タブメニューの非表示ToolStripMenuItem_Click(object sender, EventArgs e)
