@@ -36,8 +36,8 @@ namespace SecondaryUse.UControl
 
 		private TabPage[] tp;
 
-		private UserBrowser userControl001;
-		private UserWebView2 userControl002;
+		private UserBrowser portalBrowser;
+		private UserWebView2 portalWebView2;
 
 		private string constURL = string.Empty;
 
@@ -638,45 +638,45 @@ namespace SecondaryUse.UControl
 			{
 				if (UserWebView2.IsWebView2() > 0)
 				{
-					if (this.userControl002 == null)
+					if (this.portalWebView2 == null)
 					{
-						this.userControl002 = new UserWebView2();
-						this.userControl002.SetOwner(this.thisOwnerForms, this.tabCon, false);
-						this.splitContainer1.Panel2.Controls.Add(this.userControl002);
-						this.userControl002.Dock = DockStyle.Fill;
-						this.userControl002.Location = new Point(0, 0);
-						this.userControl002.Name = "userControl001";
-						this.userControl002.Size = new Size(589, 668);
-						this.userControl002.TabIndex = 0;
+						this.portalWebView2 = new UserWebView2();
+						this.portalWebView2.SetOwner(this.thisOwnerForms, this.tabCon, false);
+						this.splitContainer1.Panel2.Controls.Add(this.portalWebView2);
+						this.portalWebView2.Dock = DockStyle.Fill;
+						this.portalWebView2.Location = new Point(0, 0);
+						this.portalWebView2.Name = "userControl001";
+						this.portalWebView2.Size = new Size(589, 668);
+						this.portalWebView2.TabIndex = 0;
 					}
-					this.userControl002.Navigate(strURL, true);
+					this.portalWebView2.Navigate(strURL, true);
 				}
 				else
 				{
-					if (this.userControl001 == null)
+					if (this.portalBrowser == null)
 					{
-						this.userControl001 = new UserBrowser();
-						this.userControl001.SetOwner(this.thisOwnerForms, this.tabCon, false);
-						this.splitContainer1.Panel2.Controls.Add(this.userControl001);
-						this.userControl001.Dock = DockStyle.Fill;
-						this.userControl001.Location = new Point(0, 0);
-						this.userControl001.Name = "userControl001";
-						this.userControl001.Size = new Size(589, 668);
-						this.userControl001.TabIndex = 0;
+						this.portalBrowser = new UserBrowser();
+						this.portalBrowser.SetOwner(this.thisOwnerForms, this.tabCon, false);
+						this.splitContainer1.Panel2.Controls.Add(this.portalBrowser);
+						this.portalBrowser.Dock = DockStyle.Fill;
+						this.portalBrowser.Location = new Point(0, 0);
+						this.portalBrowser.Name = "userControl001";
+						this.portalBrowser.Size = new Size(589, 668);
+						this.portalBrowser.TabIndex = 0;
 					}
-					this.userControl001.Navigate(strURL, true);
+					this.portalBrowser.Navigate(strURL, true);
 				}
 			}
 			else
 			{
 				if (this.GetBrowserProcess() == null)
 				{
-					string appSettings = Tool.GetAppSettings("browser", "", false);
-					if (!File.Exists(appSettings))
+					string strBrowser = Tool.GetAppSettings("browser", "", false);
+					if (!File.Exists(strBrowser))
 					{
 						return;
 					}
-					Process process = Process.Start(appSettings, strURL);
+					Process process = Process.Start(strBrowser, strURL);
 					process.WaitForInputIdle();
 				}
 				this.ShowInForm();
