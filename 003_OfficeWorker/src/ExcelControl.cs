@@ -83,7 +83,7 @@ namespace OfficeWorker
             if (_printInfo.nPrint > 0)
             {
                 book.PrintOut(Copies: _printInfo.nCopies,
-                    ActivePrinter: _printInfo.strPName != string.Empty ? (object)_printInfo.strPName : Type.Missing);
+                    ActivePrinter: _printInfo.strPName != string.Empty ? _printInfo.strPName : Type.Missing);
                 book.Close(false);
             }
             else {
