@@ -36,8 +36,8 @@ namespace SecondaryUse.UControl
 
 		private TabPage[] tp;
 
-		private UserBrowser userControl001;
-		private UserWebView2 userControl002;
+		private UserBrowser portalBrowser;
+		private UserWebView2 portalWebView2;
 
 		private string constURL = string.Empty;
 
@@ -103,43 +103,43 @@ namespace SecondaryUse.UControl
 				this.tabPage7
 			};
 			this.bt = new Button[this.nPageItem * 7];
-			int num = 0;
+			int nRow = 0;
 			base.strAppName = base.Name;
 			this.constURL = Tool.GetAppSettings("PortalURL", "", false);
 			this.tabControl1.ImageList = base.ImageListToSize(16);
-			string[] array = UseDBAccess.Sta.LManu.Split(new char[]
+			string[] strTabNames = UseDBAccess.Sta.LManu.Split(new char[]
 			{
-				'^'
+				delimiter
 			});
-			string[] array2 = UseDBAccess.Sta.LImage.Split(new char[]
+			string[] strTabImages = UseDBAccess.Sta.LImage.Split(new char[]
 			{
-				'^'
+				delimiter
 			});
 			for (int i = 0; i < this.tp.Length; i++)
 			{
 				Label label = new Label();
 				this.tp[i].Controls.Add(label);
 				label.Location = new Point(6, 12);
-				label.Text = this.iniFile.GetIniString(base.strAppName, "TABPAGE" + i.ToString(), array[i]);
+				label.Text = this.iniFile.GetIniString(base.strAppName, "TABPAGE" + i.ToString(), strTabNames[i]);
 				label.Size = new Size(210, 27);
 				label.AutoSize = true;
 				label.Name = "label" + i.ToString();
 				label.Font = new Font("MS UI Gothic", 14.25f, FontStyle.Bold, GraphicsUnit.Point, 128);
 				label.Tag = label.Name;
-				if (array.Length >= i)
+				if (strTabNames.Length >= i)
 				{
 					this.tp[i].Text = label.Text;
-					this.tp[i].ImageIndex = this.iniFile.GetIniInt(base.strAppName, "TABIMAGE" + i.ToString(), Tool.atoi(array2[i]));
+					this.tp[i].ImageIndex = this.iniFile.GetIniInt(base.strAppName, "TABIMAGE" + i.ToString(), Tool.atoi(strTabImages[i]));
 				}
 			}
 			for (int j = 0; j < this.bt.Length; j++)
 			{
 				// Row within the tab: with 20 per tab, button 45 is on tab 2 at row 5, so y = 45 +
 				// 33 * 5 = 210.
-				num = j % this.nPageItem;
+				nRow = j % this.nPageItem;
 				Button button = new Button();
 				this.tp[j / this.nPageItem].Controls.Add(button);
-				button.Location = new Point(6, 45 + 33 * num);
+				button.Location = new Point(6, 45 + 33 * nRow);
 				button.Name = "button" + j.ToString();
 				button.Size = new Size(210, 27);
 				button.TabIndex = j;
@@ -156,20 +156,20 @@ namespace SecondaryUse.UControl
 		/// </summary>
 		private System.Data.DataSet GetLauncherData(SysKobo.DBService.websqlcmd wSrv)
 		{
-			string[] array = new string[2];
-			array[0] = string.Format("select a.* , b.title from DBB_LAUNCHER{0} a ", dbsvex.GetDBKbn());
-			array[0] += " left join dbb_action b on b.method = a.method and b.options = a.options and b.umuflg = 1 ";
+			string[] strSQL = new string[2];
+			strSQL[0] = string.Format("select a.* , b.title from DBB_LAUNCHER{0} a ", dbsvex.GetDBKbn());
+			strSQL[0] += " left join dbb_action b on b.method = a.method and b.options = a.options and b.umuflg = 1 ";
 			// Only SIDs that fit the button grid are read; with 20 buttons per tab and 7 tabs this
 			// is SID 0 through 139, and each SID is the index of the button it fills.
-			array[0] += " where a.SID >= 0  and  a.SID < " + (this.nPageItem * 7).ToString();
+			strSQL[0] += " where a.SID >= 0  and  a.SID < " + (this.nPageItem * 7).ToString();
 			// App 0 rows appear in both bitnesses, while 32 or 64 rows appear only when the
 			// running process matches, judged from the pointer size (8 bytes means a 64-bit
 			// process).
-			array[0] += " and ( a.App = 0 or a.App = " + ((IntPtr.Size == 8) ? "64" : "32") + " ) ";
-			array[0] += " and a.MLEVEL <= " + Sta.MenuLevel;
-			array[0] += base.GetSQL_Where(wSrv);
-			array[1] = string.Format(" select * from DBB_PARAM{0} where PKEY = 'lmenu_cnt' ", dbsvex.GetDBKbn());
-			System.Data.DataSet result = wSrv.fill(array);
+			strSQL[0] += " and ( a.App = 0 or a.App = " + ((IntPtr.Size == 8) ? "64" : "32") + " ) ";
+			strSQL[0] += " and a.MLEVEL <= " + Sta.MenuLevel;
+			strSQL[0] += base.GetSQL_Where(wSrv);
+			strSQL[1] = string.Format(" select * from DBB_PARAM{0} where PKEY = 'lmenu_cnt' ", dbsvex.GetDBKbn());
+			System.Data.DataSet result = wSrv.fill(strSQL);
 			if (dbsvex.IsServiceError(wSrv))
 			{
 				errinfo.MsgShow(base.Owner, wSrv);
@@ -193,31 +193,31 @@ namespace SecondaryUse.UControl
 			}
 			else
 			{
-				string[] array = dr["enable"].ToString().Split(new char[]
+				string[] strEnable = dr["enable"].ToString().Split(new char[]
 				{
-					'^'
+					delimiter
 				});
-				if (array.Length < 2)
+				if (strEnable.Length < 2)
 				{
 					result = true;
 				}
 				else
 				{
-					bool flag = true;
-					int num = Tool.atoi(array[0]);
-					if (num == 1)
+					bool bExists = true;
+					int nMode = Tool.atoi(strEnable[0]);
+					if (nMode == 1)
 					{
-						for (int i = 1; i < array.Length; i++)
+						for (int i = 1; i < strEnable.Length; i++)
 						{
-							string text = Tool.PathReplace(array[i]);
-							if (!File.Exists(text))
+							string strPath = Tool.PathReplace(strEnable[i]);
+							if (!File.Exists(strPath))
 							{
-								flag = false;
+								bExists = false;
 								break;
 							}
 						}
 					}
-					if (flag)
+					if (bExists)
 					{
 						result = true;
 					}
@@ -257,19 +257,19 @@ namespace SecondaryUse.UControl
 				if (dr["menutitle"].ToString() != string.Empty)
 				{
 					bt.Click -= this.button3_Click;
-					string[] array = dr["menutitle"].ToString().Split(new char[]
+					string[] strMenuTitles = dr["menutitle"].ToString().Split(new char[]
 					{
-						'^'
+						delimiter
 					});
 					ContextMenuStrip contextMenuStrip = null;
 					contextMenuStrip = new ContextMenuStrip();
 					contextMenuStrip.Name = "SyskoboReportMenuStrip" + dr["sid"].ToString();
 					contextMenuStrip.AutoSize = true;
-					for (int i = 0; i < array.Length; i++)
+					for (int i = 0; i < strMenuTitles.Length; i++)
 					{
-						ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem(array[i]);
-						toolStripMenuItem.Name = array[i];
-						toolStripMenuItem.Tag = dr["sid"].ToString() + '^' + i.ToString();
+						ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem(strMenuTitles[i]);
+						toolStripMenuItem.Name = strMenuTitles[i];
+						toolStripMenuItem.Tag = dr["sid"].ToString() + delimiter + i.ToString();
 						toolStripMenuItem.Visible = true;
 						toolStripMenuItem.Click += this.tsmiAppUser_Click;
 						contextMenuStrip.Items.Add(toolStripMenuItem);
@@ -301,22 +301,22 @@ namespace SecondaryUse.UControl
 				return false;
 			}
 			ConstructorInfo constructorInfo = type.GetConstructor(Type.EmptyTypes);
-			object obj = constructorInfo.Invoke(new object[0]);
+			object objInstance = constructorInfo.Invoke(new object[0]);
 			MethodInfo method = type.GetMethod(lp.strMethod[nIndex]);
 			if (method == null)
 			{
 				errinfo.MsgShow(base.Owner, "メソッドの読み込みに失敗しました。");
 				return false;
 			}
-			SysKobo.Controls.DataGridMenu.MenuParam param = new SysKobo.Controls.DataGridMenu.MenuParam(this.thisOwnerForms, this.tabCon, (DataGridView)null, lp.strTitle, lp.strParam, lp.strOptions, this.toolLabel, 0, false);
+			SysKobo.Controls.DataGridMenu.MenuParam param = new SysKobo.Controls.DataGridMenu.MenuParam(this.thisOwnerForms, this.tabCon, null, lp.strTitle, lp.strParam, lp.strOptions, this.toolLabel, 0, false);
 			param.bHideOwner = lp.bHideMain;
-			object obj2 = method.Invoke(obj, new object[]
+			object objTabPage = method.Invoke(objInstance, new object[]
 			{
 				param
 			});
-			if (obj2 != null)
+			if (objTabPage != null)
 			{
-				Sta.MainFormTabAdd((TabPage)obj2, this.tabCon, lp.nTabDup > 0);
+				Sta.MainFormTabAdd((TabPage)objTabPage, this.tabCon, lp.nTabDup > 0);
 			}
 			return true;
 		}
@@ -386,12 +386,12 @@ namespace SecondaryUse.UControl
 						if (!p.HasExited)
 						{
 							p.WaitForInputIdle(lp.nInForm);
-							MethodInfo method2 = this.thisOwnerForms.GetType().GetMethod("ShowInForm");
-							if (method2 != null)
+							MethodInfo method = this.thisOwnerForms.GetType().GetMethod("ShowInForm");
+							if (method != null)
 							{
 								if (bt == null)
 								{
-									result = !(bool)method2.Invoke(this.thisOwnerForms, new object[]
+									result = !(bool)method.Invoke(this.thisOwnerForms, new object[]
 									{
 										lp.strTitle,
 										lp.strtooltip,
@@ -400,7 +400,7 @@ namespace SecondaryUse.UControl
 								}
 								else
 								{
-									result = !(bool)method2.Invoke(this.thisOwnerForms, new object[]
+									result = !(bool)method.Invoke(this.thisOwnerForms, new object[]
 									{
 										bt.Text,
 										this.toolTip1.GetToolTip(bt),
@@ -429,12 +429,12 @@ namespace SecondaryUse.UControl
 				using (new SysKobo.Stdlib.CCursor(base.Owner))
 				{
 					ToolStripMenuItem toolStripMenuItem = sender as ToolStripMenuItem;
-					string[] array = toolStripMenuItem.Tag.ToString().Split(new char[]
+					string[] strTag = toolStripMenuItem.Tag.ToString().Split(new char[]
 					{
-						'^'
+						delimiter
 					});
 					LParam lParam = new LParam();
-					lParam.GetIniString(this.bt[Tool.atoi(array[0])], base.strAppName, this.iniFile.iniFileName);
+					lParam.GetIniString(this.bt[Tool.atoi(strTag[0])], base.strAppName, this.iniFile.iniFileName);
 					// With tab duplication off, an already open tab of the same title cancels the
 					// launch.
 					if (lParam.nTabDup < 1 && Sta.MainFormTabFind(lParam.strTitle, this.tabCon) != null)
@@ -448,18 +448,18 @@ namespace SecondaryUse.UControl
 						{
 							dataTable.Columns["SID"]
 						};
-						lParam.GetMasterParam(dataTable.Rows.Find(array[0]));
+						lParam.GetMasterParam(dataTable.Rows.Find(strTag[0]));
 					}
 					// The index of the menu entry picks the matching item from each of the
 					// per-entry arrays; a missing entry becomes empty, and an empty program ends
 					// here.
-					int num = Tool.atoi(array[1]);
-					lParam.strTitle = ((lParam.strMTitle.Length > num) ? lParam.strMTitle[num] : string.Empty);
-					lParam.strPrg = ((lParam.strMPrg.Length > num) ? lParam.strMPrg[num] : string.Empty);
-					lParam.strParam = ((lParam.strMParam.Length > num) ? lParam.strMParam[num] : string.Empty);
-					string strWTitle = (lParam.strWTitle.Length > num) ? lParam.strWTitle[num] : string.Empty;
-					string strMethod = (lParam.strMethod.Length > num) ? lParam.strMethod[num] : string.Empty;
-					string text = (lParam.strClass.Length > num) ? lParam.strClass[num] : string.Empty;
+					int nEntry = Tool.atoi(strTag[1]);
+					lParam.strTitle = ((lParam.strMTitle.Length > nEntry) ? lParam.strMTitle[nEntry] : string.Empty);
+					lParam.strPrg = ((lParam.strMPrg.Length > nEntry) ? lParam.strMPrg[nEntry] : string.Empty);
+					lParam.strParam = ((lParam.strMParam.Length > nEntry) ? lParam.strMParam[nEntry] : string.Empty);
+					string strWTitle = (lParam.strWTitle.Length > nEntry) ? lParam.strWTitle[nEntry] : string.Empty;
+					string strMethod = (lParam.strMethod.Length > nEntry) ? lParam.strMethod[nEntry] : string.Empty;
+					string strClass = (lParam.strClass.Length > nEntry) ? lParam.strClass[nEntry] : string.Empty;
 					if (string.IsNullOrEmpty(lParam.strPrg))
 					{
 						return;
@@ -468,7 +468,7 @@ namespace SecondaryUse.UControl
 					{
 						this.ShowWebBrowser(lParam.strTitle, lParam);
 					}
-					else if (string.IsNullOrEmpty(strMethod) || string.IsNullOrEmpty(text))
+					else if (string.IsNullOrEmpty(strMethod) || string.IsNullOrEmpty(strClass))
 					{
 						ProcessStartInfo processStartInfo = new ProcessStartInfo();
 						// The process is started elevated when the entry asks for another user or
@@ -497,7 +497,7 @@ namespace SecondaryUse.UControl
 							this.thisOwnerForms.Close();
 						}
 					}
-					else if (!this.MethodInvoke(lParam, num))
+					else if (!this.MethodInvoke(lParam, nEntry))
 					{
 						return;
 					}
@@ -507,9 +507,9 @@ namespace SecondaryUse.UControl
 					}
 				}
 			}
-			catch (Exception e2)
+			catch (Exception ex)
 			{
-				errinfo.MsgShow(base.Owner, e2);
+				errinfo.MsgShow(base.Owner, ex);
 			}
 		}
 
@@ -536,13 +536,13 @@ namespace SecondaryUse.UControl
 						// only when it is above zero; the grid size, the SID filter of the query
 						// and the button layout all derive from nPageItem, so a larger count reads
 						// the rows again.
-						int num = Sta.dbb_param(this.gdSet.Tables[1]);
-						if (num > this.nPageItem)
+						int nItemCount = Sta.dbb_param(this.gdSet.Tables[1]);
+						if (nItemCount > this.nPageItem)
 						{
-							this.nPageItem = num;
+							this.nPageItem = nItemCount;
 							this.gdSet = this.GetLauncherData(this.wSrv) ?? this.gdSet;
 						}
-						this.nPageItem = ((num > 0) ? num : this.nPageItem);
+						this.nPageItem = ((nItemCount > 0) ? nItemCount : this.nPageItem);
 						// Init must run after nPageItem is final, because it sizes the button
 						// array as nPageItem * 7 and places each button on tab j / nPageItem.
 						this.UserControl5_Init();
@@ -554,49 +554,49 @@ namespace SecondaryUse.UControl
 						};
 						// Marks which tabs received at least one button, from the database or the
 						// settings file; any tab left false is removed and disposed below.
-						bool[] array = new bool[this.tp.Length];
-						int num2 = 0;
-						bool flag = false;
+						bool[] bTabUsed = new bool[this.tp.Length];
+						int nTab = 0;
+						bool bNoFile = false;
 						for (int i = 0; i < this.bt.Length; i++)
 						{
 							// SetButtonEvent first loads the button's text from the settings file;
 							// a non-empty text there means the user has overridden the button, and
 							// the database row is then skipped.
 							this.SetButtonEvent(this.bt[i], i);
-							array[i / this.nPageItem] |= this.bt[i].Text != string.Empty;
+							bTabUsed[i / this.nPageItem] |= this.bt[i].Text != string.Empty;
 							DataRow dataRow = dataTable.Rows.Find(i.ToString());
 							if (dataRow != null)
 							{
-								flag = false;
-								string text = Tool.PathReplace(dataRow["prg"].ToString());
-								if (Tool.IsNoEmpty(text) && !Tool.IsUrl(text))
+								bNoFile = false;
+								string strPrg = Tool.PathReplace(dataRow["prg"].ToString());
+								if (Tool.IsNoEmpty(strPrg) && !Tool.IsUrl(strPrg))
 								{
-									string[] array2 = text.Split(new char[]
+									string[] strPaths = strPrg.Split(new char[]
 									{
-										'^'
+										delimiter
 									});
 									// A prg value can list several paths separated by '^'. A path
 									// that has a directory part but no file on disk marks the
 									// button as missing, while a bare file name is not checked and
 									// is left for the shell to resolve.
-									for (int j = 0; j < array2.Length; j++)
+									for (int j = 0; j < strPaths.Length; j++)
 									{
-										string path = array2[j];
+										string path = strPaths[j];
 										string directoryName = Path.GetDirectoryName(path);
 										if (directoryName != string.Empty && !File.Exists(path))
 										{
-											flag = true;
+											bNoFile = true;
 										}
 									}
 								}
 								if (this.bt[i].Text == string.Empty)
 								{
-									// With flag set the row's text and events are not applied, so
+									// With bNoFile set the row's text and events are not applied, so
 									// a button whose program file is missing stays blank, yet its
 									// tab still counts as used.
-									this.SetButton(this.bt[i], dataRow, flag);
-									num2 = i / this.nPageItem;
-									array[num2] = true;
+									this.SetButton(this.bt[i], dataRow, bNoFile);
+									nTab = i / this.nPageItem;
+									bTabUsed[nTab] = true;
 								}
 								else
 								{
@@ -607,13 +607,13 @@ namespace SecondaryUse.UControl
 										this.bt[i].Tag,
 										this.bt[i].Text
 									});
-									flag = true;
+									bNoFile = true;
 								}
 							}
 						}
-						for (int k = 0; k < array.Length; k++)
+						for (int k = 0; k < bTabUsed.Length; k++)
 						{
-							if (!array[k])
+							if (!bTabUsed[k])
 							{
 								this.tabControl1.TabPages.Remove(this.tp[k]);
 								this.tp[k].Dispose();
@@ -636,48 +636,47 @@ namespace SecondaryUse.UControl
 		{
 			if (Sta.PortalView < 2)
 			{
-				int num = UserWebView2.IsWebView2();
-				if (num > 0)
+				if (UserWebView2.IsWebView2() > 0)
 				{
-					if (this.userControl002 == null)
+					if (this.portalWebView2 == null)
 					{
-						this.userControl002 = new UserWebView2();
-						this.userControl002.SetOwner(this.thisOwnerForms, this.tabCon, false);
-						this.splitContainer1.Panel2.Controls.Add(this.userControl002);
-						this.userControl002.Dock = DockStyle.Fill;
-						this.userControl002.Location = new Point(0, 0);
-						this.userControl002.Name = "userControl001";
-						this.userControl002.Size = new Size(589, 668);
-						this.userControl002.TabIndex = 0;
+						this.portalWebView2 = new UserWebView2();
+						this.portalWebView2.SetOwner(this.thisOwnerForms, this.tabCon, false);
+						this.splitContainer1.Panel2.Controls.Add(this.portalWebView2);
+						this.portalWebView2.Dock = DockStyle.Fill;
+						this.portalWebView2.Location = new Point(0, 0);
+						this.portalWebView2.Name = "userControl001";
+						this.portalWebView2.Size = new Size(589, 668);
+						this.portalWebView2.TabIndex = 0;
 					}
-					this.userControl002.Navigate(strURL, true);
+					this.portalWebView2.Navigate(strURL, true);
 				}
 				else
 				{
-					if (this.userControl001 == null)
+					if (this.portalBrowser == null)
 					{
-						this.userControl001 = new UserBrowser();
-						this.userControl001.SetOwner(this.thisOwnerForms, this.tabCon, false);
-						this.splitContainer1.Panel2.Controls.Add(this.userControl001);
-						this.userControl001.Dock = DockStyle.Fill;
-						this.userControl001.Location = new Point(0, 0);
-						this.userControl001.Name = "userControl001";
-						this.userControl001.Size = new Size(589, 668);
-						this.userControl001.TabIndex = 0;
+						this.portalBrowser = new UserBrowser();
+						this.portalBrowser.SetOwner(this.thisOwnerForms, this.tabCon, false);
+						this.splitContainer1.Panel2.Controls.Add(this.portalBrowser);
+						this.portalBrowser.Dock = DockStyle.Fill;
+						this.portalBrowser.Location = new Point(0, 0);
+						this.portalBrowser.Name = "userControl001";
+						this.portalBrowser.Size = new Size(589, 668);
+						this.portalBrowser.TabIndex = 0;
 					}
-					this.userControl001.Navigate(strURL, true);
+					this.portalBrowser.Navigate(strURL, true);
 				}
 			}
 			else
 			{
 				if (this.GetBrowserProcess() == null)
 				{
-					string appSettings = Tool.GetAppSettings("browser", "", false);
-					if (!File.Exists(appSettings))
+					string strBrowser = Tool.GetAppSettings("browser", "", false);
+					if (!File.Exists(strBrowser))
 					{
 						return;
 					}
-					Process process = Process.Start(appSettings, strURL);
+					Process process = Process.Start(strBrowser, strURL);
 					process.WaitForInputIdle();
 				}
 				this.ShowInForm();
@@ -694,10 +693,9 @@ namespace SecondaryUse.UControl
 			Process[] processesByName = Process.GetProcessesByName(fileNameWithoutExtension);
 			if (processesByName.Length >= 1)
 			{
-				Process[] array = processesByName;
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < processesByName.Length; i++)
 				{
-					Process process = array[i];
+					Process process = processesByName[i];
 					Console.WriteLine("{0}/{1}/{2}", process.ProcessName, process.Id, process.MainWindowTitle);
 					if (process.MainWindowTitle.Contains(Sta.PortalName))
 					{
@@ -753,14 +751,14 @@ namespace SecondaryUse.UControl
 			Control control = sender as Control;
 			if (control.Tag != null)
 			{
-				string[] array = control.Tag.ToString().Split(new char[]
+				string[] strTag = control.Tag.ToString().Split(new char[]
 				{
 					','
 				});
 				// The Tag handle is parsed as a 32-bit int; a destroyed window is skipped.
-				if (Win32Api.IsWindow((IntPtr)int.Parse(array[0])))
+				if (Win32Api.IsWindow((IntPtr)int.Parse(strTag[0])))
 				{
-					Win32Api.MoveWindow((IntPtr)int.Parse(array[0]), 0, 0, control.Size.Width, control.Size.Height, 1);
+					Win32Api.MoveWindow((IntPtr)int.Parse(strTag[0]), 0, 0, control.Size.Width, control.Size.Height, 1);
 				}
 			}
 		}
@@ -779,19 +777,19 @@ namespace SecondaryUse.UControl
 		{
 			lp.strPrg = Tool.UserReplace(lp.strPrg);
 			lp.strParam = Tool.UserReplace(lp.strParam);
-			string[] array = lp.strOptions.Split(new char[]
+			string[] strOption = lp.strOptions.Split(new char[]
 			{
-				'^'
+				delimiter
 			});
-			if (array.Length > 4)
+			if (strOption.Length > 4)
 			{
-				this.ShowWebBrowser(this.tabCon, name, lp.strPrg, lp.strParam, array[0], array[1], array[2], array[3], array[4]);
+				this.ShowWebBrowser(this.tabCon, name, lp.strPrg, lp.strParam, strOption[0], strOption[1], strOption[2], strOption[3], strOption[4]);
 			}
 			else
 			{
-				if (array.Length > 0)
+				if (strOption.Length > 0)
 				{
-					this.ShowWebBrowser(this.tabCon, name, lp.strPrg, lp.strParam, array[0], "", "", "", "");
+					this.ShowWebBrowser(this.tabCon, name, lp.strPrg, lp.strParam, strOption[0], "", "", "", "");
 				}
 				else
 				{
@@ -808,8 +806,7 @@ namespace SecondaryUse.UControl
 		public void ShowWebBrowser(System.Windows.Forms.TabControl tabCon, string name, string strPrg, string strParam, string ErrorsSuppressed, string proxy = "", string Bypass = "", string user = "", string pass = "")
 		{
 			TabPage tabPage = new TabPage();
-			int num = UserWebView2.IsWebView2();
-			if (num > 0)
+			if (UserWebView2.IsWebView2() > 0)
 			{
 				UserWebView2 userWebView = new UserWebView2();
 				userWebView.SetOwner(this.thisOwnerForms, tabCon, true);
@@ -891,11 +888,11 @@ namespace SecondaryUse.UControl
 				Win32Api.UrlMkSetSessionOption(43, username, username.Length, 0);
 				Win32Api.UrlMkSetSessionOption(44, password, password.Length, 0);
 			}
-			SysKobo.Win32Api.INTERNET_PROXY_INFO iNTERNET_PROXY_INFO = default(SysKobo.Win32Api.INTERNET_PROXY_INFO);
-			iNTERNET_PROXY_INFO.dwAccessType = SysKobo.Win32Api.InternetOpenType.INTERNET_OPEN_TYPE_PROXY;
-			iNTERNET_PROXY_INFO.lpszProxy = proxy;
-			iNTERNET_PROXY_INFO.lpszProxyBypass = Bypass;
-			Win32Api.UrlMkSetSessionOption(38, ref iNTERNET_PROXY_INFO, Marshal.SizeOf<SysKobo.Win32Api.INTERNET_PROXY_INFO>(iNTERNET_PROXY_INFO), 0);
+			SysKobo.Win32Api.INTERNET_PROXY_INFO proxyInfo = default(SysKobo.Win32Api.INTERNET_PROXY_INFO);
+			proxyInfo.dwAccessType = SysKobo.Win32Api.InternetOpenType.INTERNET_OPEN_TYPE_PROXY;
+			proxyInfo.lpszProxy = proxy;
+			proxyInfo.lpszProxyBypass = Bypass;
+			Win32Api.UrlMkSetSessionOption(38, ref proxyInfo, Marshal.SizeOf<SysKobo.Win32Api.INTERNET_PROXY_INFO>(proxyInfo), 0);
 		}
 
 		/// <summary>
@@ -912,10 +909,10 @@ namespace SecondaryUse.UControl
 			else
 			{
 				Assembly assembly = null;
-				string text = Tool.GetAppPath() + "\\" + Path.GetFileName(strDllName);
-				if (File.Exists(text))
+				string strAppDll = Tool.GetAppPath() + "\\" + Path.GetFileName(strDllName);
+				if (File.Exists(strAppDll))
 				{
-					strDllName = text;
+					strDllName = strAppDll;
 				}
 				else
 				{
@@ -971,9 +968,9 @@ namespace SecondaryUse.UControl
 				{
 					if (lParam.nCert > 0 && !Tool.IsCert("", "", ""))
 					{
-						string text = "証明書がインストールされていません";
-						errinfo.SendSyslog(this, string.Empty, text);
-						MessageBox.Show(this, text, Tool.AppName);
+						string strMsg = "証明書がインストールされていません";
+						errinfo.SendSyslog(this, string.Empty, strMsg);
+						MessageBox.Show(this, strMsg, Tool.AppName);
 					}
 					else
 					{
@@ -1038,9 +1035,9 @@ namespace SecondaryUse.UControl
 									}
 								}
 							}
-							catch (Exception e2)
+							catch (Exception ex)
 							{
-								errinfo.MsgShow(base.Owner, e2);
+								errinfo.MsgShow(base.Owner, ex);
 							}
 							if (!string.IsNullOrEmpty(lParam.strClip))
 							{
@@ -1069,7 +1066,7 @@ namespace SecondaryUse.UControl
 			lp.WorkingDirectory = Path.GetDirectoryName(lp.strPrg);
 			if (Tool.IsNoEmpty(lp.WorkingDirectory) && !File.Exists(lp.strPrg))
 			{
-				errinfo.MsgShow(base.Owner, lp.strPrg + " ファイルがありません！");
+				errinfo.MsgShow(base.Owner, lp.strPrg + strNoExeFileMsg);
 				return false;
 			}
 			lp.strPrg = Tool.UserReplace(lp.strPrg);
@@ -1082,13 +1079,13 @@ namespace SecondaryUse.UControl
 			TabPage tabPage = sender as TabPage;
 			if (tabPage.Tag != null)
 			{
-				string[] array = tabPage.Tag.ToString().Split(new char[]
+				string[] strTag = tabPage.Tag.ToString().Split(new char[]
 				{
 					','
 				});
-				if (Win32Api.IsWindow((IntPtr)int.Parse(array[0])))
+				if (Win32Api.IsWindow((IntPtr)int.Parse(strTag[0])))
 				{
-					Win32Api.MoveWindow((IntPtr)int.Parse(array[0]), 0, 0, tabPage.Size.Width, tabPage.Size.Height, 1);
+					Win32Api.MoveWindow((IntPtr)int.Parse(strTag[0]), 0, 0, tabPage.Size.Width, tabPage.Size.Height, 1);
 				}
 				else
 				{
@@ -1119,12 +1116,11 @@ namespace SecondaryUse.UControl
 		{
 			Button button = sender as Button;
 			button.Click -= this.button3_Click;
-			string[] array = (string[])e.Data.GetData(DataFormats.FileDrop);
-			Path.GetFileNameWithoutExtension(array[0]);
-			button.Text = Path.GetFileNameWithoutExtension(array[0]);
+			string[] strFiles = (string[])e.Data.GetData(DataFormats.FileDrop);
+			button.Text = Path.GetFileNameWithoutExtension(strFiles[0]);
 			button.Click += this.button3_Click;
 			this.iniFile.WriteIniString(base.strAppName, LParam.KeyName[0] + button.Tag.ToString(), button.Text);
-			this.iniFile.WriteIniString(base.strAppName, LParam.KeyName[1] + button.Tag.ToString(), array[0]);
+			this.iniFile.WriteIniString(base.strAppName, LParam.KeyName[1] + button.Tag.ToString(), strFiles[0]);
 			Console.WriteLine("☆ {0} {1} {2} {3}", new object[]
 			{
 				Sta.strIniUser,
@@ -1140,10 +1136,10 @@ namespace SecondaryUse.UControl
 			// refused.
 			if (e.Data.GetDataPresent(DataFormats.FileDrop))
 			{
-				string[] array = (string[])e.Data.GetData(DataFormats.FileDrop);
-				for (int i = 0; i < array.Length; i++)
+				string[] strFiles = (string[])e.Data.GetData(DataFormats.FileDrop);
+				for (int i = 0; i < strFiles.Length; i++)
 				{
-					string path = array[i];
+					string path = strFiles[i];
 					if (!File.Exists(path))
 					{
 						return;
@@ -1167,14 +1163,14 @@ namespace SecondaryUse.UControl
 
 		private void 初期表示画面の変更ToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			string iniString = this.iniFile.GetIniString(base.strAppName, "URL", this.constURL);
-			string text = Microsoft.VisualBasic.Interaction.InputBox("初期表示を行うURLを入力してください。", this.thisOwnerForms.Text, iniString, -1, -1);
-			if (!(text == string.Empty))
+			string strOldURL = this.iniFile.GetIniString(base.strAppName, "URL", this.constURL);
+			string strURL = Microsoft.VisualBasic.Interaction.InputBox("初期表示を行うURLを入力してください。", this.thisOwnerForms.Text, strOldURL, -1, -1);
+			if (strURL != string.Empty)
 			{
-				if (iniString != text)
+				if (strOldURL != strURL)
 				{
-					this.iniFile.WriteIniString(base.strAppName, "URL", text);
-					this.UserBrowserNavigate(text);
+					this.iniFile.WriteIniString(base.strAppName, "URL", strURL);
+					this.UserBrowserNavigate(strURL);
 				}
 			}
 		}
@@ -1187,44 +1183,44 @@ namespace SecondaryUse.UControl
 
 		private void タブの名前変更ToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			string iniString = this.iniFile.GetIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedTab.TabIndex.ToString(), this.tabControl1.SelectedTab.Text);
-			string text = Microsoft.VisualBasic.Interaction.InputBox("タブ名称を入力してください。", this.thisOwnerForms.Text, iniString, -1, -1);
-			if (!(text == string.Empty))
+			string strOldName = this.iniFile.GetIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedTab.TabIndex.ToString(), this.tabControl1.SelectedTab.Text);
+			string strName = Microsoft.VisualBasic.Interaction.InputBox("タブ名称を入力してください。", this.thisOwnerForms.Text, strOldName, -1, -1);
+			if (strName != string.Empty)
 			{
-				if (iniString != text)
+				if (strOldName != strName)
 				{
-					this.iniFile.WriteIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedTab.TabIndex.ToString(), text);
-					this.tabControl1.SelectedTab.Text = text;
+					this.iniFile.WriteIniString(base.strAppName, "TABPAGE" + this.tabControl1.SelectedTab.TabIndex.ToString(), strName);
+					this.tabControl1.SelectedTab.Text = strName;
 				}
 			}
 		}
 
 		private void tOPを表示ToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			string iniString = this.iniFile.GetIniString(base.strAppName, "URL", this.constURL);
-			this.UserBrowserNavigate(iniString);
+			string strURL = this.iniFile.GetIniString(base.strAppName, "URL", this.constURL);
+			this.UserBrowserNavigate(strURL);
 		}
 
 		private void tabControl1_DrawItem(object sender, DrawItemEventArgs e)
 		{
-			SolidBrush solidBrush;
-			SolidBrush solidBrush2;
+			SolidBrush backBrush;
+			SolidBrush textBrush;
 			if (this.tabControl1.SelectedIndex == e.Index)
 			{
-				solidBrush = new SolidBrush(Color.Navy);
-				solidBrush2 = new SolidBrush(Color.White);
+				backBrush = new SolidBrush(Color.Navy);
+				textBrush = new SolidBrush(Color.White);
 			}
 			else
 			{
-				solidBrush = new SolidBrush(SystemColors.Control);
-				solidBrush2 = new SolidBrush(Color.Black);
+				backBrush = new SolidBrush(SystemColors.Control);
+				textBrush = new SolidBrush(Color.Black);
 			}
-			e.Graphics.FillRectangle(solidBrush, e.Bounds);
+			e.Graphics.FillRectangle(backBrush, e.Bounds);
 			StringFormat stringFormat = new StringFormat();
 			// Text is drawn 6 px lower to centre it in the 42 px tall tab.
-			RectangleF layoutRectangle = new RectangleF((float)e.Bounds.X, (float)(e.Bounds.Y + 6), (float)e.Bounds.Width, (float)e.Bounds.Height);
+			RectangleF layoutRectangle = new RectangleF(e.Bounds.X, e.Bounds.Y + 6, e.Bounds.Width, e.Bounds.Height);
 			stringFormat.Alignment = StringAlignment.Center;
-			e.Graphics.DrawString(this.tabControl1.TabPages[e.Index].Text, this.tabControl1.Font, solidBrush2, layoutRectangle, stringFormat);
+			e.Graphics.DrawString(this.tabControl1.TabPages[e.Index].Text, this.tabControl1.Font, textBrush, layoutRectangle, stringFormat);
 		}
 
 		private void タブメニューの非表示ToolStripMenuItem_Click(object sender, EventArgs e)
