@@ -23,7 +23,7 @@ namespace UseDBAccess
         /// This holds processes started by ExecutCommand when it does not wait for them to exit.
         /// ShowAdviceClose kills the ones still running, releases them and empties the list.
         /// </summary>
-        private static System.Collections.Generic.List<object> p1 = null;
+        private static System.Collections.Generic.List<object> startedProcesses = null;
         /// <summary>
         /// This is the cached default printer name. It starts empty until SetDefaultPrinter runs,
         /// so IsDefaultPrinter("") returns true before that.
@@ -693,11 +693,11 @@ namespace UseDBAccess
                     // before MainWindowHandle is read, or the handle may still be zero.
                     hProcess.WaitForInputIdle();
                     SysKobo.Win32Api.SetActiveWindow(hProcess.MainWindowHandle, bTopMost);
-                    if (p1 == null)
+                    if (startedProcesses == null)
                     {
-                        p1 = new System.Collections.Generic.List<object>();
+                        startedProcesses = new System.Collections.Generic.List<object>();
                     }
-                    p1.Add(hProcess);
+                    startedProcesses.Add(hProcess);
                 }
             }
             return hProcess;
@@ -756,12 +756,12 @@ namespace UseDBAccess
         /// </summary>
         public static void ShowAdviceClose()
         {
-            if (p1 == null)
+            if (startedProcesses == null)
             {
                 return;
             }
             // This kills every tracked process that is still running, then releases them all.
-            foreach (System.Diagnostics.Process prc in p1)
+            foreach (System.Diagnostics.Process prc in startedProcesses)
             {
                 if (prc.HasExited == false)
                 {
@@ -769,7 +769,7 @@ namespace UseDBAccess
                 }
                 prc.Dispose();
             }
-            p1.Clear();
+            startedProcesses.Clear();
         }
     }
 }
