@@ -478,8 +478,8 @@ namespace UseDBAccess
                     {
                         if (key2 != null)
                         {
-                            string[] subKeyCount2 = key2.GetSubKeyNames();
-                            foreach (string subKey in subKeyCount2)
+                            string[] subKeyNames = key2.GetSubKeyNames();
+                            foreach (string subKey in subKeyNames)
                             {
                                 using (RegistryKey appkey = Registry.LocalMachine.OpenSubKey(subKeyName2 + "\\" + subKey, false))
                                 {
@@ -495,8 +495,8 @@ namespace UseDBAccess
                     {
                         if (key2 != null)
                         {
-                            string[] subKeyCount2 = key2.GetSubKeyNames();
-                            foreach (string subKey in subKeyCount2)
+                            string[] subKeyNames = key2.GetSubKeyNames();
+                            foreach (string subKey in subKeyNames)
                             {
                                 using (RegistryKey appkey = Registry.CurrentUser.OpenSubKey(subKeyName2 + "\\" + subKey, false))
                                 {
@@ -519,8 +519,8 @@ namespace UseDBAccess
                             {
                                 if (key2 != null)
                                 {
-                                    string[] subKeyCount2 = key2.GetSubKeyNames();
-                                    foreach (string subKey in subKeyCount2)
+                                    string[] subKeyNames = key2.GetSubKeyNames();
+                                    foreach (string subKey in subKeyNames)
                                     {
                                         using (RegistryKey appkey = RK.OpenSubKey(subKeyName2 + "\\" + subKey, false))
                                         {
@@ -542,8 +542,8 @@ namespace UseDBAccess
                             {
                                 if (key2 != null)
                                 {
-                                    string[] subKeyCount2 = key2.GetSubKeyNames();
-                                    foreach (string subKey in subKeyCount2)
+                                    string[] subKeyNames = key2.GetSubKeyNames();
+                                    foreach (string subKey in subKeyNames)
                                     {
                                         using (RegistryKey appkey = RK.OpenSubKey(subKeyName2 + "\\" + subKey, false))
                                         {
