@@ -217,7 +217,7 @@ namespace UseDBAccess
             {
                 pup.form_Init(mp.fOwner.iniFile.iniFileName, true);
 
-                string s = Public.ps_mainbranch;
+                string sMainBranch = Public.ps_mainbranch;
                 pup.bRestart = bRestart;
                 if (Tool.IsNoEmpty(mp.strOptions))
                     Public.ps_mainbranch = mp.strOptions;
@@ -228,7 +228,7 @@ namespace UseDBAccess
                 ans = mp.ShowDialog(pup);
                 // This line is not in a finally block, so an exception from ShowDialog would leave
                 // the override in place.
-                Public.ps_mainbranch = s;
+                Public.ps_mainbranch = sMainBranch;
             }
             if (ans == DialogResult.Yes)
                 if (bRestart)
@@ -497,24 +497,24 @@ namespace UseDBAccess
         /// </summary>
         public void MessageSend(MenuParam mp)
         {
-            string _s = string.Format("{0} に送信するメッセージ", mp.strOptions);
-            var _t = Microsoft.VisualBasic.Interaction.InputBox(_s, mp.strTitle, "", -1, -1);
+            string sPrompt = string.Format("{0} に送信するメッセージ", mp.strOptions);
+            var sMessage = Microsoft.VisualBasic.Interaction.InputBox(sPrompt, mp.strTitle, "", -1, -1);
             // Cancelling InputBox returns an empty string, so both cancel and empty input send
             // nothing.
-            if (_t == string.Empty) return;
+            if (sMessage == string.Empty) return;
 
             ProcessStartInfo pi = new ProcessStartInfo();
             pi.FileName = "msg.exe";
-            var _u = string.Empty;
+            var sArguments = string.Empty;
             if (string.IsNullOrEmpty(mp.strParam))
             {
-                _u = string.Format("* /server:{0} /v {1}", mp.strOptions, _t);
+                sArguments = string.Format("* /server:{0} /v {1}", mp.strOptions, sMessage);
             }
             else
             {
-                _u = string.Format("* /server:{0} /v {1} ： {2}", mp.strOptions, mp.strParam, _t);
+                sArguments = string.Format("* /server:{0} /v {1} ： {2}", mp.strOptions, mp.strParam, sMessage);
             }
-            pi.Arguments = _u;
+            pi.Arguments = sArguments;
             pi.CreateNoWindow = true;
             pi.UseShellExecute = false;
             pi.ErrorDialog = true;
