@@ -35,7 +35,7 @@ namespace UseDBAccess
             ConstructorInfo ctor = type.GetConstructor(Type.EmptyTypes);    //コンストラクタ情報 Type.EmptyTypes 引数がないことを指す
             // This throws if the class has no parameterless constructor, because ctor would be
             // null.
-            object obj = ctor.Invoke(new object[] { });
+            object mainTabApp = ctor.Invoke(new object[] { });
             MethodInfo method = type.GetMethod("VB_Keybd_Event");           //メソッド情報
             if (method == null)
             {
@@ -43,7 +43,7 @@ namespace UseDBAccess
             }
             else
             {
-                method.Invoke(obj, new object[] { mParam });
+                method.Invoke(mainTabApp, new object[] { mParam });
             }
         }
 
@@ -65,19 +65,18 @@ namespace UseDBAccess
                 return null;
             }
             ConstructorInfo ctor = type.GetConstructor(Type.EmptyTypes);    //コンストラクタ情報 Type.EmptyTypes 引数がないことを指す
-            object obj = ctor.Invoke(new object[] { });
-            if (obj == null)
+            object mainTabApp = ctor.Invoke(new object[] { });
+            if (mainTabApp == null)
             {
                 return null;
             }
-            MethodInfo method = obj.GetType().GetMethod(strMethod);           //メソッド情報
+            MethodInfo method = mainTabApp.GetType().GetMethod(strMethod);           //メソッド情報
             if (method == null)
             {
                 return null;
             }
             MenuParam mParam = new MenuParam(f, null, null, "", "", strOpsions, null);
-            object ret = method.Invoke(obj, new object[] { mParam });
-            return (System.Windows.Forms.TabPage)ret;
+            return (System.Windows.Forms.TabPage)method.Invoke(mainTabApp, new object[] { mParam });
         }
 
         /// <summary>
