@@ -115,7 +115,7 @@ namespace UseDBAccess
             {
                 if (waitForm != null)
                 {
-                    if (waitForm.bShowForm == true)
+                    if (waitForm.bShowForm)
                     {
                         waitForm.Close();
                     }
