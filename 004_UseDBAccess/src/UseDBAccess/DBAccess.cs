@@ -22,11 +22,11 @@ namespace UseDBAccess
 		private websqlcmd wBrowser;
 		private websqlcmd wTarget;
 
-		public DBAccess(Form sender, object sender1, object sender2 )
+		public DBAccess(Form sender, object wsBrowser, object wsTarget )
 		{
 			thisOwner = sender;
-			wBrowser = sender1 as websqlcmd;
-			wTarget = sender2 as websqlcmd;
+			wBrowser = wsBrowser as websqlcmd;
+			wTarget = wsTarget as websqlcmd;
 
 
 		}
