@@ -26,9 +26,9 @@ namespace UseDBAccess.INI
             var sb = new StringBuilder(1024);
             string wstr = string.Empty;
             string sepa = string.Empty;
-            foreach (var str in keys)
+            foreach (var key in keys)
             {
-                Win32Api.GetPrivateProfileString(lpAppName, str, string.Empty, sb, (uint)sb.Capacity, lpFileName);
+                Win32Api.GetPrivateProfileString(lpAppName, key, string.Empty, sb, (uint)sb.Capacity, lpFileName);
                 wstr += sepa;
                 wstr += sb.ToString();
                 sepa = ";";
