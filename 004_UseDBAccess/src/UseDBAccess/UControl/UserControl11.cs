@@ -53,8 +53,8 @@ namespace UseDBAccess.UControl
         {
             var dt = dataGridView1.DataSource as DataTable;
             if (dt == null) return;
-            string s = toolStripTextBox1.Text.Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]");
-            dt.DefaultView.RowFilter = s.Length == 0 ? string.Empty : "表題 like '*" + s + "*'";
+            string title = toolStripTextBox1.Text.Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]");
+            dt.DefaultView.RowFilter = title.Length == 0 ? string.Empty : "表題 like '*" + title + "*'";
             toolStripStatusLabel1.Text = string.Format("{0} 件", dt.DefaultView.Count);
         }
 
