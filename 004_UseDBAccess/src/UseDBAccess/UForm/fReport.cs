@@ -288,21 +288,21 @@ namespace UseDBAccess.UForm
             foreach (var f in ff)
             {
                 IF = new IniFileHandler(f.FullName);
-                var kies = IF.GetIniString(menudir + "Item", "Keys", "").Split(';');
+                var keys = IF.GetIniString(menudir + "Item", "Keys", "").Split(';');
 
-                foreach (var k in kies)
+                foreach (var k in keys)
                 {
                     Console.WriteLine(k);
                     DataRow dr = gSqlSet.Tables[0].NewRow();
                     int itemcnt = 0;
                     foreach (DataColumn dc in dr.Table.Columns)
                     {
-                        string sss = IF.GetIniString(k, dc.ColumnName, "");
-                        if (string.IsNullOrEmpty(sss) == false)
+                        string value = IF.GetIniString(k, dc.ColumnName, "");
+                        if (string.IsNullOrEmpty(value) == false)
                         {
-                            dr[dc.ColumnName] = sss;
+                            dr[dc.ColumnName] = value;
                             itemcnt += 1;
-                            Console.WriteLine("{0} = {1}", dc.ColumnName, sss);
+                            Console.WriteLine("{0} = {1}", dc.ColumnName, value);
                         }
                     }
                     // A section is added only when more than three columns were found in it. A key
