@@ -35,7 +35,7 @@ namespace UseDBAccess.UForm
         private int nPrintDB = 0;
         private string strPrintDB = string.Empty;
         private string strZZZZ = "ZZZZ";
-        private bool bSelectModel = false;
+        private bool bSelectMode = false;
         
         #region === init ==================================================
 
@@ -95,7 +95,7 @@ namespace UseDBAccess.UForm
             ViewHelper.dataGridView_SetContextMenuStrip(dataGridView1);
             ViewHelper.dataGridView_RowPost(dataGridView1);
             splitContainer1.Panel2Collapsed = true;
-            bSelectModel = iniFile.GetIniBool(this.Name, "SelectMode", false);
+            bSelectMode = iniFile.GetIniBool(this.Name, "SelectMode", false);
             SetSelectionMode();
             PrintOut_SelectList(strGroup);
             if (IsPtNo())
@@ -860,7 +860,7 @@ namespace UseDBAccess.UForm
         {
             最上位表示ToolStripMenuItem.Checked = this.TopMost;
             一覧表示ToolStripMenuItem.Checked = !splitContainer1.Panel2Collapsed;
-            複数選択ToolStripMenuItem.Checked = bSelectModel;
+            複数選択ToolStripMenuItem.Checked = bSelectMode;
         }
 
         private void 一覧表示ToolStripMenuItem_Click(object sender, EventArgs e)
@@ -870,7 +870,7 @@ namespace UseDBAccess.UForm
             // a query.
             if (!splitContainer1.Panel2Collapsed)
             {
-                bSelectModel = false;
+                bSelectMode = false;
                 SetSelectionMode();
             }
         }
@@ -955,7 +955,7 @@ namespace UseDBAccess.UForm
 
         private void SetSelectionMode()
         {
-            if (bSelectModel)
+            if (bSelectMode)
                 listBox1.SelectionMode = SelectionMode.MultiSimple;
             else
                 listBox1.SelectionMode = SelectionMode.One;
@@ -963,10 +963,10 @@ namespace UseDBAccess.UForm
 
         private void 複数選択ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            bSelectModel = !bSelectModel;
+            bSelectMode = !bSelectMode;
             SetSelectionMode();
             // The mode is saved so it applies again the next time the form loads.
-            iniFile.WriteIniString(this.Name, "SelectMode", bSelectModel.ToString());
+            iniFile.WriteIniString(this.Name, "SelectMode", bSelectMode.ToString());
         }
     }
 }
