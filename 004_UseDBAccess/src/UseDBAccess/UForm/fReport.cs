@@ -790,8 +790,7 @@ namespace UseDBAccess.UForm
                     DP.TimeOut = Tool.atoi(dr["db_timeout"].ToString());
                     DP.Url = webservice.SetDefaultUrlFile(dr["DB_URL"].ToString(), 1);
 
-                    webservice wSrv = new webservice(this, DP, elds);
-                    return wSrv;
+                    return new webservice(this, DP, elds);
                 }
             }
             return null;
