@@ -35,7 +35,7 @@ namespace UseDBAccess.UForm
         private int nPrintDB = 0;
         private string strPrintDB = string.Empty;
         private string strZZZZ = "ZZZZ";
-        private bool bSelectModel = false;
+        private bool bSelectMode = false;
         
         #region === init ==================================================
 
@@ -95,7 +95,7 @@ namespace UseDBAccess.UForm
             ViewHelper.dataGridView_SetContextMenuStrip(dataGridView1);
             ViewHelper.dataGridView_RowPost(dataGridView1);
             splitContainer1.Panel2Collapsed = true;
-            bSelectModel = iniFile.GetIniBool(this.Name, "SelectMode", false);
+            bSelectMode = iniFile.GetIniBool(this.Name, "SelectMode", false);
             SetSelectionMode();
             PrintOut_SelectList(strGroup);
             if (IsPtNo())
@@ -288,21 +288,21 @@ namespace UseDBAccess.UForm
             foreach (var f in ff)
             {
                 IF = new IniFileHandler(f.FullName);
-                var kies = IF.GetIniString(menudir + "Item", "Keys", "").Split(';');
+                var keys = IF.GetIniString(menudir + "Item", "Keys", "").Split(';');
 
-                foreach (var k in kies)
+                foreach (var k in keys)
                 {
                     Console.WriteLine(k);
                     DataRow dr = gSqlSet.Tables[0].NewRow();
                     int itemcnt = 0;
                     foreach (DataColumn dc in dr.Table.Columns)
                     {
-                        string sss = IF.GetIniString(k, dc.ColumnName, "");
-                        if (string.IsNullOrEmpty(sss) == false)
+                        string value = IF.GetIniString(k, dc.ColumnName, "");
+                        if (string.IsNullOrEmpty(value) == false)
                         {
-                            dr[dc.ColumnName] = sss;
+                            dr[dc.ColumnName] = value;
                             itemcnt += 1;
-                            Console.WriteLine("{0} = {1}", dc.ColumnName, sss);
+                            Console.WriteLine("{0} = {1}", dc.ColumnName, value);
                         }
                     }
                     // A section is added only when more than three columns were found in it. A key
@@ -790,8 +790,7 @@ namespace UseDBAccess.UForm
                     DP.TimeOut = Tool.atoi(dr["db_timeout"].ToString());
                     DP.Url = webservice.SetDefaultUrlFile(dr["DB_URL"].ToString(), 1);
 
-                    webservice wSrv = new webservice(this, DP, elds);
-                    return wSrv;
+                    return new webservice(this, DP, elds);
                 }
             }
             return null;
@@ -860,7 +859,7 @@ namespace UseDBAccess.UForm
         {
             最上位表示ToolStripMenuItem.Checked = this.TopMost;
             一覧表示ToolStripMenuItem.Checked = !splitContainer1.Panel2Collapsed;
-            複数選択ToolStripMenuItem.Checked = bSelectModel;
+            複数選択ToolStripMenuItem.Checked = bSelectMode;
         }
 
         private void 一覧表示ToolStripMenuItem_Click(object sender, EventArgs e)
@@ -870,7 +869,7 @@ namespace UseDBAccess.UForm
             // a query.
             if (!splitContainer1.Panel2Collapsed)
             {
-                bSelectModel = false;
+                bSelectMode = false;
                 SetSelectionMode();
             }
         }
@@ -955,7 +954,7 @@ namespace UseDBAccess.UForm
 
         private void SetSelectionMode()
         {
-            if (bSelectModel)
+            if (bSelectMode)
                 listBox1.SelectionMode = SelectionMode.MultiSimple;
             else
                 listBox1.SelectionMode = SelectionMode.One;
@@ -963,10 +962,10 @@ namespace UseDBAccess.UForm
 
         private void 複数選択ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            bSelectModel = !bSelectModel;
+            bSelectMode = !bSelectMode;
             SetSelectionMode();
             // The mode is saved so it applies again the next time the form loads.
-            iniFile.WriteIniString(this.Name, "SelectMode", bSelectModel.ToString());
+            iniFile.WriteIniString(this.Name, "SelectMode", bSelectMode.ToString());
         }
     }
 }
