@@ -325,24 +325,24 @@ namespace UseDBAccess.USuccession
                 return;
             }
 
-            ArrayList alList = new ArrayList(300);
-            ArrayList arCell = new ArrayList(300);
-            foreach (DataGridViewCell dgv in mp.dgv.SelectedCells)
+            ArrayList alColumns = new ArrayList(300);
+            ArrayList alRows = new ArrayList(300);
+            foreach (DataGridViewCell cell in mp.dgv.SelectedCells)
             {
-                if ((dgv.ColumnIndex >= 0) && (dgv.RowIndex >= 0))
+                if ((cell.ColumnIndex >= 0) && (cell.RowIndex >= 0))
                 {
-                    if (alList.Contains(dgv.ColumnIndex) == false) {
-                        alList.Add(dgv.ColumnIndex);
+                    if (alColumns.Contains(cell.ColumnIndex) == false) {
+                        alColumns.Add(cell.ColumnIndex);
                     }
-                    if (arCell.Contains(dgv.RowIndex) == false) {
-                        arCell.Add(dgv.RowIndex);
+                    if (alRows.Contains(cell.RowIndex) == false) {
+                        alRows.Add(cell.RowIndex);
                     }
                 }
             }
 
-            int[] CellList = (int[])alList.ToArray(typeof(int));
-            int[] RowList = (int[])arCell.ToArray(typeof(int));
-            Array.Sort(CellList);
+            int[] ColumnList = (int[])alColumns.ToArray(typeof(int));
+            int[] RowList = (int[])alRows.ToArray(typeof(int));
+            Array.Sort(ColumnList);
             Array.Sort(RowList);
 
             if (RowList.Length < 1) {
@@ -499,7 +499,7 @@ namespace UseDBAccess.USuccession
                     //---------------------------------
                     // テンプレート処理
                     //
-                    int CurrentCellColumnIndex = mp.dgv.CurrentCell.RowIndex;
+                    int CurrentCellRowIndex = mp.dgv.CurrentCell.RowIndex;
 
                     string strFile = GetTemplateOfficeFileName(dr);
                     errinfo.WarningLog(mp.fOwner, "GetTemplateOfficeFileName:" + strFile, System.Reflection.MethodBase.GetCurrentMethod().Name);
@@ -563,12 +563,12 @@ namespace UseDBAccess.USuccession
                     {
                         for (int i = 0; i < ParaList.Length; i++)
                         {
-                            Type tic = mp.dgv.Rows[CurrentCellColumnIndex].Cells[CellList[i]].Value.GetType();
-                            if (tic.Name == "Byte[]") {
+                            Type cellType = mp.dgv.Rows[CurrentCellRowIndex].Cells[CellList[i]].Value.GetType();
+                            if (cellType.Name == "Byte[]") {
                                 iBin = i;
                             }
                             else {
-                                ValueList[i] = mp.dgv.Rows[CurrentCellColumnIndex].Cells[CellList[i]].Value.ToString();
+                                ValueList[i] = mp.dgv.Rows[CurrentCellRowIndex].Cells[CellList[i]].Value.ToString();
                             }
                         }
                         string strApps = dr["options"].ToString();
@@ -609,7 +609,7 @@ namespace UseDBAccess.USuccession
 
                         if (iBin >= 0)  // バイナリーデータをデータグリッドから抜き出す
                         {
-                            dataGridToFiles(strFile, CurrentCellColumnIndex, CellList[iBin]);
+                            dataGridToFiles(strFile, CurrentCellRowIndex, CellList[iBin]);
                         }
                         else
                         {
@@ -730,8 +730,8 @@ namespace UseDBAccess.USuccession
                         //
                         for (int i = 0; i < ParaList.Length; i++)
                         {
-                            Type tic = mp.dgv.Rows[nFocusRow].Cells[CellList[i]].Value.GetType();
-                            if (tic.Name == "Byte[]") {
+                            Type cellType = mp.dgv.Rows[nFocusRow].Cells[CellList[i]].Value.GetType();
+                            if (cellType.Name == "Byte[]") {
                                 iBin = i;
                             }
                             else {
