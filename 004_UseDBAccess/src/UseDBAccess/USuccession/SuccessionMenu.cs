@@ -412,7 +412,7 @@ namespace UseDBAccess.USuccession
         /// <returns>フルパスファイル名またはNull</returns>
         public Object IsTemplateFile(string strFile, bool bSelectedRows = true)
         {
-            bool bFlag = false;
+            bool bNotFound = false;
             Object oFile = strFile;
 
             // ロード時テンプレートファイル確認
@@ -435,11 +435,11 @@ namespace UseDBAccess.USuccession
                     oFile = Path.Combine(Tool.GetAppPath(), strFile);
                 }
                 else {
-                    bFlag = true;
+                    bNotFound = true;
                 }
             }
 
-            if (bFlag) {
+            if (bNotFound) {
                 errinfo.MsgShow(mp.fOwner, strFile + "\r\nテンプレートファイルがありません。");
                 return null;
             }
@@ -835,13 +835,13 @@ namespace UseDBAccess.USuccession
         /// 患者番号取得
         /// </summary>
         /// <param name="r"></param>
-        /// <param name="str"></param>
+        /// <param name="strColumn"></param>
         /// <returns></returns>
-        private string GetPatientno(DataGridViewRow r, string str)
+        private string GetPatientno(DataGridViewRow r, string strColumn)
         {
             string PatientNo = Tool.IsString(mp.strParam, Tool.UserReplace("@@PARAMS3@@", strParams));
-            if (r.DataGridView.Columns.Contains(str)) {
-                PatientNo = r.Cells[str].Value.ToString();
+            if (r.DataGridView.Columns.Contains(strColumn)) {
+                PatientNo = r.Cells[strColumn].Value.ToString();
             }
             g_PATIENTNO = PatientNo;
             return PatientNo;
@@ -909,25 +909,25 @@ namespace UseDBAccess.USuccession
             int wList1 = Tool.atoi(strSplit[0]) * nPage;
             int rStart = Tool.atoi(strSplit[0]) * nPage;
             int Top_Row = Tool.atoi(strSplit[1]) * nPage + Tool.atoi(strSplit[2]);
-            object[,] objObj2 = null;
+            object[,] objValues = null;
             bool bwList1 = false;
             int vTop = 0;
 
             if (_printInfo.nSList > 1)  // Excel出力
             {
                 vTop = 1;
-                objObj2 = new object[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
+                objValues = new object[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
                 for (int i = 0; i < strOption.Length; i++)  // Header
                 {
                     if (strOption[i] == string.Empty) {
                         continue;
                     }
 
-                    objObj2[0, i] = strOption[i] == MenuToOffice.strNO ? "No" : strOption[i];
+                    objValues[0, i] = strOption[i] == MenuToOffice.strNO ? "No" : strOption[i];
                 }
             }
             else {
-                objObj2 = new object[Tool.atoi(strSplit[0]), strOption.Length];
+                objValues = new object[Tool.atoi(strSplit[0]), strOption.Length];
             }
 
             for (int i = 0; i < Tool.atoi(strSplit[0]); i++)
@@ -941,10 +941,10 @@ namespace UseDBAccess.USuccession
                         }
 
                         if (strOption[j] == MenuToOffice.strNO) {
-                            objObj2[i + vTop, j] = (wList1 + i + 1).ToString();
+                            objValues[i + vTop, j] = (wList1 + i + 1).ToString();
                         }
                         else {
-                            objObj2[i + vTop, j] = mp.dgv.Rows[rStart].Cells[strOption[j]].Value.ToString();
+                            objValues[i + vTop, j] = mp.dgv.Rows[rStart].Cells[strOption[j]].Value.ToString();
                         }
                     }
                     bwList1 = true;
@@ -956,7 +956,7 @@ namespace UseDBAccess.USuccession
             {
                 Microsoft.Office.Interop.Excel.Range oRng1 = objSheet.Range[_printInfo.strTopAdrs + Top_Row.ToString(), Type.Missing];
                 Microsoft.Office.Interop.Excel.Range oRng2 = oRng1.Resize[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
-                oRng2.Value2 = objObj2;
+                oRng2.Value2 = objValues;
                 if (System.Runtime.InteropServices.Marshal.IsComObject(oRng2)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng2);
                 if (System.Runtime.InteropServices.Marshal.IsComObject(oRng1)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng1);
             }
@@ -975,7 +975,7 @@ namespace UseDBAccess.USuccession
             int wList1 = Tool.atoi(strSplit[0]) * nPage;
             int rStart = Tool.atoi(strSplit[0]) * nPage;
             int Top_Row = Tool.atoi(strSplit[1]) * nPage + Tool.atoi(strSplit[2]);
-            object[,] objObj2 = null;
+            object[,] objValues = null;
 
             bool bwList1 = false;
             int vNo = 0;
@@ -984,18 +984,18 @@ namespace UseDBAccess.USuccession
             if (_printInfo.nSList > 1)  // Excel出力
             {
                 vTop = 1;
-                objObj2 = new object[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
+                objValues = new object[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
                 for (int i = 0; i < strOption.Length; i++)  // Header
                 {
                     if (strOption[i] == string.Empty) {
                         continue;
                     }
 
-                    objObj2[0, i] = strOption[i] == MenuToOffice.strNO ? "No" : strOption[i];
+                    objValues[0, i] = strOption[i] == MenuToOffice.strNO ? "No" : strOption[i];
                 }
             }
             else {
-                objObj2 = new object[Tool.atoi(strSplit[0]), strOption.Length];
+                objValues = new object[Tool.atoi(strSplit[0]), strOption.Length];
             }
 
             for (int i = 0; i < Tool.atoi(strSplit[0]); i++)
@@ -1025,10 +1025,10 @@ namespace UseDBAccess.USuccession
                     }
 
                     if (strOption[j] == MenuToOffice.strNO) {
-                        objObj2[i + vTop, j] = (wList1 + i + 1).ToString();
+                        objValues[i + vTop, j] = (wList1 + i + 1).ToString();
                     }
                     else {
-                        objObj2[i + vTop, j] = mp.dgv.Rows[vNo].Cells[strOption[j]].Value.ToString();
+                        objValues[i + vTop, j] = mp.dgv.Rows[vNo].Cells[strOption[j]].Value.ToString();
                     }
                 }
                 bwList1 = true;
@@ -1039,7 +1039,7 @@ namespace UseDBAccess.USuccession
             {
                 Microsoft.Office.Interop.Excel.Range oRng1 = objSheet.Range[_printInfo.strTopAdrs + Top_Row.ToString(), Type.Missing];
                 Microsoft.Office.Interop.Excel.Range oRng2 = oRng1.Resize[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
-                oRng2.Value2 = objObj2;
+                oRng2.Value2 = objValues;
                 if (System.Runtime.InteropServices.Marshal.IsComObject(oRng2)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng2);
                 if (System.Runtime.InteropServices.Marshal.IsComObject(oRng1)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng1);
             }
