@@ -107,17 +107,17 @@ namespace UseDBAccess.USuccession
                     int Pid = UsePublic.GetProcessId(this, WinTitle[0], inform, inloop);
                     if (Pid >= 0)
                     {
-                            System.Diagnostics.Process itm = System.Diagnostics.Process.GetProcessById(Pid);
-                            if (itm != null && itm.HasExited == false)
+                            System.Diagnostics.Process proc = System.Diagnostics.Process.GetProcessById(Pid);
+                            if (proc != null && proc.HasExited == false)
                             {
-                                itm.WaitForInputIdle(inform);
+                                proc.WaitForInputIdle(inform);
                             // ShowInForm is called by reflection on the owner form with the title,
                             // the caption and the process. It is skipped if the owner has no such
                             // method.
                             System.Reflection.MethodInfo method = this.thisOwnerForms.GetType().GetMethod("ShowInForm");
                             if (method != null)
                             {
-                                object[] objs = { WinTitle[0], Title, itm };
+                                object[] objs = { WinTitle[0], Title, proc };
                                 method.Invoke(this.thisOwnerForms, objs);
                             }
                         }
