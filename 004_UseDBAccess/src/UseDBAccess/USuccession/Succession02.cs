@@ -70,7 +70,7 @@ namespace UseDBAccess.USuccession
                 // ---------------
                 // クリックされた項目
                 // ---------------
-                ToolStripMenuItem menu = sender as ToolStripMenuItem;
+                ToolStripMenuItem item = sender as ToolStripMenuItem;
 
                 //--------------
                 // メニューテーブル
@@ -80,7 +80,7 @@ namespace UseDBAccess.USuccession
                 // Setting the primary key on "sid" is what lets Rows.Find look up by key; without
                 // it Find throws. A null Tag or a Tag matching no row leaves row null and nothing
                 // is launched.
-                DataRow row = dt.Rows.Find(menu.Tag.ToString());
+                DataRow row = dt.Rows.Find(item.Tag.ToString());
                 if (row != null)
                 {
                     string[] wtitle = row["wtitle"].ToString().Split(',');

@@ -71,7 +71,7 @@ namespace UseDBAccess.USuccession
                 // ---------------
                 // クリックされた項目
                 // ---------------
-                ToolStripMenuItem menu = sender as ToolStripMenuItem;
+                ToolStripMenuItem item = sender as ToolStripMenuItem;
 
                 //--------------
                 // メニューテーブル
@@ -80,7 +80,7 @@ namespace UseDBAccess.USuccession
                 dt.PrimaryKey = new DataColumn[] { dt.Columns["sid"] };
                 // The primary key on "sid" is required for Rows.Find; a missing row means there is
                 // nothing to launch.
-                DataRow row = dt.Rows.Find(menu.Tag.ToString());
+                DataRow row = dt.Rows.Find(item.Tag.ToString());
                 if (row != null)
                 {
                     string[] wtitle = row["wtitle"].ToString().Split(',');
