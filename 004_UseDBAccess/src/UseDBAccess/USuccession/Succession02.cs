@@ -199,7 +199,7 @@ namespace UseDBAccess.USuccession
             SysKobo.Controls.DataGridMenu.MenuParam p = new SysKobo.Controls.DataGridMenu.MenuParam(thisOwnerForms, tabCon, dataGridView1, BaseTSSL, Sta.MenuLevel, false);
             menuEx = new MenuItemEx(p
                 , Public.ps_user_id, Public.ps_user_pass, Public.ps_department, Public.ps_professioncode, Public.ps_patientno);
-            menuEx.SetSwapRowsAndColumns((DataGridView)dataGridView1);
+            menuEx.SetSwapRowsAndColumns(dataGridView1);
 
             // With bMenuGetDB set, the form's own dbds and elds connections feed the favourites
             // menu; otherwise the "orcl_okitlhr" and "errorlog" settings are used.

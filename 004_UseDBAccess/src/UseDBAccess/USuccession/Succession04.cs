@@ -192,7 +192,7 @@ namespace UseDBAccess.USuccession
             SysKobo.Controls.DataGridMenu.MenuParam p = new SysKobo.Controls.DataGridMenu.MenuParam(thisOwnerForms, tabCon, dataGridView1, BaseTSSL, Sta.MenuLevel, false);
             menuEx = new MenuItemEx(p
                 , Public.ps_user_id, Public.ps_user_pass, Public.ps_department, Public.ps_professioncode, Public.ps_patientno);
-            menuEx.SetSwapRowsAndColumns((DataGridView)dataGridView1);
+            menuEx.SetSwapRowsAndColumns(dataGridView1);
 
             // bMenuGetDB picks between the form's own connections and the
             // "orcl_okitlhr"/"errorlog" settings.
