@@ -99,52 +99,52 @@ namespace UseDBAccess.USuccession
                 if (row != null)
                 {
                     //関数追加
-                    String[] data = row["wtitle"].ToString().Split(',');
+                    String[] wtitle = row["wtitle"].ToString().Split(',');
                     String[] para = row["para"].ToString().Split(',');
                     String[] column = row["columns"].ToString().Split(',');
                     // An empty first title entry means the item has no action.
-                    if (String.IsNullOrEmpty(data[0])) return;
+                    if (String.IsNullOrEmpty(wtitle[0])) return;
 
                     // "*" stands for every column name in the grid, in grid order.
                     if (para[0] == "*") para = menu.dataGridToColumnName(dataGridView1);
 
                     if (column[0] == "*") column = menu.dataGridToColumnName(dataGridView1);
 
-                    // Names pair by position and the first match wins. If no name matches, data[0]
+                    // Names pair by position and the first match wins. If no name matches, wtitle[0]
                     // keeps the literal title entry.
                     for (int i = 0; i < para.Length; i++)
                     {
-                        if (para[i] == data[0])
+                        if (para[i] == wtitle[0])
                         {
-                            data[0] = ViewHelper.dataGridToColumnData(dataGridView1, column[i]);
+                            wtitle[0] = ViewHelper.dataGridToColumnData(dataGridView1, column[i]);
                             break;
                         }
                     }
                     // A matched cell that is empty stops the launch.
-                    if (data[0] == string.Empty) return;
+                    if (wtitle[0] == string.Empty) return;
 
-                    errinfo.WarningLog(this, string.Format("OverrideGridMenu {0}, {1}", data[0], row["ping"].ToString()), MethodBase.GetCurrentMethod().Name);
+                    errinfo.WarningLog(this, string.Format("OverrideGridMenu {0}, {1}", wtitle[0], row["ping"].ToString()), MethodBase.GetCurrentMethod().Name);
                     // When "ping" is "1", the host must answer before anything starts, and a
                     // failed ping only logs.
                     if (row["ping"].ToString() == "1")
                     {
-                        if (!UsePublic.pingSender(data[0]))
+                        if (!UsePublic.pingSender(wtitle[0]))
                         {
-                            errinfo.WarningLog(this, string.Format("OverrideGridMenu PingNg {0}, {1}", data[0], row["ping"].ToString()), MethodBase.GetCurrentMethod().Name);
+                            errinfo.WarningLog(this, string.Format("OverrideGridMenu PingNg {0}, {1}", wtitle[0], row["ping"].ToString()), MethodBase.GetCurrentMethod().Name);
                             return;
                         }
                         Console.WriteLine("ping OK");
                     }
 
-                    String wtitle = row["title"].ToString();
+                    String title = row["title"].ToString();
                     
                     // "inform" is also the timeout in milliseconds for WaitForInputIdle below.
                     int inform = Tool.atoi(row["inform"].ToString());
                     int inloop = Tool.atoi(row["inloop"].ToString());
                     // The value is lowercased only when the title list has more than one entry.
-                    if(data.Length > 1) data[0] = data[0].ToLower();
+                    if(wtitle.Length > 1) wtitle[0] = wtitle[0].ToLower();
 
-                    int pid = UsePublic.GetProcessId(this, data[0], inform, inloop, null);
+                    int pid = UsePublic.GetProcessId(this, wtitle[0], inform, inloop, null);
                     // A negative id means no process was obtained.
                     if (pid >= 0)
                     {
@@ -161,7 +161,7 @@ namespace UseDBAccess.USuccession
                             MethodInfo method = thisOwnerForms.GetType().GetMethod("ShowInForm");
                             if(method != null)
                             {
-                                method.Invoke(thisOwnerForms, new Object[] { data[0], wtitle, p });
+                                method.Invoke(thisOwnerForms, new Object[] { wtitle[0], title, p });
                             }
                         }
                     }
