@@ -252,8 +252,8 @@ namespace UseDBAccess.USuccession
         {
             インポートToolStripMenuItem.Visible = (Sta.nInport > 0 ? true : false);
 
-            string[] str = Path.GetFileNameWithoutExtension(strInportTableName).Split('@');
-            if (str.Length < 2) インポートToolStripMenuItem.Visible = false;
+            string[] nameParts = Path.GetFileNameWithoutExtension(strInportTableName).Split('@');
+            if (nameParts.Length < 2) インポートToolStripMenuItem.Visible = false;
 
             編集モードToolStripMenuItem.Visible = bEditMode;
         }
@@ -263,9 +263,9 @@ namespace UseDBAccess.USuccession
             errinfo.Clear();
             try
             {
-                string[] str = Path.GetFileNameWithoutExtension(strInportTableName).Split('@');
+                string[] nameParts = Path.GetFileNameWithoutExtension(strInportTableName).Split('@');
                 // The target table is the text before the first '@'.
-                if (str.Length > 0) DataInport(str[0]);
+                if (nameParts.Length > 0) DataInport(nameParts[0]);
             }
             catch (Exception ex)
             {
@@ -370,28 +370,28 @@ namespace UseDBAccess.USuccession
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
                         DataRow dr = dt.Rows[i];
-                        string temp;
-                        string tempQuery = strQuery;
+                        string strValue;
+                        string rowQuery = strQuery;
                         for (int j = 0; j < dt.Columns.Count - 1; j++)
                         {
-                            temp = dr[j].ToString();
-                            if (Tool.IsDate(temp))
+                            strValue = dr[j].ToString();
+                            if (Tool.IsDate(strValue))
                             {
-                                tempQuery += "'" + DateTime.Parse(temp).ToString("yyyy/MM/dd") + "',";
+                                rowQuery += "'" + DateTime.Parse(strValue).ToString("yyyy/MM/dd") + "',";
                                 continue;
                             }
-                            tempQuery += "'" + temp.Replace("'", "''") + "',";
+                            rowQuery += "'" + strValue.Replace("'", "''") + "',";
                         }
-                        temp = dr[dt.Columns.Count - 1].ToString();
-                        if (Tool.IsDate(temp))
+                        strValue = dr[dt.Columns.Count - 1].ToString();
+                        if (Tool.IsDate(strValue))
                         {
-                            tempQuery += "'" + DateTime.Parse(temp).ToString("yyyy/MM/dd") + "' )";
+                            rowQuery += "'" + DateTime.Parse(strValue).ToString("yyyy/MM/dd") + "' )";
                         }
                         else
                         {
-                            tempQuery += "'" + temp.Replace("'", "''") + "' )";
+                            rowQuery += "'" + strValue.Replace("'", "''") + "' )";
                         }
-                        ws.ExecuteNonQuery1(tempQuery);
+                        ws.ExecuteNonQuery1(rowQuery);
 
                         // A failed row is counted and logged. After a delete, the first failure
                         // ends the import. Otherwise the error state is cleared and the next row
