@@ -250,7 +250,7 @@ namespace UseDBAccess.USuccession
 
         private void contextMenuStrip1_Opening(object sender, CancelEventArgs e)
         {
-            インポートToolStripMenuItem.Visible = (Sta.nInport > 0 ? true : false);
+            インポートToolStripMenuItem.Visible = (Sta.nInport > 0);
 
             string[] nameParts = Path.GetFileNameWithoutExtension(strInportTableName).Split('@');
             if (nameParts.Length < 2) インポートToolStripMenuItem.Visible = false;
