@@ -70,7 +70,7 @@ namespace UseDBAccess.USuccession
                 // ---------------
                 // クリックされた項目
                 // ---------------
-                ToolStripMenuItem menu = sender as ToolStripMenuItem;
+                ToolStripMenuItem item = sender as ToolStripMenuItem;
 
                 //--------------
                 // メニューテーブル
@@ -80,7 +80,7 @@ namespace UseDBAccess.USuccession
                 // Setting the primary key on "sid" is what lets Rows.Find look up by key; without
                 // it Find throws. A null Tag or a Tag matching no row leaves row null and nothing
                 // is launched.
-                DataRow row = dt.Rows.Find(menu.Tag.ToString());
+                DataRow row = dt.Rows.Find(item.Tag.ToString());
                 if (row != null)
                 {
                     string[] wtitle = row["wtitle"].ToString().Split(',');
@@ -199,7 +199,7 @@ namespace UseDBAccess.USuccession
             SysKobo.Controls.DataGridMenu.MenuParam p = new SysKobo.Controls.DataGridMenu.MenuParam(thisOwnerForms, tabCon, dataGridView1, BaseTSSL, Sta.MenuLevel, false);
             menuEx = new MenuItemEx(p
                 , Public.ps_user_id, Public.ps_user_pass, Public.ps_department, Public.ps_professioncode, Public.ps_patientno);
-            menuEx.SetSwapRowsAndColumns((DataGridView)dataGridView1);
+            menuEx.SetSwapRowsAndColumns(dataGridView1);
 
             // With bMenuGetDB set, the form's own dbds and elds connections feed the favourites
             // menu; otherwise the "orcl_okitlhr" and "errorlog" settings are used.

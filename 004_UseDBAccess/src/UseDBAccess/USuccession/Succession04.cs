@@ -71,7 +71,7 @@ namespace UseDBAccess.USuccession
                 // ---------------
                 // クリックされた項目
                 // ---------------
-                ToolStripMenuItem menu = sender as ToolStripMenuItem;
+                ToolStripMenuItem item = sender as ToolStripMenuItem;
 
                 //--------------
                 // メニューテーブル
@@ -80,7 +80,7 @@ namespace UseDBAccess.USuccession
                 dt.PrimaryKey = new DataColumn[] { dt.Columns["sid"] };
                 // The primary key on "sid" is required for Rows.Find; a missing row means there is
                 // nothing to launch.
-                DataRow row = dt.Rows.Find(menu.Tag.ToString());
+                DataRow row = dt.Rows.Find(item.Tag.ToString());
                 if (row != null)
                 {
                     string[] wtitle = row["wtitle"].ToString().Split(',');
@@ -192,7 +192,7 @@ namespace UseDBAccess.USuccession
             SysKobo.Controls.DataGridMenu.MenuParam p = new SysKobo.Controls.DataGridMenu.MenuParam(thisOwnerForms, tabCon, dataGridView1, BaseTSSL, Sta.MenuLevel, false);
             menuEx = new MenuItemEx(p
                 , Public.ps_user_id, Public.ps_user_pass, Public.ps_department, Public.ps_professioncode, Public.ps_patientno);
-            menuEx.SetSwapRowsAndColumns((DataGridView)dataGridView1);
+            menuEx.SetSwapRowsAndColumns(dataGridView1);
 
             // bMenuGetDB picks between the form's own connections and the
             // "orcl_okitlhr"/"errorlog" settings.

@@ -325,24 +325,24 @@ namespace UseDBAccess.USuccession
                 return;
             }
 
-            ArrayList alList = new ArrayList(300);
-            ArrayList arCell = new ArrayList(300);
-            foreach (DataGridViewCell dgv in mp.dgv.SelectedCells)
+            ArrayList alColumns = new ArrayList(300);
+            ArrayList alRows = new ArrayList(300);
+            foreach (DataGridViewCell cell in mp.dgv.SelectedCells)
             {
-                if ((dgv.ColumnIndex >= 0) && (dgv.RowIndex >= 0))
+                if ((cell.ColumnIndex >= 0) && (cell.RowIndex >= 0))
                 {
-                    if (alList.Contains(dgv.ColumnIndex) == false) {
-                        alList.Add(dgv.ColumnIndex);
+                    if (alColumns.Contains(cell.ColumnIndex) == false) {
+                        alColumns.Add(cell.ColumnIndex);
                     }
-                    if (arCell.Contains(dgv.RowIndex) == false) {
-                        arCell.Add(dgv.RowIndex);
+                    if (alRows.Contains(cell.RowIndex) == false) {
+                        alRows.Add(cell.RowIndex);
                     }
                 }
             }
 
-            int[] CellList = (int[])alList.ToArray(typeof(int));
-            int[] RowList = (int[])arCell.ToArray(typeof(int));
-            Array.Sort(CellList);
+            int[] ColumnList = (int[])alColumns.ToArray(typeof(int));
+            int[] RowList = (int[])alRows.ToArray(typeof(int));
+            Array.Sort(ColumnList);
             Array.Sort(RowList);
 
             if (RowList.Length < 1) {
@@ -412,7 +412,7 @@ namespace UseDBAccess.USuccession
         /// <returns>フルパスファイル名またはNull</returns>
         public Object IsTemplateFile(string strFile, bool bSelectedRows = true)
         {
-            bool bFlag = false;
+            bool bNotFound = false;
             Object oFile = strFile;
 
             // ロード時テンプレートファイル確認
@@ -435,11 +435,11 @@ namespace UseDBAccess.USuccession
                     oFile = Path.Combine(Tool.GetAppPath(), strFile);
                 }
                 else {
-                    bFlag = true;
+                    bNotFound = true;
                 }
             }
 
-            if (bFlag) {
+            if (bNotFound) {
                 errinfo.MsgShow(mp.fOwner, strFile + "\r\nテンプレートファイルがありません。");
                 return null;
             }
@@ -499,7 +499,7 @@ namespace UseDBAccess.USuccession
                     //---------------------------------
                     // テンプレート処理
                     //
-                    int CurrentCellColumnIndex = mp.dgv.CurrentCell.RowIndex;
+                    int CurrentCellRowIndex = mp.dgv.CurrentCell.RowIndex;
 
                     string strFile = GetTemplateOfficeFileName(dr);
                     errinfo.WarningLog(mp.fOwner, "GetTemplateOfficeFileName:" + strFile, System.Reflection.MethodBase.GetCurrentMethod().Name);
@@ -563,12 +563,12 @@ namespace UseDBAccess.USuccession
                     {
                         for (int i = 0; i < ParaList.Length; i++)
                         {
-                            Type tic = mp.dgv.Rows[CurrentCellColumnIndex].Cells[CellList[i]].Value.GetType();
-                            if (tic.Name == "Byte[]") {
+                            Type cellType = mp.dgv.Rows[CurrentCellRowIndex].Cells[CellList[i]].Value.GetType();
+                            if (cellType.Name == "Byte[]") {
                                 iBin = i;
                             }
                             else {
-                                ValueList[i] = mp.dgv.Rows[CurrentCellColumnIndex].Cells[CellList[i]].Value.ToString();
+                                ValueList[i] = mp.dgv.Rows[CurrentCellRowIndex].Cells[CellList[i]].Value.ToString();
                             }
                         }
                         string strApps = dr["options"].ToString();
@@ -609,7 +609,7 @@ namespace UseDBAccess.USuccession
 
                         if (iBin >= 0)  // バイナリーデータをデータグリッドから抜き出す
                         {
-                            dataGridToFiles(strFile, CurrentCellColumnIndex, CellList[iBin]);
+                            dataGridToFiles(strFile, CurrentCellRowIndex, CellList[iBin]);
                         }
                         else
                         {
@@ -730,8 +730,8 @@ namespace UseDBAccess.USuccession
                         //
                         for (int i = 0; i < ParaList.Length; i++)
                         {
-                            Type tic = mp.dgv.Rows[nFocusRow].Cells[CellList[i]].Value.GetType();
-                            if (tic.Name == "Byte[]") {
+                            Type cellType = mp.dgv.Rows[nFocusRow].Cells[CellList[i]].Value.GetType();
+                            if (cellType.Name == "Byte[]") {
                                 iBin = i;
                             }
                             else {
@@ -835,13 +835,13 @@ namespace UseDBAccess.USuccession
         /// 患者番号取得
         /// </summary>
         /// <param name="r"></param>
-        /// <param name="str"></param>
+        /// <param name="strColumn"></param>
         /// <returns></returns>
-        private string GetPatientno(DataGridViewRow r, string str)
+        private string GetPatientno(DataGridViewRow r, string strColumn)
         {
             string PatientNo = Tool.IsString(mp.strParam, Tool.UserReplace("@@PARAMS3@@", strParams));
-            if (r.DataGridView.Columns.Contains(str)) {
-                PatientNo = r.Cells[str].Value.ToString();
+            if (r.DataGridView.Columns.Contains(strColumn)) {
+                PatientNo = r.Cells[strColumn].Value.ToString();
             }
             g_PATIENTNO = PatientNo;
             return PatientNo;
@@ -909,25 +909,25 @@ namespace UseDBAccess.USuccession
             int wList1 = Tool.atoi(strSplit[0]) * nPage;
             int rStart = Tool.atoi(strSplit[0]) * nPage;
             int Top_Row = Tool.atoi(strSplit[1]) * nPage + Tool.atoi(strSplit[2]);
-            object[,] objObj2 = null;
+            object[,] objValues = null;
             bool bwList1 = false;
             int vTop = 0;
 
             if (_printInfo.nSList > 1)  // Excel出力
             {
                 vTop = 1;
-                objObj2 = new object[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
+                objValues = new object[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
                 for (int i = 0; i < strOption.Length; i++)  // Header
                 {
                     if (strOption[i] == string.Empty) {
                         continue;
                     }
 
-                    objObj2[0, i] = strOption[i] == MenuToOffice.strNO ? "No" : strOption[i];
+                    objValues[0, i] = strOption[i] == MenuToOffice.strNO ? "No" : strOption[i];
                 }
             }
             else {
-                objObj2 = new object[Tool.atoi(strSplit[0]), strOption.Length];
+                objValues = new object[Tool.atoi(strSplit[0]), strOption.Length];
             }
 
             for (int i = 0; i < Tool.atoi(strSplit[0]); i++)
@@ -941,10 +941,10 @@ namespace UseDBAccess.USuccession
                         }
 
                         if (strOption[j] == MenuToOffice.strNO) {
-                            objObj2[i + vTop, j] = (wList1 + i + 1).ToString();
+                            objValues[i + vTop, j] = (wList1 + i + 1).ToString();
                         }
                         else {
-                            objObj2[i + vTop, j] = mp.dgv.Rows[rStart].Cells[strOption[j]].Value.ToString();
+                            objValues[i + vTop, j] = mp.dgv.Rows[rStart].Cells[strOption[j]].Value.ToString();
                         }
                     }
                     bwList1 = true;
@@ -956,7 +956,7 @@ namespace UseDBAccess.USuccession
             {
                 Microsoft.Office.Interop.Excel.Range oRng1 = objSheet.Range[_printInfo.strTopAdrs + Top_Row.ToString(), Type.Missing];
                 Microsoft.Office.Interop.Excel.Range oRng2 = oRng1.Resize[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
-                oRng2.Value2 = objObj2;
+                oRng2.Value2 = objValues;
                 if (System.Runtime.InteropServices.Marshal.IsComObject(oRng2)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng2);
                 if (System.Runtime.InteropServices.Marshal.IsComObject(oRng1)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng1);
             }
@@ -975,7 +975,7 @@ namespace UseDBAccess.USuccession
             int wList1 = Tool.atoi(strSplit[0]) * nPage;
             int rStart = Tool.atoi(strSplit[0]) * nPage;
             int Top_Row = Tool.atoi(strSplit[1]) * nPage + Tool.atoi(strSplit[2]);
-            object[,] objObj2 = null;
+            object[,] objValues = null;
 
             bool bwList1 = false;
             int vNo = 0;
@@ -984,18 +984,18 @@ namespace UseDBAccess.USuccession
             if (_printInfo.nSList > 1)  // Excel出力
             {
                 vTop = 1;
-                objObj2 = new object[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
+                objValues = new object[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
                 for (int i = 0; i < strOption.Length; i++)  // Header
                 {
                     if (strOption[i] == string.Empty) {
                         continue;
                     }
 
-                    objObj2[0, i] = strOption[i] == MenuToOffice.strNO ? "No" : strOption[i];
+                    objValues[0, i] = strOption[i] == MenuToOffice.strNO ? "No" : strOption[i];
                 }
             }
             else {
-                objObj2 = new object[Tool.atoi(strSplit[0]), strOption.Length];
+                objValues = new object[Tool.atoi(strSplit[0]), strOption.Length];
             }
 
             for (int i = 0; i < Tool.atoi(strSplit[0]); i++)
@@ -1025,10 +1025,10 @@ namespace UseDBAccess.USuccession
                     }
 
                     if (strOption[j] == MenuToOffice.strNO) {
-                        objObj2[i + vTop, j] = (wList1 + i + 1).ToString();
+                        objValues[i + vTop, j] = (wList1 + i + 1).ToString();
                     }
                     else {
-                        objObj2[i + vTop, j] = mp.dgv.Rows[vNo].Cells[strOption[j]].Value.ToString();
+                        objValues[i + vTop, j] = mp.dgv.Rows[vNo].Cells[strOption[j]].Value.ToString();
                     }
                 }
                 bwList1 = true;
@@ -1039,7 +1039,7 @@ namespace UseDBAccess.USuccession
             {
                 Microsoft.Office.Interop.Excel.Range oRng1 = objSheet.Range[_printInfo.strTopAdrs + Top_Row.ToString(), Type.Missing];
                 Microsoft.Office.Interop.Excel.Range oRng2 = oRng1.Resize[Tool.atoi(strSplit[0]) + vTop, strOption.Length];
-                oRng2.Value2 = objObj2;
+                oRng2.Value2 = objValues;
                 if (System.Runtime.InteropServices.Marshal.IsComObject(oRng2)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng2);
                 if (System.Runtime.InteropServices.Marshal.IsComObject(oRng1)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oRng1);
             }
