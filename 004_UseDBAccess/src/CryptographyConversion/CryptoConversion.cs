@@ -61,7 +61,7 @@ namespace CryptographyConversion
                 };
                 objDesSetting.Ver = "Version:" + System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
                 // A key that could not be saved is not kept: the previous key stays in use.
-                if (bExport == true && !KeyExport())
+                if (bExport && !KeyExport())
                 {
                     DESSetting._DesKey = oldKey; DESSetting._DesIV = oldIV; DESSetting._Ver = oldVer;
                     return false;
@@ -149,7 +149,7 @@ namespace CryptographyConversion
                 length++;
             }
 
-            var intList = new List<byte>();
+            var byteList = new List<byte>();
             for (var loop = 0; loop < length - 1; loop += 2)
             {
                 var s = byteString.Substring(loop, 2);
@@ -157,15 +157,15 @@ namespace CryptographyConversion
                 // is always half the padded input length.
                 if (Regex.IsMatch(s, "^[0-9a-fA-F]{2}$"))
                 {
-                    intList.Add(Convert.ToByte(s, 16));
+                    byteList.Add(Convert.ToByte(s, 16));
                 }
                 else
                 {
                     // 16進数として認識できない文字は0x00に
-                    intList.Add(Convert.ToByte("00", 16));
+                    byteList.Add(Convert.ToByte("00", 16));
                 }
             }
-            return intList.ToArray();
+            return byteList.ToArray();
         }
         /// <summary>
         /// 暗号化 
@@ -219,13 +219,13 @@ namespace CryptographyConversion
                     return String.Empty;
                 }
                 var byteEncode = HexStringToBytes(strEncode);
-                var csDecode = new TripleDESCryptoServiceProvider();
+                var objDataDecryption = new TripleDESCryptoServiceProvider();
                 var msDecode = new System.IO.MemoryStream();
-                var csDecode2 = new CryptoStream(msDecode, csDecode.CreateDecryptor(DESSetting._DesKey, DESSetting._DesIV), CryptoStreamMode.Write);
-                csDecode2.Write(byteEncode, 0, byteEncode.Length);
+                var csDecode = new CryptoStream(msDecode, objDataDecryption.CreateDecryptor(DESSetting._DesKey, DESSetting._DesIV), CryptoStreamMode.Write);
+                csDecode.Write(byteEncode, 0, byteEncode.Length);
                 // Bad padding or the wrong key raises an exception here, and the method then
                 // returns an empty string after the message box.
-                csDecode2.Close();
+                csDecode.Close();
                 byte[] byt = msDecode.ToArray();
                 msDecode.Close();
                 return System.Text.Encoding.Unicode.GetString(byt);
