@@ -110,7 +110,6 @@ namespace CryptographyConversion
         {
             try
             {
-                var setting1 = new DESSetting();
                 string defaultIniFile = Tool.GetAppPath() + "\\Contents\\sql.xml";
                 SysKobo.Stdlib.IniFileHandler ifh = new SysKobo.Stdlib.IniFileHandler();
                 string sqlIni = ifh.GetIniString("cryptography", "config", defaultIniFile);
@@ -121,7 +120,7 @@ namespace CryptographyConversion
                 {
                     // A missing or unreadable file ends in the catch below, reported with a message
                     // box and a false return.
-                    var setting2 = (DESSetting)wSerializer.Deserialize(wStream);
+                    wSerializer.Deserialize(wStream);
                 }
             }
             catch (Exception ex)
