@@ -262,20 +262,20 @@ namespace DataMigration
                 {
                     var data = (byte[])reader[i];
                     ms = new MemoryStream(data, 0, data.Length);
-                    sql[0 + 0] += separator + wColName.ToLower();
-                    sql[0 + 1] += separator + " :blobdata ";
+                    sql[0] += separator + wColName.ToLower();
+                    sql[1] += separator + " :blobdata ";
                 }
                 else
                 {
-                    sql[0 + 0] += separator + wColName.ToLower();
-                    sql[0 + 1] += separator + "'" + wdata.Replace("'", "''") + "'";
+                    sql[0] += separator + wColName.ToLower();
+                    sql[1] += separator + "'" + wdata.Replace("'", "''") + "'";
                 }
 
                 separator = ", ";
             }
 
-            sql[0 + 0] += " )";
-            sql[0 + 1] += " )";
+            sql[0] += " )";
+            sql[1] += " )";
             sql[0] += sql[1];
             sql[1] = string.Empty;
             label3.Text = DateTime.Now.ToString();
@@ -348,20 +348,20 @@ namespace DataMigration
                 {
                     var data = (byte[])reader[i];
                     ms = new MemoryStream(data, 0, data.Length);
-                    sql[0 + 0] += separator + wColName.ToLower();
-                    sql[0 + 1] += separator + " :blobdata ";
+                    sql[0] += separator + wColName.ToLower();
+                    sql[1] += separator + " :blobdata ";
                 }
                 else
                 {
-                    sql[0 + 0] += separator + wColName.ToLower();
-                    sql[0 + 1] += separator + "'" + wdata.Replace("'", "''") + "'";
+                    sql[0] += separator + wColName.ToLower();
+                    sql[1] += separator + "'" + wdata.Replace("'", "''") + "'";
                 }
 
                 separator = ", ";
             }
 
-            sql[0 + 0] += " )";
-            sql[0 + 1] += " )";
+            sql[0] += " )";
+            sql[1] += " )";
             sql[0] += sql[1];
             sql[1] = string.Empty;
             label3.Text = DateTime.Now.ToString();
