@@ -199,23 +199,23 @@ namespace DataMigration
                 }
 
                 //クエリの初期化
-                var t = wSrv.fill1(strSQLCmd);
+                var ds = wSrv.fill1(strSQLCmd);
                 if (dbsvex.IsServiceError(wSrv))
                 {
                     errinfo.MsgShow(this, wSrv);
                     return;
                 }
 
-                ulong nn = 0;
-                foreach (DataRow dr in t.Tables[0].Rows)
+                ulong count = 0;
+                foreach (DataRow dr in ds.Tables[0].Rows)
                 {
                     Application.DoEvents();
-                    if (!OutputOracleData(nn++, wSrv, dr))
+                    if (!OutputOracleData(count++, wSrv, dr))
                     {
                         break;
                     }
 
-                    label2.Text = nn.ToString();
+                    label2.Text = count.ToString();
                     this.Refresh();
                 }
             }
@@ -238,9 +238,9 @@ namespace DataMigration
         /// <summary>
         /// Builds one INSERT for the current reader row and runs it, with up to 100 attempts.
         /// Returns false when every attempt fails, after logging the error and the statement and
-        /// saving the message in strErrorMsg. nn is not used.
+        /// saving the message in strErrorMsg. rowIndex is not used.
         /// </summary>
-        public bool OutputOracleData(ulong nn, websqlcmd wSrv, DbDataReader reader)
+        public bool OutputOracleData(ulong rowIndex, websqlcmd wSrv, DbDataReader reader)
         {
             var n = reader.FieldCount;
             MemoryStream ms = null;
@@ -331,9 +331,9 @@ namespace DataMigration
         /// DataRow version of the method above. Column names come from Caption, which by default is
         /// the column name.
         /// </summary>
-        public bool OutputOracleData(ulong nn, websqlcmd wSrv, DataRow reader)
+        public bool OutputOracleData(ulong rowIndex, websqlcmd wSrv, DataRow row)
         {
-            var n = reader.ItemArray.Length;
+            var n = row.ItemArray.Length;
             MemoryStream ms = null;
 
             sql[0] = " INSERT INTO " + strTblName.ToLower() + " (";
@@ -341,12 +341,12 @@ namespace DataMigration
             var separator = string.Empty;
             for (var i = 0; i < n; i++)
             {
-                var wColName = reader.Table.Columns[i].Caption;
-                var wdata = reader[i].ToString();
-                var t = reader[i].GetType();
+                var wColName = row.Table.Columns[i].Caption;
+                var wdata = row[i].ToString();
+                var t = row[i].GetType();
                 if (t.Name == "Byte[]")
                 {
-                    var data = (byte[])reader[i];
+                    var data = (byte[])row[i];
                     ms = new MemoryStream(data, 0, data.Length);
                     sql[0] += separator + wColName.ToLower();
                     sql[1] += separator + " :blobdata ";
