@@ -147,8 +147,8 @@ namespace BBSQL_CHK_for.NET2
             }
             // Add returns the item now in the list, and its Index is read after the removal above,
             // so EnsureVisible scrolls to the new last row.
-            ListViewItem Item = objTarget.Items.Add(item);
-            objTarget.EnsureVisible(Item.Index);
+            ListViewItem addedItem = objTarget.Items.Add(item);
+            objTarget.EnsureVisible(addedItem.Index);
             // Update repaints at once so the row shows even while the UI thread is busy with the
             // next query.
             objTarget.Update();
