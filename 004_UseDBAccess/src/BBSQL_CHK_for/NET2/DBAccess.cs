@@ -548,8 +548,7 @@ namespace BBSQL_CHK_for.NET2
                 DBparam.Url = SysKobo.DBService.webservice.SetDefaultUrlFile(strServer, 1);
                 DBLog.Url = SysKobo.DBService.webservice.SetDefaultUrlFile(strServer, 0);
             }
-            var sqlcmd = new SysKobo.DBService.websqlcmd(this, DBparam, DBLog);
-            return sqlcmd;
+            return new SysKobo.DBService.websqlcmd(this, DBparam, DBLog);
         }
 
         /// <summary>
