@@ -61,7 +61,7 @@ namespace CryptographyConversion
                 };
                 objDesSetting.Ver = "Version:" + System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
                 // A key that could not be saved is not kept: the previous key stays in use.
-                if (bExport == true && !KeyExport())
+                if (bExport && !KeyExport())
                 {
                     DESSetting._DesKey = oldKey; DESSetting._DesIV = oldIV; DESSetting._Ver = oldVer;
                     return false;
@@ -110,7 +110,6 @@ namespace CryptographyConversion
         {
             try
             {
-                var setting1 = new DESSetting();
                 string defaultIniFile = Tool.GetAppPath() + "\\Contents\\sql.xml";
                 SysKobo.Stdlib.IniFileHandler ifh = new SysKobo.Stdlib.IniFileHandler();
                 string sqlIni = ifh.GetIniString("cryptography", "config", defaultIniFile);
@@ -121,7 +120,7 @@ namespace CryptographyConversion
                 {
                     // A missing or unreadable file ends in the catch below, reported with a message
                     // box and a false return.
-                    var setting2 = (DESSetting)wSerializer.Deserialize(wStream);
+                    wSerializer.Deserialize(wStream);
                 }
             }
             catch (Exception ex)
@@ -149,7 +148,7 @@ namespace CryptographyConversion
                 length++;
             }
 
-            var intList = new List<byte>();
+            var byteList = new List<byte>();
             for (var loop = 0; loop < length - 1; loop += 2)
             {
                 var s = byteString.Substring(loop, 2);
@@ -157,15 +156,15 @@ namespace CryptographyConversion
                 // is always half the padded input length.
                 if (Regex.IsMatch(s, "^[0-9a-fA-F]{2}$"))
                 {
-                    intList.Add(Convert.ToByte(s, 16));
+                    byteList.Add(Convert.ToByte(s, 16));
                 }
                 else
                 {
                     // 16進数として認識できない文字は0x00に
-                    intList.Add(Convert.ToByte("00", 16));
+                    byteList.Add(Convert.ToByte("00", 16));
                 }
             }
-            return intList.ToArray();
+            return byteList.ToArray();
         }
         /// <summary>
         /// 暗号化 
@@ -219,13 +218,13 @@ namespace CryptographyConversion
                     return String.Empty;
                 }
                 var byteEncode = HexStringToBytes(strEncode);
-                var csDecode = new TripleDESCryptoServiceProvider();
+                var objDataDecryption = new TripleDESCryptoServiceProvider();
                 var msDecode = new System.IO.MemoryStream();
-                var csDecode2 = new CryptoStream(msDecode, csDecode.CreateDecryptor(DESSetting._DesKey, DESSetting._DesIV), CryptoStreamMode.Write);
-                csDecode2.Write(byteEncode, 0, byteEncode.Length);
+                var csDecode = new CryptoStream(msDecode, objDataDecryption.CreateDecryptor(DESSetting._DesKey, DESSetting._DesIV), CryptoStreamMode.Write);
+                csDecode.Write(byteEncode, 0, byteEncode.Length);
                 // Bad padding or the wrong key raises an exception here, and the method then
                 // returns an empty string after the message box.
-                csDecode2.Close();
+                csDecode.Close();
                 byte[] byt = msDecode.ToArray();
                 msDecode.Close();
                 return System.Text.Encoding.Unicode.GetString(byt);
