@@ -81,7 +81,7 @@ namespace UseDBAccess.UForm
             int nTables = 0, nRows = 0;
             using (CCursor c = new CCursor(this))
             using (websqlcmd ws = dbsvex.SetDataServer(this, comboBox1.Text, ""))
-            using (websqlcmd lite = new websqlcmd(this, new DBparam(5, 3, textBox1.Text.Trim()), null))
+            using (websqlcmd lite = new websqlcmd(this, new DBparam((int)DBparam.DBT.SQLite, 3, textBox1.Text.Trim()), null))
             {
                 foreach (object item in checkedListBox1.CheckedItems)
                 {
